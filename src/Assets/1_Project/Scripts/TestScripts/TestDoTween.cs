@@ -1,0 +1,18 @@
+using UnityEngine;
+
+using DG.Tweening;
+
+public class Basics : MonoBehaviour
+{
+	public Transform cubeA;
+	public Transform cubeB;
+
+	void Start ()
+	{
+		// Base options
+		DOTween.Init(false, true, LogBehaviour.ErrorsOnly);
+
+		cubeA.DOMove(new Vector3(-2,2,0), 1).SetRelative().SetLoops(-1, LoopType.Yoyo);
+		DOTween.To(() => cubeB.position, x => cubeB.position = x, new Vector3(-2,2,0), 1).SetRelative().SetLoops(-1, LoopType.Yoyo);
+	}
+}

@@ -1,0 +1,5 @@
+public enum CONTROL_EVENT
+{
+    TOUCH_EVENT,
+    MOUSH_EVENT
+}

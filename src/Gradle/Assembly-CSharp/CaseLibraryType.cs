@@ -1,0 +1,5 @@
+public enum CaseLibraryType
+{
+    ServerCase,
+    MyCase
+}

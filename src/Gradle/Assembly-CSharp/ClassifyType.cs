@@ -1,0 +1,7 @@
+public enum ClassifyType
+{
+    ORIGINAL,
+    SOURCE,
+    MYSOURCE,
+    COLLECTSOURCE
+}

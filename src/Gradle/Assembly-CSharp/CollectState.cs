@@ -1,0 +1,6 @@
+public enum CollectState
+{
+    Collect, 
+    CancelCollect,
+    Progressing
+}

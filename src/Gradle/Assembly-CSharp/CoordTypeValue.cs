@@ -1,0 +1,8 @@
+//坐标类型
+
+public enum CoordTypeValue
+{
+    Positon,
+    Rotation,
+    Scale
+}

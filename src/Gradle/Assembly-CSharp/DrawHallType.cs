@@ -1,0 +1,7 @@
+public enum DrawHallType
+{
+    Line,
+    SorptLine,
+    Element,
+    SegmentLine
+}

@@ -1,0 +1,8 @@
+public enum GrowAniType
+{
+    None,
+    MoveUp,
+    MoveDown,
+    Zoom,
+    ZoomY
+}

@@ -1,0 +1,10 @@
+public enum GrowThingType
+{
+    None,
+    Base,
+    Truss,
+    Plate,
+    Desk,
+    Prop,
+    SmallProp
+}

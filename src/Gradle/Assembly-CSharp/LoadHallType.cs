@@ -1,0 +1,7 @@
+public enum LoadHallType
+{
+    CreatEmptyHall,
+    ChangeHall,
+    CaseAndHall,
+    OnlyCase
+}

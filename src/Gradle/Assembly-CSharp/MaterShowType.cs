@@ -1,0 +1,5 @@
+public enum MaterShowType
+{
+    Major,
+    Ordinary
+}

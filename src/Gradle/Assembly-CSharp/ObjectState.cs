@@ -1,0 +1,6 @@
+public enum ObjectState
+{
+    Landing,
+    LandGround,
+    Selecting
+}

@@ -1,0 +1,6 @@
+public enum PagingType
+{
+    Thing,
+    Case,
+    Hall
+}

@@ -1,0 +1,1 @@
+public enum PickUPType {PickUping, NoPickUp }

@@ -1,0 +1,7 @@
+public enum RDThingState
+{
+    NoDown,
+    HasDown,
+    Downloading,
+    DownFailed
+}

@@ -1,0 +1,10 @@
+public enum RDThingType
+{
+    Common,
+    ThingRaw,
+    ThingSimple,
+    ThingGroup,
+    WeddingHall,
+    WeddingCase,
+    HouseThing
+}

@@ -1,0 +1,10 @@
+public enum SelectThingType
+{
+    SampleThing,
+    ThingGroup,
+    MakeGroup,
+    ThingPrefab,
+    AreaNode,
+    AreaDifferent,
+    SearchUI
+}

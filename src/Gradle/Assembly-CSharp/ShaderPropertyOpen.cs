@@ -1,0 +1,6 @@
+public enum ShaderPropertyOpen
+{
+    Normal,
+    Always,
+    Disable
+}

@@ -1,0 +1,7 @@
+public enum ShaderPropertyType
+{
+    Property,
+    Keyword,
+    BaseGroup,
+    MaskGroup
+}

@@ -1,0 +1,8 @@
+public enum SortTyple
+{
+    None,
+    Mirror,
+    Only,
+    SquareTiling,
+    TwoTiling
+}

@@ -1,0 +1,7 @@
+public enum TagSignType
+{
+    None,
+    PointLight,
+    SpotLight,
+    DirectionalLight
+}

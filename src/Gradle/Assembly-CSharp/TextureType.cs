@@ -1,0 +1,6 @@
+public enum TextureType
+{
+    None,
+    CookieTexture,
+    MatTexture
+}

@@ -1,0 +1,6 @@
+public enum ThingCategoryType
+{
+    ThingRaw,
+    Thing,
+    Case
+}

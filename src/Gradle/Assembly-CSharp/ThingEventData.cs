@@ -1,0 +1,6 @@
+public enum ThingEventType
+{
+    Create,
+    Delete,
+    MoveTo
+}

@@ -1,0 +1,8 @@
+public enum ThingObjectType
+{
+    ThingRaw,
+    Thing,
+    Group,
+    Area,
+    Light
+}

@@ -1,0 +1,5 @@
+public enum TipShowPositon
+{
+    Left,
+    RightBottom
+}

@@ -1,0 +1,15 @@
+public enum TransformTypeValue
+{
+    X,
+    Y,
+    Z,
+    XScale,
+    YScale,
+    ZScale,
+    XAngle,
+    YAngle,
+    ZAngle,
+    Length,
+    Width,
+    height
+}

@@ -1,0 +1,10 @@
+public enum UpdataDataType 
+{
+    SaveCase,
+    SaveAsCase,
+    SaveThing,
+    SaveAsThing,
+    SaveThingGroup,
+    Save2DHall,
+    SaveAs2DHall
+}

@@ -1,0 +1,6 @@
+public enum UseType
+{
+    None,
+    Major,
+    Ordinary
+}

@@ -1,0 +1,14 @@
+public enum WeddingAreaType
+{
+    Thing,
+    Case,
+    Hall,
+    MainTable,
+    GuestTable,
+    TrussLight,
+    Stage,
+    Welcome,
+    Sign,
+    Food,
+    Decorate
+}
