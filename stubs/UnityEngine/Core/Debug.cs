@@ -19,7 +19,7 @@ namespace UnityEngine
                 Console.Out.WriteLine(kind == null ? text : kind + ": " + text);
                 Console.Out.Flush();
             }
-            // Application.RaiseLog(text, kind);
+            Application.RaiseLog(text, kind);
         }
 
         public static void Log(object message) { Write(null, message, null); }
