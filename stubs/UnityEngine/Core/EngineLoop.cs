@@ -454,6 +454,7 @@ namespace UnityEngine
             s_InFrame = true;
             try
             {
+                ProcessDestroys();
                 Time.Advance();
                 EngineHost.RaiseFrameStarted();
                 SceneManagement.SceneManager.ProcessPendingLoad();
