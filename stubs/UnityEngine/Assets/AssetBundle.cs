@@ -1,0 +1,124 @@
+// Stand-in for UnityEngine.AssetBundle (Unity engine); written for this project, no Unity code.
+// Reads its file from disk (a missing file gives null); its assets are blank placeholders named after the requested asset.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public class AssetBundle : Object
+    {
+        static readonly List<AssetBundle> s_Loaded = new List<AssetBundle>();
+        readonly Dictionary<string, Object> m_Assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+        string m_Path;
+        long m_Length;
+
+        AssetBundle() { }
+
+        public bool isStreamedSceneAssetBundle { get { return false; } }
+
+        static AssetBundle Open(string path, long length)
+        {
+            if (path != null)
+            {
+                foreach (AssetBundle b in s_Loaded)
+                    if (IsAlive(b) && b.m_Path == path)
+                    {
+                        Debug.LogError("The AssetBundle '" + path + "' can't be loaded because another AssetBundle with the same files is already loaded.");
+                        return null;
+                    }
+            }
+            var bundle = new AssetBundle { m_Path = path, m_Length = length, name = path != null ? Path.GetFileName(path) : "" };
+            s_Loaded.Add(bundle);
+            return bundle;
+        }
+        public static AssetBundle LoadFromFile(string path) { return LoadFromFile(path, 0u, 0ul); }
+        public static AssetBundle LoadFromFile(string path, uint crc) { return LoadFromFile(path, crc, 0ul); }
+        public static AssetBundle LoadFromFile(string path, uint crc, ulong offset)
+        {
+            string full = path == null ? null : Path.GetFullPath(path);
+            if (full == null || !File.Exists(full))
+            {
+                Debug.LogError("Unable to open archive file: " + path);
+                return null;
+            }
+            return Open(full, new FileInfo(full).Length);
+        }
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest(LoadFromFile(path)); }
+        public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc) { return LoadFromFileAsync(path); }
+        public static AssetBundle LoadFromMemory(byte[] binary) { return binary == null ? null : Open(null, binary.LongLength); }
+        public static AssetBundle LoadFromMemory(byte[] binary, uint crc) { return LoadFromMemory(binary); }
+        public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return new AssetBundleCreateRequest(LoadFromMemory(binary)); }
+        public static void UnloadAllAssetBundles(bool unloadAllObjects)
+        {
+            foreach (AssetBundle b in s_Loaded.ToArray()) if (IsAlive(b)) b.Unload(unloadAllObjects);
+        }
+        public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles()
+        {
+            s_Loaded.RemoveAll(b => !IsAlive(b));
+            return s_Loaded.ToArray();
+        }
+
+        public bool Contains(string name) { return true; }
+        public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
+        public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
+        public Object LoadAsset(string name, Type type)
+        {
+            if (m_Destroyed) return null;
+            type = type ?? typeof(Object);
+            string key = type.FullName + "|" + name;
+            Object o;
+            if (m_Assets.TryGetValue(key, out o) && IsAlive(o)) return o;
+            o = type == typeof(TextAsset) ? new TextAsset("") { name = Placeholders.AssetName(name) } : Placeholders.Create(type, Placeholders.AssetName(name));
+            if (o != null) m_Assets[key] = o;
+            return o;
+        }
+        public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest(LoadAsset(name), null); }
+        public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return new AssetBundleRequest(LoadAsset(name, typeof(T)), null); }
+        public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest(LoadAsset(name, type), null); }
+        public Object[] LoadAllAssets() { return new List<Object>(m_Assets.Values).ToArray(); }
+        public T[] LoadAllAssets<T>() where T : Object
+        {
+            var list = new List<T>();
+            foreach (Object o in m_Assets.Values) if (o is T) list.Add((T)o);
+            return list.ToArray();
+        }
+        public Object[] LoadAllAssets(Type type)
+        {
+            var list = new List<Object>();
+            foreach (Object o in m_Assets.Values) if (type.IsInstanceOfType(o)) list.Add(o);
+            return list.ToArray();
+        }
+        public AssetBundleRequest LoadAllAssetsAsync() { Object[] all = LoadAllAssets(); return new AssetBundleRequest(all.Length > 0 ? all[0] : null, all); }
+        public string[] GetAllAssetNames()
+        {
+            var names = new List<string>();
+            foreach (string k in m_Assets.Keys) { string n = k.Substring(k.IndexOf('|') + 1).ToLowerInvariant(); if (!names.Contains(n)) names.Add(n); }
+            return names.ToArray();
+        }
+        public string[] GetAllScenePaths() { return new string[0]; }
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            if (unloadAllLoadedObjects) foreach (Object o in m_Assets.Values) if (IsAlive(o)) EngineLoop.DestroyNow(o);
+            m_Assets.Clear();
+            m_Destroyed = true;
+            s_Loaded.Remove(this);
+        }
+    }
+
+    public class AssetBundleCreateRequest : AsyncOperation
+    {
+        readonly AssetBundle m_Bundle;
+        internal AssetBundleCreateRequest(AssetBundle bundle) { m_Bundle = bundle; SetDone(); }
+        public AssetBundle assetBundle { get { return m_Bundle; } }
+    }
+
+    public class AssetBundleRequest : AsyncOperation
+    {
+        readonly Object m_Asset;
+        readonly Object[] m_All;
+        internal AssetBundleRequest(Object asset, Object[] all) { m_Asset = asset; m_All = all ?? (asset != null ? new[] { asset } : new Object[0]); SetDone(); }
+        public Object asset { get { return m_Asset; } }
+        public Object[] allAssets { get { return m_All; } }
+    }
+}
