@@ -1,0 +1,25 @@
+using Xunit;
+
+namespace Tests.Util
+{
+    // UTIL-5: AES (ECB, PKCS7) to Base64 and back.
+    public class EncryptTests
+    {
+        [Fact]
+        public void RoundTripWithTheBuiltInKey()
+        {
+            string secret = MyEncryptTool.Encrypt("婚礼方案 case-42");
+            Assert.NotEqual("婚礼方案 case-42", secret);
+            Assert.Equal("婚礼方案 case-42", MyEncryptTool.Decipher(secret));
+        }
+
+        [Fact]
+        public void WrongKeyOrBadTextGivesEmpty()
+        {
+            TestHost.Init();
+            string secret = MyEncryptTool.Encrypt("hello", "0123456789abcdef0123456789abcdef");
+            Assert.Equal(string.Empty, MyEncryptTool.Decipher(secret, "fedcba9876543210fedcba9876543210"));
+            Assert.Equal(string.Empty, MyEncryptTool.Decipher("not base64!"));
+        }
+    }
+}
