@@ -82,9 +82,10 @@ namespace UnityEngine.SceneManagement
             string n = NameForIndex(sceneBuildIndex);
             return n == null ? null : LoadSceneAsync(n, mode);
         }
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
+        public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(GetSceneByName(sceneName)); }
+        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) { return UnloadSceneAsync(GetSceneByName(NameForIndex(sceneBuildIndex))); }
+        public static AsyncOperation UnloadSceneAsync(Scene s)
         {
-            Scene s = GetSceneByName(sceneName);
             var op = new AsyncOperation();
             if (s.IsValid()) Unload(s);
             op.SetDone();

@@ -32,13 +32,13 @@ namespace UnityEngine.Video
         public bool skipOnDrop { get; set; }
         public float playbackSpeed { get; set; } = 1f;
         public Texture texture { get { return targetTexture; } }
-        public bool isPlaying { get { Tick(); return m_Playing && !m_Paused; } }
+        public bool isPlaying { get { return m_Playing && !m_Paused; } }
         public bool isPaused { get { return m_Paused; } }
-        public bool isPrepared { get { Tick(); return m_Prepared; } }
+        public bool isPrepared { get { return m_Prepared; } }
         public double length { get { return clip != null ? clip.length : 0.0; } }
         public ulong frameCount { get { return clip != null ? clip.frameCount : 0; } }
         public float frameRate { get { return clip != null ? (float)clip.frameRate : 0f; } }
-        public double time { get { Tick(); return m_Time; } set { m_Time = value; } }
+        public double time { get { return m_Time; } set { m_Time = value; } }
         public long frame { get { return (long)(time * (frameRate > 0 ? frameRate : 30f)); } set { m_Time = value / (double)(frameRate > 0 ? frameRate : 30f); } }
 
         public event EventHandler prepareCompleted, started, loopPointReached, frameReady;
@@ -65,9 +65,12 @@ namespace UnityEngine.Video
             m_Playing = false; m_Paused = false; m_Time = 0; m_Prepared = false; m_Preparing = false;
             EngineHost.FrameStarted -= OnFrame;
         }
+        public ushort audioTrackCount { get { return 1; } }
+        public void SetTargetAudioSource(ushort trackIndex, AudioSource source) { m_AudioSource = source; }
+        public AudioSource GetTargetAudioSource(ushort trackIndex) { return m_AudioSource; }
+        AudioSource m_AudioSource;
         public void StepForward() { m_Time += 1.0 / (frameRate > 0 ? frameRate : 30f); }
 
-        void Tick() { }
         void OnFrame()
         {
             if (m_Destroyed) { EngineHost.FrameStarted -= OnFrame; return; }
