@@ -10,7 +10,7 @@ namespace UnityEngine
     {
         sealed class Messages
         {
-            public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, OnApplicationQuit;
+            public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnGUI, OnDisable, OnDestroy, OnApplicationQuit;
         }
 
         static readonly List<GameObject> s_GameObjects = new List<GameObject>();
@@ -99,7 +99,7 @@ namespace UnityEngine
             m = new Messages
             {
                 Awake = FindMessage(type, "Awake"), OnEnable = FindMessage(type, "OnEnable"), Start = FindMessage(type, "Start"),
-                Update = FindMessage(type, "Update"), LateUpdate = FindMessage(type, "LateUpdate"), FixedUpdate = FindMessage(type, "FixedUpdate"),
+                Update = FindMessage(type, "Update"), LateUpdate = FindMessage(type, "LateUpdate"), FixedUpdate = FindMessage(type, "FixedUpdate"), OnGUI = FindMessage(type, "OnGUI"),
                 OnDisable = FindMessage(type, "OnDisable"), OnDestroy = FindMessage(type, "OnDestroy"), OnApplicationQuit = FindMessage(type, "OnApplicationQuit"),
             };
             s_Messages[type] = m;
@@ -444,7 +444,7 @@ namespace UnityEngine
             {
                 if (mb.m_Destroyed || !mb.m_Started || !mb.m_Enabled || !mb.m_OnEnableCalled) continue;
                 Messages m = GetMessages(mb.GetType());
-                MethodInfo mi = which == 0 ? m.FixedUpdate : which == 1 ? m.Update : m.LateUpdate;
+                MethodInfo mi = which == 0 ? m.FixedUpdate : which == 1 ? m.Update : which == 2 ? m.LateUpdate : m.OnGUI;
                 if (mi == null || !mb.m_GameObject.activeInHierarchy) continue;
                 Call(mb, mi);
             }
@@ -467,6 +467,7 @@ namespace UnityEngine
                 Invoker.Run();
                 CoroutineRunner.Resume(0);
                 RunPhase(2);
+                RunPhase(3);
                 CoroutineRunner.Resume(2);
                 ProcessDestroys();
                 Input.EndFrame();
