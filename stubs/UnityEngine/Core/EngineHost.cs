@@ -44,6 +44,9 @@ namespace UnityEngine
         }
         public static GameObject CreatePrefab(string name) { return new GameObject(name, true); }
 
+        // Names a project layer (Unity keeps them in the project settings) for LayerMask.NameToLayer/LayerToName/GetMask.
+        public static void SetLayerName(int layer, string name) { LayerMask.SetLayerName(layer, name); }
+
         public static void RunFrames(int n)
         {
             for (int i = 0; i < n; i++) EngineLoop.RunFrame();

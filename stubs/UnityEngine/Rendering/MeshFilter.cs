@@ -4,7 +4,7 @@ namespace UnityEngine
     public sealed class MeshFilter : Component
     {
         Mesh m_Mesh;
-        bool m_Instanced;
+        [System.NonSerialized] bool m_Instanced;
         public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; m_Instanced = false; } }
         public Mesh mesh
         {

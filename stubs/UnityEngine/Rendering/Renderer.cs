@@ -4,7 +4,8 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material[] m_Materials = new Material[0];
-        bool m_Instanced, m_Enabled = true, m_ReceiveShadows = true;
+        [System.NonSerialized] bool m_Instanced;
+        bool m_Enabled = true, m_ReceiveShadows = true;
         int m_LightmapIndex = -1;
         Vector4 m_LightmapScaleOffset = new Vector4(1f, 1f, 0f, 0f);
 
