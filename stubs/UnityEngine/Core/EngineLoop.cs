@@ -467,6 +467,7 @@ namespace UnityEngine
                 Invoker.Run();
                 CoroutineRunner.Resume(0);
                 RunPhase(2);
+                Canvas.SendWillRenderCanvases();
                 RunPhase(3);
                 CoroutineRunner.Resume(2);
                 ProcessDestroys();
