@@ -19,13 +19,3 @@ public interface ISegmentBase
     VertexHelper GetQuad(VertexHelper vh, Vector2 startPos, Vector2 endPos, Color color0, float lineWidth = 2);
     VertexHelper GetQuadDottedLine(VertexHelper vh, Vector2 startPos, Vector2 endPos, Color color0, float lineWidth = 2);
 }
-
-public interface IGraphicFactory
-{
-    VertexHelper DrawBaseMesh(VertexHelper vh, Rect rect);
-}
-
-public interface IGraphicLine
-{
-    VertexHelper DrawGraphicLine(VertexHelper vh, Rect rect, SegmentSettingBase settingBase);
-}

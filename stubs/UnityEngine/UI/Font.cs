@@ -23,7 +23,7 @@ namespace UnityEngine
     public sealed class Font : Object
     {
         readonly HashSet<long> m_Requested = new HashSet<long>();
-        public int fontSize = 14;
+        public int fontSize = 16;
         public int lineHeight = 16;
         public bool dynamic { get { return true; } }
 
