@@ -55,7 +55,7 @@ public class TipLableMessage : MonoBehaviour
         CharacterInfo characterInfo = new CharacterInfo();
         for (int i = 0; i < characters.Length; i++)
         {
-            bitmapFont.GetCharacterInfo(characters[i], out characterInfo, bitmapFont.fontSize);
+            bitmapFont.GetCharacterInfo(characters[i], out characterInfo, showText.fontSize);
 
             //获得字符宽度
             extents += characterInfo.advance;
