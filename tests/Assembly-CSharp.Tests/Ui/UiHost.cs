@@ -55,13 +55,15 @@ namespace Tests.Ui
             Press(true);
             Press(false);
         }
+        // Press on c, move past the drag threshold (where Unity begins the drag), then move by "by" and release.
         public static void Drag(Component c, Vector2 by)
         {
-            Vector2 from = Centre(c);
+            Vector2 from = Centre(c) + Vector2.one, start = from + by.normalized * 12f;
             MoveTo(from);
             Press(true);
-            MoveTo(from + by * 0.5f);
-            MoveTo(from + by);
+            MoveTo(start);
+            MoveTo(start + by * 0.5f);
+            MoveTo(start + by);
             Press(false);
         }
         public static void Type(string text)

@@ -46,7 +46,7 @@ public class UIEdgeDrag : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
             {
                 if (!isReverseMove)
                 {
-                    float maxX = 0;
+                    float maxX = Screen.width;
 
                     if ((worldPosition + moveOff).x > distanceToScreenEdge)
                     {
