@@ -80,7 +80,7 @@ namespace UnityEngine
         public void SetAlpha(float alpha) { m_Color.a = alpha; }
         public float GetAlpha() { return m_Color.a; }
         public void SetMesh(Mesh mesh) { m_Mesh = mesh; }
-        internal Mesh GetMesh() { return m_Mesh; }
+        public Mesh GetMesh() { return m_Mesh; }
         public void Clear() { m_Mesh = null; }
     }
 }
