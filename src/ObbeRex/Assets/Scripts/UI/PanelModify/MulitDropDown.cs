@@ -86,7 +86,7 @@ public class MulitDropDown : Selectable, IPointerUpHandler
 			GameObject closeObj = ByNameToObject("-2");
 			if (closeObj != null)
 			{
-				showText.text = closeObj.GetComponentInChildren<Text>().text;
+				showText.text = closeObj.GetComponentInChildren<Text>(true).text;
 			}
 		}
 		else if (layout == -1)
@@ -94,7 +94,7 @@ public class MulitDropDown : Selectable, IPointerUpHandler
 			GameObject openObj = ByNameToObject("-1");
 			if (openObj != null)
 			{
-				showText.text = openObj.GetComponentInChildren<Text>().text;
+				showText.text = openObj.GetComponentInChildren<Text>(true).text;
 			}
 		}
 		else
@@ -114,7 +114,7 @@ public class MulitDropDown : Selectable, IPointerUpHandler
 				if (contentNode.GetChild(i).GetComponent<Toggle>().isOn)
 				{
 					showCount ++;
-                    lebelName += contentNode.GetChild(i).GetComponentInChildren<Text>().text + "," ;
+                    lebelName += contentNode.GetChild(i).GetComponentInChildren<Text>(true).text + "," ;
 				}
 			}
 		}
@@ -201,7 +201,7 @@ public class MulitDropDown : Selectable, IPointerUpHandler
 		item.SetActive(true);
 		item.name = layoutIndex.ToString();
 		item.transform.SetParent(contentNode);
-		item.GetComponentInChildren<Text>().text = showLable;
+		item.GetComponentInChildren<Text>(true).text = showLable;
 		item.GetComponent<OpenCloseLayout>().InitData(IsOn(layoutIndex), this);
 		return item;
 	}
