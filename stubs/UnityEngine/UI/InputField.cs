@@ -26,7 +26,7 @@ namespace UnityEngine.UI
         public Graphic placeholder;
         public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        bool m_Focused;
+        bool m_Focused, m_AllSelected;
 
         public bool isFocused { get { return m_Focused; } }
         public ContentType contentType
@@ -74,7 +74,8 @@ namespace UnityEngine.UI
             }
         }
 
-        // While focused, the host's typed characters (Input.inputString) edit the text: backspace removes, Enter ends a single line.
+        // While focused, the host's typed characters (Input.inputString) edit the text: the first one replaces the text
+        // selected on focus, backspace removes, Enter ends a single line.
         protected virtual void LateUpdate()
         {
             if (!m_Focused || readOnly) return;
@@ -83,6 +84,7 @@ namespace UnityEngine.UI
             string t = m_Text;
             foreach (char c in typed)
             {
+                if (m_AllSelected && c != '\n' && c != '\r') { t = ""; m_AllSelected = false; if (c == '\b') continue; }
                 if (c == '\b') { if (t.Length > 0) t = t.Substring(0, t.Length - 1); continue; }
                 if ((c == '\n' || c == '\r') && lineType != LineType.MultiLineNewline) { text = t; DeactivateInputField(); return; }
                 if (characterLimit > 0 && t.Length >= characterLimit) continue;
@@ -120,7 +122,7 @@ namespace UnityEngine.UI
 
         protected override void OnEnable() { base.OnEnable(); UpdateLabel(); }
 
-        public void ActivateInputField() { if (IsActive() && IsInteractable() && !readOnly) m_Focused = true; }
+        public void ActivateInputField() { if (IsActive() && IsInteractable() && !readOnly && !m_Focused) { m_Focused = true; m_AllSelected = true; } }
         public void DeactivateInputField()
         {
             if (!m_Focused) return;

@@ -92,6 +92,8 @@ namespace Tests.Ui
             Assert.Equal("全部", label.text);
             Assert.True(drop.ByNameToObject("2").GetComponent<Toggle>().isOn);
             Assert.Equal(5, drop.contentNode.childCount - 1);
+            drop.InitShowData(m => masks.Add(m), names, 0);
+            Assert.Equal("无", label.text);
         }
     }
 }
