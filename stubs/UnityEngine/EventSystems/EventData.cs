@@ -11,13 +11,7 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData : AbstractEventData
     {
-        readonly EventSystem m_EventSystem;
-        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-        public GameObject selectedObject
-        {
-            get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value, this); }
-        }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
@@ -72,8 +66,5 @@ namespace UnityEngine.EventSystems
         public Vector2 screenPosition;
         // the camera of the canvas that was hit (null for a screen-space overlay canvas)
         public Camera eventCamera;
-        public bool isValid { get { return m_GameObject != null; } }
-        public void Clear() { this = new RaycastResult(); }
-        public override string ToString() { return "Name: " + m_GameObject + "\neventCamera: " + eventCamera + "\ndistance: " + distance + "\ndepth: " + depth; }
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine.EventSystems
         GameObject m_CurrentSelected;
         bool m_SelectionGuard;
         public int pixelDragThreshold = 10;
-        public bool sendNavigationEvents = true;
         PointerEventData m_Mouse;
         Vector2 m_LastMouse;
 

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Canvas, CanvasGroup, CanvasRenderer and RenderMode (Unity UI); written for this project, no Unity code.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
@@ -14,10 +12,6 @@ namespace UnityEngine
         float m_ScaleFactor = 1f;
         public Camera worldCamera;
         public int sortingOrder;
-        public bool overrideSorting;
-        public bool pixelPerfect;
-        public float planeDistance = 100f;
-        public float referencePixelsPerUnit = 100f;
 
         public RenderMode renderMode { get { return m_RenderMode; } set { m_RenderMode = value; DriveRect(); } }
         public float scaleFactor { get { return m_ScaleFactor; } set { m_ScaleFactor = value > 0f ? value : 1f; DriveRect(); } }
@@ -62,7 +56,6 @@ namespace UnityEngine
 
     public sealed class CanvasGroup : Behaviour
     {
-        public float alpha = 1f;
         public bool interactable = true;
         public bool blocksRaycasts = true;
         public bool ignoreParentGroups;
@@ -73,14 +66,11 @@ namespace UnityEngine
     {
         Color m_Color = Color.white;
         Mesh m_Mesh;
-        public bool cull;
 
         public void SetColor(Color color) { m_Color = color; }
         public Color GetColor() { return m_Color; }
         public void SetAlpha(float alpha) { m_Color.a = alpha; }
-        public float GetAlpha() { return m_Color.a; }
         public void SetMesh(Mesh mesh) { m_Mesh = mesh; }
         public Mesh GetMesh() { return m_Mesh; }
-        public void Clear() { m_Mesh = null; }
     }
 }

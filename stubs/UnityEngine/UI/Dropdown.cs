@@ -5,7 +5,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-    // Keeps its options; value is clamped to the options, shows the chosen option in captionText/captionImage and
+    // Keeps its options; value is clamped to the options, shows the chosen option in captionText and
     // fires onValueChanged when it changes. The pop-up list built from the template is not made.
     public class Dropdown : Selectable
     {
@@ -13,23 +13,15 @@ namespace UnityEngine.UI
         public class OptionData
         {
             [SerializeField] string m_Text;
-            [SerializeField] Sprite m_Image;
             public string text { get { return m_Text; } set { m_Text = value; } }
-            public Sprite image { get { return m_Image; } set { m_Image = value; } }
             public OptionData() { }
             public OptionData(string text) { m_Text = text; }
-            public OptionData(Sprite image) { m_Image = image; }
-            public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
         }
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
         [SerializeField] List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] int m_Value;
-        public RectTransform template;
         public Text captionText;
-        public Image captionImage;
-        public Text itemText;
-        public Image itemImage;
         public DropdownEvent onValueChanged = new DropdownEvent();
 
         public List<OptionData> options { get { return m_Options; } set { m_Options = value; RefreshShownValue(); } }
@@ -38,7 +30,7 @@ namespace UnityEngine.UI
             get { return m_Value; }
             set
             {
-                if (Application.isPlaying && (value == m_Value || m_Options.Count == 0)) return;
+                if (value == m_Value || m_Options.Count == 0) return;
                 m_Value = Mathf.Clamp(value, 0, m_Options.Count - 1);
                 RefreshShownValue();
                 onValueChanged.Invoke(m_Value);
@@ -51,22 +43,12 @@ namespace UnityEngine.UI
         {
             OptionData data = m_Options.Count > 0 ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)] : null;
             if (captionText != null) captionText.text = data != null && data.text != null ? data.text : "";
-            if (captionImage != null)
-            {
-                captionImage.sprite = data != null ? data.image : null;
-                captionImage.enabled = captionImage.sprite != null;
-            }
         }
 
         public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
         public void AddOptions(List<string> options)
         {
             foreach (string s in options) m_Options.Add(new OptionData(s));
-            RefreshShownValue();
-        }
-        public void AddOptions(List<Sprite> options)
-        {
-            foreach (Sprite s in options) m_Options.Add(new OptionData(s));
             RefreshShownValue();
         }
         public void ClearOptions()

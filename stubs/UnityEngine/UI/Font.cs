@@ -1,12 +1,10 @@
-// Stand-in for UnityEngine.Font, CharacterInfo, FontStyle, TextAnchor and the wrap modes (Unity engine); written for this project, no Unity code.
+// Stand-in for UnityEngine.Font, CharacterInfo, FontStyle and TextAnchor (Unity engine); written for this project, no Unity code.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
     public enum TextAnchor { UpperLeft = 0, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum HorizontalWrapMode { Wrap = 0, Overflow = 1 }
-    public enum VerticalWrapMode { Truncate = 0, Overflow = 1 }
 
     public struct CharacterInfo
     {
@@ -14,8 +12,6 @@ namespace UnityEngine
         public int size;
         public FontStyle style;
         public int advance;
-        public int glyphWidth;
-        public int glyphHeight;
     }
 
     // A dynamic font with fixed metrics: a wide (CJK) character advances by the size, any other by half the size
@@ -24,8 +20,6 @@ namespace UnityEngine
     {
         readonly HashSet<long> m_Requested = new HashSet<long>();
         public int fontSize = 16;
-        public int lineHeight = 16;
-        public bool dynamic { get { return true; } }
 
         public Font() { }
         public Font(string name) { this.name = name; }
@@ -40,7 +34,6 @@ namespace UnityEngine
             if (characters == null) return;
             foreach (char c in characters) m_Requested.Add(Key(c, SizeOf(size), style));
         }
-        public bool HasCharacter(char c) { return true; }
 
         public bool GetCharacterInfo(char ch, out CharacterInfo info) { return GetCharacterInfo(ch, out info, 0, FontStyle.Normal); }
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) { return GetCharacterInfo(ch, out info, size, FontStyle.Normal); }
@@ -53,8 +46,6 @@ namespace UnityEngine
             info.size = size;
             info.style = style;
             info.advance = Advance(ch, s);
-            info.glyphWidth = info.advance;
-            info.glyphHeight = s;
             return true;
         }
 

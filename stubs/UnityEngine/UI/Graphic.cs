@@ -11,28 +11,17 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] protected Color m_Color = Color.white;
-        [SerializeField] protected Material m_Material;
         bool m_RaycastTarget = true;
-        static Material s_DefaultMaterial;
 
         public virtual Color color { get { return m_Color; } set { if (m_Color == value) return; m_Color = value; SetVerticesDirty(); } }
         public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
         public CanvasRenderer canvasRenderer { get { CanvasRenderer r = GetComponent<CanvasRenderer>(); return r != null ? r : gameObject.AddComponent<CanvasRenderer>(); } }
-        public virtual Material defaultMaterial { get { if (s_DefaultMaterial == null) s_DefaultMaterial = new Material(Shader.Find("UI/Default")); return s_DefaultMaterial; } }
-        public virtual Material material { get { return m_Material != null ? m_Material : defaultMaterial; } set { m_Material = value; SetMaterialDirty(); } }
-        public virtual Texture mainTexture { get { return null; } }
-        public int depth { get { return -1; } }
 
-        protected override void OnEnable() { base.OnEnable(); SetAllDirty(); }
+        protected override void OnEnable() { base.OnEnable(); SetVerticesDirty(); }
         protected override void OnDisable() { CanvasUpdateRegistry.Unregister(this); base.OnDisable(); }
 
-        public virtual void SetAllDirty() { SetLayoutDirty(); SetVerticesDirty(); SetMaterialDirty(); }
-        public virtual void SetLayoutDirty() { }
         public virtual void SetVerticesDirty() { CanvasUpdateRegistry.Register(this); }
-        public virtual void SetMaterialDirty() { }
-        public virtual void SetNativeSize() { }
 
         public virtual void Rebuild()
         {
@@ -74,7 +63,6 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable = true;
     }
 
     // Rebuilds the graphics that were made dirty.
@@ -105,19 +93,7 @@ namespace UnityEngine.UI
         readonly List<Vector4> m_Tangents = new List<Vector4>();
         readonly List<int> m_Indices = new List<int>();
 
-        public VertexHelper() { }
-        public VertexHelper(Mesh m)
-        {
-            m_Positions.AddRange(m.vertices);
-            m_Colors.AddRange(m.colors32);
-            m_Uv0.AddRange(m.uv);
-            m_Normals.AddRange(m.normals);
-            m_Tangents.AddRange(m.tangents);
-            m_Indices.AddRange(m.triangles);
-        }
-
         public int currentVertCount { get { return m_Positions.Count; } }
-        public int currentIndexCount { get { return m_Indices.Count; } }
 
         public void Clear()
         {
@@ -148,23 +124,6 @@ namespace UnityEngine.UI
             for (int i = 0; i < 4; i++) AddVert(verts[i]);
             AddTriangle(start, start + 1, start + 2);
             AddTriangle(start + 2, start + 3, start);
-        }
-
-        public void PopulateUIVertex(ref UIVertex vertex, int i)
-        {
-            vertex.position = m_Positions[i];
-            vertex.color = m_Colors[i];
-            vertex.uv0 = m_Uv0[i];
-            vertex.normal = m_Normals[i];
-            vertex.tangent = m_Tangents[i];
-        }
-        public void SetUIVertex(UIVertex vertex, int i)
-        {
-            m_Positions[i] = vertex.position;
-            m_Colors[i] = vertex.color;
-            m_Uv0[i] = vertex.uv0;
-            m_Normals[i] = vertex.normal;
-            m_Tangents[i] = vertex.tangent;
         }
 
         public void FillMesh(Mesh mesh)

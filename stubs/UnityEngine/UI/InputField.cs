@@ -21,14 +21,11 @@ namespace UnityEngine.UI
         public CharacterValidation characterValidation = CharacterValidation.None;
         public LineType lineType = LineType.SingleLine;
         public int characterLimit;
-        public bool readOnly;
         public Text textComponent;
-        public Graphic placeholder;
         public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         bool m_Focused, m_AllSelected;
 
-        public bool isFocused { get { return m_Focused; } }
         public ContentType contentType
         {
             get { return m_ContentType; }
@@ -78,7 +75,7 @@ namespace UnityEngine.UI
         // selected on focus, backspace removes, Enter ends a single line.
         protected virtual void LateUpdate()
         {
-            if (!m_Focused || readOnly) return;
+            if (!m_Focused) return;
             string typed = Input.inputString;
             if (string.IsNullOrEmpty(typed)) return;
             string t = m_Text;
@@ -116,13 +113,12 @@ namespace UnityEngine.UI
 
         void UpdateLabel()
         {
-            if (textComponent != null) textComponent.text = m_ContentType == ContentType.Password ? new string('*', m_Text.Length) : m_Text;
-            if (placeholder != null) placeholder.enabled = string.IsNullOrEmpty(m_Text);
+            if (textComponent != null) textComponent.text = m_Text;
         }
 
         protected override void OnEnable() { base.OnEnable(); UpdateLabel(); }
 
-        public void ActivateInputField() { if (IsActive() && IsInteractable() && !readOnly && !m_Focused) { m_Focused = true; m_AllSelected = true; } }
+        public void ActivateInputField() { if (IsActive() && IsInteractable() && !m_Focused) { m_Focused = true; m_AllSelected = true; } }
         public void DeactivateInputField()
         {
             if (!m_Focused) return;

@@ -5,13 +5,12 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    // Keeps its content and viewport; dragging moves the content along the allowed axes and fires onValueChanged.
+    // Keeps its content; dragging moves the content along the allowed axes and fires onValueChanged.
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         public RectTransform content;
-        public RectTransform viewport;
         public bool horizontal = true;
         public bool vertical = true;
         public float scrollSensitivity = 1f;

@@ -34,19 +34,16 @@ namespace UnityEngine.UI
     // Tracks pointer inside/down and selection, and tints its target graphic's CanvasRenderer with the colour of its state.
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
-        public enum Transition { None = 0, ColorTint = 1, SpriteSwap = 2, Animation = 3 }
         protected enum SelectionState { Normal = 0, Highlighted = 1, Pressed = 2, Disabled = 3 }
 
         [SerializeField] ColorBlock m_Colors = ColorBlock.defaultColorBlock;
         [SerializeField] bool m_Interactable = true;
         [SerializeField] Graphic m_TargetGraphic;
-        public Transition transition = Transition.ColorTint;
         bool m_PointerInside, m_PointerDown, m_HasSelection;
 
         public ColorBlock colors { get { return m_Colors; } set { m_Colors = value; OnSetProperty(); } }
         public bool interactable { get { return m_Interactable; } set { if (m_Interactable == value) return; m_Interactable = value; OnSetProperty(); } }
         public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; OnSetProperty(); } }
-        public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
 
         protected override void Awake() { if (m_TargetGraphic == null) m_TargetGraphic = GetComponent<Graphic>(); }
         protected override void OnEnable() { base.OnEnable(); DoStateTransition(currentSelectionState, true); }
@@ -76,14 +73,12 @@ namespace UnityEngine.UI
                 return SelectionState.Normal;
             }
         }
-        protected bool IsPressed() { return IsActive() && m_PointerDown; }
-        protected bool IsHighlighted() { return IsActive() && (m_PointerInside || m_HasSelection); }
 
         void OnSetProperty() { DoStateTransition(currentSelectionState, false); }
 
         protected virtual void DoStateTransition(SelectionState state, bool instant)
         {
-            if (transition != Transition.ColorTint || m_TargetGraphic == null || m_GameObject == null) return;
+            if (m_TargetGraphic == null || m_GameObject == null) return;
             Color tint = state == SelectionState.Disabled ? m_Colors.disabledColor : state == SelectionState.Pressed ? m_Colors.pressedColor
                 : state == SelectionState.Highlighted ? m_Colors.highlightedColor : m_Colors.normalColor;
             m_TargetGraphic.CrossFadeColor(tint * m_Colors.colorMultiplier, instant ? 0f : m_Colors.fadeDuration, true, true);

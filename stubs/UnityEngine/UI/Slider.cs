@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
     // value is clamped to [minValue, maxValue] (rounded with wholeNumbers) and fires onValueChanged when it changes;
-    // a press or drag sets it from the pointer's place along the slider's own rect; fill and handle follow by anchors.
+    // a press or drag sets it from the pointer's place along the slider's own rect.
     public class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler
     {
         public enum Direction { LeftToRight = 0, RightToLeft = 1, BottomToTop = 2, TopToBottom = 3 }
@@ -15,8 +15,6 @@ namespace UnityEngine.UI
         [SerializeField] float m_MinValue = 0f, m_MaxValue = 1f, m_Value;
         [SerializeField] bool m_WholeNumbers;
         public Direction direction = Direction.LeftToRight;
-        public RectTransform fillRect;
-        public RectTransform handleRect;
         public SliderEvent onValueChanged = new SliderEvent();
 
         public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value, true); } }
@@ -43,29 +41,11 @@ namespace UnityEngine.UI
             float v = ClampValue(input);
             if (m_Value == v) return;
             m_Value = v;
-            UpdateVisuals();
             if (sendCallback) onValueChanged.Invoke(v);
         }
 
         int Axis { get { return direction == Direction.LeftToRight || direction == Direction.RightToLeft ? 0 : 1; } }
         bool Reversed { get { return direction == Direction.RightToLeft || direction == Direction.TopToBottom; } }
-
-        void UpdateVisuals()
-        {
-            float n = normalizedValue;
-            if (fillRect != null)
-            {
-                Vector2 amin = Vector2.zero, amax = Vector2.one;
-                if (Reversed) amin[Axis] = 1f - n; else amax[Axis] = n;
-                fillRect.anchorMin = amin; fillRect.anchorMax = amax;
-            }
-            if (handleRect != null)
-            {
-                Vector2 amin = Vector2.zero, amax = Vector2.one;
-                amin[Axis] = amax[Axis] = Reversed ? 1f - n : n;
-                handleRect.anchorMin = amin; handleRect.anchorMax = amax;
-            }
-        }
 
         void UpdateDrag(PointerEventData eventData, Camera cam)
         {
@@ -89,34 +69,23 @@ namespace UnityEngine.UI
         public virtual void OnInitializePotentialDrag(PointerEventData eventData) { eventData.useDragThreshold = false; }
     }
 
-    // value is kept in [0, 1] (in numberOfSteps steps when more than 1) and fires onValueChanged when it changes.
+    // value is kept in [0, 1] and fires onValueChanged when it changes.
     public class Scrollbar : Selectable
     {
-        public enum Direction { LeftToRight = 0, RightToLeft = 1, BottomToTop = 2, TopToBottom = 3 }
         [Serializable] public class ScrollEvent : UnityEvent<float> { }
 
         [SerializeField] float m_Value;
-        [SerializeField] float m_Size = 0.2f;
-        public int numberOfSteps;
-        public Direction direction = Direction.LeftToRight;
-        public RectTransform handleRect;
         public ScrollEvent onValueChanged = new ScrollEvent();
 
-        public float size { get { return m_Size; } set { m_Size = Mathf.Clamp01(value); } }
         public float value
         {
-            get
-            {
-                float v = m_Value;
-                if (numberOfSteps > 1) v = Mathf.Round(v * (numberOfSteps - 1)) / (numberOfSteps - 1);
-                return v;
-            }
+            get { return m_Value; }
             set
             {
                 float v = Mathf.Clamp01(value);
                 if (m_Value == v) return;
                 m_Value = v;
-                onValueChanged.Invoke(this.value);
+                onValueChanged.Invoke(v);
             }
         }
     }

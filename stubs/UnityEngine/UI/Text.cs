@@ -2,7 +2,7 @@
 namespace UnityEngine.UI
 {
     // Keeps the text and its settings; a new Text has the built-in font (as Unity's menu gives it). The preferred
-    // size comes from the font's advances (widest line) and lines of fontSize * lineSpacing. Draws no glyphs.
+    // width comes from the font's advances (widest line). Draws no glyphs.
     public class Text : MaskableGraphic
     {
         [SerializeField] protected string m_Text = string.Empty;
@@ -10,11 +10,6 @@ namespace UnityEngine.UI
         [SerializeField] int m_FontSize = 14;
         [SerializeField] FontStyle m_FontStyle = FontStyle.Normal;
         [SerializeField] TextAnchor m_Alignment = TextAnchor.UpperLeft;
-        public bool supportRichText = true;
-        public bool resizeTextForBestFit;
-        public float lineSpacing = 1f;
-        public HorizontalWrapMode horizontalOverflow = HorizontalWrapMode.Wrap;
-        public VerticalWrapMode verticalOverflow = VerticalWrapMode.Truncate;
 
         public virtual string text
         {
@@ -22,12 +17,12 @@ namespace UnityEngine.UI
             set
             {
                 if (string.IsNullOrEmpty(value)) { if (string.IsNullOrEmpty(m_Text)) return; m_Text = ""; SetVerticesDirty(); }
-                else if (m_Text != value) { m_Text = value; SetVerticesDirty(); SetLayoutDirty(); }
+                else if (m_Text != value) { m_Text = value; SetVerticesDirty(); }
             }
         }
-        public Font font { get { return m_Font; } set { if (m_Font == value) return; m_Font = value; SetAllDirty(); } }
-        public int fontSize { get { return m_FontSize; } set { if (m_FontSize == value) return; m_FontSize = value; SetAllDirty(); } }
-        public FontStyle fontStyle { get { return m_FontStyle; } set { if (m_FontStyle == value) return; m_FontStyle = value; SetAllDirty(); } }
+        public Font font { get { return m_Font; } set { if (m_Font == value) return; m_Font = value; SetVerticesDirty(); } }
+        public int fontSize { get { return m_FontSize; } set { if (m_FontSize == value) return; m_FontSize = value; SetVerticesDirty(); } }
+        public FontStyle fontStyle { get { return m_FontStyle; } set { if (m_FontStyle == value) return; m_FontStyle = value; SetVerticesDirty(); } }
         public TextAnchor alignment { get { return m_Alignment; } set { if (m_Alignment == value) return; m_Alignment = value; SetVerticesDirty(); } }
 
         public virtual float preferredWidth
@@ -42,15 +37,6 @@ namespace UnityEngine.UI
                     if (line > best) best = line;
                 }
                 return best;
-            }
-        }
-        public virtual float preferredHeight
-        {
-            get
-            {
-                int lines = 1;
-                foreach (char c in m_Text ?? "") if (c == '\n') lines++;
-                return lines * m_FontSize * lineSpacing;
             }
         }
 

@@ -10,10 +10,8 @@ namespace UnityEngine.UI
     // and the last one on stays on unless the group allows switching off. The check graphic shows isOn by its alpha.
     public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
     {
-        public enum ToggleTransition { None = 0, Fade = 1 }
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
-        public ToggleTransition toggleTransition = ToggleTransition.Fade;
         public Graphic graphic;
         [SerializeField] ToggleGroup m_Group;
         [SerializeField] bool m_IsOn;
@@ -55,7 +53,7 @@ namespace UnityEngine.UI
                     m_Group.NotifyToggleOn(this);
                 }
             }
-            PlayEffect(toggleTransition == ToggleTransition.None);
+            PlayEffect(false);
             if (sendCallback) onValueChanged.Invoke(m_IsOn);
         }
 
@@ -105,19 +103,6 @@ namespace UnityEngine.UI
         {
             foreach (Toggle t in m_Toggles) if (t.isOn) return true;
             return false;
-        }
-        public IEnumerable<Toggle> ActiveToggles()
-        {
-            var on = new List<Toggle>();
-            foreach (Toggle t in m_Toggles) if (t.isOn) on.Add(t);
-            return on;
-        }
-        public void SetAllTogglesOff()
-        {
-            bool old = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            for (int i = 0; i < m_Toggles.Count; i++) m_Toggles[i].isOn = false;
-            m_AllowSwitchOff = old;
         }
     }
 }
