@@ -468,6 +468,7 @@ namespace UnityEngine
                 CoroutineRunner.Resume(0);
                 RunPhase(2);
                 Canvas.SendWillRenderCanvases();
+                SendVisibility();
                 RunPhase(3);
                 CoroutineRunner.Resume(2);
                 ProcessDestroys();
@@ -475,6 +476,20 @@ namespace UnityEngine
                 Compact();
             }
             finally { s_InFrame = false; }
+        }
+        // OnBecameVisible/OnBecameInvisible to the scripts beside a renderer when Renderer.isVisible changes (nothing is
+        // culled: a renderer is seen while enabled and active); sent after LateUpdate, where Unity culls.
+        static void SendVisibility()
+        {
+            foreach (GameObject go in SceneObjects())
+                foreach (Component c in go.m_Components.ToArray())
+                {
+                    Renderer r = c as Renderer;
+                    if (r == null || r.m_Destroyed || r.m_Seen == r.isVisible) continue;
+                    r.m_Seen = !r.m_Seen;
+                    foreach (MonoBehaviour mb in BehavioursOf(go))
+                        if (mb.m_Awoken) Call(mb, FindNamed(mb.GetType(), r.m_Seen ? "OnBecameVisible" : "OnBecameInvisible", false));
+                }
         }
         internal static void ApplicationQuit()
         {

@@ -5,6 +5,7 @@ namespace UnityEngine
     {
         Material[] m_Materials = new Material[0];
         [System.NonSerialized] bool m_Instanced;
+        [System.NonSerialized] internal bool m_Seen;
         bool m_Enabled = true, m_ReceiveShadows = true;
         int m_LightmapIndex = -1;
         Vector4 m_LightmapScaleOffset = new Vector4(1f, 1f, 0f, 0f);
