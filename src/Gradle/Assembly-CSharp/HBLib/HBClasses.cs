@@ -1,0 +1,4 @@
+// HBClasses：项目的命名空间，只被 using 引用（BottomFuctionShowAndHide 等），其中没有类型
+namespace HBClasses
+{
+}
