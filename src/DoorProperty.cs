@@ -96,6 +96,7 @@ public class DoorProperty : MonoBehaviour
                             }
 
                         }
+                        scale = doorProperty.openDoorObj.transform.localScale;
                         switch (doorProperty.openDoorType)
                         {
                             case OpenDoorType.Close:

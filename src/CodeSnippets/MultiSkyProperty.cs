@@ -495,14 +495,14 @@ public class MultiSkyProperty : MonoBehaviour
                 fill_tran_0.transform.SetParent(styleObj.transform);
                 var orgsize = new Vector2(fill_tran_0.transform.localScale.x, fill_tran_0.transform.localScale.z);
                 fill_tran_0.transform.localScale = new Vector3(open_len, 1, fixSpace + space_off);
-                ChangeFillMaterialTexture(fill_tran_0.transform, orgsize, new Vector3(open_len, 1, fixSpace + space_off));
+                ChangeFillMaterialTexture(fill_tran_0.transform, orgsize, new Vector2(open_len, fixSpace + space_off));
                 fill_tran_0.transform.localPosition = new Vector3(-(open_len + fixSpace) * 0.5f, 0, 0);
 
                 GameObject fill_tran_1 = GameObject.Instantiate(fill);
                 fill_tran_1.transform.SetParent(styleObj.transform);
                 var orgsize2 = new Vector2(fill_tran_1.transform.localScale.x, fill_tran_1.transform.localScale.z);
                 fill_tran_1.transform.localScale = new Vector3(open_len, 1, fixSpace + space_off);
-                ChangeFillMaterialTexture(fill_tran_1.transform, orgsize2, new Vector3(open_len, 1, fixSpace + space_off));
+                ChangeFillMaterialTexture(fill_tran_1.transform, orgsize2, new Vector2(open_len, fixSpace + space_off));
                 fill_tran_1.transform.localPosition = new Vector3((open_len + fixSpace) * 0.5f, 0, 0);
 
                 return styleObj.transform;

@@ -197,6 +197,7 @@ public class LayoutDecProperty : MonoBehaviour
                                     if (partNum > 0f)
                                     {
                                         GameObject changeObj = GameObject.Instantiate(layoutStruct.ChangeObj, property.transform);
+                                        changeObj.SetActive(true);
                                         Vector3 orignScale = changeObj.transform.localScale;
                                         changeObj.transform.localScale = new Vector3(partNum, 1f, 1f);
                                         SetMaterialTexture(changeObj.transform, orignScale, new Vector3(partNum, 1f, 1f), IsEditor);
@@ -221,6 +222,7 @@ public class LayoutDecProperty : MonoBehaviour
                                 if (partNum > 0f)
                                 {
                                     GameObject changeObj = GameObject.Instantiate(layoutStruct.ChangeObj, property.transform);
+                                    changeObj.SetActive(true);
                                     Vector3 orignScale = changeObj.transform.localScale;
                                     changeObj.transform.localScale = new Vector3(partNum, 1f, 1f);
                                     SetMaterialTexture(changeObj.transform, orignScale, new Vector3(partNum, 1f, 1f), IsEditor);
@@ -301,8 +303,8 @@ public class LayoutDecProperty : MonoBehaviour
                                 if (useNum > 0f)
                                 {
                                     Vector3 orignScale = layoutStruct.fillObj.transform.localScale;
-                                    layoutStruct.fillObj.transform.localScale = new Vector3(useNum, 1f, 1f);
-                                    SetMaterialTexture(layoutStruct.fillObj.transform, orignScale, new Vector3(useNum, 1f, 1f), IsEditor);
+                                    layoutStruct.fillObj.transform.localScale = new Vector3(MiddleWith, 1f, 1f);
+                                    SetMaterialTexture(layoutStruct.fillObj.transform, orignScale, new Vector3(MiddleWith, 1f, 1f), IsEditor);
                                     layoutStruct.fillObj.transform.localPosition = new Vector3(0f, 0f, 0f);
                                 }
                                 else
@@ -873,6 +875,7 @@ public class LayoutDecProperty : MonoBehaviour
                                     if (partNum > 0f)
                                     {
                                         GameObject changeObj = GameObject.Instantiate(layoutStruct.ChangeObj, property.transform);
+                                        changeObj.SetActive(true);
                                         Vector3 orignScale = changeObj.transform.localScale;
                                         changeObj.transform.localScale = new Vector3(1f, partNum, 1f);
                                         SetMaterialTexture(changeObj.transform, orignScale, new Vector3(1f, partNum, 1f), IsEditor);
@@ -897,6 +900,7 @@ public class LayoutDecProperty : MonoBehaviour
                                 if (partNum > 0f)
                                 {
                                     GameObject changeObj = GameObject.Instantiate(layoutStruct.ChangeObj, property.transform);
+                                    changeObj.SetActive(true);
                                     Vector3 orignScale = changeObj.transform.localScale;
                                     changeObj.transform.localScale = new Vector3(1f, partNum, 1f);
                                     SetMaterialTexture(changeObj.transform, orignScale, new Vector3(1f, partNum, 1f), IsEditor);
@@ -976,8 +980,8 @@ public class LayoutDecProperty : MonoBehaviour
                                 if (useNum > 0f)
                                 {
                                     Vector3 orignScale = layoutStruct.fillObj.transform.localScale;
-                                    layoutStruct.fillObj.transform.localScale = new Vector3(1f, useNum, 1f);
-                                    SetMaterialTexture(layoutStruct.fillObj.transform, orignScale, new Vector3(1f, useNum, 1f), IsEditor);
+                                    layoutStruct.fillObj.transform.localScale = new Vector3(1f, MiddleWith, 1f);
+                                    SetMaterialTexture(layoutStruct.fillObj.transform, orignScale, new Vector3(1f, MiddleWith, 1f), IsEditor);
                                     layoutStruct.fillObj.transform.localPosition = new Vector3(0f, 0f, 0f);
                                 }
                                 else
