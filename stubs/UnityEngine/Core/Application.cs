@@ -14,6 +14,8 @@ namespace UnityEngine
             s_DataPath = (dataPath ?? "").Replace('\\', '/').TrimEnd('/');
             s_PersistentDataPath = (persistentDataPath ?? "").Replace('\\', '/').TrimEnd('/');
             s_StreamingAssetsPath = (streamingAssetsPath ?? "").Replace('\\', '/').TrimEnd('/');
+            // Unity's persistent data folder always exists
+            if (s_PersistentDataPath.Length > 0) System.IO.Directory.CreateDirectory(s_PersistentDataPath);
             s_TemporaryCachePath = s_PersistentDataPath.Length > 0 ? s_PersistentDataPath + "/Temp" : System.IO.Path.GetTempPath().TrimEnd('/');
         }
 

@@ -6,7 +6,7 @@ namespace UnityEngine
     public static class EngineHost
     {
         static bool s_QuitRequested;
-        static EngineHost() { Platform = RuntimePlatform.WindowsPlayer; }
+        static EngineHost() { Platform = RuntimePlatform.WindowsPlayer; Networking.HostMap.Install(); }
 
         // Raised at the start of every frame, after Time advanced (for other parts of the stand-in, e.g. networking).
         public static event Action FrameStarted;
@@ -23,6 +23,10 @@ namespace UnityEngine
             PlayerPrefs.Reload();
             s_QuitRequested = false;
         }
+
+        // Networking's host map, like a hosts file: requests to `host` go to `hostAndPort` on this machine (https as plain
+        // http, the Host header kept); null removes it. Hosts neither mapped nor loopback are not reached (see Networking/HostMap.cs).
+        public static void MapHost(string host, string hostAndPort) { Networking.HostMap.Map(host, hostAndPort); }
 
         public static void RegisterScene(string name, Action setup) { SceneManagement.SceneManager.Register(name, setup); }
         public static void RegisterResource(string path, Object asset) { Resources.Register(path, asset); }

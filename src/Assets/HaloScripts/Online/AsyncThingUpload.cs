@@ -82,7 +82,7 @@ public class AsyncThingUpload
         asset_file = string.Empty;
         painting_file = string.Empty;
 
-        if (data.type == PDThingType.Simple)
+        if (data.type == PDThingType.ThingSimple)
         {
             if (data.name.Length < 1 || data.category_id < 1 || string.IsNullOrEmpty(data.raw_id))
             {
@@ -147,7 +147,7 @@ public class AsyncThingUpload
             {
                 yield return PostThingGroup(data);
             }
-            else if (data.type == PDThingType.Simple)
+            else if (data.type == PDThingType.ThingSimple)
             {
                 yield return PostThingSimple(data);
             }

@@ -337,7 +337,7 @@ public class testDownloadScene : MonoBehaviour
 		{
 			testUrl += "WeddingHall/WH_" + id + "_";
 		}
-		else if (type == RDThingType.NoType)
+		else if (type == RDThingType.Common)
 		{
 			testUrl += "Common/Common_" + id + "_";
 		}
