@@ -53,6 +53,7 @@ namespace UnityEngine
             clip.name = Placeholders.AssetName(url);
             return clip;
         }
+        public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType) { return GetAudioClip(); }
 
         public void Dispose() { m_Request.Dispose(); }
     }

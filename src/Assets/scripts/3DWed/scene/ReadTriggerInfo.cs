@@ -202,6 +202,7 @@ public class ReadTriggerInfo : MonoBehaviour {
         for (int i = 0; i < triggerTransInfoList.Count; i++)
         {
             TriggerTransInfo triggerInfo = triggerTransInfoList[i];
+            scaleY = 1;
             GameObject triggerObject = new GameObject();
             triggerObject.transform.SetParent(triggerRoot.transform);
 
@@ -250,7 +251,7 @@ public class ReadTriggerInfo : MonoBehaviour {
                     hallCollider.isTrigger = true;
                     break;
             }
-            audioUrl.Add(triggerObject.name, triggerInfo.audioPath);
+            audioUrl[triggerObject.name] = triggerInfo.audioPath;
             triggerObject.transform.position = triggerInfo.pos;
             triggerObject.transform.rotation = Quaternion.identity;
             triggerObject.transform.localScale = new Vector3(triggerInfo.scale.x, scaleY, triggerInfo.scale.z);

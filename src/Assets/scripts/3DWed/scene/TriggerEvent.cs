@@ -98,7 +98,7 @@ public class TriggerEvent : MonoBehaviour {
     {
         if (ReadTriggerInfo.audioUrl == null ||ReadTriggerInfo.audioUrl.Count <=0)
         {
-            yield return null;
+            yield break;
         }
 
         string url = netWorkPath + name.ToLower();
