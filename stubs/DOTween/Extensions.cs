@@ -37,6 +37,24 @@ namespace DG.Tweening
             return t;
         }
 
+        // path tweens only (DOPath); other tweens are returned unchanged
+        public static Tweener SetOptions(this Tweener t, bool closePath)
+        {
+            PathTweener path = t as PathTweener;
+            if (path != null && !path.m_Started) path.m_ClosePath = closePath;
+            return t;
+        }
+        public static Tweener SetLookAt(this Tweener t, Vector3 lookAtPosition)
+        {
+            PathTweener path = t as PathTweener;
+            if (path != null)
+            {
+                path.m_HasLookAt = true;
+                path.m_LookAt = lookAtPosition;
+            }
+            return t;
+        }
+
         public static Sequence Append(this Sequence s, Tween t)
         {
             if (Usable(s) && !s.m_Started) s.Add(0f, t, true);

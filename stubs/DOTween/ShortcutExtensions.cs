@@ -46,6 +46,12 @@ namespace DG.Tweening
             return t;
         }
 
+        // the path starts at the transform's world position and passes the waypoints (world positions)
+        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType)
+        {
+            return TweenManager.Add(new PathTweener(target, path, duration));
+        }
+
         static Tweener Rotate(Transform target, DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
         {
             Tweener t = TweenManager.Add(new TweenerCore<Vector3>(getter, setter, endValue, duration, Vector3.LerpUnclamped, (a, b) => a + b,
