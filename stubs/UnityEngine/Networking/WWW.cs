@@ -47,9 +47,11 @@ namespace UnityEngine
                 return t;
             }
         }
-        public AudioClip GetAudioClip()
+        // a blank clip named after the file (audio is not decoded)
+        public AudioClip GetAudioClip() { return GetAudioClip(true, false, AudioType.UNKNOWN); }
+        public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType)
         {
-            AudioClip clip = AudioClip.Create(Placeholders.AssetName(url), 0, 1, 44100, false);
+            AudioClip clip = AudioClip.Create(Placeholders.AssetName(url), 0, 1, 44100, stream);
             clip.name = Placeholders.AssetName(url);
             return clip;
         }
