@@ -141,7 +141,7 @@ namespace Tests.Online
             Assert.Equal("请输入11位手机号", m_Upload.GetErrorInfo());
         }
 
-        // SAVE-11 and SAVE-12: an exception report with the uploaded log; a password reset in three steps.
+        // SAVE-11 and SAVE-12: an exception report with the uploaded log; a password reset in three steps; a new upload token.
         [Fact]
         public void ReportsExceptionAndResetsPassword()
         {
@@ -162,6 +162,11 @@ namespace Tests.Online
             Co.Run(m_Upload.FogetPsw(3, "13700000000", code, "new", "new"));
             Assert.True(m_Upload.IsDone() && !m_Upload.IsFailed());
             Assert.Contains("\"new\"", File.ReadAllText(m_Server.Store + "/users/2.json"));
+
+            MySettings.uptoken = string.Empty;
+            Co.Run(RequestData.RequestUpToken());
+            Assert.StartsWith("up", MySettings.uptoken);
+            Assert.Equal(MySettings.uptoken, PlayerPrefs.GetString("uptoken"));
         }
     }
 }
