@@ -21,14 +21,11 @@ namespace UnityEngine.UI
         public CharacterValidation characterValidation = CharacterValidation.None;
         public LineType lineType = LineType.SingleLine;
         public int characterLimit;
-        public bool readOnly;
         public Text textComponent;
-        public Graphic placeholder;
         public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        bool m_Focused;
+        bool m_Focused, m_AllSelected;
 
-        public bool isFocused { get { return m_Focused; } }
         public ContentType contentType
         {
             get { return m_ContentType; }
@@ -74,15 +71,17 @@ namespace UnityEngine.UI
             }
         }
 
-        // While focused, the host's typed characters (Input.inputString) edit the text: backspace removes, Enter ends a single line.
+        // While focused, the host's typed characters (Input.inputString) edit the text: the first one replaces the text
+        // selected on focus, backspace removes, Enter ends a single line.
         protected virtual void LateUpdate()
         {
-            if (!m_Focused || readOnly) return;
+            if (!m_Focused) return;
             string typed = Input.inputString;
             if (string.IsNullOrEmpty(typed)) return;
             string t = m_Text;
             foreach (char c in typed)
             {
+                if (m_AllSelected && c != '\n' && c != '\r') { t = ""; m_AllSelected = false; if (c == '\b') continue; }
                 if (c == '\b') { if (t.Length > 0) t = t.Substring(0, t.Length - 1); continue; }
                 if ((c == '\n' || c == '\r') && lineType != LineType.MultiLineNewline) { text = t; DeactivateInputField(); return; }
                 if (characterLimit > 0 && t.Length >= characterLimit) continue;
@@ -114,13 +113,12 @@ namespace UnityEngine.UI
 
         void UpdateLabel()
         {
-            if (textComponent != null) textComponent.text = m_ContentType == ContentType.Password ? new string('*', m_Text.Length) : m_Text;
-            if (placeholder != null) placeholder.enabled = string.IsNullOrEmpty(m_Text);
+            if (textComponent != null) textComponent.text = m_Text;
         }
 
         protected override void OnEnable() { base.OnEnable(); UpdateLabel(); }
 
-        public void ActivateInputField() { if (IsActive() && IsInteractable() && !readOnly) m_Focused = true; }
+        public void ActivateInputField() { if (IsActive() && IsInteractable() && !m_Focused) { m_Focused = true; m_AllSelected = true; } }
         public void DeactivateInputField()
         {
             if (!m_Focused) return;
