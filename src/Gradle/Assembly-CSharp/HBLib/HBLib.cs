@@ -2,3 +2,8 @@
 namespace HBLib
 {
 }
+
+// HBLib.Utils：只被 ShowObjectLayer 用 using 引用，其中没有类型
+namespace HBLib.Utils
+{
+}
