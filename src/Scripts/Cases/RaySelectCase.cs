@@ -38,7 +38,7 @@ public class RaySelectCase : MonoBehaviour
                 line.enabled = true;
             }
 			line.SetPosition (0, attachPoint.position);
-			line.SetPosition (1, attachPoint.forward*1000);
+			line.SetPosition (1, attachPoint.position + attachPoint.forward*1000);
 
 			Ray ray = new Ray(attachPoint.position, attachPoint.forward);//以控制器3d模型的方向发射出一条射线
             if (Physics.Raycast(ray, out hitInfo, 1000f))
