@@ -77,7 +77,7 @@ public class SceneObject : MonoBehaviour
 		}
 	}
 
-	public IEnumerator LoadFromFile(string filePath, string lmd_filePath)
+	public IEnumerator LoadFromFile(string filePath, string lmd_filePath = null)
     {
 		if (InitialLightmap == null)
 		{

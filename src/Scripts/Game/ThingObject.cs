@@ -47,7 +47,7 @@ public class ThingObject : MonoBehaviour
         m_CategoryId = categoryId;
         m_ObjectType = type;
 
-        if (type == ThingObjectType.RawThing)
+        if (type == ThingObjectType.ThingRaw)
         {
             m_RawId = id;
             m_RawName = name;
@@ -59,7 +59,7 @@ public class ThingObject : MonoBehaviour
             InitLight();
         }
 
-        if (type == ThingObjectType.RawThing || type == ThingObjectType.Thing)
+        if (type == ThingObjectType.ThingRaw || type == ThingObjectType.Thing)
         {
             BeamLightManage beamLight = gameObject.GetComponent<BeamLightManage>();
             if (beamLight)
@@ -98,7 +98,7 @@ public class ThingObject : MonoBehaviour
         ThingCategoryItem categoryItem = null;
         if (m_CategoryId > 0)
         {
-            if (m_ObjectType == ThingObjectType.RawThing)
+            if (m_ObjectType == ThingObjectType.ThingRaw)
             {
                 categoryItem = ThingCategoryManager.GetRawCategoryItem(m_CategoryId);
             }
@@ -300,7 +300,7 @@ public class ThingObject : MonoBehaviour
     public List<Transform> GetValidObjects()
     {
         List<Transform> objects = null;
-        if (ObjectType == ThingObjectType.Thing || ObjectType == ThingObjectType.RawThing)
+        if (ObjectType == ThingObjectType.Thing || ObjectType == ThingObjectType.ThingRaw)
         {
             if (IsBeamLight)
             {
@@ -359,7 +359,7 @@ public class ThingObject : MonoBehaviour
         {
             gameObject.layer = layerValue;
         }
-        else if (ObjectType == ThingObjectType.Thing || ObjectType == ThingObjectType.RawThing)
+        else if (ObjectType == ThingObjectType.Thing || ObjectType == ThingObjectType.ThingRaw)
         {
             SetObjectLayer(layerValue);
         }
@@ -372,7 +372,7 @@ public class ThingObject : MonoBehaviour
         }
         else
         {
-            if (ObjectType == ThingObjectType.Thing || ObjectType == ThingObjectType.RawThing)
+            if (ObjectType == ThingObjectType.Thing || ObjectType == ThingObjectType.ThingRaw)
             {
                 int layerValue = LayerProperty.layerValue(layer, isInHall);
                 SetObjectLayer(layerValue);
@@ -416,7 +416,7 @@ public class ThingObject : MonoBehaviour
                 }
             }
         }
-        else if (ObjectType == ThingObjectType.Thing || ObjectType == ThingObjectType.RawThing)
+        else if (ObjectType == ThingObjectType.Thing || ObjectType == ThingObjectType.ThingRaw)
         {
             if (m_IsUseEmiss && m_DisableEmissLightOn)
             {
@@ -546,7 +546,7 @@ public class ThingObject : MonoBehaviour
 
         InitMaterialFromObject();
 
-        if (ObjectType == ThingObjectType.RawThing && m_MaterialList.Count > 0)
+        if (ObjectType == ThingObjectType.ThingRaw && m_MaterialList.Count > 0)
         {
             for (int i = 0; i < m_MaterialList.Count; i++)
             {
@@ -884,7 +884,7 @@ public class ThingObject : MonoBehaviour
                                     {
                                         matItem.SetAttribute("_open_" + item.BaseProperty.ByName, item.IsOpen ? "1" : "0");
                                     }
-                                    else if (item.IsOpen && item.BaseProperty.ShaderOpen == ShaderOpenType.DefaultClose)
+                                    else if (item.IsOpen && item.BaseProperty.ShaderOpen == ShaderPropertyOpen.Normal)
                                     {
                                         matItem.SetAttribute("_open_" + item.BaseProperty.ByName, "1");
                                     }
@@ -1198,7 +1198,7 @@ public class ThingObject : MonoBehaviour
         }
     }
 
-    public void GetThingAllIds(List<string> allThingIds, bool isSaveThing)
+    public void GetThingAllIds(List<string> allThingIds, bool isSaveThing = false)
     {
         bool isGroup = false;
         if (IsNormalGroup || (isSaveThing && IsThingGroup))

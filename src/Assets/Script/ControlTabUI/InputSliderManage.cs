@@ -967,7 +967,7 @@ public class InputSliderManage : MonoBehaviour
                     if (record != null && record.objectListItem != null && record.objectListItem.GetThingObject())
                     {
                         var lightRange = beamLightRect.GetChild(i).GetComponent<UIBeamLightRangle>();
-                        if (lightRange && lightRange.beamLightRangType == BeamLightRangType.HandleYAngle)
+                        if (lightRange && lightRange.beamLightRangType == UIBeamLightRangle.BeamLightRangType.HandlerYAngle)
                         {
                             lightRange.ShowLightValue(record.objectListItem.GetThingObject());
                         }

@@ -88,7 +88,7 @@ public class HaloMaterial : MaterialPropertyBase
             }
             if (IsValid())
             {
-                if (prop.BaseProperty.ShaderType == ShaderPropertyType.Keyword || prop.BaseProperty.ShaderType == ShaderPropertyType.Common)
+                if (prop.BaseProperty.ShaderType == ShaderPropertyType.Keyword || prop.BaseProperty.ShaderType == ShaderPropertyType.Property)
                 {
                     if (prop.BaseProperty.ValueType == ShaderPropertyValueType.Int)
                     {

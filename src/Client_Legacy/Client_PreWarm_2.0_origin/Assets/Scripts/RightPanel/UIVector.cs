@@ -119,7 +119,7 @@ public class UIVector : MonoBehaviour
         isListen = false;
         InitData();
         textName.text = name;
-        if (colorChananelTyle != ColorChananelTyle.NONE)
+        if (colorChananelTyle != ColorChananelTyle.SINGLE)
         {
             currMaterialStruct = materialStruct;
             textName.text = name;
@@ -174,7 +174,7 @@ public class UIVector : MonoBehaviour
         openToggle.gameObject.SetActive(true);
         openToggle.isOn = isOpen;
         //对必须组件的进行开关选择
-        if (type != ShaderPropertyOpen.none)
+        if (type != ShaderPropertyOpen.Normal)
         {
             openToggle.interactable = false;
         }
