@@ -21,6 +21,7 @@ namespace Tests.Thing
                 Material mat = new Material(Shader.Find("Halo/Opaque")) { name = "flower_lod" + i };
                 mat.SetFloat("_EMISSION", 1);
                 mat.SetFloat("_EmissionScale", 2);
+                mat.SetVector("_MainTex_ST", new Vector4(1, 1, 0, 0));
                 lod.AddComponent<MeshRenderer>().sharedMaterial = mat;
             }
             ThingObject thing = go.AddComponent<ThingObject>();
@@ -35,7 +36,7 @@ namespace Tests.Thing
             ShaderPropertyTable.InitShaderProperty();
         }
 
-        static Material Lod(ThingObject thing, int i)
+        internal static Material Lod(ThingObject thing, int i)
         {
             return thing.transform.GetChild(i).GetComponent<MeshRenderer>().material;
         }
