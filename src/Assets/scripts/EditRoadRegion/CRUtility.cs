@@ -79,8 +79,7 @@ namespace FenvoVan
 		{
 			Vector2 p12 = p2-p1;
 			Vector2 p34 = p4-p3;
-			if((p12.x > p34.x-PointEPSINON && p12.x < p34.x+PointEPSINON)
-			|| (p12.y > p34.y-PointEPSINON && p12.y < p34.y+PointEPSINON))
+			if(Mathf.Abs(p12.x*p34.y-p12.y*p34.x) < PointEPSINON*p12.magnitude)
 			{
 				return true;
 			}

@@ -515,7 +515,7 @@ namespace FenvoVan
 
 		public Rect GetMaxBox()
 		{
-			Vector2 posMin = Vector2.zero, posMax = Vector2.zero;
+			Vector2 posMin = withPoints.Count > 0 ? withPoints[0].point : Vector2.zero, posMax = posMin;
 			foreach( CRPoint p in withPoints )
 			{
 				// check box
