@@ -83,4 +83,7 @@ public class MySettings
             m_UpToken = value;
         }
     }
+
+    public static string API_CaseListUrl = MyGlobal.API_RootUrl + "/vr/program?version=" + MyGlobal.APP_Version_Launcher;
+    public static string API_HotelListUrl = MyGlobal.API_RootUrl + "/vr/hotel?version=" + MyGlobal.APP_Version_Launcher;
 }
