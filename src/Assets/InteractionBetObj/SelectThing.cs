@@ -1,0 +1,567 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// 场景中物件的选择管理：当前选中列表、选中状态、右键菜单的操作（成组、解组、拆分、复制、删除、替换）
+/// </summary>
+public static class SelectThing
+{
+    /// <summary>
+    /// 是否正在拾取（新加入的物件跟随鼠标）
+    /// </summary>
+    public static PickUPType pickUPType = PickUPType.NoPickUp;
+    /// <summary>
+    /// 正在被替换的物件
+    /// </summary>
+    public static ThingObject replaceThingObj;
+    /// <summary>
+    /// 替换时的鼠标样式
+    /// </summary>
+    public static Texture2D replaceTexture;
+    public static GameObject mouseDownObj;
+    public static GameObject rightMouDownObj;
+
+    private const string replaceCursorPath = "CursorTex/ReplaceCursor";
+    private static List<Transform> m_CurrSelectList = new List<Transform>();
+
+    #region 查询
+
+    /// <summary>
+    /// 当前选中的物件（ThingObject所在的节点）
+    /// </summary>
+    public static List<Transform> GetCurrSelectList()
+    {
+        return m_CurrSelectList;
+    }
+
+    /// <summary>
+    /// 屏幕点是否在UI上
+    /// </summary>
+    public static bool IsPointOverGameObject(Vector3 screenPos)
+    {
+        if (EventSystem.current == null)
+        {
+            return false;
+        }
+        PointerEventData eventData = new PointerEventData(EventSystem.current);
+        eventData.position = screenPos;
+        List<RaycastResult> results = new List<RaycastResult>();
+        EventSystem.current.RaycastAll(eventData, results);
+        return results.Count > 0;
+    }
+
+    /// <summary>
+    /// 是否正在场景中改变选中灯光的范围（首次提交中没有在场景中拖动灯光范围的操作）
+    /// </summary>
+    public static bool IsChangeRangeOfSelectLight()
+    {
+        return false;
+    }
+
+    /// <summary>
+    /// 当前只选中了一个灯光
+    /// </summary>
+    public static bool CurrSelectOneIsLight()
+    {
+        if (m_CurrSelectList.Count == 1)
+        {
+            ThingObject to = m_CurrSelectList[0].GetComponent<ThingObject>();
+            return to != null && to.IsLight;
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// 编辑的素材中是否有原始素材
+    /// </summary>
+    public static bool IsHaveOringThingInEditorThing()
+    {
+        ThingObject[] things = Object.FindObjectsOfType<ThingObject>();
+        for (int i = 0; i < things.Length; i++)
+        {
+            if (things[i].ObjectType == ThingObjectType.ThingRaw)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    public static bool IsExitCurrSelectList(Transform trans)
+    {
+        return m_CurrSelectList.Contains(trans);
+    }
+
+    /// <summary>
+    /// 选中物件的包围盒（不算影子、视图对象和粒子），没有模型时为物件位置的包围盒
+    /// </summary>
+    public static Bounds CalculationSelectListBounds()
+    {
+        Bounds bounds = new Bounds();
+        bool hasRenderer = false;
+        for (int i = 0; i < m_CurrSelectList.Count; i++)
+        {
+            Renderer[] renderers = m_CurrSelectList[i].GetComponentsInChildren<Renderer>();
+            for (int j = 0; j < renderers.Length; j++)
+            {
+                if (renderers[j].name.EndsWith("_view") || renderers[j].name.EndsWith("_shadow") || renderers[j].GetComponent<ParticleSystem>())
+                {
+                    continue;
+                }
+                if (!hasRenderer)
+                {
+                    bounds = renderers[j].bounds;
+                    hasRenderer = true;
+                }
+                else
+                {
+                    bounds.Encapsulate(renderers[j].bounds);
+                }
+            }
+        }
+
+        if (!hasRenderer && m_CurrSelectList.Count > 0)
+        {
+            bounds = new Bounds(m_CurrSelectList[0].position, Vector3.zero);
+            for (int i = 1; i < m_CurrSelectList.Count; i++)
+            {
+                bounds.Encapsulate(m_CurrSelectList[i].position);
+            }
+        }
+        return bounds;
+    }
+
+    /// <summary>
+    /// 选中物件上开着的碰撞体（移动时关闭，结束后打开）
+    /// </summary>
+    public static void GetSelectListCollider(ref List<Collider> colliderList)
+    {
+        for (int i = 0; i < m_CurrSelectList.Count; i++)
+        {
+            Collider[] colliders = m_CurrSelectList[i].GetComponentsInChildren<Collider>();
+            for (int j = 0; j < colliders.Length; j++)
+            {
+                if (colliders[j].enabled && !colliderList.Contains(colliders[j]))
+                {
+                    colliderList.Add(colliders[j]);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// 记录选中物件相对目标（坐标轴）的偏移
+    /// </summary>
+    public static void GetSelectListOffPosToTarget(Transform target, ref List<Vector3> posOff)
+    {
+        posOff.Clear();
+        for (int i = 0; i < m_CurrSelectList.Count; i++)
+        {
+            posOff.Add(m_CurrSelectList[i].position - target.position);
+        }
+    }
+
+    /// <summary>
+    /// 目标移动后，按记录的偏移放置选中物件
+    /// </summary>
+    public static void SetSelectListObjctPos(Transform target, List<Vector3> posOff)
+    {
+        for (int i = 0; i < m_CurrSelectList.Count && i < posOff.Count; i++)
+        {
+            m_CurrSelectList[i].position = target.position + posOff[i];
+        }
+    }
+
+    #endregion
+
+    #region 选中状态
+
+    /// <summary>
+    /// 取消所有选中
+    /// </summary>
+    public static void HideAllSelectState()
+    {
+        m_CurrSelectList.Clear();
+    }
+
+    /// <summary>
+    /// 取消一个物件的选中
+    /// </summary>
+    public static void HideCurrSelectState(ThingObject thingObj)
+    {
+        if (thingObj != null)
+        {
+            m_CurrSelectList.Remove(thingObj.transform);
+        }
+    }
+
+    /// <summary>
+    /// 加入选中
+    /// </summary>
+    public static void ActiveSelectObjectState(ThingObject thingObj)
+    {
+        if (thingObj != null && !m_CurrSelectList.Contains(thingObj.transform))
+        {
+            m_CurrSelectList.Add(thingObj.transform);
+        }
+    }
+
+    /// <summary>
+    /// 单选：只选中这一个物件
+    /// </summary>
+    /// <param name="isShowUIItem">是否把物件列表定位到该物件（从场景中选中时）</param>
+    public static void SimpleObjectSelectEffect(ThingObject thingObj, bool isShowUIItem)
+    {
+        HideAllSelectState();
+        ActiveSelectObjectState(thingObj);
+    }
+
+    /// <summary>
+    /// 多选：未选中的加入，已选中的取消
+    /// </summary>
+    public static void MultipleSelectObject(ThingObject thingObj, bool isCancelSelected)
+    {
+        if (thingObj == null)
+        {
+            return;
+        }
+        if (m_CurrSelectList.Contains(thingObj.transform))
+        {
+            if (isCancelSelected)
+            {
+                HideCurrSelectState(thingObj);
+            }
+        }
+        else
+        {
+            ActiveSelectObjectState(thingObj);
+        }
+    }
+
+    /// <summary>
+    /// 右键选中物件时显示菜单，按选中类型开放菜单项
+    /// </summary>
+    public static void MouseRightTriggerShowUI(Vector3 pos, bool isScreenPos, bool isSearchUI)
+    {
+        if (m_CurrSelectList.Count == 0)
+        {
+            return;
+        }
+        SelectThingType type = GetSelectThingType(isSearchUI);
+        HBLog.Debug("right menu: " + type + " at " + pos + (isScreenPos ? " (screen)" : ""));
+    }
+
+    /// <summary>
+    /// 保存组合后，给还没有列表条目的组节点补上条目
+    /// </summary>
+    public static void AddUIItemToGroupNodeWithMissUI()
+    {
+    }
+
+    #endregion
+
+    #region 右键菜单操作
+
+    /// <summary>
+    /// 把选中的物件成组
+    /// </summary>
+    public static ThingObject MakeCombineNewObject()
+    {
+        List<ThingObject> thingList = GetSelectThingList();
+        if (IsHaveAreaNode(thingList))
+        {
+            ShowTip(MyGlobal.areaNodeCopyError);
+            return null;
+        }
+        if (thingList.Count < 2 || thingList.Count != m_CurrSelectList.Count)
+        {
+            ShowTip(MyGlobal.sampleMakeGroupError);
+            return null;
+        }
+        ThingObject area = GetThingArea(thingList[0]);
+        for (int i = 0; i < thingList.Count; i++)
+        {
+            if (thingList[i].ParentThing == null)
+            {
+                ShowTip(MyGlobal.sampleMakeGroupError);
+                return null;
+            }
+            if (GetThingArea(thingList[i]) != area)
+            {
+                ShowTip(MyGlobal.diffAreaMakeGroupError);
+                return null;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// 解组：只能解开单个普通组
+    /// </summary>
+    public static void SetRemoveGroupCurrentSelect()
+    {
+        ThingObject group = GetRemoveGroupThing();
+        if (group == null)
+        {
+            return;
+        }
+    }
+
+    /// <summary>
+    /// 拆分组合素材，拆分后变成普通组
+    /// </summary>
+    public static void SplitThingPrefab()
+    {
+        List<ThingObject> thingList = GetSelectThingList();
+        if (thingList.Count == 1 && thingList[0].IsThingGroup)
+        {
+            thingList[0].UnpickThingGroup();
+        }
+    }
+
+    /// <summary>
+    /// 复制选中物件，选中复制出的物件
+    /// </summary>
+    public static void CloneSelectCurrentThingObject()
+    {
+        List<ThingObject> thingList = GetSelectThingList();
+        if (thingList.Count == 0)
+        {
+            return;
+        }
+        if (IsHaveAreaNode(thingList))
+        {
+            ShowTip(MyGlobal.areaNodeCopyError);
+            return;
+        }
+        for (int i = 0; i < thingList.Count; i++)
+        {
+            if (thingList[i].ObjectType == ThingObjectType.ThingRaw)
+            {
+                ShowTip(MyGlobal.originalSourceCopyError);
+                return;
+            }
+        }
+
+        List<ThingObject> cloneList = new List<ThingObject>();
+        for (int i = 0; i < thingList.Count; i++)
+        {
+            ThingObject cloneObj = thingList[i].Clone();
+            cloneObj.ParentThing = thingList[i].ParentThing;
+            cloneList.Add(cloneObj);
+        }
+
+        HideAllSelectState();
+        for (int i = 0; i < cloneList.Count; i++)
+        {
+            ActiveSelectObjectState(cloneList[i]);
+        }
+    }
+
+    /// <summary>
+    /// 删除选中物件
+    /// </summary>
+    public static void DestroySelectObject()
+    {
+        List<ThingObject> thingList = GetSelectThingList();
+        if (IsHaveAreaNode(thingList))
+        {
+            ShowTip(MyGlobal.areaNodeCopyError);
+            return;
+        }
+
+        HideAllSelectState();
+        for (int i = 0; i < thingList.Count; i++)
+        {
+            CancleReplaceThing(thingList[i]);
+            thingList[i].ParentThing = null;
+            Object.Destroy(thingList[i].gameObject);
+        }
+    }
+
+    /// <summary>
+    /// 重命名普通组
+    /// </summary>
+    public static void OpenReNameGroupThing()
+    {
+        List<ThingObject> thingList = GetSelectThingList();
+        if (thingList.Count != 1 || !thingList[0].IsNormalGroup)
+        {
+            return;
+        }
+    }
+
+    /// <summary>
+    /// 对单个素材或组合物件打开自动生成（环形、矩形阵列）
+    /// </summary>
+    public static void AutoGeneratCircle()
+    {
+        List<ThingObject> thingList = GetSelectThingList();
+        if (thingList.Count != 1 || thingList[0].IsArea || thingList[0].IsLight)
+        {
+            ShowTip(MyGlobal.autoGeneratError);
+            return;
+        }
+    }
+
+    /// <summary>
+    /// 开始替换单个素材或组合物件，之后点击的素材将替换它
+    /// </summary>
+    public static void ReplaceMakerThingObj()
+    {
+        List<ThingObject> thingList = GetSelectThingList();
+        if (thingList.Count != 1 || thingList[0].IsArea || thingList[0].IsLight)
+        {
+            ShowTip(MyGlobal.replaceThingError);
+            return;
+        }
+
+        replaceThingObj = thingList[0];
+        if (replaceTexture == null)
+        {
+            replaceTexture = Resources.Load<Texture2D>(replaceCursorPath);
+        }
+        Cursor.SetCursor(replaceTexture, new Vector2(replaceTexture.width * 0.5f, replaceTexture.height * 0.5f), CursorMode.Auto);
+    }
+
+    /// <summary>
+    /// 取消替换；给出物件时只在它是被替换的物件时取消
+    /// </summary>
+    public static void CancleReplaceThing(ThingObject thingObj = null)
+    {
+        if (replaceThingObj == null || (thingObj != null && thingObj != replaceThingObj))
+        {
+            return;
+        }
+        replaceThingObj = null;
+        Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
+    }
+
+    #endregion
+
+    private static List<ThingObject> GetSelectThingList()
+    {
+        List<ThingObject> thingList = new List<ThingObject>();
+        for (int i = 0; i < m_CurrSelectList.Count; i++)
+        {
+            if (m_CurrSelectList[i] == null)
+            {
+                continue;
+            }
+            ThingObject to = m_CurrSelectList[i].GetComponent<ThingObject>();
+            if (to != null)
+            {
+                thingList.Add(to);
+            }
+        }
+        return thingList;
+    }
+
+    private static bool IsHaveAreaNode(List<ThingObject> thingList)
+    {
+        for (int i = 0; i < thingList.Count; i++)
+        {
+            if (thingList[i].IsArea)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// 物件所在的区域
+    /// </summary>
+    private static ThingObject GetThingArea(ThingObject thingObj)
+    {
+        ThingObject parent = thingObj.ParentThing;
+        while (parent != null && !parent.IsArea)
+        {
+            parent = parent.ParentThing;
+        }
+        return parent;
+    }
+
+    /// <summary>
+    /// 选中类型，决定右键菜单开放的项
+    /// </summary>
+    private static SelectThingType GetSelectThingType(bool isSearchUI)
+    {
+        if (isSearchUI)
+        {
+            return SelectThingType.SearchUI;
+        }
+        List<ThingObject> thingList = GetSelectThingList();
+        if (IsHaveAreaNode(thingList))
+        {
+            return SelectThingType.AreaNode;
+        }
+        if (thingList.Count > 1)
+        {
+            ThingObject area = GetThingArea(thingList[0]);
+            for (int i = 1; i < thingList.Count; i++)
+            {
+                if (GetThingArea(thingList[i]) != area)
+                {
+                    return SelectThingType.AreaDifferent;
+                }
+            }
+            return SelectThingType.MakeGroup;
+        }
+        if (thingList[0].IsNormalGroup)
+        {
+            return SelectThingType.ThingGroup;
+        }
+        if (thingList[0].IsThingGroup)
+        {
+            return SelectThingType.ThingPrefab;
+        }
+        return SelectThingType.SampleThing;
+    }
+
+    /// <summary>
+    /// 解组的检查，不能解组时提示
+    /// </summary>
+    private static ThingObject GetRemoveGroupThing()
+    {
+        List<ThingObject> thingList = GetSelectThingList();
+        if (IsHaveAreaNode(thingList))
+        {
+            ShowTip(MyGlobal.areaNodeCopyError);
+            return null;
+        }
+        if (thingList.Count != 1)
+        {
+            ShowTip(MyGlobal.multiThingRemoveGroupError);
+            return null;
+        }
+        if (thingList[0].IsThingGroup)
+        {
+            ShowTip(MyGlobal.prefabThingRemoveGroupError);
+            return null;
+        }
+        if (!thingList[0].IsNormalGroup)
+        {
+            ShowTip(MyGlobal.sampleRemoveGroupError);
+            return null;
+        }
+        return thingList[0];
+    }
+
+    /// <summary>
+    /// 顶部气泡提示
+    /// </summary>
+    private static void ShowTip(string tip)
+    {
+        BubbleTipMessage bubbleTip = Object.FindObjectOfType<BubbleTipMessage>();
+        if (bubbleTip != null)
+        {
+            bubbleTip.SetLableAndState(tip);
+        }
+        else
+        {
+            HBLog.Warning(tip);
+        }
+    }
+}
