@@ -182,6 +182,7 @@ public static class SelectThing
     /// </summary>
     public static void HideAllSelectState()
     {
+        // 取消高亮、隐藏坐标轴由SceneObjectRecordUIItem和FindUIObject完成（待进入编译）
         m_CurrSelectList.Clear();
     }
 
@@ -201,6 +202,7 @@ public static class SelectThing
     /// </summary>
     public static void ActiveSelectObjectState(ThingObject thingObj)
     {
+        // 高亮、列表条目和坐标轴由SceneObjectRecordUIItem和FindUIObject显示（待进入编译）
         if (thingObj != null && !m_CurrSelectList.Contains(thingObj.transform))
         {
             m_CurrSelectList.Add(thingObj.transform);
@@ -249,6 +251,7 @@ public static class SelectThing
             return;
         }
         SelectThingType type = GetSelectThingType(isSearchUI);
+        // 菜单由FindUIObject.mouseRightShowPanel.ShowPanelPos显示（待FindUIObject进入编译）
         HBLog.Debug("right menu: " + type + " at " + pos + (isScreenPos ? " (screen)" : ""));
     }
 
@@ -257,6 +260,7 @@ public static class SelectThing
     /// </summary>
     public static void AddUIItemToGroupNodeWithMissUI()
     {
+        // 条目由ShowObectListManage创建（待物件列表进入编译）
     }
 
     #endregion
@@ -293,6 +297,7 @@ public static class SelectThing
                 return null;
             }
         }
+        // 检查通过后由ThingManager.MakeThingGroup成组（待ThingManager进入编译）
         return null;
     }
 
@@ -301,11 +306,8 @@ public static class SelectThing
     /// </summary>
     public static void SetRemoveGroupCurrentSelect()
     {
-        ThingObject group = GetRemoveGroupThing();
-        if (group == null)
-        {
-            return;
-        }
+        // 检查通过后由ThingManager.UndoThingGroup解组（待ThingManager进入编译）
+        GetRemoveGroupThing();
     }
 
     /// <summary>
@@ -390,6 +392,7 @@ public static class SelectThing
         {
             return;
         }
+        // 打开该组列表条目的名字输入（待物件列表进入编译）
     }
 
     /// <summary>
@@ -403,6 +406,7 @@ public static class SelectThing
             ShowTip(MyGlobal.autoGeneratError);
             return;
         }
+        // 打开快速组合面板QuickCombineManage.ShowPanel（待FindUIObject进入编译）
     }
 
     /// <summary>
