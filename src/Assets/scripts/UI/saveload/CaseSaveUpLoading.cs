@@ -82,7 +82,7 @@ public class CaseSaveUpLoading : MonoBehaviour
         describeField.text = string.Empty;
         if (WeddingManager.Instance != null)
         {
-            if (updataType == UpdataDataType.SaveChange)
+            if (updataType == UpdataDataType.SaveCase)
             {
                 //保存编辑案例
                 nameInputField.text = WeddingManager.Instance.EditCaseName;
