@@ -78,6 +78,7 @@ namespace Tests.Animation
             Assert.Equal(0f, mainDesk.transform.position.y, 1);
             Assert.Equal(2f, cloneDesk.transform.position.y, 1);
             Assert.Equal(-4.5f, guestDesk.transform.position.y, 1);
+            Assert.Equal(0.5f, ManageAnimate.Instance.Elapsed(), 1);
             Assert.False(done);
             EngineHost.RunFrames(31);
             Assert.Equal(0f, arch.transform.position.y, 3);
@@ -85,6 +86,15 @@ namespace Tests.Animation
             Assert.Equal(0f, guestDesk.transform.position.y, 3);
             Assert.True(done);
             Assert.False(grow.IsPlaying());
+
+            Input.SetKey(KeyCode.K, true);                              // K replays it from the top
+            EngineHost.RunFrames(1);
+            Input.SetKey(KeyCode.K, false);
+            Assert.True(grow.IsPlaying());
+            Assert.Single(arch.GetComponents<AnimatSpace.BaseAnimate>());
+            Assert.True(arch.transform.position.y > 4.8f);
+            EngineHost.RunFrames(60);
+            Assert.Equal(0f, guestDesk.transform.position.y, 3);
         }
 
         [Fact]
