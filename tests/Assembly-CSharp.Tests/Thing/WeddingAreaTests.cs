@@ -92,9 +92,11 @@ namespace Tests.Thing
             Assert.Equal(2, tables.ChildThings.Count);
             Assert.Empty(tables.ThingList);
             Assert.Empty(tables.ChildThings[1].ChildThings);
+            Group("chairs", tables.WorkingArea, Vector3.zero);           // loaded without saved anchors: cloned when shown
+            tables.Toggle(true, true);
+            Assert.Single(tables.ChildThings[1].ChildThings);
             tables.ClearThings();                                        // new case: the clone tables go too
             Assert.Single(tables.ChildThings);
-            Near(Vector3.zero, tables.WorkingArea.transform.position);
         }
 
         [Fact]
@@ -160,8 +162,6 @@ namespace Tests.Thing
             stage.IsAreaExist = false;                                    // not in the 2D plan: never shown
             stage.Toggle(true);
             Assert.False(stage.gameObject.activeSelf);
-            stage.ClearThings();
-            Near(Vector3.zero, stage.transform.position);
 
             WeddingAreaThing things = new GameObject("WaThing").AddComponent<WeddingAreaThing>();
             things.InitArea("WaThing", "素材", WeddingAreaType.Thing);

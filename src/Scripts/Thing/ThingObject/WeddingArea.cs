@@ -48,7 +48,7 @@ public class WeddingArea : ThingObject
         }
     }
 
-    // removeNode: 同时还原区域的锚点（宴会厅也被清除时）
+    // removeNode: 同时删除克隆的节点（桌子、桁架，见子类）
     public virtual void ClearThings(bool removeNode = true)
     {
         List<ThingObject> things = new List<ThingObject>(ThingList);
@@ -57,13 +57,6 @@ public class WeddingArea : ThingObject
             RemoveThing(thing);
         }
         m_HasEdited = false;
-
-        if (removeNode)
-        {
-            areaAnchor = new AnchorObject();
-            m_IsAreaExist = true;
-            ApplyAnchor();
-        }
     }
 
     // show: 显示或隐藏区域；showAll: 桌子、桁架等同时显示所有克隆（宴会厅全景）

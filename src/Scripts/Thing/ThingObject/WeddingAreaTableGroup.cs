@@ -88,7 +88,7 @@ public class WeddingAreaTableGroup : WeddingArea
         if (show)
         {
             // 从单独编辑模板桌回到全景时，克隆桌按模板桌重新复制
-            if (showAll && (!m_IsShowAll || m_TemplateArea.HasEdited))
+            if (showAll && (!m_IsShowAll || m_TemplateArea.HasEdited || IsCloneOutdated()))
             {
                 RefreshCloneThings();
             }
@@ -163,6 +163,18 @@ public class WeddingAreaTableGroup : WeddingArea
             CloneThingsTo(table);
             table.gameObject.SetActive(m_IsShowAll);
         }
+    }
+
+    private bool IsCloneOutdated()
+    {
+        foreach (WeddingArea table in m_CloneList)
+        {
+            if (table.ChildThings.Count != m_TemplateArea.ThingList.Count)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     private void RefreshCloneThings()
