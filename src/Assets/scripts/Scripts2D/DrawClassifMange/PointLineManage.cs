@@ -15,6 +15,8 @@ public class PointLineManage : MonoBehaviour
         None,    //无
         PointLine,  //画线
         CopyMeasuring, //复制测量
+        ClearSelect = None, //未选画笔：可选中、删除
+        Brush = None, //未选画笔：可拖动摆设
     }
     public static Vector2[] vectors = new Vector2[2]; //画线时的两个点
     /// <summary>

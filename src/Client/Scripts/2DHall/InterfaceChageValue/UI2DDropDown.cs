@@ -53,7 +53,7 @@ public class UI2DDropDown : MonoBehaviour
         switch (type)
         {
             //区域
-            case ShowValueType.AreaType:
+            case ShowValueType.Name:
                 if(trans.GetComponent<UIPlane>())
                 { 
                     areaType.options.Clear();

@@ -4,6 +4,7 @@ using FenvoVan;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using BrushType = PointLineManage.BrushType;
 
 public class UIThingElement : MonoBehaviour, IPointerClickHandler, IDragHandler, IPointerDownHandler,IPointerUpHandler,IBeginDragHandler,IEndDragHandler
 {

@@ -1,0 +1,123 @@
+using System;
+using FenvoVan;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// 2D绘制工具栏：画线画笔、摆设对象的生成
+/// </summary>
+public class DrawClassifManage : MonoBehaviour
+{
+    public static string prefabeDirectory2DPath = "2DHall/UIPrefabe/";   //线、点、面、比例尺预制体目录
+    public static string loading2DThingPath = "Thing/";                  //摆设预制体子目录
+    public const string lineToolName = "Line";                          //画线按钮名称，其他按钮以摆设类型命名
+    public GameObject tipControllNode;                                  //画线时的操作提示
+
+    public void InitData()
+    {
+        tipControllNode = transform.Find("TipControll").gameObject;
+        tipControllNode.SetActive(false);
+        Button[] buttons = GetComponentsInChildren<Button>(true);
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            string toolName = buttons[i].name;
+            if (toolName == lineToolName || Enum.IsDefined(typeof(UIThingElement.ElementType), toolName))
+            {
+                buttons[i].onClick.AddListener(() => OnToolClick(toolName));
+            }
+        }
+    }
+
+    /// <summary>
+    /// 选择画线或摆设
+    /// </summary>
+    public void OnToolClick(string toolName)
+    {
+        PointLineManage.CancleDrawControll();
+        PointLineManage.InitDrawState();
+        if (toolName == lineToolName)
+        {
+            PointLineManage.brushType = PointLineManage.BrushType.PointLine;
+            tipControllNode.SetActive(true);
+            return;
+        }
+        UIThingElement.ElementType type = (UIThingElement.ElementType)Enum.Parse(typeof(UIThingElement.ElementType), toolName);
+        RectTransform prefabRect = Resources.Load<GameObject>(prefabeDirectory2DPath + loading2DThingPath + type).GetComponent<RectTransform>();
+        SceneElementData data = new SceneElementData();
+        data.Name = toolName;
+        data.elementType = type;
+        data.Pos = Input.mousePosition;
+        data.Length = prefabRect.rect.width;
+        data.Width = prefabRect.rect.height;
+        LoadSceneElement(data, null, true);
+    }
+
+    /// <summary>
+    /// 生成摆设对象；isFlying 为 true 时对象跟随鼠标，点击后放下
+    /// </summary>
+    public static UIThingElement LoadSceneElement(SceneElementData data, CRThing crThing, bool isFlying)
+    {
+        GameObject go = Instantiate(Resources.Load<GameObject>(prefabeDirectory2DPath + loading2DThingPath + data.elementType));
+        UIThingElement element = go.GetComponent<UIThingElement>();
+        if (element == null)
+        {
+            element = go.AddComponent<UIThingElement>();
+        }
+        element.elementType = data.elementType;
+        go.name = element.Name = data.Name;
+        RectTransform rect = go.GetComponent<RectTransform>();
+        rect.SetParent(FindUIObject.thingElement);
+        rect.localScale = Vector3.one;
+        element.SetThingLengthAndScale(data.Length, data.Width, new Vector2(data.XScale, data.YScale));
+        element.Angle = data.Angle;
+        element.SetBoxCollider();
+        element.CrThing = crThing;
+        rect.position = data.Pos;
+        if (!IsCenterAnchor(data.elementType))
+        {
+            //舞台、迎宾等的锚点在上边中点
+            rect.position = data.Pos - (Vector2)(rect.up * rect.rect.height * 0.5f * FindUIObject.pointAreaRect.lossyScale.x);
+        }
+        if (data.elementType == UIThingElement.ElementType.MainDesk || data.elementType == UIThingElement.ElementType.GuestDesk)
+        {
+            go.tag = "Desk";
+            Transform text = go.transform.Find("Text");
+            if (text != null && crThing != null)
+            {
+                text.GetComponent<Text>().text = crThing.number.ToString();
+                text.gameObject.SetActive(crThing.number != 0);
+            }
+        }
+        else if (data.elementType == UIThingElement.ElementType.Stage && crThing != null && go.transform.Find("TStage") != null)
+        {
+            UIThingElement tstage = go.transform.Find("TStage").GetComponent<UIThingElement>();
+            RectTransform tstageRect = tstage.transform as RectTransform;
+            Vector3 tStageSize = crThing.GetTStageSize() * PointLineManage.narrowConversion;
+            tstage.SetThingLengthAndScale(tStageSize.z, tStageSize.x, Vector2.one);
+            tstageRect.anchoredPosition = new Vector2(0, -(rect.rect.height + tstageRect.rect.height) * 0.5f);
+            tstage.Height = tStageSize.y;
+        }
+        if (isFlying)
+        {
+            element.pickUpState = UIThingElement.PickUpState.Flying;
+            element.ChangeRayCasetEvent(false);
+        }
+        else if (crThing != null && IsDoor(data.elementType))
+        {
+            element.SeekDoorContainLine();
+        }
+        return element;
+    }
+
+    private static bool IsDoor(UIThingElement.ElementType type)
+    {
+        return type == UIThingElement.ElementType.DoorWay || type == UIThingElement.ElementType.DoubleDoor
+            || type == UIThingElement.ElementType.SingDoor || type == UIThingElement.ElementType.MultiDoor;
+    }
+
+    private static bool IsCenterAnchor(UIThingElement.ElementType type)
+    {
+        return IsDoor(type) || type == UIThingElement.ElementType.MainDesk || type == UIThingElement.ElementType.GuestDesk
+            || type == UIThingElement.ElementType.Pillar || type == UIThingElement.ElementType.TrussLight;
+    }
+}
