@@ -36,6 +36,7 @@ namespace Tests.Plan
             FindUIObject.showCopyImageRect = UiHost.Rect("CopyImage", FindUIObject.screenNode, Vector2.zero, new Vector2(800, 600));
             FindUIObject.screenShowLine = UiHost.Add<UIMeshLine>("ScreenLine", root, Vector2.zero, screen).gameObject.AddComponent<ScreenShowLine>();
             FindUIObject.screenShowLine.InitData();
+            FindUIObject.screenShowLine.GetComponent<UIMeshLine>().raycastTarget = false;
 
             GameObject line = Prefab("line", typeof(UIMeshLine), typeof(UILine), typeof(UIRayCastCollider));
             ScaleLine(line.transform);
@@ -44,7 +45,7 @@ namespace Tests.Plan
             ScaleLine(Prefab("ScaleLine").transform);
             foreach (string name in Enum.GetNames(typeof(UIThingElement.ElementType)))
             {
-                GameObject thing = Prefab("Thing/" + name, typeof(Image), typeof(UIThingElement));
+                GameObject thing = Prefab("Thing/" + name, typeof(Image), typeof(BoxCollider2D), typeof(UIThingElement));
                 ((RectTransform)thing.transform).sizeDelta = new Vector2(160, 80);
                 Child("Text", thing.transform, typeof(Text));
                 Child("TStage", thing.transform, typeof(Image), typeof(UIThingElement));
@@ -64,6 +65,11 @@ namespace Tests.Plan
             FindUIObject.uIMeasuring = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(Dir + "UIMeasuring")).GetComponent<UIMeasuring>();
             FindUIObject.uIMeasuring.InitData();
             FindUIObject.uIMeasuring.transform.SetParent(FindUIObject.thingElement);
+            FindUIObject.drawClassicManage = new GameObject("ShowUIThing").AddComponent<DrawClassifManage>();
+            FindUIObject.drawClassicManage.tipControllNode = new GameObject("TipControll");
+            FindUIObject.topPanelManage = new GameObject("TopPanel").AddComponent<TopFuctionPanelManage>();
+            FindUIObject.topPanelManage.controllFuction = new GameObject("ControllFuction").AddComponent<ControllFuction>();
+            FindUIObject.topPanelManage.controllFuction.show2DRatoBut = new GameObject("Rato").AddComponent<Button>();
             GameObject manage = new GameObject("PointLineManage");
             manage.AddComponent<PointLineManage>().CursorTexture = new Texture2D(16, 16);
             EngineHost.RunFrames(1);

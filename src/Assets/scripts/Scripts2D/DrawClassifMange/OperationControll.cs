@@ -39,7 +39,10 @@ public class OperationControll : MonoBehaviour
     private static void RefreshElements(List<GameObject> oldElements)
     {
         PointLineManage.InitDrawState();
-        FindUIObject.show2DProperty.HideAtrribute();
+        if (FindUIObject.show2DProperty != null)
+        {
+            FindUIObject.show2DProperty.HideAtrribute();
+        }
         DestroyElements(oldElements);
         ShowTables();
     }
@@ -50,7 +53,10 @@ public class OperationControll : MonoBehaviour
     public static void ClearCanvas()
     {
         PointLineManage.InitDrawState();
-        FindUIObject.show2DProperty.HideAtrribute();
+        if (FindUIObject.show2DProperty != null)
+        {
+            FindUIObject.show2DProperty.HideAtrribute();
+        }
         DestroyElements(GetElements());
         RectTransform[] areas = new RectTransform[] { FindUIObject.pointAreaRect, FindUIObject.lineAreaRect, FindUIObject.planeAreaRect };
         for (int i = 0; i < areas.Length; i++)
@@ -100,7 +106,10 @@ public class OperationControll : MonoBehaviour
             ScalePointManage.target = null;
         }
         PointLineManage.InitDrawState();
-        FindUIObject.show2DProperty.HideAtrribute();
+        if (FindUIObject.show2DProperty != null)
+        {
+            FindUIObject.show2DProperty.HideAtrribute();
+        }
     }
 
     /// <summary>
