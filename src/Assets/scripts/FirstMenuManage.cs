@@ -44,7 +44,7 @@ public class FirstMenuManage : MonoBehaviour {
             if (LeftPanelFuctionManage.classifyType == ClassifyType.SOURCE || LeftPanelFuctionManage.classifyType == ClassifyType.MYSOURCE) {
                 LoadOneMenuUI(ThingCategoryManager.GetCategoryList());
             }
-            else if (LeftPanelFuctionManage.classifyType == ClassifyType.RAW) {
+            else if (LeftPanelFuctionManage.classifyType == ClassifyType.ORIGINAL) {
                 LoadOneMenuUI(ThingCategoryManager.GetRawCategoryList());
             }
         }

@@ -2,5 +2,6 @@ public enum ThingEventType
 {
     Create,
     Delete,
-    MoveTo
+    MoveTo,
+    eOnLoadDone
 }

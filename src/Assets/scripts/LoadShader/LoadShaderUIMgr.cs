@@ -73,10 +73,10 @@ public class LoadShaderPropertyItem : MonoBehaviour
             if (LoadShaderUseProperty.GetUseList().ContainsKey("use_Mask"))
             {
                 bool open=LoadShaderUseProperty.GetUseList()["use_Mask"];
-                ShowMaterialPreview.Instance.currentChananel = open?ColorChananelTyle.R:ColorChananelTyle.ALL;
+                ShowMaterialPreview.Instance.currentChananel = open?ColorChananelTyle.R:ColorChananelTyle.SINGLE;
             }
 
-            if (ShowMaterialPreview.Instance.currentChananel == ColorChananelTyle.ALL)
+            if (ShowMaterialPreview.Instance.currentChananel == ColorChananelTyle.SINGLE)
             {
                 multilTrans.gameObject.SetActive(false);
                 openMulti.gameObject.SetActive(false);
@@ -581,7 +581,7 @@ public class LoadShaderPropertyItem : MonoBehaviour
     {
         if (ShowMaterialPreview.Instance)
         {
-            if (ShowMaterialPreview.Instance.currentChananel == ColorChananelTyle.ALL)
+            if (ShowMaterialPreview.Instance.currentChananel == ColorChananelTyle.SINGLE)
             {
                 multilTrans.gameObject.SetActive(false);
                 singleTrans.gameObject.SetActive(true);
@@ -649,7 +649,7 @@ public class LoadShaderPropertyItem : MonoBehaviour
 
                         if (ShowMaterialPreview.Instance)
                         {
-                            if (ShowMaterialPreview.Instance.currentChananel == ColorChananelTyle.ALL)
+                            if (ShowMaterialPreview.Instance.currentChananel == ColorChananelTyle.SINGLE)
                             {
                                 //隐藏
                                 if (childRect.gameObject.activeSelf)

@@ -23,11 +23,6 @@ public class ShowMaterialPreview : MonoBehaviour
     private RectTransform parentContent;
     private PreviewThingObject previewThing;
 
-    public enum UseType
-    {
-        More3D = 0,
-        More2D = 1
-    }
     public UseType useType;
 
     #region 静态属性

@@ -222,7 +222,7 @@ public class PositonScaleControl : MonoBehaviour
                 Vector3 mousePosition = Geometry.LinePlaneIntersect(mouseRay.origin, mouseRay.direction, originalTargetPosition, planeNormal);
                 if (preMousePosition != Vector3.zero && mousePosition != Vector3.zero)
                 {
-                    if (coordTypeValue == CoordTypeValue.Move)
+                    if (coordTypeValue == CoordTypeValue.Positon)
                     {
                         if (axis == Vector3.right || axis == Vector3.up || axis == Vector3.forward)
                         {
@@ -407,7 +407,7 @@ public class PositonScaleControl : MonoBehaviour
             var r = SelectThing.GetCurrSelectList()[i].GetComponent<SceneObjectRecordUIItem>();
             thingObjList.Add(r.objectListItem.GetThingObject());
         }
-        if (coordTypeValue == CoordTypeValue.Move)
+        if (coordTypeValue == CoordTypeValue.Positon)
         {
             UndoManager.Instance.StartAction(thingObjList, UndoManager.ActionType.Move);
         }
@@ -420,7 +420,7 @@ public class PositonScaleControl : MonoBehaviour
 
     void PanleTranslate(Vector3 axis, Vector3 xProject, Vector3 yProject, Vector3 zProject, Vector3 offset)
     {
-        if (coordTypeValue == CoordTypeValue.Move)
+        if (coordTypeValue == CoordTypeValue.Positon)
         {
             if (axis == xyPanle)
             {
