@@ -13,10 +13,12 @@ public static class Player
     private static readonly Dictionary<string, string> Programs = new Dictionary<string, string>
     {
         { "editor", "main" },
+        { "viewer", "c0-loader" },
+        { "launcher", "MainPage" },
     };
 
     // programs that talk to the product's server: they get the server stand-in
-    private static readonly HashSet<string> NeedServer = new HashSet<string> { "editor" };
+    private static readonly HashSet<string> NeedServer = new HashSet<string> { "editor", "viewer" };
 
     // the hosts that the code names, all sent to the server stand-in
     private static readonly string[] Hosts = { "diy.meldelix.example", "upload.qiniup.com", "case3d.example", "www.voiceguide.example" };
@@ -38,6 +40,7 @@ public static class Player
             Path.Combine(root, "src", "Assets", "StreamingAssets"), 1920, 1080);
         RegisterScenes();
         StubServer server = NeedServer.Contains(program) ? StartServer(root, run) : null;
+        if (program == "viewer") ViewerPrefs();
 
         Debug.Log("player: " + program + ", scene " + firstScene);
         SceneManager.LoadScene(firstScene);
@@ -51,6 +54,147 @@ public static class Player
     // or that the scene would assign, adds the scene's entry component and hands over.
     private static void RegisterScenes()
     {
+        EngineHost.RegisterScene("c0-loader", ViewerScene);
+        EngineHost.RegisterScene("MainPage", LauncherScene);
+        // where the viewer's "back" and "loaderror" lead: the launcher's menu scenes (VRMainPage is not written) and "first"
+        EngineHost.RegisterScene("first", Quit);
+        EngineHost.RegisterScene("VRMainPage", Quit);
+    }
+
+    private static void Quit()
+    {
+        Application.Quit();
+    }
+
+    // The viewer as the launcher starts it (MainPage.startLoader's PlayerPrefs), on the server stand-in's case 1.
+    private static void ViewerPrefs()
+    {
+        PlayerPrefs.SetInt("selectvr", 0);
+        PlayerPrefs.SetString("scenename", "case1");
+        PlayerPrefs.SetString("docpath", "file:///" + Application.persistentDataPath);
+        PlayerPrefs.SetString("hotelname", string.Empty);
+        PlayerPrefs.SetString("diycaseid", "1");
+        PlayerPrefs.Save();
+        SDK.MenuSceneName = "VRMainPage";
+    }
+
+    // c0-loader: the loading canvas and the walk-through (GamePlay: diyScene, the player with its camera, the maps, music).
+    private static void ViewerScene()
+    {
+        GameObject loader = new GameObject("Loader");
+        GameObject group = Child(loader, "LoadingGroup");
+        GameObject gameplay = new GameObject("GamePlay");
+        diyScene walk = gameplay.AddComponent<diyScene>();
+        walk.enabled = false;
+        GameObject player = Child(gameplay, "Player");
+        player.tag = "Player";
+        MovePath path = player.AddComponent<MovePath>();
+        GameObject fps = Child(player, "FPSController");
+        fps.AddComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>();
+        fps.AddComponent<camerarotate>();
+        GameObject eye = Child(fps, "Camera");
+        eye.tag = "MainCamera";
+        eye.AddComponent<Camera>();
+        path.m_CameraFade = eye.AddComponent<VRCameraFade>();
+        Child(Child(gameplay, "Canvas"), "SmallMap");
+        Child(gameplay.transform.Find("Canvas").gameObject, "Largemap");
+        walk.lightOnMusic = Child(gameplay, "LightOnMusic").AddComponent<AudioSource>();
+        walk.lightOffMusic = Child(gameplay, "LightOffMusic").AddComponent<AudioSource>();
+
+        GameObject host = new GameObject("LoadDiyScene");
+        host.SetActive(false);
+        LoadDiyScene load = host.AddComponent<LoadDiyScene>();
+        load.loader = loader;
+        load.gameplay = gameplay;
+        load.loadingGroup = group;
+        load.loadingTitle = Child(group, "Title").AddComponent<UnityEngine.UI.Text>();
+        load.loadingText = Child(group, "Text").AddComponent<UnityEngine.UI.Text>();
+        load.errorText = Child(group, "Error").AddComponent<UnityEngine.UI.Text>();
+        load.loadingProgress = Child(group, "Progress").AddComponent<UnityEngine.UI.Slider>();
+        load.alertDialog = Child(loader, "Alert");
+        host.SetActive(true);
+    }
+
+    // MainPage: the launcher's canvas with the children Start finds by name and the panels the scene assigns.
+    private static void LauncherScene()
+    {
+        RegisterLauncherPrefabs();
+        GameObject canvas = new GameObject("MainPage");
+        canvas.SetActive(false);
+        canvas.AddComponent<Canvas>();
+        MainPage page = canvas.AddComponent<MainPage>();
+        GameObject top = Child(canvas, "Top");
+        Child(Child(top, "FullScreen"), "Text").AddComponent<UnityEngine.UI.Text>();
+        Child(Child(top, "Logout"), "Text").AddComponent<UnityEngine.UI.Text>();
+        Child(top, "Manage");
+        Child(top, "OnlineMode");
+        Child(top, "UserName").AddComponent<UnityEngine.UI.Text>();
+        GameObject tabs = Child(canvas, "TabGroup");
+        Child(Child(tabs, "CaseTab"), "Background");
+        Child(Child(tabs, "HotelTab"), "Background");
+        Child(canvas, "Loading");
+        Child(Child(canvas, "Bottom"), "Dropdown").AddComponent<UnityEngine.UI.Dropdown>().options.AddRange(new[]
+            { new UnityEngine.UI.Dropdown.OptionData("HTC Vive"), new UnityEngine.UI.Dropdown.OptionData("Oculus"), new UnityEngine.UI.Dropdown.OptionData("无") });
+        Child(canvas, "Arrow-L");
+        Child(canvas, "Arrow-R");
+        GameObject content = Child(canvas, "Content");
+        Child(content, "ErrorInfo").AddComponent<UnityEngine.UI.Text>();
+        page.listViewTrans = Rect(content, "ListView", new Vector2(2100, 1000));
+        page.listPanelTrans = Rect(page.listViewTrans.gameObject, "ListPanel", Vector2.zero);
+        page.pagePanelTrans = Rect(canvas, "PagePanel", Vector2.zero);
+        page.hotelPanelTrans = Rect(content, "HotelPanel", Vector2.zero);
+        page.hotelLeftTrans = Rect(Child(Child(page.hotelPanelTrans.gameObject, "Left"), "Viewport"), "Content", Vector2.zero);
+        page.hotelRightTrans = Rect(Child(Child(page.hotelPanelTrans.gameObject, "Right"), "Viewport"), "Content", Vector2.zero);
+        canvas.SetActive(true);
+    }
+
+    // The launcher's prefabs, with the children MainPage finds in them.
+    private static void RegisterLauncherPrefabs()
+    {
+        GameObject dot = EngineHost.CreatePrefab("DotItem");
+        dot.AddComponent<UnityEngine.UI.RawImage>();
+        EngineHost.RegisterResource("DotItem", dot);
+        GameObject item = EngineHost.CreatePrefab("CaseItem");
+        item.AddComponent<RectTransform>();
+        Child(item, "Title").AddComponent<UnityEngine.UI.Text>();
+        Child(item, "SubTitle").AddComponent<UnityEngine.UI.Text>();
+        Child(item, "RawImage").AddComponent<UnityEngine.UI.RawImage>();
+        GameObject button = Child(item, "Button");
+        button.AddComponent<UnityEngine.UI.Image>();
+        button.AddComponent<UnityEngine.UI.Button>();
+        Child(button, "Text").AddComponent<UnityEngine.UI.Text>();
+        GameObject hide = Child(item, "Hide");
+        hide.AddComponent<UnityEngine.UI.Button>();
+        Child(hide, "open");
+        Child(hide, "close");
+        hide.SetActive(false);
+        Child(item, "Slider").AddComponent<UnityEngine.UI.Slider>();
+        Child(item, "CoverMask");
+        Child(item, "InfoGroup").SetActive(false);
+        EngineHost.RegisterResource("CaseItem", item);
+        GameObject bar = EngineHost.CreatePrefab("HotelBar");
+        Rect(bar, "Title", Vector2.zero).gameObject.AddComponent<UnityEngine.UI.Text>();
+        bar.AddComponent<RectTransform>().sizeDelta = new Vector2(0, 80);
+        EngineHost.RegisterResource("HotelBar", bar);
+        GameObject box = EngineHost.CreatePrefab("SelectBox");
+        box.AddComponent<RectTransform>().sizeDelta = new Vector2(0, 300);
+        box.AddComponent<UnityEngine.UI.Button>();
+        Child(box, "Background").SetActive(false);
+        EngineHost.RegisterResource("SelectBox", box);
+    }
+
+    private static RectTransform Rect(GameObject parent, string name, Vector2 size)
+    {
+        RectTransform rt = Child(parent, name).AddComponent<RectTransform>();
+        rt.sizeDelta = size;
+        return rt;
+    }
+
+    private static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go;
     }
 
     // The server stand-in on a free loopback port, its store a copy of the seed store made once under run/store
