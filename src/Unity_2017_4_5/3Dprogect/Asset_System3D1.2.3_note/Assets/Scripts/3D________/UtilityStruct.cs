@@ -44,7 +44,7 @@ public class UtilityStruct
 	}
 
 	/// <summary>
-	/// 风格预览图
+	/// 风格预览图：先从户型资源包读，没有时用 Resources 里的
 	/// </summary>
 	public Texture2D LoadAssetOfImage(string path)
 	{
@@ -52,26 +52,26 @@ public class UtilityStruct
 		{
 			return null;
 		}
-		return Resources.Load<Texture2D>(ResRoot + path);
+		Texture2D tex = ThingManager.LoadHouseImageFromAsset(path, AssetRoot);
+		if (tex == null)
+		{
+			tex = Resources.Load<Texture2D>(ResRoot + path);
+		}
+		return tex;
 	}
 
 	public IEnumerator LoadStyleData()
 	{
 		yield return RequestData.RequestHouseThing(false);
 
-		string filePath = string.Empty;
-		string url = RequestData.GetHouseThingUrl(StyleConfigKey);
-		if (!string.IsNullOrEmpty(url))
+		string filePath = ThingManager.GetHouseStyleConfigFile();
+		if (!string.IsNullOrEmpty(filePath) && !File.Exists(filePath))
 		{
-			filePath = ThingDownload.GetThingLocalFile(StyleConfigKey, url, RDThingType.HouseThing);
-			if (!File.Exists(filePath))
+			DownloadFileQueue downloadQueue = ThingDownload.DownloadHouseThing(RequestData.GetHouseThingList(), false);
+			while (!downloadQueue.IsDone)
 			{
-				DownloadFileQueue downloadQueue = ThingDownload.DownloadHouseThing(RequestData.GetHouseThingList(), false);
-				while (!downloadQueue.IsDone)
-				{
-					downloadQueue.Update();
-					yield return null;
-				}
+				downloadQueue.Update();
+				yield return null;
 			}
 		}
 
