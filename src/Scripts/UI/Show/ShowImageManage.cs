@@ -102,6 +102,7 @@ public class ShowImageManage : MonoBehaviour
 
         //清空案例或者进行加载案例
         //加载素材时进行特殊处理
+        StopAllCoroutines();
         StartCoroutine(GetThingData(itemId, currPage, searchName));
 
     }

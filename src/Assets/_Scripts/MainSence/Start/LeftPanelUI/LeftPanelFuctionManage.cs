@@ -153,11 +153,11 @@ public class LeftPanelFuctionManage : MonoBehaviour
         collectMenuAndImageObj = transform.Find("ViewPort/CollectImagePanel").gameObject;
         collectShowImageManage = collectMenuAndImageObj.transform.Find("ShowImagePanel").GetComponent<ShowImageManage>();
         collectShowImageManage.InitData();
-        collectMenuAndImageObj.SetActive(false);
 
         collectPagingManage = collectMenuAndImageObj.transform.Find("BottomPanel").GetComponent<PagingManage>();
         collectPagingManage.InitData();
         collectPagingManage.HidePagingPanle();
+        collectMenuAndImageObj.SetActive(false);
 
 
 

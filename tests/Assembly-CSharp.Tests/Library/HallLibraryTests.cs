@@ -1,0 +1,88 @@
+using Tests.Online;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.Library.LibraryUi;
+
+namespace Tests.Library
+{
+    // LIB-5/LIB-6: the hall library panel against the server stand-in.
+    public class HallLibraryTests : IClassFixture<ServerFixture>
+    {
+        readonly ShowHallManage m_Panel;
+
+        public HallLibraryTests(ServerFixture server)
+        {
+            server.Begin();
+            Transform canvas = Canvas();
+            GameObject root = Node(canvas, "BanquetHall");
+            Grid(root.transform, "BackGround/ShowImagePanel/Viewport/Content");
+            Node(root.transform, "BackGround/ShowImagePanel/Scrollbar Vertical", typeof(Scrollbar));
+            Node(root.transform, "BackGround/TopArea/CloseButton", typeof(Button));
+            Node(root.transform, "BackGround/TopArea/DrawHall", typeof(Button));
+            ToggleGroup tabs = Node(root.transform, "BackGround/TopArea", typeof(ToggleGroup)).GetComponent<ToggleGroup>();
+            foreach (string tab in new[] { "MyHall", "ServerHall" })
+            {
+                Node(root.transform, "BackGround/TopArea/" + tab, typeof(Toggle)).GetComponent<Toggle>().group = tabs;
+                Node(root.transform, "BackGround/TopArea/" + tab + "/Text", typeof(Text));
+            }
+            Paging(Node(root.transform, "BackGround/BottomPanel").transform);
+            m_Panel = root.AddComponent<ShowHallManage>();
+            root.SetActive(false);
+            FindUIObject.showHallManage = m_Panel;
+        }
+
+        Transform Halls { get { return m_Panel.transform.Find("BackGround/ShowImagePanel/Viewport/Content"); } }
+
+        void WaitLoaded()
+        {
+            EngineHost.RunFrames(2);
+            Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingWait.gameObject.activeSelf, 2000));
+        }
+
+        static string Name(Transform item) { return item.Find("ShowText/Name").GetComponent<Text>().text; }
+
+        // LIB-5: the panel opens on the server's halls; My halls lists the user's layouts and offers "draw hall".
+        [Fact]
+        public void OpensOnServerHallsAndMyHallsListsTheLayouts()
+        {
+            ShowHallManage.loadHallType = LoadHallType.CreatEmptyHall;
+            m_Panel.ShowHallPanel();
+            WaitLoaded();
+            Assert.True(m_Panel.gameObject.activeSelf);
+            Assert.Equal(1, Halls.childCount);
+            Assert.Equal("示例宴会厅", Name(Halls.GetChild(0)));
+            Assert.False(m_Panel.transform.Find("BackGround/TopArea/DrawHall").gameObject.activeSelf);
+
+            m_Panel.transform.Find("BackGround/TopArea/MyHall").GetComponent<Toggle>().isOn = true;
+            WaitLoaded();
+            Assert.Equal(CaseLibraryType.MyCase, ShowHallManage.caseLibraryType);
+            Assert.True(m_Panel.transform.Find("BackGround/TopArea/DrawHall").gameObject.activeSelf);
+            Assert.Equal("一号厅", Name(Halls.GetChild(0)));
+            Assert.True(Halls.GetChild(0).GetComponent<ShowHallItem>().rDHallItem.is_layout);
+
+            m_Panel.transform.Find("BackGround/TopArea/CloseButton").GetComponent<Button>().onClick.Invoke();
+            Assert.False(m_Panel.gameObject.activeSelf);
+        }
+
+        // LIB-6: a click on a layout fetches its layout info and downloads it; once done, a click hands it to the loading panel.
+        [Fact]
+        public void AClickDownloadsALayoutThenTheNextOpensIt()
+        {
+            ShowHallManage.loadHallType = LoadHallType.ChangeHall;
+            m_Panel.ShowHallPanel();
+            WaitLoaded();
+            m_Panel.transform.Find("BackGround/TopArea/MyHall").GetComponent<Toggle>().isOn = true;
+            WaitLoaded();
+            ShowHallItem item = Halls.GetChild(0).GetComponent<ShowHallItem>();
+            Text mask = item.transform.Find("ShowImage/MaskImage/Text").GetComponent<Text>();
+            Click(item);
+            Assert.True(EngineHost.RunUntil(() => item.rDHallItem.downstate == RDThingState.Downloading, 2000));
+            Assert.True(item.rDHallItem.thingList.Count > 0);
+            Assert.True(EngineHost.RunUntil(() => mask.text == "下载完成，点击应用", 2000));
+            Assert.True(ThingDownload.HallHasDownload(item.rDHallItem));
+            Click(item);
+            Assert.True(EngineHost.RunUntil(() => FindUIObject.loadingProgress.gameObject.activeSelf, 2000));
+        }
+    }
+}
