@@ -182,8 +182,12 @@ public static class SelectThing
     /// </summary>
     public static void HideAllSelectState()
     {
-        // 取消高亮、隐藏坐标轴由SceneObjectRecordUIItem和FindUIObject完成（待进入编译）
+        for (int i = 0; i < m_CurrSelectList.Count; i++)
+        {
+            HideOutline(m_CurrSelectList[i]);
+        }
         m_CurrSelectList.Clear();
+        ShowAxisAndPanel();
     }
 
     /// <summary>
@@ -191,9 +195,10 @@ public static class SelectThing
     /// </summary>
     public static void HideCurrSelectState(ThingObject thingObj)
     {
-        if (thingObj != null)
+        if (thingObj != null && m_CurrSelectList.Remove(thingObj.transform))
         {
-            m_CurrSelectList.Remove(thingObj.transform);
+            HideOutline(thingObj.transform);
+            ShowAxisAndPanel();
         }
     }
 
@@ -202,10 +207,16 @@ public static class SelectThing
     /// </summary>
     public static void ActiveSelectObjectState(ThingObject thingObj)
     {
-        // 高亮、列表条目和坐标轴由SceneObjectRecordUIItem和FindUIObject显示（待进入编译）
         if (thingObj != null && !m_CurrSelectList.Contains(thingObj.transform))
         {
             m_CurrSelectList.Add(thingObj.transform);
+            // 高亮物件和列表条目（条目高亮时刷新属性面板）
+            SceneObjectRecordUIItem record = thingObj.GetComponent<SceneObjectRecordUIItem>();
+            if (record != null && record.objectListItem != null)
+            {
+                record.ShowOutlineAndUIHeightLight();
+            }
+            ShowAxisAndPanel();
         }
     }
 
@@ -217,6 +228,10 @@ public static class SelectThing
     {
         HideAllSelectState();
         ActiveSelectObjectState(thingObj);
+        if (isShowUIItem)
+        {
+            ShowObectListManage.ShowCurrentThingUIItem(thingObj);
+        }
     }
 
     /// <summary>
@@ -250,9 +265,7 @@ public static class SelectThing
         {
             return;
         }
-        SelectThingType type = GetSelectThingType(isSearchUI);
-        // 菜单由FindUIObject.mouseRightShowPanel.ShowPanelPos显示（待FindUIObject进入编译）
-        HBLog.Debug("right menu: " + type + " at " + pos + (isScreenPos ? " (screen)" : ""));
+        FindUIObject.mouseRightShowPanel.ShowPanelPos(pos, GetSelectThingType(isSearchUI), isScreenPos);
     }
 
     /// <summary>
@@ -260,7 +273,19 @@ public static class SelectThing
     /// </summary>
     public static void AddUIItemToGroupNodeWithMissUI()
     {
-        // 条目由ShowObectListManage创建（待物件列表进入编译）
+        List<ThingObject> thingList = GetSelectThingList();
+        for (int i = 0; i < thingList.Count; i++)
+        {
+            SceneObjectRecordUIItem record = thingList[i].GetComponent<SceneObjectRecordUIItem>();
+            if (record == null || record.objectListItem == null)
+            {
+                if (record == null)
+                {
+                    thingList[i].gameObject.AddComponent<SceneObjectRecordUIItem>();
+                }
+                ShowObectListManage.CreateUIItemDependentThingObject(thingList[i], false);
+            }
+        }
     }
 
     #endregion
@@ -297,8 +322,17 @@ public static class SelectThing
                 return null;
             }
         }
-        // 检查通过后由ThingManager.MakeThingGroup成组（待ThingManager进入编译）
-        return null;
+        ThingObject group = ThingManager.MakeThingGroup(thingList);
+        if (group == null)
+        {
+            ShowTip(ThingManager.GetLastError());
+            return null;
+        }
+        group.gameObject.AddComponent<SceneObjectRecordUIItem>();
+        ShowObectListManage.CreateObjectItem(group);
+        ShowObectListManage.SetNewMakeGroupChilidUIItem(group);
+        SimpleObjectSelectEffect(group, true);
+        return group;
     }
 
     /// <summary>
@@ -306,8 +340,27 @@ public static class SelectThing
     /// </summary>
     public static void SetRemoveGroupCurrentSelect()
     {
-        // 检查通过后由ThingManager.UndoThingGroup解组（待ThingManager进入编译）
-        GetRemoveGroupThing();
+        ThingObject group = GetRemoveGroupThing();
+        if (group == null)
+        {
+            return;
+        }
+        HideAllSelectState();
+        ObjectListItem groupItem = ShowObectListManage.GetThingUIItem(group);
+        List<ThingObject> childList = ThingManager.UndoThingGroup(group);
+        if (groupItem != null)
+        {
+            // 子条目回到上一级条目下
+            groupItem.DestroyObjectAndTransferChild();
+        }
+        for (int i = 0; i < childList.Count; i++)
+        {
+            ActiveSelectObjectState(childList[i]);
+        }
+        if (childList.Count > 0)
+        {
+            ShowObectListManage.SetRootNodeThingUIItemPos(childList[0]);
+        }
     }
 
     /// <summary>
@@ -316,9 +369,16 @@ public static class SelectThing
     public static void SplitThingPrefab()
     {
         List<ThingObject> thingList = GetSelectThingList();
-        if (thingList.Count == 1 && thingList[0].IsThingGroup)
+        if (thingList.Count == 1 && thingList[0].IsThingGroup && ThingManager.UnpickThingGroup(thingList[0]))
         {
-            thingList[0].UnpickThingGroup();
+            // 变成普通组：可改名，子物件也有条目
+            ObjectListItem item = ShowObectListManage.GetThingUIItem(thingList[0]);
+            if (item != null)
+            {
+                item.DisableChangeNameInput(true);
+                item.SetThingTypeName(string.Empty);
+            }
+            ShowObectListManage.CreateUIItemDependentThingObject(thingList[0], false);
         }
     }
 
@@ -349,9 +409,18 @@ public static class SelectThing
         List<ThingObject> cloneList = new List<ThingObject>();
         for (int i = 0; i < thingList.Count; i++)
         {
-            ThingObject cloneObj = thingList[i].Clone();
-            cloneObj.ParentThing = thingList[i].ParentThing;
+            ThingObject cloneObj = WeddingManager.Instance.CopyThing(thingList[i]);
             cloneList.Add(cloneObj);
+            // 复制出的物件带着原物件的条目引用，给它和它的子物件建自己的条目
+            SceneObjectRecordUIItem[] records = cloneObj.GetComponentsInChildren<SceneObjectRecordUIItem>(true);
+            for (int j = 0; j < records.Length; j++)
+            {
+                records[j].objectListItem = null;
+            }
+            if (records.Length > 0)
+            {
+                ShowObectListManage.CreateUIItemDependentThingObject(cloneObj, false);
+            }
         }
 
         HideAllSelectState();
@@ -377,8 +446,8 @@ public static class SelectThing
         for (int i = 0; i < thingList.Count; i++)
         {
             CancleReplaceThing(thingList[i]);
-            thingList[i].ParentThing = null;
-            Object.Destroy(thingList[i].gameObject);
+            DestroyUIItem(thingList[i]);
+            WeddingManager.Instance.DeleteThing(thingList[i]);
         }
     }
 
@@ -392,7 +461,11 @@ public static class SelectThing
         {
             return;
         }
-        // 打开该组列表条目的名字输入（待物件列表进入编译）
+        ObjectListItem item = ShowObectListManage.GetThingUIItem(thingList[0]);
+        if (item != null)
+        {
+            item.OpenNameInputState(true);
+        }
     }
 
     /// <summary>
@@ -406,7 +479,7 @@ public static class SelectThing
             ShowTip(MyGlobal.autoGeneratError);
             return;
         }
-        // 打开快速组合面板QuickCombineManage.ShowPanel（待FindUIObject进入编译）
+        FindUIObject.quickCombine.ShowPanel(thingList[0]);
     }
 
     /// <summary>
@@ -443,6 +516,60 @@ public static class SelectThing
     }
 
     #endregion
+
+    /// <summary>
+    /// 选中变化后：坐标轴放到第一个选中物件上，没有选中时隐藏坐标轴、属性面板和右键菜单
+    /// </summary>
+    private static void ShowAxisAndPanel()
+    {
+        if (m_CurrSelectList.Count > 0)
+        {
+            if (FindUIObject.axisTrans != null)
+            {
+                FindUIObject.axisTrans.position = m_CurrSelectList[0].position;
+                FindUIObject.axisTrans.gameObject.SetActive(true);
+            }
+            return;
+        }
+        if (FindUIObject.axisTrans != null)
+        {
+            FindUIObject.axisTrans.gameObject.SetActive(false);
+        }
+        if (FindUIObject.bottomPanelInputSlider != null)
+        {
+            FindUIObject.bottomPanelInputSlider.HideInputObjectInfoPanel();
+        }
+        if (FindUIObject.mouseRightShowPanel != null)
+        {
+            FindUIObject.mouseRightShowPanel.HidePanel();
+        }
+    }
+
+    private static void HideOutline(Transform trans)
+    {
+        SceneObjectRecordUIItem record = trans != null ? trans.GetComponent<SceneObjectRecordUIItem>() : null;
+        if (record != null && record.objectListItem != null)
+        {
+            record.HideOutlineAndUIHeightLight();
+        }
+    }
+
+    /// <summary>
+    /// 删除物件的列表条目和搜索条目
+    /// </summary>
+    private static void DestroyUIItem(ThingObject thingObj)
+    {
+        ObjectListItem item = ShowObectListManage.GetThingUIItem(thingObj);
+        if (item == null)
+        {
+            return;
+        }
+        if (item.GetSearchUIItem() != null)
+        {
+            Object.DestroyImmediate(item.GetSearchUIItem().gameObject);
+        }
+        Object.DestroyImmediate(item.gameObject);
+    }
 
     private static List<ThingObject> GetSelectThingList()
     {

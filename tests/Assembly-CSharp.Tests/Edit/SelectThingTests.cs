@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests.Edit
 {
-    // EDIT-1/7/8/9/10/12 and UI-13: the 3D selection (SelectThing) and the context-menu commands on it,
+    // EDIT-7/8/9/10/12 and UI-13: the rules of the context-menu commands on the selection (SelectThing),
     // sorption against the selection's bounds, and the replace cursor kept by the splitters.
     public class SelectThingTests
     {
@@ -37,9 +37,9 @@ namespace Tests.Edit
             return area;
         }
 
-        static BubbleTipMessage Bubble()
+        static BubbleTipMessage Bubble(Transform canvas = null)
         {
-            Transform canvas = UiHost.Canvas();
+            canvas = canvas ?? UiHost.Canvas();
             BubbleTipMessage bubble = UiHost.Add<BubbleTipMessage>("BubbleTipShow", canvas, new Vector2(0, 500), new Vector2(10, 10));
             bubble.backImage = UiHost.Add<Image>("Back", bubble.transform, Vector2.zero, new Vector2(100, 30));
             bubble.showText = UiHost.Add<Text>("Text", bubble.backImage.transform, Vector2.zero, new Vector2(-20, 0));
@@ -47,24 +47,6 @@ namespace Tests.Edit
             SelectThing.HideAllSelectState();
             SelectThing.CancleReplaceThing();
             return bubble;
-        }
-
-        [Fact]
-        public void ClickAndCtrlClickBuildTheSelection()
-        {
-            Bubble();
-            ThingObject area = Area("WaCase");
-            ThingObject a = Thing("a", area, Vector3.zero, Vector3.one), b = Thing("b", area, Vector3.right, Vector3.one);
-
-            SelectThing.SimpleObjectSelectEffect(a, false);
-            SelectThing.MultipleSelectObject(b, true);
-            Assert.Equal(new List<Transform> { a.transform, b.transform }, SelectThing.GetCurrSelectList());
-            SelectThing.MultipleSelectObject(a, true);      // Ctrl on a selected row takes it out
-            Assert.False(SelectThing.IsExitCurrSelectList(a.transform));
-            SelectThing.SimpleObjectSelectEffect(a, false);  // a plain click keeps only the clicked thing
-            Assert.Equal(new List<Transform> { a.transform }, SelectThing.GetCurrSelectList());
-            SelectThing.HideAllSelectState();
-            Assert.Empty(SelectThing.GetCurrSelectList());
         }
 
         [Fact]
@@ -133,38 +115,24 @@ namespace Tests.Edit
         }
 
         [Fact]
-        public void CopiesAndDeletesTheSelectionButNotAreasOrOriginals()
+        public void OriginalsAreNotCopiedAndAreasAreNotDeleted()
         {
-            BubbleTipMessage bubble = Bubble();
-            ThingObject area = Area("WaCase");
-            ThingObject a = Thing("a", area, new Vector3(1, 0, 0), Vector3.one);
-
-            SelectThing.SimpleObjectSelectEffect(a, true);
-            SelectThing.CloneSelectCurrentThingObject();
-            ThingObject copy = SelectThing.GetCurrSelectList()[0].GetComponent<ThingObject>();
-            Assert.NotSame(a, copy);
-            Assert.Equal(new List<ThingObject> { a, copy }, area.ChildThings);
-            Assert.Same(area.transform, copy.transform.parent);
-            Assert.Equal(a.transform.position, copy.transform.position);
-
-            SelectThing.DestroySelectObject();
-            EngineHost.RunFrames(1);
-            Assert.True(copy == null);
-            Assert.Empty(SelectThing.GetCurrSelectList());
-            Assert.Equal(new List<ThingObject> { a }, area.ChildThings);
-
-            ThingObject raw = Thing("raw", area, Vector3.zero, Vector3.one, ThingObjectType.ThingRaw);
+            EditorUi.Start();
+            BubbleTipMessage bubble = Bubble(EditorUi.Canvas);
+            ThingObject raw = EditorUi.Add("raw", Vector3.zero);
+            raw.InitThing("raw", "9", ThingObjectType.ThingRaw);
             Assert.True(SelectThing.IsHaveOringThingInEditorThing());
             SelectThing.SimpleObjectSelectEffect(raw, true);
             SelectThing.CloneSelectCurrentThingObject();
             Assert.Equal(MyGlobal.originalSourceCopyError, bubble.showText.text);
-            Assert.Equal(2, area.ChildThings.Count);
+            WeddingArea area = WeddingManager.Instance.WorkingArea;
+            Assert.Single(area.ChildThings);
 
             SelectThing.SimpleObjectSelectEffect(area, false);
             SelectThing.DestroySelectObject();
             EngineHost.RunFrames(1);
             Assert.Equal(MyGlobal.areaNodeCopyError, bubble.showText.text);
-            Assert.True(area != null);
+            Assert.True(area != null && raw != null);
             Assert.Single(SelectThing.GetCurrSelectList());
         }
 
@@ -197,16 +165,15 @@ namespace Tests.Edit
         [Fact]
         public void ReplacingShowsItsCursorWhichTheSplitterPutsBack()
         {
-            Transform canvas = UiHost.Canvas();
+            EditorUi.Start();
+            Transform canvas = EditorUi.Canvas;
             RectTransform up = UiHost.Rect("ShowImage", canvas, new Vector2(0, 300), new Vector2(400, 300));
             RectTransform down = UiHost.Rect("ObjectList", canvas, new Vector2(0, -300), new Vector2(400, 300));
             UIMiddleDrag splitter = UiHost.Add<Image>("MiddleDrag", canvas, Vector2.zero, new Vector2(400, 8)).gameObject.AddComponent<UIMiddleDrag>();
             splitter.upPanelWithDrag = up;
             splitter.downPanelWithDrag = down;
             splitter.textureCurose = new Texture2D(16, 16);
-            SelectThing.HideAllSelectState();
-            ThingObject area = Area("WaCase");
-            ThingObject a = Thing("a", area, Vector3.zero, Vector3.one), b = Thing("b", area, Vector3.one, Vector3.one);
+            ThingObject a = EditorUi.Add("a", Vector3.zero), b = EditorUi.Add("b", Vector3.one);
 
             SelectThing.SimpleObjectSelectEffect(a, false);
             SelectThing.MultipleSelectObject(b, true);

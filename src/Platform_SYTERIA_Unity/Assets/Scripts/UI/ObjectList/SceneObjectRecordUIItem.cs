@@ -73,7 +73,7 @@ public class SceneObjectRecordUIItem : MonoBehaviour
     /// </summary>
     private void TrackMouseMove()
     {
-        if (objectState == ObjectState.LandGround)
+        if (objectState == ObjectState.Landing)
         {
             Vector3 mousePosition = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPos.z)) + offPos;
 
@@ -110,7 +110,7 @@ public class SceneObjectRecordUIItem : MonoBehaviour
 
     public void SetCursorToObjectPos()
     {
-        if (objectState == ObjectState.LandGround)
+        if (objectState == ObjectState.Landing)
         {
             screenPos = Camera.main.WorldToScreenPoint(transform.position);
             IntPtr handle = GetForegroundWindow();

@@ -1,0 +1,188 @@
+using System;
+using Tests.Ui;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Tests.Edit
+{
+    // The editor's 3D side as FindUIObject.InitFindObject finds it: the camera, WeddingManager (thing-edit mode,
+    // working area WaThing), the object list with its row prefab, the property panel, the gizmo and the context menu.
+    public static class EditorUi
+    {
+        public static Transform Canvas;
+
+        public static void Start()
+        {
+            Canvas = UiHost.Canvas();
+            GameObject cam = new GameObject("Main Camera");
+            cam.tag = "MainCamera";
+            cam.AddComponent<Camera>().transform.position = new Vector3(0, 1, -5);
+            WeddingManager.CreateSingleton();
+            EngineHost.RunFrames(2);
+            SelectThing.HideAllSelectState();
+            SelectThing.pickUPType = PickUPType.NoPickUp;
+            RowPrefab();
+            GameObject axis = new GameObject("CoordAxis");
+            foreach (string mode in new[] { "Position", "Rotation", "Scale" }) new GameObject(mode).transform.SetParent(axis.transform);
+            FindUIObject.axisTrans = axis.AddComponent<CoordAxisControl>().transform;
+            GameObject mouse = new GameObject("MouseControl");
+            mouse.SetActive(false);
+            FindUIObject.mouseControl = mouse.AddComponent<MouseControl>();
+            FindUIObject.bottomPanelInputSlider = PropertyPanel();
+            FindUIObject.bottomPanelInputSlider.InitData();
+            ObjectList().InitData();
+            FindUIObject.mouseRightShowPanel = Menu();
+            FindUIObject.mouseRightShowPanel.gameObject.SetActive(false);
+        }
+
+        // A thing of the working area (a 1 m box) with its row, as ShowImageItem adds one.
+        public static ThingObject Add(string name, Vector3 pos)
+        {
+            GameObject go = new GameObject(name);
+            GameObject body = new GameObject(name + "_body");
+            body.transform.SetParent(go.transform, false);
+            body.AddComponent<MeshRenderer>();
+            body.AddComponent<BoxCollider>();
+            ThingObject to = go.AddComponent<ThingObject>();
+            to.InitThing(name, "9", ThingObjectType.Thing);
+            WeddingArea area = WeddingManager.Instance.WorkingArea;
+            go.transform.SetParent(area.transform, false);
+            to.ParentThing = area;
+            go.transform.position = pos;
+            go.AddComponent<SceneObjectRecordUIItem>();
+            ShowObectListManage.CreateUIItemDependentThingObject(to, false);
+            EngineHost.RunFrames(1);
+            return to;
+        }
+
+        public static ObjectListItem Row(ThingObject to)
+        {
+            return to.GetComponent<SceneObjectRecordUIItem>().objectListItem;
+        }
+
+        public static Button RowButton(ThingObject to)
+        {
+            return Row(to).transform.Find("SelectButton").GetComponent<Button>();
+        }
+
+        public static GameObject Child(string path, Transform root, params Type[] types)
+        {
+            Transform parent = root;
+            string[] names = path.Split('/');
+            for (int i = 0; i < names.Length; i++)
+            {
+                Transform next = parent.Find(names[i]);
+                if (next == null)
+                {
+                    next = UiHost.Rect(names[i], parent, Vector2.zero, new Vector2(200, 20));
+                }
+                parent = next;
+            }
+            foreach (Type t in types) parent.gameObject.AddComponent(t);
+            return parent.gameObject;
+        }
+
+        static void RowPrefab()
+        {
+            GameObject row = EngineHost.CreatePrefab("ObectListNode");
+            row.AddComponent<RectTransform>().sizeDelta = new Vector2(280, 24);
+            Child("ThingItem/FlodOutNode/FlodOut", row.transform, typeof(Button));
+            Child("ThingItem/ToggleNode/Toggle", row.transform, typeof(Toggle));
+            InputField name = Child("ThingItem/TextNode", row.transform, typeof(InputField)).GetComponent<InputField>();
+            name.textComponent = Child("ThingItem/TextNode/Text", row.transform, typeof(Text)).GetComponent<Text>();
+            Child("ThingItem/TextNode/TypeLable", row.transform, typeof(Text));
+            Child("SelectButton", row.transform, typeof(Image), typeof(Button)).GetComponent<RectTransform>().sizeDelta = new Vector2(280, 24);
+            row.AddComponent<ObjectListItem>();
+            EngineHost.RegisterResource("UIPrefabs/ObectListNode", row);
+        }
+
+        static ShowObectListManage ObjectList()
+        {
+            Transform panel = UiHost.Rect("TopPanel", Canvas, new Vector2(800, 300), new Vector2(300, 400));
+            foreach (string t in new[] { "ThingList", "AmbientList", "InfoList" })
+            {
+                Child("ToggleGroup/" + t, panel, typeof(Toggle)).GetComponent<Toggle>().isOn = t == "ThingList";
+                Child("ToggleGroup/" + t + "/Label", panel, typeof(Text));
+            }
+            Child("ShowLeftContent/Viewport/EditorCaseContent", panel);
+            Child("ShowLeftContent/Viewport/EditorThingContent", panel);
+            Child("ShowLeftContent/Viewport/SearchContent", panel);
+            Child("SearchAndFilter/Search/InputField", panel, typeof(InputField));
+            Child("SearchAndFilter/Search/SearchButton", panel, typeof(Button));
+            GameObject direction = Child("ShowRightContent/Viewport/Content/DirectionNode", panel);
+            direction.SetActive(false);
+            direction.AddComponent<EnvironmentalLightManage>();
+            Child("ShowInfoContent", panel);
+            return panel.gameObject.AddComponent<ShowObectListManage>();
+        }
+
+        // The property panel: transform rows (InputInteractiveSlider) for x and y, layer and toggles, per-type panels.
+        static InputSliderManage PropertyPanel()
+        {
+            Transform panel = UiHost.Rect("BottomPanel", Canvas, new Vector2(800, -300), new Vector2(300, 400));
+            Child("ShowLeftContent/Viewport/Content", panel);
+            foreach (string t in new[] { "LeftListToggle", "RightListToggle" })
+            {
+                Child("ToggleGroup/" + t, panel, typeof(Toggle)).GetComponent<Toggle>().isOn = t == "LeftListToggle";
+                Child("ToggleGroup/" + t + "/Label", panel, typeof(Text));
+            }
+            panel.Find("ToggleGroup").localPosition = new Vector3(0, 190, 0);
+            Transform info = Child("ShowLeftContent/Viewport/Content/SetInfoText", panel).transform;
+            Child("TransShow", info).transform.localPosition = new Vector3(0, 120, 0);
+            foreach (string layer in new[] { "Transform/ThingLaye", "Transform/ThingDecLaye" })
+            {
+                Dropdown dropdown = Child(layer + "/Dropdown", info, typeof(Dropdown)).GetComponent<Dropdown>();
+                dropdown.captionText = Child(layer + "/Dropdown/Label", info, typeof(Text)).GetComponent<Text>();
+            }
+            Child("Transform/ThingLaye", info, typeof(ShowObjectLayer));
+            Child("Transform/ThingDecLaye", info, typeof(ShowDecorateLayer));
+            Child("Transform/OriginalClassify/SourceName/ClassifyName", info, typeof(Text));
+            Child("Transform/OriginalClassify/OriginalName/ThingName", info, typeof(Text));
+            Child("Transform/ShowHide/ShowText/Toggle", info, typeof(Toggle));
+            Child("Transform/ShowHide", info, typeof(UIToggle)).GetComponent<UIToggle>().uIToggleType = UIToggle.UIToggleType.ShowHide;
+            Child("Transform/Bright/ShowText/Toggle", info, typeof(Toggle));
+            Child("Transform/Bright", info, typeof(UIToggle));
+            foreach (string p in new[] { "PointLight", "SpotLight", "BeamLight", "BeamLightGroup" })
+            {
+                Child("PropertyNode/" + p + "/PropertyShow", info, typeof(Text));
+            }
+            Child("PropertyNode/SampleThing", info);
+            Child("ShowRightContent/Viewport/Content/MaterialShaderPanel", panel);
+            InputSliderManage manage = panel.gameObject.AddComponent<InputSliderManage>();
+            Slider(manage, info, "X", TransformTypeValue.X, new Vector2(0, 0));
+            Slider(manage, info, "Y", TransformTypeValue.Y, new Vector2(0, -30));
+            return manage;
+        }
+
+        static void Slider(InputSliderManage manage, Transform info, string name, TransformTypeValue type, Vector2 pos)
+        {
+            RectTransform row = UiHost.Rect(name, info.Find("TransShow"), pos, new Vector2(280, 24));
+            row.gameObject.SetActive(false);
+            row.gameObject.AddComponent<Image>();
+            Child("ShowText/InputField", row, typeof(Image), typeof(InputField)).GetComponent<RectTransform>().sizeDelta = new Vector2(60, 20);
+            row.Find("ShowText/InputField").localPosition = new Vector3(100, 0, 0);
+            Child("ShowText/Slider", row, typeof(Slider));
+            InputInteractiveSlider slider = row.gameObject.AddComponent<InputInteractiveSlider>();
+            slider.inputSliderManage = manage;
+            slider.transformType = type;
+            slider.minValue = -5000;
+            slider.maxValue = 5000;
+            row.gameObject.SetActive(true);
+        }
+
+        // The context menu (UIPrefabs/MousRightShow): one button with its name and shortcut labels per entry.
+        static MouseRightShowPanel Menu()
+        {
+            Transform menu = UiHost.Rect("MousRightShow", Canvas, Vector2.zero, new Vector2(120, 300));
+            string[] entries = { "Combin_Group", "Remove_Group", "Storage_Group", "Split_Group", "Copy", "Delete", "ReName", "AutoGenerat", "Replace" };
+            for (int i = 0; i < entries.Length; i++)
+            {
+                GameObject button = Child(entries[i], menu, typeof(Image), typeof(Button));
+                button.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 130 - i * 30);
+                Child(entries[i] + "/Name", menu, typeof(Text));
+                Child(entries[i] + "/ShortCut", menu, typeof(Text));
+            }
+            return menu.gameObject.AddComponent<MouseRightShowPanel>();
+        }
+    }
+}
