@@ -51,6 +51,7 @@ public static class Player
     // or that the scene would assign, adds the scene's entry component and hands over.
     private static void RegisterScenes()
     {
+        EngineHost.RegisterScene("main", EditorScene.SetUp);
     }
 
     // The server stand-in on a free loopback port, its store a copy of the seed store made once under run/store

@@ -35,7 +35,7 @@ public class PagingManage : MonoBehaviour {
         leftPagingButton = transform.Find("PagingNode/LeftButton").GetComponent<Button>();
         rightPagingButton = transform.Find("PagingNode/RightButton").GetComponent<Button>();
         content = transform.Find("PagingNode/PagingGroup/Viewport/Content").GetComponent<RectTransform>();
-        normalColor = leftPagingButton.GetComponentInChildren<Text>().color;
+        normalColor = leftPagingButton.GetComponentInChildren<Text>(true).color;
 
         EventTriggerListener.Get(leftPagingButton.gameObject, 0, "Left").onClick = OnButtonClick;
         EventTriggerListener.Get(leftPagingButton.gameObject, 0, "Left").onDeselect = OnButtonDeselect;

@@ -1,0 +1,296 @@
+// The editor's scene ("main"): the root objects that the editor's code finds by name or that the scene assigns,
+// the named children that FindUIObject.InitFindObject and the panels' InitData/Awake find, and the prefabs that the
+// start instantiates with the children it reaches. Then FindUIObject goes on the main Canvas and hands over
+// (its Awake calls WeddingManager.CreateSingleton()).
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class EditorScene
+{
+    // One node a line: "path: Type ... field=path ...". A path is under the main Canvas, or under a prefab given as
+    // "Resources/path|path in it". A field takes the node at its path (under this node), made with the field's type;
+    // "on" sets a Toggle on, as the scene has it.
+    static readonly string[] Nodes =
+    {
+        "TopShadow",
+        "TopPanel: TopFuctionPanelManage",
+        "TopPanel/MainMenuShow/SceneShowText/Label: Text",
+        "TopPanel/MainMenuShow/MainMenuNode: HorizontalLayoutGroup",
+        "TopPanel/MainMenuShow/SnycIphone: Button",
+        "TopPanel/MainMenuShow/UserInfo/Text: Text",
+        "TopPanel/BubbleTipShow: BubbleTipMessage *",
+        "TopPanel/ControllFuction: ControllFuction dayToggle=Day nightToggle=Night moveToggle=Move rotateToggle=Rotate scaleToggle=Scale draw2DToggle=Draw2D drawTo3DToggle=To3D modle2DAnd3DNode=Draw2DAnd3D show2DRatoBut=Ratio show2DCopyImageBut=CopyImage show2DCopyText=CopyImage/Text draw2DHallObj=2DSceene to3DHallObj=3DSceene",
+        "TopPanel/ControllFuction/Day/Label: Text",
+        "TopPanel/ControllFuction/3DSceene/TopMiddlePanel: TopMiddlePanelManage toggleGroup=. hallToggle=Hall editorThing=Thing editorCase=Case stageToggle=Case/Stage mainTableToggle=Case/MainTable guesttableToggle=Case/GuestTable welcomeToggle=Case/Welcome signToggle=Case/Sign foodToggle=Case/Food decorateToggle=Case/Decorate",
+        "CaseShowPanel: CaseFuctionManage",
+        "3DUIRoot/LeftPanel: LeftPanelFuctionManage",
+        "3DUIRoot/LeftPanel/ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle, ~/ToolToggle, ~/OriginalToggle: Toggle",
+        "3DUIRoot/LeftPanel/ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle/Label, ~/ToolToggle/Label, ~/OriginalToggle/Label: Text",
+        "3DUIRoot/LeftPanel/ViewPort/ThingMangePanel/ThingManage/Thing, ~/MyThing, ~/Collector: Toggle",
+        "3DUIRoot/LeftPanel/ViewPort/ThingMangePanel/ThingManage/Thing/Text, ~/MyThing/Text, ~/Collector/Text: Text",
+        "3DUIRoot/LeftPanel/ViewPort/ThingMangePanel/SearchAndFilter/Search/InputField: InputField",
+        "3DUIRoot/LeftPanel/ViewPort/ThingMangePanel/SearchAndFilter/Search/SearchButton, 3DUIRoot/LeftPanel/ViewPort/LeftTotalToggle/HideButton/Button, 3DUIRoot/LeftPanel/LeftShowButton/Button: Button",
+        "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/SecondMenu, 3DUIRoot/LeftPanel/ViewPort/ToolPanel, 3DUIRoot/LeftPanel/TipDirection, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/SecondMenu",
+        "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/ShowImagePanel, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/ShowImagePanel: ShowImageManage",
+        "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/ShowImagePanel/Viewport/Content: GridLayoutGroup",
+        "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/ShowImagePanel/Scrollbar Vertical, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/ShowImagePanel/Scrollbar Vertical: Scrollbar",
+        "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/OneMenu, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/OneMenu: FirstMenuManage",
+        "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/OneMenu/Viewport/GridGroup, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/OneMenu/Viewport/GridGroup: GridLayoutGroup",
+        "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/BottomPanel, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/BottomPanel, CaseShowPanel/BackGround/CaseListShowArea/BottomPanel: PagingManage",
+        "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/BottomPanel/PagingNode/LeftButton, ~/RightButton, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/BottomPanel/PagingNode/LeftButton, ~/RightButton, CaseShowPanel/BackGround/CaseListShowArea/BottomPanel/PagingNode/LeftButton, ~/RightButton: Button",
+        "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/BottomPanel/PagingNode/LeftButton/Text, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/BottomPanel/PagingNode/LeftButton/Text, CaseShowPanel/BackGround/CaseListShowArea/BottomPanel/PagingNode/LeftButton/Text: Text",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/Transform/ThingLaye/Dropdown, 3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/Transform/ThingDecLaye/Dropdown: Dropdown captionText=Label",
+        "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/BottomPanel/PagingNode/PagingGroup/Viewport/Content, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/BottomPanel/PagingNode/PagingGroup/Viewport/Content, CaseShowPanel/BackGround/CaseListShowArea/BottomPanel/PagingNode/PagingGroup/Viewport/Content: GridLayoutGroup ToggleGroup",
+        "3DUIRoot/BottomMiddlePanel: BottomMiddlePanelManage",
+        "3DUIRoot/BottomMiddlePanel/ViewPort/Content/SorptionNode/ShowBackGround/Toggle: Toggle",
+        "3DUIRoot/BottomMiddlePanel/ViewPort/Content/HeghtNode/ShowBackGround/Slider, 3DUIRoot/BottomMiddlePanel/ViewPort/Content/SpeedNode/ShowBackGround/Slider: Slider",
+        "3DUIRoot/BottomMiddlePanel/ViewPort/Content/ShowLightIcon/Button, 3DUIRoot/BottomMiddlePanel/ViewPort/Content/ViewConversion/Button: Button",
+        "3DUIRoot/BottomMiddlePanel/ViewPort/Content/HeghtNode/ShowBackGround/Text, 3DUIRoot/BottomMiddlePanel/ViewPort/Content/SpeedNode/ShowBackGround/Text, 3DUIRoot/BottomMiddlePanel/ViewPort/Content/ShowLightIcon/Button/Text, 3DUIRoot/BottomMiddlePanel/ViewPort/Content/ViewConversion/Button/Text: Text",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel: InputSliderManage",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ToggleGroup/LeftListToggle: Toggle on",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ToggleGroup/RightListToggle: Toggle",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ToggleGroup/LeftListToggle/Label: Text",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/TransShow",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/Transform/ThingLaye: ShowObjectLayer",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/Transform/ThingDecLaye: ShowDecorateLayer",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/Transform/OriginalClassify/SourceName/ClassifyName, ~/OriginalName/ThingName: Text",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/Transform/ShowHide, ~/Bright, 3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/CookieLightNode/ShowHide, 3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/EffectNode/ShowHide: UIToggle",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/Transform/ShowHide/ShowText/Toggle, ~/Bright/ShowText/Toggle, 3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/CookieLightNode/ShowHide/ShowText/Toggle, 3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/EffectNode/ShowHide/ShowText/Toggle: Toggle",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/SampleThing",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/PointLight/PropertyShow, ~/SpotLight/PropertyShow, ~/BeamLight/PropertyShow, ~/BeamLightGroup/PropertyShow: Text",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel: ShowObectListManage",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ToggleGroup/ThingList, ~/AmbientList, ~/InfoList: Toggle",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ToggleGroup/ThingList/Label: Text",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowLeftContent: ScrollRect",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowLeftContent/Viewport/EditorCaseContent, ~/EditorThingContent, ~/SearchContent, 3DUIRoot/RightPanel/ViewPort/TopPanel/ShowInfoContent",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/SearchAndFilter/Search/InputField: InputField",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/SearchAndFilter/Search/SearchButton: Button",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode: EnvironmentalLightManage",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/CookieLightNode/Cookie/Button/Text: Text",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/CookieLightNode/Cookie/Button/Image: RawImage",
+        "CaseShowPanel/BackGround/MiddleShowArea/MenuPanel/Viewport/MenuShow: GridLayoutGroup ToggleGroup",
+        "CaseShowPanel/BackGround/CaseListShowArea: CaseItemManage",
+        "CaseShowPanel/BackGround/CaseListShowArea/ShowCaseItemGroup/Scrollbar Vertical: Scrollbar",
+        "CaseShowPanel/BackGround/CaseListShowArea/ShowCaseItemGroup/Viewport/Content: GridLayoutGroup",
+        "CaseShowPanel/BackGround/TopShowArea/MyCase, ~/ServerCase: Toggle",
+        "CaseShowPanel/BackGround/TopShowArea/MyCase/Text, ~/ServerCase/Text: Text",
+        "CaseShowPanel/BackGround/TopShowArea/Close: Button",
+        "ShortCutPanle: ShortCutManage *",
+        "2DDrawHall/UIRoot: OperationControll AutoCalculationPos",
+        "2DDrawHall/UIRoot/ScreenLine: UIMeshLine ScreenShowLine",
+        "2DDrawHall/UIRoot/ScaleParentNode/ScreenNode/ThingElement",
+        "2DDrawHall/UIRoot/ScaleParentNode/ScreenNode/PointArea",
+        "2DDrawHall/UIRoot/ScaleParentNode/ScreenNode/LineArea",
+        "2DDrawHall/UIRoot/ScaleParentNode/ScreenNode/PlaneArea",
+        "2DDrawHall/UIRoot/ScaleParentNode/ScreenNode/CopyImage: Image",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane: Show2DPropertyManage",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/NameNode/Name: Text",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/LineNode, ~/ElementNode",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/HallNode: TableGenerateManage",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/HallNode/Case/Node/Case1, ~/Case2: Toggle",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/HallNode/Num/Node/Num: Text",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/HallNode/Generate/Node/Generate: Button",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/HallNode/TableNum/Node/Slider, ~/XLength/Node/Slider, ~/YWidth/Node/Slider: Slider",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/HallNode/TableNum/Node/InputField, ~/XLength/Node/InputField, ~/YWidth/Node/InputField: InputField",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/HallNode/TableNum, ~/XLength, ~/YWidth: UI2DRange",
+        "2DDrawHall/UIRoot/UIPlaneRoot/ShowUIThing: DrawClassifManage",
+        "2DDrawHall/UIRoot/UIPlaneRoot/ShowUIThing/TipControll",
+        "UIPrefabs/OneMenuItem|: Selectable OneMenuItem",
+        "UIPrefabs/OneMenuItem|Text: Text",
+        "UIPrefabs/PagingItem|: Toggle PagingItem",
+        "UIPrefabs/PagingItem|Background: Image",
+        "UIPrefabs/PagingItem|Label: Text",
+        "UIPrefabs/CaseMenuItem|: Toggle CaseMenuItem",
+        "UIPrefabs/CaseMenuItem|Text: Text",
+        "UIPrefabs/CaseItem|: CaseItem",
+        "UIPrefabs/CaseItem|ShowImage, ShowImage/SourceImage, ShowImage/MaskImage/Image: Image",
+        "UIPrefabs/CaseItem|ShowImage/MaskImage/Text, ShowText/Name, ~/Describe: Text",
+        "UIPrefabs/CaseItem|LoadingBack/Slider: Slider",
+        "UIPrefabs/CaseItem|LoadingBack/Loading",
+        "UIPrefabs/ShowImageItem|: ShowImageItem",
+        "UIPrefabs/ShowImageItem|ShowImage, ShowImage/SourceItem, ShowImage/MaskImage/Image: Image",
+        "UIPrefabs/ShowImageItem|ShowImage/MaskImage/text, TextShow/Name: Text",
+        "UIPrefabs/ShowImageItem|LoadingBack/Slider: Slider",
+        "UIPrefabs/ShowImageItem|LoadingBack/LoadSuccess",
+        "UIPrefabs/ShowImageItem|ShowImage/CollectButton: Image Button",
+        "UIPrefabs/CoordAxis|",
+        "UIPrefabs/MeasuringLine|",
+        "UIPrefabs/Picker|: ColorPicker",
+        "UIPrefabs/CookieShowPanle|: CookieShowManage",
+        "UIPrefabs/CookieShowPanle|BakcGround/ShowArea/TopTip/CloseButton: Button",
+        "UIPrefabs/CookieShowPanle|BakcGround/ShowArea/ShowCookie/Viewport/Content: GridLayoutGroup",
+        "UIPrefabs/MousRightShow|: MouseRightShowPanel",
+        "UIPrefabs/MousRightShow|Combin_Group, ~/Remove_Group, ~/Storage_Group, ~/Split_Group, ~/Copy, ~/Delete, ~/ReName, ~/AutoGenerat, ~/Replace: Button",
+        "UIPrefabs/MouseRightTipMenu|: VerticalLayoutGroup MouseRightMenu",
+        "UIPrefabs/MouseRightTipMenu|EditorThing, ~/EditorThing1: Button",
+        "UIPrefabs/MouseRightTipMenu|EditorThing/Text, ~/EditorThing1/Text: Text",
+        "UIPrefabs/UpLoadPanel|: UpLoadCombinObjectPanel *",
+        "UIPrefabs/BanquetHall|: ShowHallManage",
+        "UIPrefabs/BanquetHall|BackGround/ShowImagePanel/Viewport/Content: GridLayoutGroup",
+        "UIPrefabs/BanquetHall|BackGround/ShowImagePanel/Scrollbar Vertical: Scrollbar",
+        "UIPrefabs/BanquetHall|BackGround/TopArea/CloseButton, ~/DrawHall: Button",
+        "UIPrefabs/BanquetHall|BackGround/TopArea/MyHall, ~/ServerHall: Toggle",
+        "UIPrefabs/BanquetHall|BackGround/TopArea/MyHall/Text, ~/ServerHall/Text: Text",
+        "UIPrefabs/BanquetHall|BackGround/BottomPanel: PagingManage",
+        "UIPrefabs/BanquetHall|BackGround/BottomPanel/PagingNode/LeftButton, ~/RightButton: Button",
+        "UIPrefabs/BanquetHall|BackGround/BottomPanel/PagingNode/LeftButton/Text: Text",
+        "UIPrefabs/BanquetHall|BackGround/BottomPanel/PagingNode/PagingGroup/Viewport/Content: GridLayoutGroup ToggleGroup",
+        "UIPrefabs/SaveCasePanel|: CaseSaveUpLoading *",
+        "UIPrefabs/QuickCombineManage|: QuickCombineManage",
+        "UIPrefabs/QuickCombineManage|BackGround/TopArea/Close, BackGround/ButtonArea/MakeSure, ~/Cancle: Button",
+        "UIPrefabs/QuickCombineManage|BackGround/MiddleAream/ToggleGroup/Circle, ~/Ractangle: Toggle",
+        "UIPrefabs/QuickCombineManage|BackGround/MiddleAream/ShowCircleContent/InputNode/ButtonGroup/Chair, ~/Table: Button",
+        "UIPrefabs/QuickCombineManage|BackGround/MiddleAream/ShowRactangleContent",
+        "UIPrefabs/ShareToPhonePanle|: ShareFuctionManage *",
+        "UIPrefabs/UpdatingTip|: UpdatingTipPanel",
+        "UIPrefabs/UpdatingTip|BackeGround/ShowRect/RotateImage: Image",
+        "UIPrefabs/UpdatingTip|BackeGround/ShowRect/TipText: Text",
+        "UIPrefabs/UpdatingTip|BackeGround/BottomButton/MakeSure: Button",
+        "UIPrefabs/loadingProgress|: LoadingProgress BoxCollider2D",
+        "UIPrefabs/loadingProgress|ProgressBackGrond/ShowText/LoadingRate, ~/Name: Text",
+        "UIPrefabs/loadingProgress|ProgressBackGrond/ShowSlider/Slider: Slider",
+        "UIPrefabs/LoadingWaitPanel|: LoadingWait",
+        "UIPrefabs/LoadingWaitPanel|RotateImage, Node/RotateImage_Left",
+        "UIPrefabs/MessageTipShow|: MessageTipShow *",
+        "2DHall/UIPrefabe/Save2DHallPanel|: Save2DHall *",
+        "2DHall/UIPrefabe/ControllPoint|: ScalePointManage",
+        "2DHall/UIPrefabe/ControllPoint|leftT, ~/leftM, ~/leftB, ~/rightT, ~/rightM, ~/rightB, ~/topM, ~/bottomM: Image ScalePointEvent",
+        "2DHall/UIPrefabe/UIMeasuring|: UIMeasuring",
+        "2DHall/UIPrefabe/UIMeasuring|LengthLine, ~/WidthLine: ScaleLine",
+        "2DHall/UIPrefabe/UIMeasuring|LengthLine/showText/Text, WidthLine/showText/Text: Text",
+        "2DHall/UIPrefabe/UIMeasuring|LengthLine/segPoint0, ~/segLine0, ~/segLine1, ~/segPoint1, ~/segDottedLine, WidthLine/segPoint0, ~/segLine0, ~/segLine1, ~/segPoint1, ~/segDottedLine: UIMeshLine",
+        "2DHall/UIPrefabe/SetScaleRatioNode|: SetScaleRatio *",
+        "2DHall/UIPrefabe/StyleShowPanle|: StyleManange",
+        "2DHall/UIPrefabe/StyleShowPanle|BakcGround/ShowArea/TopTip/CloseButton: Button",
+        "2DHall/UIPrefabe/StyleShowPanle|BakcGround/ShowArea/ShowStyle/Viewport/Content: GridLayoutGroup",
+        "2DHall/UIPrefabe/LableTipMessage|: TipLableMessage",
+        "2DHall/UIPrefabe/LableTipMessage|Text: Text",
+    };
+
+    public static void SetUp()
+    {
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+        Transform root = new GameObject("Root").transform;
+        GameObject player = Child(root, "Player", false);
+        player.AddComponent<MovePath>();
+        player.tag = "Player";
+        GameObject camera = Child(player.transform, "Main Camera", false);
+        camera.AddComponent<Camera>();
+        camera.tag = "MainCamera";
+        Child(root, "LightOffMusic", false).AddComponent<AudioSource>();
+        Child(new GameObject("Environmental").transform, "SorptionNode", false);
+
+        GameObject canvas = Child(root, "Canvas", false);
+        canvas.SetActive(false);
+        canvas.AddComponent<Canvas>();
+        foreach (string line in Nodes) Build(canvas.transform, line);
+        canvas.AddComponent<CaseAniManageTime>();
+        canvas.AddComponent<FindUIObject>();
+        canvas.SetActive(true);
+    }
+
+    static void Build(Transform canvas, string line)
+    {
+        string[] parts = line.Split(new[] { ':' }, 2);
+        string prefix = string.Empty, last = null;
+        foreach (string one in parts[0].Split(new[] { ", " }, StringSplitOptions.None))
+        {
+            int bar = one.IndexOf('|');
+            if (bar >= 0) prefix = one.Substring(0, bar + 1);
+            // "~/a/b" is the previous path with its last two parts replaced by a/b
+            if (one.StartsWith("~/"))
+            {
+                string[] prev = last.Split('/'), tail = one.Substring(2).Split('/');
+                last = string.Join("/", prev, 0, prev.Length - tail.Length) + "/" + one.Substring(2);
+            }
+            else last = one.Substring(bar + 1);
+            Build(canvas, prefix + last, parts.Length > 1 ? parts[1] : string.Empty);
+        }
+    }
+
+    static void Build(Transform canvas, string path, string words)
+    {
+        Transform at = canvas;
+        int bar = path.IndexOf('|');
+        if (bar >= 0)
+        {
+            string asset = path.Substring(0, bar);
+            GameObject prefab = Resources.Load<GameObject>(asset);
+            if (prefab.GetComponent<RectTransform>() == null)
+            {
+                prefab = EngineHost.CreatePrefab(asset.Substring(asset.LastIndexOf('/') + 1));
+                prefab.AddComponent<RectTransform>();
+                EngineHost.RegisterResource(asset, prefab);
+            }
+            at = prefab.transform;
+            path = path.Substring(bar + 1);
+        }
+        GameObject node = Node(at, path);
+        foreach (string word in words.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+        {
+            int eq = word.IndexOf('=');
+            if (word == "on") node.GetComponent<Toggle>().isOn = true;
+            if (word == "on") continue;
+            if (word == "*")
+            {
+                Wire(node);
+                continue;
+            }
+            if (eq < 0)
+            {
+                node.AddComponent(FindType(word));
+                continue;
+            }
+            Component owner = node.GetComponents<MonoBehaviour>()[0];
+            FieldInfo field = owner.GetType().GetField(word.Substring(0, eq));
+            GameObject target = Node(node.transform, word.Substring(eq + 1));
+            if (field.FieldType == typeof(GameObject)) field.SetValue(owner, target);
+            else field.SetValue(owner, target.GetComponent(field.FieldType) ?? target.AddComponent(field.FieldType));
+        }
+    }
+
+    // "*": the public GameObject and component fields that are still empty take children named after them.
+    static void Wire(GameObject node)
+    {
+        foreach (MonoBehaviour owner in node.GetComponents<MonoBehaviour>())
+        {
+            foreach (FieldInfo field in owner.GetType().GetFields())
+            {
+                Type t = field.FieldType;
+                if (field.IsStatic || field.GetValue(owner) as UnityEngine.Object != null || t.IsAbstract) continue;
+                if (t == typeof(GameObject)) field.SetValue(owner, Node(node.transform, field.Name));
+                else if (typeof(Component).IsAssignableFrom(t)) field.SetValue(owner, Node(node.transform, field.Name).AddComponent(t));
+            }
+        }
+    }
+
+    static GameObject Node(Transform parent, string path)
+    {
+        foreach (string name in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+        {
+            if (name == ".") continue;
+            Transform t = parent.Find(name);
+            parent = t != null ? t : Child(parent, name, true).transform;
+        }
+        return parent.gameObject;
+    }
+
+    static GameObject Child(Transform parent, string name, bool ui)
+    {
+        GameObject go = new GameObject(name);
+        if (ui) go.AddComponent<RectTransform>();
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    static Type FindType(string name)
+    {
+        Type type = typeof(FindUIObject).Assembly.GetType(name) ?? typeof(ColorPicker).Assembly.GetType(name) ?? typeof(Text).Assembly.GetType("UnityEngine.UI." + name) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + name);
+        if (type == null) throw new ArgumentException("no type " + name);
+        return type;
+    }
+}
