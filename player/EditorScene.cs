@@ -3,6 +3,7 @@
 // start instantiates with the children it reaches. Then FindUIObject goes on the main Canvas and hands over
 // (its Awake calls WeddingManager.CreateSingleton()).
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -11,7 +12,8 @@ using UnityEngine.UI;
 public static class EditorScene
 {
     // One node a line: "path: Type ... field=path ...". A path is under the main Canvas, or under a prefab given as
-    // "Resources/path|path in it". A field takes the node at its path (under this node), made with the field's type;
+    // "Resources/path|path in it". A field takes the node at its path (under this node), made with the field's type
+    // (a texture field a blank texture);
     // "on" sets a Toggle on, as the scene has it.
     static readonly string[] Nodes =
     {
@@ -23,7 +25,7 @@ public static class EditorScene
         "TopPanel/MainMenuShow/UserInfo/Text: Text",
         "TopPanel/BubbleTipShow: BubbleTipMessage *",
         "TopPanel/ControllFuction: ControllFuction dayToggle=Day nightToggle=Night moveToggle=Move rotateToggle=Rotate scaleToggle=Scale draw2DToggle=Draw2D drawTo3DToggle=To3D modle2DAnd3DNode=Draw2DAnd3D show2DRatoBut=Ratio show2DCopyImageBut=CopyImage show2DCopyText=CopyImage/Text draw2DHallObj=2DSceene to3DHallObj=3DSceene",
-        "TopPanel/ControllFuction/Day/Label: Text",
+        "TopPanel/ControllFuction/Day/Label, ~/Night/Label: Text",
         "TopPanel/ControllFuction/3DSceene/TopMiddlePanel: TopMiddlePanelManage toggleGroup=. hallToggle=Hall editorThing=Thing editorCase=Case stageToggle=Case/Stage mainTableToggle=Case/MainTable guesttableToggle=Case/GuestTable welcomeToggle=Case/Welcome signToggle=Case/Sign foodToggle=Case/Food decorateToggle=Case/Decorate",
         "CaseShowPanel: CaseFuctionManage",
         "3DUIRoot/LeftPanel: LeftPanelFuctionManage",
@@ -80,7 +82,7 @@ public static class EditorScene
         "CaseShowPanel/BackGround/TopShowArea/MyCase/Text, ~/ServerCase/Text: Text",
         "CaseShowPanel/BackGround/TopShowArea/Close: Button",
         "ShortCutPanle: ShortCutManage *",
-        "2DDrawHall/UIRoot: OperationControll AutoCalculationPos",
+        "2DDrawHall/UIRoot: OperationControll AutoCalculationPos PointLineManage CursorTexture=DrawLine",
         "2DDrawHall/UIRoot/ScreenLine: UIMeshLine ScreenShowLine",
         "2DDrawHall/UIRoot/ScaleParentNode/ScreenNode/ThingElement",
         "2DDrawHall/UIRoot/ScaleParentNode/ScreenNode/PointArea",
@@ -117,6 +119,12 @@ public static class EditorScene
         "UIPrefabs/ShowImageItem|LoadingBack/Slider: Slider",
         "UIPrefabs/ShowImageItem|LoadingBack/LoadSuccess",
         "UIPrefabs/ShowImageItem|ShowImage/CollectButton: Image Button",
+        "Prefabs/ThingPointLight|: SphereCollider Light",
+        "Prefabs/ThingPointLight|LightHall: Light",
+        "Prefabs/ThingPointLight|LightIcon",
+        "Prefabs/ThingSpotLight|: SphereCollider Light",
+        "Prefabs/ThingSpotLight|LightHall: Light",
+        "Prefabs/ThingSpotLight|LightIcon",
         "UIPrefabs/CoordAxis|",
         "UIPrefabs/MeasuringLine|",
         "UIPrefabs/Picker|: ColorPicker",
@@ -159,6 +167,9 @@ public static class EditorScene
         "2DHall/UIPrefabe/Save2DHallPanel|: Save2DHall *",
         "2DHall/UIPrefabe/ControllPoint|: ScalePointManage",
         "2DHall/UIPrefabe/ControllPoint|leftT, ~/leftM, ~/leftB, ~/rightT, ~/rightM, ~/rightB, ~/topM, ~/bottomM: Image ScalePointEvent",
+        "2DHall/UIPrefabe/ScaleLine|: ScaleLine",
+        "2DHall/UIPrefabe/ScaleLine|showText/Text: Text",
+        "2DHall/UIPrefabe/ScaleLine|segPoint0, ~/segLine0, ~/segLine1, ~/segPoint1, ~/segDottedLine: UIMeshLine",
         "2DHall/UIPrefabe/UIMeasuring|: UIMeasuring",
         "2DHall/UIPrefabe/UIMeasuring|LengthLine, ~/WidthLine: ScaleLine",
         "2DHall/UIPrefabe/UIMeasuring|LengthLine/showText/Text, WidthLine/showText/Text: Text",
@@ -171,16 +182,20 @@ public static class EditorScene
         "2DHall/UIPrefabe/LableTipMessage|Text: Text",
     };
 
+    static readonly HashSet<string> s_Prefabs = new HashSet<string>();
+
     public static void SetUp()
     {
+        s_Prefabs.Clear();
         new GameObject("EventSystem").AddComponent<EventSystem>();
         Transform root = new GameObject("Root").transform;
         GameObject player = Child(root, "Player", false);
         player.AddComponent<MovePath>();
         player.tag = "Player";
         GameObject camera = Child(player.transform, "Main Camera", false);
-        camera.AddComponent<Camera>();
         camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        camera.AddComponent<MouseControl>();
         Child(root, "LightOffMusic", false).AddComponent<AudioSource>();
         Child(new GameObject("Environmental").transform, "SorptionNode", false);
 
@@ -188,6 +203,7 @@ public static class EditorScene
         canvas.SetActive(false);
         canvas.AddComponent<Canvas>();
         foreach (string line in Nodes) Build(canvas.transform, line);
+        foreach (Light light in Resources.Load<GameObject>("Prefabs/ThingSpotLight").GetComponentsInChildren<Light>(true)) light.type = LightType.Spot;
         canvas.AddComponent<CaseAniManageTime>();
         canvas.AddComponent<FindUIObject>();
         canvas.SetActive(true);
@@ -220,10 +236,10 @@ public static class EditorScene
         {
             string asset = path.Substring(0, bar);
             GameObject prefab = Resources.Load<GameObject>(asset);
-            if (prefab.GetComponent<RectTransform>() == null)
+            if (s_Prefabs.Add(asset))
             {
                 prefab = EngineHost.CreatePrefab(asset.Substring(asset.LastIndexOf('/') + 1));
-                prefab.AddComponent<RectTransform>();
+                if (asset.Contains("UIPrefab")) prefab.AddComponent<RectTransform>();
                 EngineHost.RegisterResource(asset, prefab);
             }
             at = prefab.transform;
@@ -245,8 +261,18 @@ public static class EditorScene
                 node.AddComponent(FindType(word));
                 continue;
             }
-            Component owner = node.GetComponents<MonoBehaviour>()[0];
-            FieldInfo field = owner.GetType().GetField(word.Substring(0, eq));
+            Component owner = null;
+            FieldInfo field = null;
+            foreach (MonoBehaviour mb in node.GetComponents<MonoBehaviour>())
+            {
+                if (field == null) owner = mb;
+                if (field == null) field = mb.GetType().GetField(word.Substring(0, eq));
+            }
+            if (field.FieldType == typeof(Texture2D))
+            {
+                field.SetValue(owner, new Texture2D(16, 16) { name = word.Substring(eq + 1) });
+                continue;
+            }
             GameObject target = Node(node.transform, word.Substring(eq + 1));
             if (field.FieldType == typeof(GameObject)) field.SetValue(owner, target);
             else field.SetValue(owner, target.GetComponent(field.FieldType) ?? target.AddComponent(field.FieldType));
@@ -274,7 +300,7 @@ public static class EditorScene
         {
             if (name == ".") continue;
             Transform t = parent.Find(name);
-            parent = t != null ? t : Child(parent, name, true).transform;
+            parent = t != null ? t : Child(parent, name, parent.GetComponent<RectTransform>() != null).transform;
         }
         return parent.gameObject;
     }

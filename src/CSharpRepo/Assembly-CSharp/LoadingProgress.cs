@@ -46,7 +46,7 @@ public class LoadingProgress : MonoBehaviour
     {
         switch (type)
         {
-            case ThingEventType.eOnLoadDone:
+            case ThingEventType.Create:
                 ShowObectListManage.CreateUIItemDependentThingObject(to, true, false);
                 break;
         }

@@ -2,6 +2,5 @@ public enum ThingEventType
 {
     Create,
     Delete,
-    MoveTo,
-    eOnLoadDone
+    MoveTo
 }
