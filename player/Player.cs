@@ -54,6 +54,7 @@ public static class Player
     // or that the scene would assign, adds the scene's entry component and hands over.
     private static void RegisterScenes()
     {
+        EngineHost.RegisterScene("main", EditorScene.SetUp);
         EngineHost.RegisterScene("c0-loader", ViewerScene);
         EngineHost.RegisterScene("MainPage", LauncherScene);
         // where the viewer's "back" and "loaderror" lead: the launcher's menu scenes (VRMainPage is not written) and "first"

@@ -35,6 +35,8 @@ namespace Tests.Online
         public void Begin()
         {
             TestHost.Init();
+            // a new run of the program: no upload left busy by an earlier test
+            typeof(AsyncThingUpload).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             MySettings.SetUser("demo", true);
             MySettings.token = Token;
         }
