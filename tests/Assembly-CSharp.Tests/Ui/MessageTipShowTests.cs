@@ -7,7 +7,7 @@ namespace Tests.Ui
     // UI-4: the message dialog with one or two buttons.
     public class MessageTipShowTests
     {
-        static MessageTipShow Build()
+        internal static MessageTipShow Build()
         {
             Transform canvas = UiHost.Canvas();
             MessageTipShow tip = UiHost.Add<MessageTipShow>("MessageTipShow", canvas, Vector2.zero, new Vector2(460, 200));
