@@ -18,7 +18,9 @@ namespace UnityEngine.Video
 
         public VideoSource source { get; set; }
         public string url { get; set; }
-        public VideoClip clip { get; set; }
+        // a new clip stops the player and must be prepared again, as in Unity
+        public VideoClip clip { get { return m_Clip; } set { if (value != m_Clip) Stop(); m_Clip = value; } }
+        VideoClip m_Clip;
         public VideoRenderMode renderMode { get; set; }
         public RenderTexture targetTexture { get; set; }
         public Camera targetCamera { get; set; }

@@ -72,6 +72,7 @@ namespace Tests.Panels
             WeddingManager wm = PanelHost.Manager();
             PanelHost.TopPanel(canvas);
             FindUIObject.isShowCaseHallCloseBut = true;
+            SelectThing.GetCurrSelectList().Clear();
             foreach (string menu in new[] { "Start", "Source", "Editor", "Manage", "Help" })
             {
                 UiHost.Click(Menu(menu));
