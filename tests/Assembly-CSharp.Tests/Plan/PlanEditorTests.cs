@@ -48,7 +48,11 @@ namespace Tests.Plan
                 GameObject thing = Prefab("Thing/" + name, typeof(Image), typeof(BoxCollider2D), typeof(UIThingElement));
                 ((RectTransform)thing.transform).sizeDelta = new Vector2(160, 80);
                 Child("Text", thing.transform, typeof(Text));
-                Child("TStage", thing.transform, typeof(Image), typeof(UIThingElement));
+                // the T-stage runway lies under the stage
+                RectTransform tstage = (RectTransform)Child("TStage", thing.transform, typeof(Image), typeof(UIThingElement)).transform;
+                tstage.sizeDelta = new Vector2(120, 40);
+                tstage.anchoredPosition = new Vector2(0, -60);
+                tstage.GetComponent<UIThingElement>().elementType = UIThingElement.ElementType.TStage;
             }
             GameObject points = Prefab("ControllPoint", typeof(ScalePointManage));
             foreach (string name in new[] { "leftT", "leftM", "leftB", "rightT", "rightM", "rightB", "topM", "bottomM" })
@@ -163,7 +167,7 @@ namespace Tests.Plan
             Assert.Equal(0, Count<UIPoint>(FindUIObject.pointAreaRect));
         }
 
-        [Fact(Skip = "under diagnosis: tables are not generated after placing the stage")]
+        [Fact]
         public void AnElementFollowsTheMouseUntilAClickPlacesItAndDeleteAndUndoFollowTheModel()
         {
             Canvas();
@@ -193,10 +197,10 @@ namespace Tests.Plan
             OperationControll.SaveTableData(false, true);
             Assert.Equal(tables, CloseRegionManager.Instance.tableMaxList.Count);
 
-            // delete the selected stage, then undo brings its element back from the model
-            ScalePointManage.target = stage.transform;
-            UIThingElement.ClearTableList();
-            OperationControll.OnDeleteObj();
+            // click the stage to select it, delete it, then undo brings its element back from the model
+            ClickAt(900, 540);
+            Assert.Same(stage.transform, ScalePointManage.target);
+            FindUIObject.topPanelManage.controllFuction.OnDeleteObject();
             Assert.Null(CloseRegionManager.Instance.GetThingAnchor(CRThingType.Stage, true));
             OperationControll.Undo();
             Assert.NotNull(CloseRegionManager.Instance.GetThingAnchor(CRThingType.Stage, true));
@@ -232,25 +236,25 @@ namespace Tests.Plan
             Assert.False(panel.activeSelf);
         }
 
-        [Fact(Skip = "under diagnosis: the resize drag does not change the size")]
+        [Fact]
         public void AResizeHandleKeepsTheOppositeSideAndTheMeasuringShowsTheSize()
         {
             Canvas();
             SceneElementData data = new SceneElementData { elementType = UIThingElement.ElementType.Welcome, Length = 100, Width = 40, Pos = new Vector2(960, 560) };
             UIThingElement welcome = DrawClassifManage.LoadSceneElement(data, null, false);
             RectTransform rect = (RectTransform)welcome.transform;
-            FindUIObject.scalePointManage.ShowDragPoint(welcome.transform);
-            FindUIObject.uIMeasuring.ShowMeasuring(rect);
+            // clicking the element selects it: the measuring and the eight handles show
+            ClickAt(960, 540);
+            Assert.Same(welcome.transform, ScalePointManage.target);
             Assert.Equal("5000", FindUIObject.uIMeasuring.transform.Find("LengthLine/showText/Text").GetComponent<Text>().text);
             Assert.Equal("2000", FindUIObject.uIMeasuring.transform.Find("WidthLine/showText/Text").GetComponent<Text>().text);
 
             float left = rect.position.x - 50;
-            ScalePointEvent handle = FindUIObject.scalePointManage.transform.Find("rightM").GetComponent<ScalePointEvent>();
-            handle.enabled = true;
-            UiHost.Drag(handle, new Vector2(60, 0));
-            Assert.True(rect.sizeDelta.x > 140);
+            UiHost.Drag(FindUIObject.scalePointManage.transform.Find("rightM"), new Vector2(60, 0));
+            Assert.Equal(172f, rect.sizeDelta.x, 1);
             Assert.Equal(left, rect.position.x - rect.sizeDelta.x * 0.5f, 1);
             Assert.Equal(40f, rect.sizeDelta.y);
+            Assert.Equal(new Vector2(0.5f, 0.5f), rect.pivot);
         }
     }
 }

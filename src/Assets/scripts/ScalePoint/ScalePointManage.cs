@@ -117,7 +117,7 @@ public class ScalePointManage : MonoBehaviour
 			}
 			else
 			{
-				SetColliderState(false);
+				SetColliderState(true);
 			}
 		}
 	}

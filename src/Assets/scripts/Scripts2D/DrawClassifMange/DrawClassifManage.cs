@@ -1,55 +1,20 @@
-using System;
 using FenvoVan;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// 2D绘制工具栏：画线画笔、摆设对象的生成
+/// 2D绘制：摆设对象的生成
 /// </summary>
 public class DrawClassifManage : MonoBehaviour
 {
     public static string prefabeDirectory2DPath = "2DHall/UIPrefabe/";   //线、点、面、比例尺预制体目录
     public static string loading2DThingPath = "Thing/";                  //摆设预制体子目录
-    public const string lineToolName = "Line";                          //画线按钮名称，其他按钮以摆设类型命名
     public GameObject tipControllNode;                                  //画线时的操作提示
 
     public void InitData()
     {
         tipControllNode = transform.Find("TipControll").gameObject;
         tipControllNode.SetActive(false);
-        Button[] buttons = GetComponentsInChildren<Button>(true);
-        for (int i = 0; i < buttons.Length; i++)
-        {
-            string toolName = buttons[i].name;
-            if (toolName == lineToolName || Enum.IsDefined(typeof(UIThingElement.ElementType), toolName))
-            {
-                buttons[i].onClick.AddListener(() => OnToolClick(toolName));
-            }
-        }
-    }
-
-    /// <summary>
-    /// 选择画线或摆设
-    /// </summary>
-    public void OnToolClick(string toolName)
-    {
-        PointLineManage.CancleDrawControll();
-        PointLineManage.InitDrawState();
-        if (toolName == lineToolName)
-        {
-            PointLineManage.brushType = PointLineManage.BrushType.PointLine;
-            tipControllNode.SetActive(true);
-            return;
-        }
-        UIThingElement.ElementType type = (UIThingElement.ElementType)Enum.Parse(typeof(UIThingElement.ElementType), toolName);
-        RectTransform prefabRect = Resources.Load<GameObject>(prefabeDirectory2DPath + loading2DThingPath + type).GetComponent<RectTransform>();
-        SceneElementData data = new SceneElementData();
-        data.Name = toolName;
-        data.elementType = type;
-        data.Pos = Input.mousePosition;
-        data.Length = prefabRect.rect.width;
-        data.Width = prefabRect.rect.height;
-        LoadSceneElement(data, null, true);
     }
 
     /// <summary>

@@ -410,7 +410,7 @@ public class AutoCalculationPos : MonoBehaviour
                 float w = thingElement.GetComponent<RectTransform>().rect.width;
                 float h = thingElement.GetComponent<RectTransform>().rect.height;
                 thingElement.SetThingLengthAndScale(w, h, Vector2.one);
-                var point1 = PointLineManage.PointToLinePoint(thingElement.transform.position);
+                var point1 = PointLineManage.PointToLinePoint(trackRect.position);
                 var point2 = new Vector2(point1.x * PointLineManage.enlargeConversion, point1.y * PointLineManage.enlargeConversion);
                 thingElement.CrThing = CloseRegionManager.Instance.AddTableAnchor(point2.x, point2.y, true, isBestTable, 0, false, true);
             }
@@ -428,7 +428,7 @@ public class AutoCalculationPos : MonoBehaviour
                 float w = thingElement.GetComponent<RectTransform>().rect.width;
                 float h = thingElement.GetComponent<RectTransform>().rect.height;
                 thingElement.SetThingLengthAndScale(w, h, Vector2.one);
-                var point1 = PointLineManage.PointToLinePoint(thingElement.transform.position);
+                var point1 = PointLineManage.PointToLinePoint(trackRect.position);
                 var point2 = new Vector2(point1.x * PointLineManage.enlargeConversion, point1.y * PointLineManage.enlargeConversion);
                 thingElement.CrThing = CloseRegionManager.Instance.AddTableAnchor(point2.x, point2.y, false, isBestTable, 0, false, true);
 
