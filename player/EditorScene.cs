@@ -134,7 +134,7 @@ public static class EditorScene
         "Prefabs/ThingSpotLight|LightIcon",
         "UIPrefabs/CoordAxis|",
         "UIPrefabs/MeasuringLine|",
-        "UIPrefabs/Picker|: ColorPicker",
+        "UIPrefabs/Picker|: ColorPicker DragColorPanel",
         "UIPrefabs/CookieShowPanle|: CookieShowManage",
         "UIPrefabs/CookieShowPanle|BakcGround/ShowArea/TopTip/CloseButton: Button",
         "UIPrefabs/CookieShowPanle|BakcGround/ShowArea/ShowCookie/Viewport/Content: GridLayoutGroup",

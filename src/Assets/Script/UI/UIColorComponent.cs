@@ -29,6 +29,11 @@ public class UIColorComponent : MonoBehaviour, IPointerClickHandler
         {
             return;
         }
+        // 调色板是 FindUIObject 实例化的 UIPrefabs/Picker，关闭（隐藏）后也能再次打开
+        if (dragColorPanel == null && FindUIObject.colorPicker != null)
+        {
+            dragColorPanel = FindUIObject.colorPicker.GetComponent<DragColorPanel>();
+        }
         if (dragColorPanel == null)
         {
             dragColorPanel = FindObjectOfType<DragColorPanel>();
