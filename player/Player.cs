@@ -80,7 +80,7 @@ public static class Player
     }
 
     // c0-loader: the loading canvas and the walk-through (GamePlay: diyScene, the player with its camera, the maps, music).
-    private static void ViewerScene()
+    public static void ViewerScene()
     {
         GameObject loader = new GameObject("Loader");
         GameObject group = Child(loader, "LoadingGroup");
@@ -97,8 +97,7 @@ public static class Player
         eye.tag = "MainCamera";
         eye.AddComponent<Camera>();
         path.m_CameraFade = eye.AddComponent<VRCameraFade>();
-        Child(Child(gameplay, "Canvas"), "SmallMap");
-        Child(gameplay.transform.Find("Canvas").gameObject, "Largemap");
+        ViewerMaps(Child(gameplay, "Canvas"));
         walk.lightOnMusic = Child(gameplay, "LightOnMusic").AddComponent<AudioSource>();
         walk.lightOffMusic = Child(gameplay, "LightOffMusic").AddComponent<AudioSource>();
 
@@ -114,6 +113,40 @@ public static class Player
         load.loadingProgress = Child(group, "Progress").AddComponent<UnityEngine.UI.Slider>();
         load.alertDialog = Child(loader, "Alert");
         host.SetActive(true);
+    }
+
+    // The small and large map of a layout hall (what diyScene.InitMinimap finds), the player icon on the small one,
+    // and the map marks MipHallLayout loads.
+    private static void ViewerMaps(GameObject canvas)
+    {
+        canvas.AddComponent<RectTransform>();
+        GameObject small = Child(canvas, "SmallMap"), large = Child(canvas, "Largemap");
+        large.AddComponent<UnityEngine.UI.Button>();
+        Child(large, "HallName").AddComponent<UnityEngine.UI.Text>();
+        GameObject info = Child(large, "HallInfo");
+        foreach (string name in new[] { "InfoArea", "InfoTables", "InfoHeight", "InfoPillars" }) Child(info, name).AddComponent<UnityEngine.UI.Text>();
+        Child(small, "SwitchCase").AddComponent<UnityEngine.UI.Button>();
+        Child(small, "AutoMove").AddComponent<UnityEngine.UI.Button>();
+        GameObject back = Child(small, "BackNode");
+        Child(back, "HallName").AddComponent<UnityEngine.UI.Text>();
+        foreach (GameObject map in new[] { large, back })
+        {
+            RectTransform area = Rect(map, "MipArea", new Vector2(300, 200));
+            area.gameObject.AddComponent<UnityEngine.UI.Button>();
+            RectTransform root = Rect(area.gameObject, "MipRoot", Vector2.zero);
+            Rect(root.gameObject, "UILineRoot", Vector2.zero);
+            root.gameObject.AddComponent<MipHallLayout>().mipAreaRect = area;
+        }
+        PlayerIcon icon = Rect(small, "PlayerIcon", Vector2.zero).gameObject.AddComponent<PlayerIcon>();
+        icon.canvsNode = (RectTransform)canvas.transform;
+        icon.mipHallLayout = back.transform.Find("MipArea/MipRoot").GetComponent<MipHallLayout>();
+        foreach (string mark in new[] { "MipPillar", "MipTable" })
+        {
+            GameObject prefab = EngineHost.CreatePrefab(mark);
+            prefab.AddComponent<RectTransform>();
+            prefab.AddComponent<UnityEngine.UI.Image>();
+            EngineHost.RegisterResource("UI/" + mark, prefab);
+        }
     }
 
     // MainPage: the launcher's canvas with the children Start finds by name and the panels the scene assigns.

@@ -6,7 +6,8 @@ using Xunit;
 
 namespace Tests.Viewer
 {
-    // VIEW-1/2/4/5/6: the viewer scene c0-loader (LoadDiyScene, then diyScene) on a case of the server stand-in.
+    // VIEW-1/2/4/5/6: the viewer scene c0-loader (LoadDiyScene, then diyScene) on a case of the server stand-in;
+    // VIEW-8: a case in a layout hall gets the small and large map with the player icon.
     public class DiyViewerTests : IClassFixture<ServerFixture>
     {
         readonly ServerFixture m_Server;
@@ -19,7 +20,7 @@ namespace Tests.Viewer
             return go;
         }
 
-        // The scene as the player builds it: loading canvas, GamePlay with the walk-through, player, camera, maps and music.
+        // The viewer scene as the player builds it (loading canvas, GamePlay with the walk-through, player, camera, maps, music).
         LoadDiyScene Scene(string caseId)
         {
             m_Server.Begin();
@@ -28,34 +29,29 @@ namespace Tests.Viewer
             SDK.MenuSceneName = "VRMainPage";
             PlayerPrefs.SetString("diycaseid", caseId);
             PlayerPrefs.SetFloat("movepath_wait", 1f);
-            GameObject loader = new GameObject("Loader");
-            GameObject gameplay = new GameObject("GamePlay");
-            diyScene walk = gameplay.AddComponent<diyScene>();
-            walk.enabled = false;
-            GameObject player = Child(gameplay, "Player");
-            player.tag = "Player";
-            MovePath path = player.AddComponent<MovePath>();
-            GameObject fps = Child(player, "FPSController");
-            fps.AddComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>();
-            GameObject eye = Child(fps, "Camera");
-            eye.tag = "MainCamera";
-            eye.AddComponent<Camera>();
-            path.m_CameraFade = eye.AddComponent<VRCameraFade>();
-            GameObject canvas = Child(gameplay, "Canvas");
-            Child(canvas, "SmallMap");
-            Child(canvas, "Largemap");
+            global::Player.ViewerScene();
+            return GameObject.Find("LoadDiyScene").GetComponent<LoadDiyScene>();
+        }
 
-            GameObject host = new GameObject("LoadDiyScene");
-            host.SetActive(false);
-            LoadDiyScene load = host.AddComponent<LoadDiyScene>();
-            load.loader = loader;
-            load.gameplay = gameplay;
-            load.loadingTitle = Child(loader, "Title").AddComponent<Text>();
-            load.loadingText = Child(loader, "Text").AddComponent<Text>();
-            load.errorText = Child(loader, "Error").AddComponent<Text>();
-            load.loadingProgress = Child(loader, "Progress").AddComponent<Slider>();
-            host.SetActive(true);
-            return load;
+        // The "norm" style's templates that Hall3D builds the layout hall from (a wall part is a LayoutDecProperty run).
+        static void Styles()
+        {
+            foreach (string part in new[] { "Wall/Template1", "Wall/Template2", "Wall/Pillar1", "Wall/Pillar2", "Wall/Fill", "Pillar/Pillar" })
+            {
+                GameObject wall = Style(part);
+                wall.AddComponent<LayoutDecProperty>().Width = 2f;
+                foreach (string name in new[] { "Top", "Middle", "Bottom" }) Child(wall, name).AddComponent<MeshRenderer>();
+            }
+            Style("SkyBoard/Sky").AddComponent<MultiSkyProperty>();
+            GameObject door = Style("Door/Door");
+            door.AddComponent<MultiDoorProperty>().singleDoor = Child(door, "Single").AddComponent<DoorProperty>();
+            Style("Floor/Floor").AddComponent<MeshRenderer>();
+        }
+        static GameObject Style(string path)
+        {
+            GameObject go = EngineHost.CreatePrefab("norm/" + path);
+            EngineHost.RegisterResource("HouseStyle/norm/" + path, go);
+            return go;
         }
 
         static void Key(KeyCode key)
@@ -93,6 +89,78 @@ namespace Tests.Viewer
 
             Key(KeyCode.Escape);
             Assert.Equal("VRMainPage", SceneManager.GetActiveScene().name);
+        }
+
+        // A 10 x 6 m layout hall with a pillar and a stage, two best-placed tables and three at most.
+        static readonly string House = "<WeddingHall><Version>133</Version>" +
+            "<Points><Point x=\"0\" y=\"0\"/><Point x=\"10000\" y=\"0\"/><Point x=\"10000\" y=\"6000\"/><Point x=\"0\" y=\"6000\"/></Points>" +
+            "<Lines><Line p1=\"0\" p2=\"1\" wallType=\"0\" decoStyle=\"\" decoStyle2=\"\"/><Line p1=\"1\" p2=\"2\" wallType=\"0\" decoStyle=\"\" decoStyle2=\"\"/>" +
+            "<Line p1=\"2\" p2=\"3\" wallType=\"0\" decoStyle=\"\" decoStyle2=\"\"/><Line p1=\"3\" p2=\"0\" wallType=\"0\" decoStyle=\"\" decoStyle2=\"\"/></Lines>" +
+            "<Regions><Region points=\"0,1,2,3\" hallClass=\"1\" hallHeight=\"5\" decoStyleTop=\"\" floorStyle=\"\"/></Regions>" +
+            "<Things>" + Thing("Pillar", 2000, 2000) + Thing("Stage", 5000, 5500) + "</Things>" +
+            "<Tables>" + Thing("MainTable", 5000, 3000) + Thing("GuestTable", 3000, 3000) + "</Tables>" +
+            "<MaxTables>" + Thing("MainTable", 5000, 3000) + Thing("GuestTable", 3000, 3000) + Thing("GuestTable", 7000, 3000) + "</MaxTables>" +
+            "<WeddingAreas ThingCount=\"0\" /></WeddingHall>";
+        static string Thing(string type, int x, int y)
+        {
+            return "<Thing type=\"" + type + "\" x=\"" + x + "\" y=\"" + y + "\" rotateAngle=\"0\" size=\"600\" scaleX=\"1\" scaleY=\"1\" number=\"0\" decoStyle=\"\"/>";
+        }
+
+        [Fact]
+        public void ACaseInALayoutHallShowsTheMiniMapWithThePlayer()
+        {
+            LoadDiyScene load = Scene("2");
+            // the style's bundle would hold only blank placeholders: its templates come from Resources instead
+            System.IO.File.Delete(System.IO.Path.Combine(m_Server.Store, "houseresources", "3.json"));
+            Co.Run(RequestData.RequestHouseThing(true));
+            Styles();
+            System.IO.File.WriteAllText(System.IO.Path.Combine(m_Server.Store, "files", "house_2.xml"), House);
+            m_Server.Put("housetypes", 2, "{\"id\":2,\"hall\":\"二号厅\",\"hotel\":\"示例酒店\",\"asset_file\":\"files/house_2.xml\",\"styles\":\"\",\"material_ids\":[]}");
+            m_Server.Put("cases", 2, "{\"id\":2,\"name\":\"户型方案\",\"asset_file\":\"files/case_1.xml\",\"hall_type\":1,\"house_id\":2,\"material_ids\":[3]}");
+            diyScene walk = load.gameplay.GetComponent<diyScene>();
+            Assert.True(EngineHost.RunUntil(() => walk.enabled, 3000), load.errorText.text);
+            EngineHost.RunFrames(2);
+            Transform canvas = load.gameplay.transform.Find("Canvas");
+            Transform small = canvas.Find("SmallMap"), large = canvas.Find("Largemap");
+            Assert.True(small.gameObject.activeSelf);
+            Assert.False(large.gameObject.activeSelf);
+            Assert.Equal("二号厅", small.Find("BackNode/HallName").GetComponent<Text>().text);
+            // the small map: four walls, the pillar and the stage; the best-placed tables are there but hidden
+            Transform lines = small.Find("BackNode/MipArea/MipRoot/UILineRoot");
+            Assert.Equal(8, lines.childCount);
+            Assert.Equal(2, Tables(lines, false));
+
+            // the player icon turns with the player and moves across the map as the player walks the hall
+            Transform fps = load.gameplay.transform.Find("Player/FPSController"), icon = small.Find("PlayerIcon");
+            fps.rotation = Quaternion.Euler(0, 30, 0);
+            EngineHost.RunFrames(1);
+            Vector3 at = icon.position;
+            Assert.Equal(240f, icon.eulerAngles.z, 1);
+            MipHallLayout map = lines.parent.GetComponent<MipHallLayout>();
+            fps.position += new Vector3(Hall3D.bounds_3D.size.x * 0.5f, 0, 0);
+            EngineHost.RunFrames(1);
+            Assert.Equal(-map.Width * 0.5f, icon.position.y - at.y, 1);
+
+            // the small map opens the large one with the tables and the hall's info; a click on it goes back
+            map.mipAreaRect.GetComponent<Button>().onClick.Invoke();
+            Assert.True(large.gameObject.activeSelf && !small.gameObject.activeSelf);
+            Assert.Equal(2, Tables(large.Find("MipArea/MipRoot/UILineRoot"), true));
+            Assert.Equal("二号厅", large.Find("HallName").GetComponent<Text>().text);
+            large.GetComponent<Button>().onClick.Invoke();
+            Assert.True(small.gameObject.activeSelf && !large.gameObject.activeSelf);
+
+            // "auto move" plays the tour, which hides the maps until it ends
+            MovePath path = load.gameplay.GetComponentInChildren<MovePath>();
+            small.Find("AutoMove").GetComponent<Button>().onClick.Invoke();
+            Assert.True(EngineHost.RunUntil(() => !small.gameObject.activeSelf, 200));
+            Assert.True(path.IsPlaying);
+        }
+
+        static int Tables(Transform lines, bool shown)
+        {
+            int n = 0;
+            foreach (Transform c in lines) if (c.name.StartsWith("MipTable") && c.gameObject.activeSelf == shown) n++;
+            return n;
         }
 
         [Fact]
