@@ -98,8 +98,10 @@ public static class Player
         eye.AddComponent<Camera>();
         path.m_CameraFade = eye.AddComponent<VRCameraFade>();
         ViewerMaps(Child(gameplay, "Canvas"));
+        // background music, looped as the scene sets it
         walk.lightOnMusic = Child(gameplay, "LightOnMusic").AddComponent<AudioSource>();
         walk.lightOffMusic = Child(gameplay, "LightOffMusic").AddComponent<AudioSource>();
+        walk.lightOnMusic.loop = walk.lightOffMusic.loop = true;
 
         GameObject host = new GameObject("LoadDiyScene");
         host.SetActive(false);

@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests.Viewer
 {
     // VIEW-1/2/4/5/6: the viewer scene c0-loader (LoadDiyScene, then diyScene) on a case of the server stand-in;
-    // VIEW-8: a case in a layout hall gets the small and large map with the player icon.
+    // VIEW-3: a host message switches the case; VIEW-8: a case in a layout hall gets the small and large map with the player icon.
     public class DiyViewerTests : IClassFixture<ServerFixture>
     {
         readonly ServerFixture m_Server;
@@ -66,6 +66,12 @@ namespace Tests.Viewer
         public void ACaseIsDownloadedAndLoadedThenTheWalkThroughTakesOver()
         {
             LoadDiyScene load = Scene("1");
+            // the case names its lights-off music (a URL on the server); the hall scene holds a cookie light
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(m_Server.Store, "files", "wedding.ogg"), new byte[64]);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(m_Server.Store, "files", "case_1.xml"), "<WeddingCase><Version>133</Version><WeddingHall>" +
+                "<Hall id=\"11\" type=\"0\" /><Scene><music lightoff=\"" + m_Server.Server.BaseUrl + "/files/wedding\"/></Scene></WeddingHall>" +
+                "<WeddingAreas ThingCount=\"0\"><anchors /></WeddingAreas></WeddingCase>");
+            UnityEngine.Light cookie = new GameObject("cookie") { tag = "cooklight" }.AddComponent<UnityEngine.Light>();
             diyScene walk = load.gameplay.GetComponent<diyScene>();
             Assert.True(EngineHost.RunUntil(() => walk.enabled, 3000), load.errorText.text);
             EngineHost.RunFrames(1);
@@ -80,12 +86,25 @@ namespace Tests.Viewer
             // lights off (Fire2); the tour starts after movepath_wait idle seconds, a move stops it
             Key(KeyCode.Mouse1);
             Assert.True(LightProperty.enableLight && ThingObject.isLightOff);
+            // VIEW-5: at night the cookie light turns and the lights-off music plays; O stops the light animation
+            Assert.True(cookie.enabled);
+            Assert.True(EngineHost.RunUntil(() => walk.lightOffMusic.clip != null, 200));
+            Assert.True(walk.lightOffMusic.isPlaying);
+            Assert.Equal("wedding", walk.lightOffMusic.clip.name);
+            Quaternion turn = cookie.transform.rotation;
+            EngineHost.RunFrames(5);
+            Assert.NotEqual(turn, cookie.transform.rotation);
+            Key(KeyCode.O);
+            Assert.False(cookie.enabled);
             MovePath path = load.gameplay.GetComponentInChildren<MovePath>();
             Assert.True(EngineHost.RunUntil(() => path.IsPlaying, 200));
             Input.SetAxis("Mouse X", 1f);
             EngineHost.RunUntil(() => !path.IsPlaying, 200);
             Input.SetAxis("Mouse X", 0f);
             Assert.False(path.IsPlaying);
+
+            Key(KeyCode.Mouse1);
+            Assert.False(cookie.enabled || walk.lightOffMusic.isPlaying);
 
             Key(KeyCode.Escape);
             Assert.Equal("VRMainPage", SceneManager.GetActiveScene().name);
@@ -161,6 +180,35 @@ namespace Tests.Viewer
             int n = 0;
             foreach (Transform c in lines) if (c.name.StartsWith("MipTable") && c.gameObject.activeSelf == shown) n++;
             return n;
+        }
+
+        // The host's message (UnitySendMessage to LoadDiyScene, which calls the method by name).
+        static void HostMessage(LoadDiyScene load, string msg)
+        {
+            typeof(LoadDiyScene).GetMethod("GotoSwitch", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(load, new object[] { msg });
+        }
+
+        // VIEW-3: the host switches the viewer to another case: the walk-through pauses while the case things reload.
+        [Fact]
+        public void AHostMessageSwitchesTheCaseAndAnUnknownOneGoesToTheFirstScene()
+        {
+            LoadDiyScene load = Scene("1");
+            diyScene walk = load.gameplay.GetComponent<diyScene>();
+            Assert.True(EngineHost.RunUntil(() => walk.enabled, 3000));
+            EngineHost.RunFrames(2);
+
+            HostMessage(load, "case=0|sloading=0");
+            Assert.True(walk.enabled);
+            HostMessage(load, "case=1|sloading=0|grow=0");
+            Assert.False(walk.enabled);
+            Assert.True(load.loader.activeSelf && !load.loadingGroup.activeSelf);
+            Assert.False(load.gameplay.transform.Find("Player/FPSController").gameObject.activeSelf);
+            Assert.True(EngineHost.RunUntil(() => walk.enabled, 3000));
+            Assert.False(load.loader.activeSelf);
+            Assert.True(load.gameplay.transform.Find("Player/FPSController").gameObject.activeSelf);
+
+            HostMessage(load, "case=999");
+            Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "first", 3000));
         }
 
         [Fact]
