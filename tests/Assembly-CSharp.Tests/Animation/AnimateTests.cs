@@ -7,7 +7,7 @@ namespace Tests.Animation
 {
     // ANIM-3: the step makers' tweens reach their end values after their duration, on their ease; the fade step
     // shows or hides the children (not *_view) when its step ends. The steps are timed in one sequence as
-    // ManageAnimate (ANIM-2, still out with CaseAniManageTime) times them: inserted at their StartTime.
+    // ManageAnimate (ANIM-2, CaseAniManageTime) times them: inserted at their StartTime.
     public class AnimateTests
     {
         [Fact]

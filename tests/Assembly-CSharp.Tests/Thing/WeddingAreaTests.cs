@@ -6,7 +6,7 @@ namespace Tests.Thing
 {
     // CASE-4/CASE-5 and the areas of the case XML (SAVE-2, CASE-3): an area's things and anchors, the table template
     // and its clones, the truss lights cloned to the truss anchors, and the camera anchor of each area.
-    // WeddingAreaCase, which drives them, is still out with ThingManager (RTShowThing) and Hall3D (UtilityStruct).
+    // WeddingAreaCase drives them in the program; here they are driven the way it calls them.
     public class WeddingAreaTests
     {
         private static ThingObject Group(string name, WeddingArea area, Vector3 localPos)
