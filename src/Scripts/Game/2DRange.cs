@@ -141,7 +141,7 @@ public class UI2DRange : MonoBehaviour {
             case ShowValueType.DoorNum:
                 UIThingElement data = trans.GetComponent<UIThingElement>();
                 if (data) {
-                    slider.value =(int) (data.Length / (Show2DPropertyManage.doorLength * PointLineManage.narrowConversion));
+                    slider.value =(int) (data.Length / Show2DPropertyManage.doorLength);
                     inputField.text = slider.value.ToString();
                 }
                 break;

@@ -82,7 +82,7 @@ namespace Tests.Edit
             return parent.gameObject;
         }
 
-        static void RowPrefab()
+        public static void RowPrefab()
         {
             GameObject row = EngineHost.CreatePrefab("ObectListNode");
             row.AddComponent<RectTransform>().sizeDelta = new Vector2(280, 24);

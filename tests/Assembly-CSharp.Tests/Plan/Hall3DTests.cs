@@ -15,11 +15,19 @@ namespace Tests.Plan
             Co.Run(UtilityStruct.Instance.LoadStyleData());
             CloseRegionManager.Instance.ClearAll();
             CRUndoManager.Instance.Reset();
+            Prefabs();
+        }
+
+        // The style table's wall, pillar, ceiling, door and floor templates, with the parts Hall3D reads.
+        public static void Prefabs()
+        {
             foreach (string part in new[] { "Template1", "Template2", "Pillar1", "Pillar2", "Fill" }) Layout("norm/Wall/" + part, 2f);
             Layout("norm/Pillar/Pillar", 0.5f);
             Prefab("norm/SkyBoard/Sky").AddComponent<MultiSkyProperty>();
             GameObject door = Prefab("norm/Door/Door");
-            door.AddComponent<MultiDoorProperty>().singleDoor = Child("Single", door.transform).AddComponent<DoorProperty>();
+            MultiDoorProperty multi = door.AddComponent<MultiDoorProperty>();
+            multi.singleDoor = Child("Single", door.transform).AddComponent<DoorProperty>();
+            multi.twoDoor = Child("Two", door.transform).AddComponent<DoorProperty>();
             Prefab("norm/Floor/Floor").AddComponent<MeshRenderer>();
         }
 

@@ -38,6 +38,26 @@ namespace Tests.Plan
             FindUIObject.screenShowLine.InitData();
             FindUIObject.screenShowLine.GetComponent<UIMeshLine>().raycastTarget = false;
 
+            Prefabs();
+            FindUIObject.scalePointManage = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(Dir + "ControllPoint")).GetComponent<ScalePointManage>();
+            FindUIObject.scalePointManage.InitData();
+            FindUIObject.scalePointManage.transform.SetParent(FindUIObject.thingElement);
+            FindUIObject.uIMeasuring = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(Dir + "UIMeasuring")).GetComponent<UIMeasuring>();
+            FindUIObject.uIMeasuring.InitData();
+            FindUIObject.uIMeasuring.transform.SetParent(FindUIObject.thingElement);
+            FindUIObject.drawClassicManage = new GameObject("ShowUIThing").AddComponent<DrawClassifManage>();
+            FindUIObject.drawClassicManage.tipControllNode = new GameObject("TipControll");
+            FindUIObject.topPanelManage = new GameObject("TopPanel").AddComponent<TopFuctionPanelManage>();
+            FindUIObject.topPanelManage.controllFuction = new GameObject("ControllFuction").AddComponent<ControllFuction>();
+            FindUIObject.topPanelManage.controllFuction.show2DRatoBut = new GameObject("Rato").AddComponent<Button>();
+            GameObject manage = new GameObject("PointLineManage");
+            manage.AddComponent<PointLineManage>().CursorTexture = new Texture2D(16, 16);
+            EngineHost.RunFrames(1);
+        }
+
+        // The 2D editor's prefabs (lines, points, rooms, elements, handles, measuring) with the children the code finds.
+        public static void Prefabs()
+        {
             GameObject line = Prefab("line", typeof(UIMeshLine), typeof(UILine), typeof(UIRayCastCollider));
             ScaleLine(line.transform);
             Child("Text", Prefab("Point", typeof(Image), typeof(UIPoint), typeof(UIRayCastCollider)).transform, typeof(Text));
@@ -47,6 +67,9 @@ namespace Tests.Plan
             {
                 GameObject thing = Prefab("Thing/" + name, typeof(Image), typeof(BoxCollider2D), typeof(UIThingElement));
                 ((RectTransform)thing.transform).sizeDelta = new Vector2(160, 80);
+                // a door's children are its leaf images
+                if (name.Contains("Door")) Child("Leaf", thing.transform, typeof(Image));
+                if (name.Contains("Door")) continue;
                 Child("Text", thing.transform, typeof(Text));
                 // the T-stage runway lies under the stage
                 RectTransform tstage = (RectTransform)Child("TStage", thing.transform, typeof(Image), typeof(UIThingElement)).transform;
@@ -62,21 +85,6 @@ namespace Tests.Plan
             GameObject measuring = Prefab("UIMeasuring", typeof(UIMeasuring));
             ScaleLine(Child("LengthLine", measuring.transform).transform);
             ScaleLine(Child("WidthLine", measuring.transform).transform);
-
-            FindUIObject.scalePointManage = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(Dir + "ControllPoint")).GetComponent<ScalePointManage>();
-            FindUIObject.scalePointManage.InitData();
-            FindUIObject.scalePointManage.transform.SetParent(FindUIObject.thingElement);
-            FindUIObject.uIMeasuring = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(Dir + "UIMeasuring")).GetComponent<UIMeasuring>();
-            FindUIObject.uIMeasuring.InitData();
-            FindUIObject.uIMeasuring.transform.SetParent(FindUIObject.thingElement);
-            FindUIObject.drawClassicManage = new GameObject("ShowUIThing").AddComponent<DrawClassifManage>();
-            FindUIObject.drawClassicManage.tipControllNode = new GameObject("TipControll");
-            FindUIObject.topPanelManage = new GameObject("TopPanel").AddComponent<TopFuctionPanelManage>();
-            FindUIObject.topPanelManage.controllFuction = new GameObject("ControllFuction").AddComponent<ControllFuction>();
-            FindUIObject.topPanelManage.controllFuction.show2DRatoBut = new GameObject("Rato").AddComponent<Button>();
-            GameObject manage = new GameObject("PointLineManage");
-            manage.AddComponent<PointLineManage>().CursorTexture = new Texture2D(16, 16);
-            EngineHost.RunFrames(1);
         }
 
         static GameObject Prefab(string path, params Type[] types)
@@ -101,10 +109,12 @@ namespace Tests.Plan
             GameObject go = parent.name == "line" ? Child("ScaleLine", parent) : parent.gameObject;
             go.AddComponent<ScaleLine>();
             Child("Text", Child("showText", go.transform, typeof(Image)).transform, typeof(Text));
+            // the label takes no clicks
+            foreach (Graphic g in go.transform.Find("showText").GetComponentsInChildren<Graphic>(true)) g.raycastTarget = false;
             foreach (string name in new[] { "segPoint0", "segLine0", "segLine1", "segPoint1", "segDottedLine" }) Child(name, go.transform, typeof(UIMeshLine));
         }
 
-        static void ClickAt(float x, float y, int button = 0)
+        public static void ClickAt(float x, float y, int button = 0)
         {
             UiHost.MoveTo(new Vector2(x, y));
             Input.SetMouseButton(button, true);
@@ -113,7 +123,7 @@ namespace Tests.Plan
             EngineHost.RunFrames(1);
         }
         // A closed 400 x 200 room (screen px; 1 px = 50 mm), drawn with the line brush, clockwise.
-        static void DrawRoom()
+        public static void DrawRoom()
         {
             PointLineManage.brushType = PointLineManage.BrushType.PointLine;
             ClickAt(700, 600);

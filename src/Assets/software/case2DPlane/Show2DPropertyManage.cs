@@ -488,7 +488,7 @@ public class Show2DPropertyManage : MonoBehaviour{
             UIThingElement element = currentTrans.GetComponent<UIThingElement>();
             if (element && element.elementType == UIThingElement.ElementType.MultiDoor)
             {
-                m_length = m_doorNum * (doorLength * PointLineManage.narrowConversion);
+                m_length = m_doorNum * doorLength;
                 element.Length = m_length;
                 element.CrThing.size = m_length * PointLineManage.enlargeConversion;
             }

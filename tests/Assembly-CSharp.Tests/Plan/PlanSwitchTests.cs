@@ -1,0 +1,119 @@
+using System;
+using FenvoVan;
+using Tests.Online;
+using Tests.Ui;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests.Plan
+{
+    // The hall plan in the editor as the player starts it: "draw hall" (PLAN-1), 2D and 3D (PLAN-2), the door count
+    // of the property panel (PLAN-10) as the 3D hall reads it, the tracing image (PLAN-13).
+    public class PlanSwitchTests : IClassFixture<ServerFixture>
+    {
+        public PlanSwitchTests(ServerFixture server)
+        {
+            server.Begin();
+        }
+
+        // The editor with what the scene holds beyond the start: the 2D canvas's full-screen raycast target, the
+        // draw-2D/to-3D toggle pair and its handlers, the ruler label's back image, the 2D and hall prefabs.
+        static ControllFuction Start()
+        {
+            MySettings.SetUser("demo", false);
+            FindUIObject.isShowCaseHallCloseBut = true;
+            Tests.Edit.EditorUi.RowPrefab();
+            PlanEditorTests.Prefabs();
+            Hall3DTests.Prefabs();
+            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            SceneManager.LoadScene("main");
+            EngineHost.RunFrames(120);
+            foreach (UI2DRange range in FindUIObject.show2DProperty.GetComponentsInChildren<UI2DRange>(true)) range.propertyManage = FindUIObject.show2DProperty;
+            FindUIObject.uiRoot.sizeDelta = new Vector2(1920, 1080);
+            FindUIObject.uiRoot.gameObject.AddComponent<Image>();
+            FindUIObject.uiRoot.gameObject.AddComponent<UIRayCastCollider>();
+            PointLineManage.scaleLine.transform.Find("showText").gameObject.AddComponent<Image>().raycastTarget = false;
+            PointLineManage.scaleLine.transform.Find("showText/Text").GetComponent<Text>().raycastTarget = false;
+            ControllFuction cf = FindUIObject.topPanelManage.controllFuction;
+            ToggleGroup group = cf.draw2DToggle.gameObject.AddComponent<ToggleGroup>();
+            cf.draw2DToggle.group = group;
+            cf.drawTo3DToggle.group = group;
+            cf.draw2DToggle.onValueChanged.AddListener(cf.OnDraw2DChange);
+            cf.drawTo3DToggle.onValueChanged.AddListener(cf.OnDrawTo3DChange);
+            return cf;
+        }
+
+        static void DrawHall()
+        {
+            FindUIObject.showHallManage.transform.Find("BackGround/TopArea/DrawHall").GetComponent<Button>().onClick.Invoke();
+            EngineHost.RunFrames(30);
+        }
+
+        // A property row (UI2DRange) under the element node, as the panel holds one.
+        static UI2DRange Row(ShowValueType type, float max)
+        {
+            Transform node = FindUIObject.show2DProperty.transform.Find("BackGround/Property/BackNode/ElementNode");
+            GameObject go = UiHost.Rect(type.ToString(), node, Vector2.zero, new Vector2(200, 20)).gameObject;
+            go.SetActive(false);
+            UiHost.Add<Slider>("Slider", UiHost.Rect("Node", go.transform, Vector2.zero, Vector2.one), Vector2.zero, Vector2.one);
+            UiHost.Add<InputField>("InputField", go.transform.Find("Node"), Vector2.zero, Vector2.one);
+            UiHost.Rect("Mask", go.transform.Find("Node"), Vector2.zero, Vector2.one);
+            UI2DRange range = go.AddComponent<UI2DRange>();
+            range.propertyManage = FindUIObject.show2DProperty;
+            range.type = type;
+            range.maxValue = max;
+            go.SetActive(true);
+            return range;
+        }
+
+        [Fact]
+        public void DrawHallOpensAnEmptyLayoutIn2DAndLeaving2DBuildsTheHallWithTheDoorsSet()
+        {
+            ControllFuction cf = Start();
+            WeddingManager wm = WeddingManager.Instance;
+            DrawHall();
+            // PLAN-1: a new case and a new layout, in layout mode, the 2D canvas shown and empty
+            Assert.True(wm.IsHallLayout && wm.IsHallLayoutMode && wm.IsNewCase);
+            Assert.True(FindUIObject.ui2DRootObj.activeSelf);
+            Assert.False(FindUIObject.uI3DRootObj.activeSelf);
+            Assert.True(cf.draw2DToggle.isOn && cf.modle2DAnd3DNode.activeSelf);
+            Assert.False(FindUIObject.mouseControl.enabled);
+            Assert.True(OperationControll.IsNoneLineAndElement());
+
+            PlanEditorTests.DrawRoom();
+            Assert.Equal(1, CloseRegionManager.Instance.regionList.Count);
+            // PLAN-10: a multi-door on the lower wall; the panel counts its doors (1500 mm each) and sets their number
+            PointLineManage.brushType = PointLineManage.BrushType.None;
+            UI2DRange doors = Row(ShowValueType.DoorNum, 10);
+            // (placed through the model, as a loaded plan is: a wall line's hit area is the scene's, not built here)
+            CRThing thing = CloseRegionManager.Instance.AddThingAnchor(CRThingType.MultipDoor, -3000, -7000, 0, Vector2.one, 4500, true, false);
+            UIThingElement door = null;
+            foreach (UIThingElement e in FindUIObject.thingElement.GetComponentsInChildren<UIThingElement>()) if (e.CrThing == thing) door = e;
+            Assert.Equal(90f, door.Length, 3);
+            FindUIObject.show2DProperty.ShowAttributPlane(door.transform);
+            InputField count = doors.transform.Find("Node/InputField").GetComponent<InputField>();
+            Assert.Equal("3", count.text);
+            count.text = "2";
+            count.onEndEdit.Invoke("2");
+            Assert.Equal(60f, door.Length, 3);
+            Assert.Equal(3000f, thing.size, 1);
+
+            // PLAN-2: to 3D builds the hall from the plan and shows the case, back to 2D hides it again
+            cf.drawTo3DToggle.isOn = true;
+            EngineHost.RunFrames(5);
+            Assert.False(wm.IsHallLayoutMode);
+            Assert.True(FindUIObject.uI3DRootObj.activeSelf && cf.to3DHallObj.activeSelf);
+            Assert.False(FindUIObject.ui2DRootObj.activeSelf);
+            Transform hall = GameObject.Find("WsHall3D").transform.Find("hall");
+            Assert.NotEqual(0, hall.Find("wall").childCount);
+            Assert.Equal(2, hall.Find("door").GetComponentInChildren<MultiDoorProperty>().doorNum);
+            Assert.True(wm.GetArea(WeddingAreaType.Case).gameObject.activeSelf);
+            cf.draw2DToggle.isOn = true;
+            EngineHost.RunFrames(5);
+            Assert.True(wm.IsHallLayoutMode && FindUIObject.ui2DRootObj.activeSelf && cf.draw2DHallObj.activeSelf);
+            Assert.False(wm.GetArea(WeddingAreaType.Case).gameObject.activeSelf);
+        }
+    }
+}
