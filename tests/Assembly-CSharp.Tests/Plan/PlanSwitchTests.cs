@@ -1,4 +1,3 @@
-using System;
 using FenvoVan;
 using Tests.Online;
 using Tests.Ui;
@@ -114,6 +113,48 @@ namespace Tests.Plan
             EngineHost.RunFrames(5);
             Assert.True(wm.IsHallLayoutMode && FindUIObject.ui2DRootObj.activeSelf && cf.draw2DHallObj.activeSelf);
             Assert.False(wm.GetArea(WeddingAreaType.Case).gameObject.activeSelf);
+        }
+
+        // PLAN-13: the tracing image. Here the file dialogs are missing (no comdlg32): import and export say so in the
+        // bubble tip; importing over a drawn plan first asks to clear it; a saved image comes back when 2D opens.
+        [Fact]
+        public void TheTracingImageReportsTheMissingDialogAsksToClearAndReloadsIn2D()
+        {
+            ControllFuction cf = Start();
+            DrawHall();
+            Text tip = FindUIObject.topPanelManage.bubbleTipShow.showText;
+            cf.OnImportTextureClick();
+            Assert.StartsWith("无法打开文件窗口", tip.text);
+            Assert.False(FindUIObject.IsHallCopyImage);
+            tip.text = string.Empty;
+            cf.OnExportTextureClick();
+            Assert.StartsWith("无法打开文件窗口", tip.text);
+
+            PlanEditorTests.DrawRoom();
+            tip.text = string.Empty;
+            cf.OnImportTextureClick();
+            Assert.Equal("是否要清理画布", FindUIObject.messageTipShow.contentText.text);
+            Assert.Equal(string.Empty, tip.text);
+            FindUIObject.messageTipShow.leftButton.onClick.Invoke();
+            Assert.Empty(CloseRegionManager.Instance.regionList);
+            Assert.True(OperationControll.IsNoneLineAndElement());
+            Assert.StartsWith("无法打开文件窗口", tip.text);
+
+            // an image of the layout (a 400 x 300 png) shows again, at the plan's painting size, and hides on request
+            string png = System.IO.Path.Combine(Application.persistentDataPath, "copy.png");
+            System.IO.File.WriteAllBytes(png, new Texture2D(400, 300).EncodeToPNG());
+            CloseRegionManager.Instance.paintingImageSize = new Vector2(200, 150);
+            cf.copyUrl = "file://" + png;
+            cf.drawTo3DToggle.isOn = true;
+            cf.draw2DToggle.isOn = true;
+            EngineHost.RunFrames(10);
+            Assert.True(FindUIObject.showCopyImageRect.gameObject.activeSelf && FindUIObject.IsHallCopyImage);
+            Assert.Equal(400, FindUIObject.showCopyImageRect.GetComponent<Image>().sprite.texture.width);
+            Assert.Equal(new Vector2(200, 150), FindUIObject.showCopyImageRect.sizeDelta);
+            Assert.Equal("隐藏临摹", cf.show2DCopyText.text);
+            cf.OnShowCopyTextureClick();
+            Assert.False(FindUIObject.showCopyImageRect.gameObject.activeSelf || FindUIObject.IsShowCopyImage);
+            Assert.Equal("显示临摹", cf.show2DCopyText.text);
         }
     }
 }
