@@ -36,6 +36,7 @@ public static class EditorScene
         "3DUIRoot/LeftPanel/ViewPort/ThingMangePanel/SearchAndFilter/Search/InputField: InputField",
         "3DUIRoot/LeftPanel/ViewPort/ThingMangePanel/SearchAndFilter/Search/SearchButton, 3DUIRoot/LeftPanel/ViewPort/LeftTotalToggle/HideButton/Button, 3DUIRoot/LeftPanel/LeftShowButton/Button: Button",
         "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/SecondMenu, 3DUIRoot/LeftPanel/ViewPort/ToolPanel, 3DUIRoot/LeftPanel/TipDirection, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/SecondMenu",
+        "3DUIRoot/LeftPanel/ViewPort/ToolPanel/PointLight, ~/SpotLight: Image ToolPackeItem",
         "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/ShowImagePanel, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/ShowImagePanel: ShowImageManage",
         "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/ShowImagePanel/Viewport/Content: GridLayoutGroup",
         "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/ShowImagePanel/Scrollbar Vertical, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/ShowImagePanel/Scrollbar Vertical: Scrollbar",
@@ -132,7 +133,14 @@ public static class EditorScene
         "Prefabs/ThingSpotLight|: SphereCollider Light",
         "Prefabs/ThingSpotLight|LightHall: Light",
         "Prefabs/ThingSpotLight|LightIcon",
-        "UIPrefabs/CoordAxis|",
+        "UIPrefabs/ObectListNode|: ObjectListItem",
+        "UIPrefabs/ObectListNode|ThingItem/FlodOutNode/FlodOut: Button",
+        "UIPrefabs/ObectListNode|ThingItem/ToggleNode/Toggle: Toggle",
+        "UIPrefabs/ObectListNode|ThingItem/TextNode: InputField textComponent=Text",
+        "UIPrefabs/ObectListNode|ThingItem/TextNode/TypeLable: Text",
+        "UIPrefabs/ObectListNode|SelectButton: Image Button",
+        "UIPrefabs/CoordAxis|: CoordAxisControl",
+        "UIPrefabs/CoordAxis|Position, ~/Rotation, ~/Scale",
         "UIPrefabs/MeasuringLine|",
         "UIPrefabs/Picker|: ColorPicker",
         "UIPrefabs/CookieShowPanle|: CookieShowManage",
@@ -211,6 +219,12 @@ public static class EditorScene
         canvas.AddComponent<Canvas>();
         foreach (string line in Nodes) Build(canvas.transform, line);
         foreach (Light light in Resources.Load<GameObject>("Prefabs/ThingSpotLight").GetComponentsInChildren<Light>(true)) light.type = LightType.Spot;
+        // the Tool tab's light items (their tagSignType is set in the scene)
+        foreach (ToolPackeItem tool in canvas.GetComponentsInChildren<ToolPackeItem>(true))
+        {
+            tool.tagSignType = tool.name == "PointLight" ? TagSignType.PointLight : TagSignType.SpotLight;
+            ((RectTransform)tool.transform).sizeDelta = new Vector2(60f, 60f);
+        }
         canvas.AddComponent<CaseAniManageTime>();
         canvas.AddComponent<FindUIObject>();
         canvas.SetActive(true);

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.AssetBundle (Unity engine); written for this project, no Unity code.
 // Reads its file from disk (a missing file gives null); its assets are blank placeholders named after the requested asset.
+// A bundle opened from a file holds one prefab named after the file ("assets/<file name>.prefab", listed by GetAllAssetNames).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,6 +31,7 @@ namespace UnityEngine
             }
             var bundle = new AssetBundle { m_Path = path, m_Length = length, name = path != null ? Path.GetFileName(path) : "" };
             s_Loaded.Add(bundle);
+            if (path != null) bundle.LoadAsset("assets/" + Placeholders.AssetName(path).ToLowerInvariant() + ".prefab", typeof(GameObject));
             return bundle;
         }
         public static AssetBundle LoadFromFile(string path) { return LoadFromFile(path, 0u, 0ul); }
@@ -69,6 +71,8 @@ namespace UnityEngine
             string key = type.FullName + "|" + name;
             Object o;
             if (m_Assets.TryGetValue(key, out o) && IsAlive(o)) return o;
+            foreach (KeyValuePair<string, Object> kv in m_Assets)
+                if (string.Equals(kv.Key.Substring(kv.Key.IndexOf('|') + 1), name, StringComparison.OrdinalIgnoreCase) && type.IsInstanceOfType(kv.Value) && IsAlive(kv.Value)) return kv.Value;
             o = type == typeof(TextAsset) ? new TextAsset("") { name = Placeholders.AssetName(name) } : Placeholders.Create(type, Placeholders.AssetName(name));
             if (o != null) m_Assets[key] = o;
             return o;

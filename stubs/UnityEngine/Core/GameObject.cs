@@ -152,7 +152,8 @@ namespace UnityEngine
         void CollectInChildren(Type type, bool includeInactive, List<Component> results)
         {
             if (!includeInactive && !m_ActiveSelf) return;
-            if (includeInactive || activeInHierarchy)
+            // a prefab asset (out of the scene) gives the components of its active-self parts, like Unity
+            if (includeInactive || activeInHierarchy || m_IsAsset)
                 foreach (Component c in m_Components)
                     if (!c.m_Destroyed && type.IsInstanceOfType(c)) results.Add(c);
             foreach (Transform child in m_Transform.m_Children) child.m_GameObject.CollectInChildren(type, includeInactive, results);

@@ -72,6 +72,10 @@ namespace Tests.Plan
             Assert.True(new Vector3(5, 0, 0) == root.Find("door").GetChild(0).localPosition);
             // the ceiling over the room's rectangle, inside the walls, and the hall centred on the origin
             Assert.True(new Vector3(0.3f, 5f, 5.7f) == root.Find("skyFloor").GetChild(0).localPosition);
+            // the floor laid with 1 m tiles (the template's renderer bounds) from the far left corner
+            Transform skyFloor = root.Find("skyFloor");
+            Assert.Equal(1 + 10 * 6 + 6 + 11, skyFloor.childCount);
+            Assert.True(new Vector3(0.5f, 0, 5.5f) == skyFloor.GetChild(1).localPosition);
             Assert.True(new Vector3(-5, 0, -3) == hall.hallRootPosition);
             Assert.True(new Vector3(5, 2.5f, 3) == Hall3D.bounds_3D.center);
 

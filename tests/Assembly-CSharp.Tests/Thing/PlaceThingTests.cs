@@ -1,0 +1,188 @@
+using System.IO;
+using Tests.Online;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests.Thing
+{
+    // THING-9/10/11 in the editor as the player starts it: library thumbnails and the Tool tab's light items place
+    // things in the working area; then the T_<id> lines of a case (CASE-3) load the case's library things.
+    public class PlaceThingTests : IClassFixture<ServerFixture>
+    {
+        readonly ServerFixture m_Server;
+        WeddingManager m_Wm;
+        Transform m_Left;
+
+        public PlaceThingTests(ServerFixture server)
+        {
+            m_Server = server;
+            server.Begin();
+        }
+
+        // The editor as the player starts it, for an editor (thing editing) or anyone else (the case library).
+        void Start(bool editor = true)
+        {
+            MySettings.SetUser("demo", editor);
+            LeftPanelFuctionManage.classifyType = ClassifyType.ORIGINAL;
+            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            SceneManager.LoadScene("main");
+            EngineHost.RunFrames(120);
+            m_Wm = WeddingManager.Instance;
+            m_Left = Object.FindObjectOfType<LeftPanelFuctionManage>().transform;
+        }
+
+        static void Click(Component c, PointerEventData.InputButton button = PointerEventData.InputButton.Left)
+        {
+            PointerEventData data = new PointerEventData(EventSystem.current);
+            data.button = button;
+            data.position = Tests.Ui.UiHost.Centre(c);
+            ExecuteEvents.Execute(c.gameObject, data, ExecuteEvents.pointerClickHandler);
+        }
+
+        // The thumbnail of the list's first thing, downloaded (THING-8) on the Source or the Original tab.
+        ShowImageItem Downloaded(bool source)
+        {
+            Start();
+            if (source)
+            {
+                m_Left.Find("ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle").GetComponent<Toggle>().isOn = true;
+                EngineHost.RunFrames(2);
+                Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingWait.gameObject.activeSelf, 2000));
+            }
+            ShowImageItem item = m_Left.Find("ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content").GetChild(0).GetComponent<ShowImageItem>();
+            Click(item);
+            Assert.True(EngineHost.RunUntil(() => item.thingItem.downstate == RDThingState.HasDown, 2000));
+            EngineHost.RunFrames(2);
+            return item;
+        }
+
+        static string Tip() { return FindUIObject.topPanelManage.bubbleTipShow.showText.text; }
+
+        static void Placed(ThingObject to, string name)
+        {
+            Assert.Equal(name, to.Name);
+            Assert.NotNull(to.GetComponent<SceneObjectRecordUIItem>().objectListItem);
+            Assert.Equal(ObjectState.Landing, to.GetComponent<SceneObjectRecordUIItem>().objectState);
+            Assert.Equal(PickUPType.PickUping, SelectThing.pickUPType);
+            Assert.Contains(to.transform, SelectThing.GetCurrSelectList());
+        }
+
+        // THING-9 in thing editing: an original thing is loaded from its bundle 2 m in front of the camera, gets its
+        // row, is selected and follows the mouse; another original replaces it, and once edited the editor asks to save first.
+        [Fact]
+        public void AnOriginalThingIsPlacedInFrontOfTheCameraAndReplacedByTheNext()
+        {
+            ShowImageItem item = Downloaded(false);
+            Transform cam = Camera.main.transform;
+            Click(item);
+            WeddingArea things = m_Wm.GetArea(WeddingAreaType.Thing);
+            ThingObject first = things.ThingList[0];
+            Assert.True(cam.position + cam.forward * 2f == first.transform.position);
+            Placed(first, "水晶吊灯");
+            Assert.Equal(ThingObjectType.ThingRaw, first.ObjectType);
+            Assert.Equal("1", first.ThingId);
+
+            EngineHost.RunFrames(1);
+            Click(item);
+            EngineHost.RunFrames(1);
+            Assert.True(first == null);
+            Assert.Single(things.ThingList);
+
+            m_Wm.SetEdited();
+            Click(item);
+            Assert.True(FindUIObject.messageTipShow.gameObject.activeSelf);
+            Assert.Equal("当前原始素材未保存，是否保存", FindUIObject.messageTipShow.contentText.text);
+            Assert.Single(things.ThingList);
+        }
+
+        // THING-9 in the case: refused in the Hall area; in another area the library thing (its raw bundle and its
+        // XML) is placed there and the case is marked edited.
+        [Fact]
+        public void ACaseAreaTakesALibraryThingButTheHallRefusesIt()
+        {
+            ShowImageItem item = Downloaded(true);
+            m_Wm.SwitchWorkingArea(WeddingAreaType.Hall);
+            Click(item);
+            Assert.Equal("宴会厅中不能摆放婚礼素材和灯光，请到婚礼方案区域摆放", Tip());
+            Assert.Empty(m_Wm.GetArea(WeddingAreaType.Hall).ThingList);
+            Assert.False(m_Wm.NeedSaveCase());
+
+            m_Wm.SwitchWorkingArea(WeddingAreaType.Stage);
+            Click(item);
+            ThingObject to = m_Wm.GetArea(WeddingAreaType.Stage).ThingList[0];
+            Placed(to, "水晶吊灯");
+            Assert.Equal(ThingObjectType.Thing, to.ObjectType);
+            Assert.Equal("1", to.ThingRawId);
+            Assert.True(m_Wm.NeedSaveCase());
+        }
+
+        // THING-10: a right click on a library thing offers "编辑", which opens it alone for editing under its id.
+        [Fact]
+        public void RightClickEditOpensTheThingForEditing()
+        {
+            ShowImageItem item = Downloaded(true);
+            Assert.True(m_Wm.IsNewThing);
+            Click(item, PointerEventData.InputButton.Right);
+            Transform menu = FindUIObject.mouseRightMenu.transform;
+            Assert.True(menu.gameObject.activeSelf);
+            Assert.Equal("编辑", menu.Find("EditorThing/Text").GetComponent<Text>().text);
+            menu.Find("EditorThing").GetComponent<Button>().onClick.Invoke();
+            ThingObject to = m_Wm.GetArea(WeddingAreaType.Thing).ThingList[0];
+            Placed(to, "水晶吊灯");
+            Assert.Same(to, LeftPanelFuctionManage.rightEditorThingObj);
+            Assert.False(m_Wm.IsNewThing);
+            Assert.False(menu.gameObject.activeSelf);
+        }
+
+        // THING-11: the Tool tab's lights are refused in the Hall and Decorate areas; elsewhere a light is created
+        // 2 m in front of the camera in the working area, with its gizmo and row, and the case is marked edited.
+        [Fact]
+        public void ToolLightsAreRefusedInTheHallAndDecorateAreas()
+        {
+            Start();
+            m_Left.Find("ViewPort/LeftTotalToggle/ToggleGroup/ToolToggle").GetComponent<Toggle>().isOn = true;
+            EngineHost.RunFrames(1);
+            ToolPackeItem spot = m_Left.Find("ViewPort/ToolPanel/SpotLight").GetComponent<ToolPackeItem>();
+            m_Wm.SwitchWorkingArea(WeddingAreaType.Hall);
+            Click(spot);
+            Assert.Equal("宴会厅中不能摆放婚礼素材和灯光，请到婚礼方案区域摆放", Tip());
+            m_Wm.SwitchWorkingArea(WeddingAreaType.Decorate);
+            Click(spot);
+            Assert.Equal("宴会物件编辑中不能摆放灯光", Tip());
+            Assert.Empty(m_Wm.GetArea(WeddingAreaType.Decorate).ThingList);
+
+            m_Wm.SwitchWorkingArea(WeddingAreaType.Welcome);
+            Click(spot);
+            ThingObject light = m_Wm.GetArea(WeddingAreaType.Welcome).ThingList[0];
+            Transform cam = Camera.main.transform;
+            Assert.True(cam.position + cam.forward * 2f == light.transform.position);
+            Placed(light, "SpotLight");
+            Assert.Equal(LightType.Spot, light.GetComponent<UnityEngine.Light>().type);
+            Assert.NotNull(light.GetComponent<LightGizmo>());
+            Assert.True(m_Wm.NeedSaveCase());
+        }
+
+        // A case's T_<id> lines load its things from the case's asset list (with their saved place); an id the list
+        // lacks is skipped.
+        [Fact]
+        public void ACasesThingLinesLoadItsLibraryThings()
+        {
+            File.WriteAllText(Path.Combine(m_Server.Store, "files", "case_1.xml"), "<WeddingCase><Version>133</Version><WeddingHall><Hall id=\"11\" type=\"0\" /></WeddingHall>" +
+                "<WeddingAreas ThingCount=\"2\"><stagearea><T_2 name=\"白色宴会椅\"><Location x=\"3\" y=\"0\" z=\"1\" /></T_2><T_99 name=\"无\" /></stagearea><anchors /></WeddingAreas></WeddingCase>");
+            Start(false);
+            CaseItem caseItem = FindUIObject.casePanelManage.GetComponentInChildren<CaseItem>();
+            Click(caseItem);
+            Assert.True(EngineHost.RunUntil(() => caseItem.rDCaseItem.downstate == RDThingState.HasDown, 600));
+            Co.Run(m_Wm.LoadCaseThings(caseItem.rDCaseItem));
+
+            WeddingArea stage = m_Wm.GetArea(WeddingAreaType.Stage);
+            ThingObject chair = Assert.Single(stage.ThingList);
+            Assert.Equal("白色宴会椅", chair.Name);
+            Assert.Equal("2", chair.ThingId);
+            Assert.True(new Vector3(3, 0, 1) == chair.transform.localPosition);
+        }
+    }
+}
