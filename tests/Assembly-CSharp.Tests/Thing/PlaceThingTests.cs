@@ -1,4 +1,5 @@
 using System.IO;
+using FenvoVan;
 using Tests.Online;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -183,6 +184,58 @@ namespace Tests.Thing
             Assert.Equal("白色宴会椅", chair.Name);
             Assert.Equal("2", chair.ThingId);
             Assert.True(new Vector3(3, 0, 1) == chair.transform.localPosition);
+        }
+
+        // CASE-2 with a layout hall from My halls, then CASE-4 from its plan: the hall's XML fills the plan, Hall3D
+        // builds it, and the hall and stage areas are anchored at the plan's room and stage.
+        [Fact]
+        public void ALayoutHallLoadsItsPlanAndAnchorsTheAreas()
+        {
+            CloseRegionManager plan = CloseRegionManager.Instance;
+            plan.ClearAll();
+            plan.StartLine(0, 0, 10000, 0);
+            plan.StartLine(10000, 0, 10000, 6000);
+            plan.StartLine(10000, 6000, 0, 6000);
+            plan.StartLine(0, 6000, 0, 0);
+            plan.AddThingAnchor(CRThingType.Stage, 5000, 5000, 0, Vector2.one, 2000, false, false);
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            System.Xml.XmlElement root = doc.CreateElement("WeddingHall");
+            doc.AppendChild(root);
+            plan.SaveToXml(doc, root);
+            doc.Save(Path.Combine(m_Server.Store, "files", "house_1.xml"));
+            plan.ClearAll();
+
+            Start();
+            // the house bundles hold blank art: Hall3D takes the style templates from Resources (as Hall3DTests builds them)
+            Directory.Delete(Path.Combine(Application.persistentDataPath, "DLC", "HouseThing"), true);
+            foreach (string part in new[] { "Wall/Template1", "Wall/Template2", "Wall/Pillar1", "Wall/Pillar2", "Wall/Fill", "Pillar/Pillar" })
+            {
+                GameObject wall = EngineHost.CreatePrefab(part);
+                wall.AddComponent<LayoutDecProperty>().Width = 2f;
+                foreach (string name in new[] { "Top", "Middle", "Bottom" }) new GameObject(name).transform.SetParent(wall.transform);
+                EngineHost.RegisterResource("HouseStyle/norm/" + part, wall);
+            }
+            GameObject sky = EngineHost.CreatePrefab("Sky");
+            sky.AddComponent<MultiSkyProperty>();
+            EngineHost.RegisterResource("HouseStyle/norm/SkyBoard/Sky", sky);
+            FindUIObject.showHallManage.ShowHallPanel();
+            EngineHost.RunFrames(30);
+            FindUIObject.showHallManage.transform.Find("BackGround/TopArea/MyHall").GetComponent<Toggle>().isOn = true;
+            EngineHost.RunFrames(30);
+            ShowHallItem item = FindUIObject.showHallManage.GetComponentInChildren<ShowHallItem>();
+            Click(item);
+            Assert.True(EngineHost.RunUntil(() => ThingDownload.HallHasDownload(item.rDHallItem), 2000));
+            Co.Run(m_Wm.SwitchHall(item.rDHallItem));
+
+            Assert.True(m_Wm.IsHallLayout && m_Wm.IsHallLoadDone());
+            Assert.Single(plan.regionList);
+            Assert.NotNull(Object.FindObjectOfType<Hall3D>().transform.Find("hall/wall"));
+            Assert.Equal(5f, m_Wm.GetArea(WeddingAreaType.Hall).areaAnchor.position.x, 3);
+            WeddingArea stage = m_Wm.GetArea(WeddingAreaType.Stage);
+            Assert.True(stage.IsAreaExist);
+            // the plan's stage at (5 m, 5 m) facing the room, moved 10 cm inwards (the blank walls give the hall root 0)
+            Assert.Equal(180f, stage.areaAnchor.rotation.y);
+            Assert.True(new Vector3(5f, 0f, 4.9f) == stage.areaAnchor.position);
         }
     }
 }
