@@ -36,6 +36,7 @@ public static class EditorScene
         "3DUIRoot/LeftPanel/ViewPort/ThingMangePanel/SearchAndFilter/Search/InputField: InputField",
         "3DUIRoot/LeftPanel/ViewPort/ThingMangePanel/SearchAndFilter/Search/SearchButton, 3DUIRoot/LeftPanel/ViewPort/LeftTotalToggle/HideButton/Button, 3DUIRoot/LeftPanel/LeftShowButton/Button: Button",
         "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/SecondMenu, 3DUIRoot/LeftPanel/ViewPort/ToolPanel, 3DUIRoot/LeftPanel/TipDirection, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/SecondMenu",
+        "3DUIRoot/LeftPanel/ViewPort/ToolPanel/PointLight, ~/SpotLight: Image ToolPackeItem",
         "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/ShowImagePanel, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/ShowImagePanel: ShowImageManage",
         "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/ShowImagePanel/Viewport/Content: GridLayoutGroup",
         "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/ShowImagePanel/Scrollbar Vertical, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/ShowImagePanel/Scrollbar Vertical: Scrollbar",
@@ -120,6 +121,11 @@ public static class EditorScene
         "UIPrefabs/CaseItem|ShowImage/MaskImage/Text, ShowText/Name, ~/Describe: Text",
         "UIPrefabs/CaseItem|LoadingBack/Slider: Slider",
         "UIPrefabs/CaseItem|LoadingBack/Loading",
+        "UIPrefabs/HallItem|: ShowHallItem",
+        "UIPrefabs/HallItem|ShowImage, ShowImage/SourceImage, ShowImage/MaskImage/Image: Image",
+        "UIPrefabs/HallItem|ShowImage/MaskImage/Text, ShowText/Name, ~/Describe: Text",
+        "UIPrefabs/HallItem|LoadingBack/Slider: Slider",
+        "UIPrefabs/HallItem|LoadingBack/Loading",
         "UIPrefabs/ShowImageItem|: ShowImageItem",
         "UIPrefabs/ShowImageItem|ShowImage, ShowImage/SourceItem, ShowImage/MaskImage/Image: Image",
         "UIPrefabs/ShowImageItem|ShowImage/MaskImage/text, TextShow/Name: Text",
@@ -132,7 +138,14 @@ public static class EditorScene
         "Prefabs/ThingSpotLight|: SphereCollider Light",
         "Prefabs/ThingSpotLight|LightHall: Light",
         "Prefabs/ThingSpotLight|LightIcon",
-        "UIPrefabs/CoordAxis|",
+        "UIPrefabs/ObectListNode|: ObjectListItem",
+        "UIPrefabs/ObectListNode|ThingItem/FlodOutNode/FlodOut: Button",
+        "UIPrefabs/ObectListNode|ThingItem/ToggleNode/Toggle: Toggle",
+        "UIPrefabs/ObectListNode|ThingItem/TextNode: InputField textComponent=Text",
+        "UIPrefabs/ObectListNode|ThingItem/TextNode/TypeLable: Text",
+        "UIPrefabs/ObectListNode|SelectButton: Image Button",
+        "UIPrefabs/CoordAxis|: CoordAxisControl",
+        "UIPrefabs/CoordAxis|Position, ~/Rotation, ~/Scale",
         "UIPrefabs/MeasuringLine|",
         "UIPrefabs/Picker|: ColorPicker DragColorPanel",
         "UIPrefabs/CookieShowPanle|: CookieShowManage",
@@ -172,6 +185,17 @@ public static class EditorScene
         "UIPrefabs/LoadingWaitPanel|RotateImage, Node/RotateImage_Left",
         "UIPrefabs/MessageTipShow|: MessageTipShow *",
         "2DHall/UIPrefabe/Save2DHallPanel|: Save2DHall *",
+        "2DHall/UIPrefabe/Point|: Image UIPoint UIRayCastCollider",
+        "2DHall/UIPrefabe/Point|Text: Text",
+        "2DHall/UIPrefabe/line|: UIMeshLine UILine UIRayCastCollider",
+        "2DHall/UIPrefabe/line|ScaleLine: ScaleLine",
+        "2DHall/UIPrefabe/line|ScaleLine/showText: Image",
+        "2DHall/UIPrefabe/line|ScaleLine/showText/Text: Text",
+        "2DHall/UIPrefabe/line|ScaleLine/segPoint0, ~/segLine0, ~/segLine1, ~/segPoint1, ~/segDottedLine: UIMeshLine",
+        "2DHall/UIPrefabe/Plane|: UIPlane UIRayCastCollider",
+        "2DHall/UIPrefabe/Thing/Stage|: Image BoxCollider2D UIThingElement",
+        "2DHall/UIPrefabe/Thing/Stage|Text: Text",
+        "2DHall/UIPrefabe/Thing/Stage|TStage: Image UIThingElement",
         "2DHall/UIPrefabe/ControllPoint|: ScalePointManage",
         "2DHall/UIPrefabe/ControllPoint|leftT, ~/leftM, ~/leftB, ~/rightT, ~/rightM, ~/rightB, ~/topM, ~/bottomM: Image ScalePointEvent",
         "2DHall/UIPrefabe/ScaleLine|: ScaleLine",
@@ -211,6 +235,12 @@ public static class EditorScene
         canvas.AddComponent<Canvas>();
         foreach (string line in Nodes) Build(canvas.transform, line);
         foreach (Light light in Resources.Load<GameObject>("Prefabs/ThingSpotLight").GetComponentsInChildren<Light>(true)) light.type = LightType.Spot;
+        // the Tool tab's light items (their tagSignType is set in the scene)
+        foreach (ToolPackeItem tool in canvas.GetComponentsInChildren<ToolPackeItem>(true))
+        {
+            tool.tagSignType = tool.name == "PointLight" ? TagSignType.PointLight : TagSignType.SpotLight;
+            ((RectTransform)tool.transform).sizeDelta = new Vector2(60f, 60f);
+        }
         canvas.AddComponent<CaseAniManageTime>();
         canvas.AddComponent<FindUIObject>();
         canvas.SetActive(true);
