@@ -8,8 +8,8 @@ using Xunit;
 namespace Tests.Editor
 {
     // The editor program as the player starts it (its scene set-up, then FindUIObject and WeddingManager):
-    // BOOT-1, BOOT-2, BOOT-4, BOOT-6, then a case from the library behind the progress bar (LIB-7, CASE-1..3),
-    // lights off and on (LIGHT-1) and a library thing placed in the working area (THING-9 through ThingManager).
+    // BOOT-1, BOOT-2, BOOT-4, BOOT-6, then a case from the library loaded as LoadingProgress does (CASE-1..3),
+    // lights off and on (LIGHT-1).
     public class EditorStartTests : IClassFixture<ServerFixture>
     {
         readonly ServerFixture m_Server;
