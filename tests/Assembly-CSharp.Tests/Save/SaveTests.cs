@@ -1,0 +1,216 @@
+using System.Collections.Generic;
+using System.IO;
+using Tests.Online;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests.Save
+{
+    // SAVE-1..SAVE-11 through the editor as the player starts it, against the server stand-in.
+    public class SaveTests : IClassFixture<ServerFixture>
+    {
+        readonly ServerFixture m_Server;
+
+        public SaveTests(ServerFixture server)
+        {
+            m_Server = server;
+            server.Begin();
+        }
+
+        static WeddingManager Start()
+        {
+            MySettings.SetUser("demo", true);
+            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            SceneManager.LoadScene("main");
+            EngineHost.RunFrames(120);
+            return WeddingManager.Instance;
+        }
+
+        static void Click(Component c)
+        {
+            ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        }
+
+        // Library things downloaded and placed in the working area as a click on their item does.
+        static List<ThingObject> Place(bool raw, params int[] ids)
+        {
+            RequestData rd = new RequestData();
+            List<ThingObject> placed = new List<ThingObject>();
+            List<string> done = new List<string>();
+            foreach (int cate in new[] { 2, 4 })
+            {
+                Co.Run(raw ? rd.RequestRawThing(cate, 1) : rd.RequestThing(cate, 1));
+                foreach (RDThingItem item in rd.GetThingList())
+                {
+                    if (System.Array.IndexOf(ids, int.Parse(item.id)) < 0 || done.Contains(item.id)) continue;
+                    done.Add(item.id);
+                    if (ThingDownload.DownloadThing(item)) Assert.True(EngineHost.RunUntil(() => !ThingDownload.UpdateThing(item) && item.downstate == RDThingState.HasDown, 2000));
+                    placed.Add(WeddingManager.Instance.LoadThing(item));
+                }
+            }
+            return placed;
+        }
+
+        // The library's case (hall 11, no things) opened in case editing, as a click on its item and the progress bar do.
+        static void OpenCase(WeddingManager wm)
+        {
+            FindUIObject.topMiddlePanelManage.OnShowEditorScenePlatform();
+            FindUIObject.casePanelManage.ShowCasePanle();
+            EngineHost.RunFrames(30);
+            CaseItem caseItem = FindUIObject.casePanelManage.GetComponentInChildren<CaseItem>();
+            Click(caseItem);
+            Assert.True(EngineHost.RunUntil(() => caseItem.rDCaseItem.downstate == RDThingState.HasDown, 600), "download did not end");
+            FindUIObject.casePanelManage.HideCasePanle();
+            Co.Run(wm.LoadCase(caseItem.rDCaseItem));
+        }
+
+        static void WaitSaved()
+        {
+            Assert.True(EngineHost.RunUntil(() => !FindUIObject.updatingTipPanel.gameObject.activeSelf, 3000), "upload did not end");
+        }
+
+        static string StoreFile(string url) { return s_Store + "/files/" + url.Substring(url.LastIndexOf('/') + 1); }
+        static string s_Store;
+
+        static Vector2 PngSize(string path)
+        {
+            Texture2D tex = new Texture2D(2, 2);
+            Assert.True(tex.LoadImage(File.ReadAllBytes(path)));
+            return new Vector2(tex.width, tex.height);
+        }
+
+        static Camera Preview() { return GameObject.Find("RTShowThing").GetComponent<Camera>(); }
+
+        // SAVE-3/4/7/8: a raw thing is saved as a simple thing from the dialog (preview on its own layer, two-level category),
+        // behind the progress panel; it lists back in my things with its XML and cover; saved again it keeps its id.
+        [Fact]
+        public void SavesAThingThenSavesItAgainUnderItsId()
+        {
+            s_Store = m_Server.Store;
+            WeddingManager wm = Start();
+            ThingObject thing = Place(true, 1)[0];
+            LeftPanelFuctionManage.TipSaveThing();
+            UpLoadCombinObjectPanel panel = FindUIObject.upLoadCombinObjectPanel;
+            Assert.True(panel.gameObject.activeSelf);
+            Assert.Equal("保存为婚礼素材", panel.TopTitleText.text);
+            Assert.False(panel.saveButton.interactable);
+            Assert.Equal(MyGlobal.Layer_RTShowThing, thing.gameObject.layer);
+            Assert.True(Preview().enabled);
+            Assert.Equal("灯光/吊灯", panel.oneMenuDropDown.captionText.text + "/" + panel.secondMenuDropDown.captionText.text);
+            panel.oneMenuDropDown.value = 1;
+            Assert.Equal("椅子", panel.secondMenuDropDown.captionText.text);
+            panel.nameInputField.text = "新吊灯";
+            Assert.True(panel.saveButton.interactable);
+            panel.saveButton.onClick.Invoke();
+            Assert.False(panel.gameObject.activeSelf);
+            Assert.True(FindUIObject.updatingTipPanel.gameObject.activeSelf);
+            WaitSaved();
+            Assert.Equal(16, thing.gameObject.layer);
+            Assert.False(AsyncThingUpload.Instance.IsFailed(), AsyncThingUpload.Instance.GetErrorInfo());
+            Assert.False(wm.NeedSaveThing());
+
+            RequestData rd = new RequestData();
+            Co.Run(rd.RequestThing(4, 1, true));
+            RDThingItem saved = rd.GetThingList().Find(t => t.id == wm.EditThingId);
+            Assert.Equal(wm.EditThingId, saved.id);
+            Assert.Equal("新吊灯", saved.name);
+            Assert.Equal("1", saved.raw_id);
+            Assert.Contains("<ThingSimple>", File.ReadAllText(StoreFile(saved.xml_file)));
+            Assert.Equal(new Vector2(512, 512), PngSize(StoreFile(saved.cover)));
+
+            // a saved thing opened for editing is saved again under its id
+            Assert.True(ThingDownload.DownloadThing(saved));
+            Assert.True(EngineHost.RunUntil(() => !ThingDownload.UpdateThing(saved) && saved.downstate == RDThingState.HasDown, 2000));
+            wm.LoadThing(saved, true);
+            EngineHost.RunFrames(1);
+            LeftPanelFuctionManage.TipSaveThing();
+            Assert.Equal("保存婚礼素材", panel.TopTitleText.text);
+            Assert.Equal("新吊灯", panel.nameInputField.text);
+            Assert.Equal("桌椅/椅子", panel.oneMenuDropDown.captionText.text + "/" + panel.secondMenuDropDown.captionText.text);
+            panel.nameInputField.text = "改名吊灯";
+            panel.saveButton.onClick.Invoke();
+            WaitSaved();
+            Assert.Equal(saved.id, wm.EditThingId);
+            Assert.Contains("改名吊灯", File.ReadAllText(m_Server.Store + "/things/" + saved.id + ".json"));
+        }
+
+        // SAVE-4: two library things in the thing area are saved as a group of both.
+        [Fact]
+        public void SavesPlacedThingsAsAGroup()
+        {
+            s_Store = m_Server.Store;
+            WeddingManager wm = Start();
+            Place(false, 1, 2);
+            Assert.True(wm.CanSaveThing());
+            LeftPanelFuctionManage.TipSaveThing();
+            UpLoadCombinObjectPanel panel = FindUIObject.upLoadCombinObjectPanel;
+            panel.nameInputField.text = "灯椅组合";
+            panel.saveButton.onClick.Invoke();
+            WaitSaved();
+            Assert.False(AsyncThingUpload.Instance.IsFailed(), AsyncThingUpload.Instance.GetErrorInfo());
+            string json = File.ReadAllText(m_Server.Store + "/groups/" + wm.EditThingId + ".json");
+            Assert.Contains("灯椅组合", json);
+            RequestData rd = new RequestData();
+            Co.Run(rd.RequestThing(0, 1, true));
+            RDThingItem group = rd.GetThingList().Find(t => t.id == wm.EditThingId);
+            Assert.Equal(RDThingType.ThingGroup, group.type);
+            Assert.Equal(new[] { "1", "2" }, new List<string>(group.assetList.Keys).ToArray());
+        }
+
+        // SAVE-1/2: a case with a thing is saved from the dialog (name, description, category, cover from the main camera's
+        // view), lists back with its hall and thing; save-as makes a second case and leaves the first.
+        [Fact]
+        public void SavesACaseThenSavesItAs()
+        {
+            s_Store = m_Server.Store;
+            WeddingManager wm = Start();
+            OpenCase(wm);
+            wm.SwitchWorkingArea(WeddingAreaType.Stage);
+            Place(false, 2);
+            Assert.True(wm.NeedSaveCase());
+            Camera main = Camera.main;
+            LeftPanelFuctionManage.TipSaveCase();
+            CaseSaveUpLoading panel = FindUIObject.caseSaveUpLoading;
+            Assert.Equal("保存设计", panel.topTitleText.text);
+            Assert.False(main.enabled);
+            Assert.Equal("白色浪漫", panel.nameInputField.text);
+            Assert.Equal("示例方案", panel.describeField.text);
+            panel.nameInputField.text = string.Empty;
+            Assert.False(panel.saveButton.interactable);
+            panel.nameInputField.text = "新方案";
+            panel.describeField.text = "  说明 ";
+            panel.styleDropDown.value = 1;
+            panel.saveButton.onClick.Invoke();
+            Assert.True(main.enabled);
+            WaitSaved();
+            Assert.False(AsyncThingUpload.Instance.IsFailed(), AsyncThingUpload.Instance.GetErrorInfo());
+            Assert.False(wm.IsNewCase);
+            Assert.False(wm.NeedSaveCase());
+
+            RequestData rd = new RequestData();
+            Co.Run(rd.RequestCase(2, 1, true));
+            RDCaseItem saved = Assert.Single(rd.GetCaseList());
+            Assert.Equal(wm.EditCaseItem.id, saved.id);
+            Assert.Equal("说明", saved.description);
+            Co.Run(rd.RequestCaseInfo(saved));
+            Assert.Equal(new[] { "2" }, new List<string>(saved.thingList.Keys).ToArray());
+            string xml = File.ReadAllText(StoreFile(saved.xml_file));
+            Assert.Contains("<Hall id=\"11\"", xml);
+            Assert.Contains("<T_2 name=\"白色宴会椅\"", xml);
+            Assert.Equal(new Vector2(640, 360), PngSize(StoreFile(saved.cover)));
+
+            FindUIObject.caseSaveUpLoading.ShowSaveCasePanel(UpdataDataType.SaveAsCase);
+            Assert.Equal("另存设计", panel.topTitleText.text);
+            Assert.Equal(string.Empty, panel.nameInputField.text);
+            panel.nameInputField.text = "另一方案";
+            panel.saveButton.onClick.Invoke();
+            WaitSaved();
+            Assert.NotEqual(saved.id, wm.EditCaseItem.id);
+            Co.Run(rd.RequestCase(0, 1, true));
+            Assert.Equal(2, rd.GetCaseList().Count);
+        }
+    }
+}
