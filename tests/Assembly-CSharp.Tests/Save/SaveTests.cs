@@ -60,11 +60,20 @@ namespace Tests.Save
             FindUIObject.topMiddlePanelManage.OnShowEditorScenePlatform();
             FindUIObject.casePanelManage.ShowCasePanle();
             EngineHost.RunFrames(30);
-            CaseItem caseItem = FindUIObject.casePanelManage.GetComponentInChildren<CaseItem>();
+            CaseItem caseItem = null;
+            foreach (CaseItem one in FindUIObject.casePanelManage.GetComponentsInChildren<CaseItem>())
+            {
+                if (one.rDCaseItem.id == "1") caseItem = one;
+            }
             Click(caseItem);
             Assert.True(EngineHost.RunUntil(() => caseItem.rDCaseItem.downstate == RDThingState.HasDown, 600), "download did not end");
             FindUIObject.casePanelManage.HideCasePanle();
             Co.Run(wm.LoadCase(caseItem.rDCaseItem));
+        }
+
+        static string Message()
+        {
+            return FindUIObject.messageTipShow.contentText.text;
         }
 
         static void WaitSaved()
@@ -72,8 +81,7 @@ namespace Tests.Save
             Assert.True(EngineHost.RunUntil(() => !FindUIObject.updatingTipPanel.gameObject.activeSelf, 3000), "upload did not end");
         }
 
-        static string StoreFile(string url) { return s_Store + "/files/" + url.Substring(url.LastIndexOf('/') + 1); }
-        static string s_Store;
+        static string StoreFile(string store, string url) { return store + "/files/" + url.Substring(url.LastIndexOf('/') + 1); }
 
         static Vector2 PngSize(string path)
         {
@@ -89,7 +97,6 @@ namespace Tests.Save
         [Fact]
         public void SavesAThingThenSavesItAgainUnderItsId()
         {
-            s_Store = m_Server.Store;
             WeddingManager wm = Start();
             ThingObject thing = Place(true, 1)[0];
             LeftPanelFuctionManage.TipSaveThing();
@@ -118,8 +125,8 @@ namespace Tests.Save
             Assert.Equal(wm.EditThingId, saved.id);
             Assert.Equal("新吊灯", saved.name);
             Assert.Equal("1", saved.raw_id);
-            Assert.Contains("<ThingSimple>", File.ReadAllText(StoreFile(saved.xml_file)));
-            Assert.Equal(new Vector2(512, 512), PngSize(StoreFile(saved.cover)));
+            Assert.Contains("<ThingSimple>", File.ReadAllText(StoreFile(m_Server.Store, saved.xml_file)));
+            Assert.Equal(new Vector2(512, 512), PngSize(StoreFile(m_Server.Store, saved.cover)));
 
             // a saved thing opened for editing is saved again under its id
             Assert.True(ThingDownload.DownloadThing(saved));
@@ -141,7 +148,6 @@ namespace Tests.Save
         [Fact]
         public void SavesPlacedThingsAsAGroup()
         {
-            s_Store = m_Server.Store;
             WeddingManager wm = Start();
             Place(false, 1, 2);
             Assert.True(wm.CanSaveThing());
@@ -165,7 +171,6 @@ namespace Tests.Save
         [Fact]
         public void SavesACaseThenSavesItAs()
         {
-            s_Store = m_Server.Store;
             WeddingManager wm = Start();
             OpenCase(wm);
             wm.SwitchWorkingArea(WeddingAreaType.Stage);
@@ -197,10 +202,10 @@ namespace Tests.Save
             Assert.Equal("说明", saved.description);
             Co.Run(rd.RequestCaseInfo(saved));
             Assert.Equal(new[] { "2" }, new List<string>(saved.thingList.Keys).ToArray());
-            string xml = File.ReadAllText(StoreFile(saved.xml_file));
+            string xml = File.ReadAllText(StoreFile(m_Server.Store, saved.xml_file));
             Assert.Contains("<Hall id=\"11\"", xml);
             Assert.Contains("<T_2 name=\"白色宴会椅\"", xml);
-            Assert.Equal(new Vector2(640, 360), PngSize(StoreFile(saved.cover)));
+            Assert.Equal(new Vector2(640, 360), PngSize(StoreFile(m_Server.Store, saved.cover)));
 
             FindUIObject.caseSaveUpLoading.ShowSaveCasePanel(UpdataDataType.SaveAsCase);
             Assert.Equal("另存设计", panel.topTitleText.text);
@@ -211,6 +216,69 @@ namespace Tests.Save
             Assert.NotEqual(saved.id, wm.EditCaseItem.id);
             Co.Run(rd.RequestCase(0, 1, true));
             Assert.Equal(2, rd.GetCaseList().Count);
+        }
+
+        // SAVE-5/6: a new layout with a tracing image is saved from the dialog (cover shot from the screen with the
+        // top bar hidden); it lists back with its hotel, XML, cover and painting.
+        [Fact]
+        public void SavesAHallLayoutWithItsPaintingAndCover()
+        {
+            WeddingManager wm = Start();
+            FindUIObject.topMiddlePanelManage.OnShowEditorScenePlatform();
+            // what TopFuctionPanelManage.Create2DHall runs (its object-list clean-up throws before it in this scene)
+            Co.Run(wm.NewCase());
+            Co.Run(wm.NewHallLayout());
+            Assert.True(wm.IsHallLayoutMode);
+            // the tracing image as the import button leaves it after its file dialog (a Windows dialog)
+            File.WriteAllBytes(AsyncThingUpload.Instance.TempHall2DPaintingFilePath(), new Texture2D(8, 8).EncodeToPNG());
+            AsyncThingUpload.Instance.importPaintingFile = true;
+
+            FindUIObject.TipSave2DDrawHall();
+            Save2DHall panel = FindUIObject.save2DHall;
+            Assert.True(EngineHost.RunUntil(() => panel.backGround.activeSelf, 60));
+            Assert.True(FindUIObject.topPanelManage.gameObject.activeSelf);
+            Assert.Equal("保存户型", panel.topTitleText.text);
+            Assert.False(panel.saveButton.interactable);
+            panel.hotelNameField.text = "新酒店";
+            panel.hallNameField.text = "二号厅";
+            Assert.True(panel.saveButton.interactable);
+            panel.saveButton.onClick.Invoke();
+            WaitSaved();
+            Assert.False(AsyncThingUpload.Instance.IsFailed(), AsyncThingUpload.Instance.GetErrorInfo());
+            Assert.False(wm.IsNewHall);
+
+            RequestData rd = new RequestData();
+            Co.Run(rd.RequestHallLayout(1));
+            RDHallItem hall = rd.GetHallList().Find(h => h.name == "二号厅");
+            Assert.Equal("新酒店", hall.hotel_name);
+            Assert.Equal(new Vector2(1920, 1080), PngSize(StoreFile(m_Server.Store, hall.cover)));
+            Assert.Equal(new Vector2(8, 8), PngSize(StoreFile(m_Server.Store, hall.painting_file)));
+            Assert.Contains("<WeddingHall>", File.ReadAllText(StoreFile(m_Server.Store, hall.asset_file)));
+        }
+
+        // SAVE-10: "sync to phone" on a saved case shows its QR code, and sends it to an 11-digit phone; a new case
+        // must be saved first.
+        [Fact]
+        public void SharesASavedCaseToAPhone()
+        {
+            WeddingManager wm = Start();
+            FindUIObject.topMiddlePanelManage.OnShowEditorScenePlatform();
+            FindUIObject.topPanelManage.OnSyncIphoneClick();
+            Assert.Equal("需要先保存，才能同步到手机", Message());
+
+            OpenCase(wm);
+            FindUIObject.topPanelManage.OnSyncIphoneClick();
+            ShareFuctionManage share = FindUIObject.shareFuctionManage;
+            Assert.True(share.gameObject.activeSelf);
+            Assert.Equal(wm.EditCaseName, share.caseNameText.text);
+            Assert.True(EngineHost.RunUntil(() => share.qRCodeImage.sprite != null, 600), "no QR code");
+            share.inputField.text = "1391234";
+            Assert.False(share.sendBut.interactable);
+            share.inputField.text = "13912345678";
+            Assert.True(share.sendBut.interactable);
+            share.sendBut.onClick.Invoke();
+            Assert.True(EngineHost.RunUntil(() => !share.gameObject.activeSelf, 600));
+            Assert.Contains("13912345678", File.ReadAllText(m_Server.Store + "/cases/" + wm.EditCaseItem.id + ".json"));
         }
     }
 }
