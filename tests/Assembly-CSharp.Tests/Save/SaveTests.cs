@@ -280,5 +280,30 @@ namespace Tests.Save
             Assert.True(EngineHost.RunUntil(() => !share.gameObject.activeSelf, 600));
             Assert.Contains("13912345678", File.ReadAllText(m_Server.Store + "/cases/" + wm.EditCaseItem.id + ".json"));
         }
+
+        // SAVE-8/11: a save that never ends times out after 60 s, says so and reports the exception with the output log;
+        // a refused save shows the reason.
+        [Fact]
+        public void RefusedAndStalledSavesAreReported()
+        {
+            WeddingManager wm = Start();
+            FindUIObject.topMiddlePanelManage.OnShowEditorScenePlatform();
+            File.WriteAllText(Application.persistentDataPath + "/output_log.txt", "NullReferenceException");
+            // a group save whose coroutine throws never ends the upload
+            FindUIObject.updatingTipPanel.ShowUpdatingThingPanel("正在上传婚礼素材...", "组合", 4, UpdataDataType.SaveThingGroup);
+            EngineHost.RunFrames(59 * 60);
+            Assert.True(FindUIObject.updatingTipPanel.gameObject.activeSelf);
+            EngineHost.RunFrames(2 * 60);
+            Assert.False(FindUIObject.updatingTipPanel.gameObject.activeSelf);
+            Assert.Equal("请求超时，保存失败", Message());
+            Assert.True(EngineHost.RunUntil(() => File.Exists(m_Server.Store + "/log/exception.log"), 600));
+            Assert.Contains("version=" + MyGlobal.APP_Version, File.ReadAllText(m_Server.Store + "/log/exception.log"));
+
+            FindUIObject.updatingTipPanel.ShowUpdatingCasePanel("正在保存婚礼方案...", "空方案", string.Empty, 1, UpdataDataType.SaveCase);
+            WaitSaved();
+            Assert.True(FindUIObject.messageTipShow.gameObject.activeSelf);
+            Assert.Equal("请增加素材到婚礼方案", Message());
+            Assert.True(wm.IsNewCase);
+        }
     }
 }
