@@ -98,8 +98,6 @@ namespace UnityEngine
         {
             var names = new List<string>();
             foreach (string k in m_Assets.Keys) { string n = k.Substring(k.IndexOf('|') + 1).ToLowerInvariant(); if (!names.Contains(n)) names.Add(n); }
-            // a bundle holds at least its main asset: a blank prefab named after its file
-            if (names.Count == 0 && m_Path != null) names.Add(Path.GetFileNameWithoutExtension(m_Path).ToLowerInvariant());
             return names.ToArray();
         }
         public string[] GetAllScenePaths() { return new string[0]; }
