@@ -67,12 +67,20 @@ public static class EditorScene
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel",
         "3DUIRoot/RightPanel/ViewPort/TopPanel: ShowObectListManage",
         "3DUIRoot/RightPanel/ViewPort/TopPanel/ToggleGroup/ThingList, ~/AmbientList, ~/InfoList: Toggle",
-        "3DUIRoot/RightPanel/ViewPort/TopPanel/ToggleGroup/ThingList/Label: Text",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ToggleGroup/ThingList/Label, ~/AmbientList/Label, ~/InfoList/Label: Text",
         "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowLeftContent: ScrollRect",
         "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowLeftContent/Viewport/EditorCaseContent, ~/EditorThingContent, ~/SearchContent, 3DUIRoot/RightPanel/ViewPort/TopPanel/ShowInfoContent",
         "3DUIRoot/RightPanel/ViewPort/TopPanel/SearchAndFilter/Search/InputField: InputField",
         "3DUIRoot/RightPanel/ViewPort/TopPanel/SearchAndFilter/Search/SearchButton: Button",
-        "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode: EnvironmentalLightManage",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode: EnvironmentalLightManage dayInside=DayInside dayOutside=DayOutside nightInside=NightInside nightOutside=NightOutside",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/DayInside/ShowColor/Color: Image UIColorComponent",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/DayInside/dragIamge: DragChangeValue",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/DayOutside/ShowColor/Color: Image UIColorComponent",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/DayOutside/dragIamge: DragChangeValue",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/NightInside/ShowColor/Color: Image UIColorComponent",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/NightInside/dragIamge: DragChangeValue",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/NightOutside/ShowColor/Color: Image UIColorComponent",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/NightOutside/dragIamge: DragChangeValue",
         "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/CookieLightNode/Cookie/Button/Text: Text",
         "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/CookieLightNode/Cookie/Button/Image: RawImage",
         "CaseShowPanel/BackGround/MiddleShowArea/MenuPanel/Viewport/MenuShow: GridLayoutGroup ToggleGroup",
@@ -144,8 +152,10 @@ public static class EditorScene
         "UIPrefabs/ObectListNode|ThingItem/TextNode: InputField textComponent=Text",
         "UIPrefabs/ObectListNode|ThingItem/TextNode/TypeLable: Text",
         "UIPrefabs/ObectListNode|SelectButton: Image Button",
+        "UIPrefabs/ObectListNode|line",
         "UIPrefabs/CoordAxis|: CoordAxisControl",
         "UIPrefabs/CoordAxis|Position, ~/Rotation, ~/Scale",
+        "UIPrefabs/CoordAxis|Position/Y, ~/XY, ~/YZ, Scale/Y, ~/XY, ~/YZ",
         "UIPrefabs/MeasuringLine|",
         "UIPrefabs/Picker|: ColorPicker DragColorPanel",
         "UIPrefabs/CookieShowPanle|: CookieShowManage",
@@ -229,6 +239,8 @@ public static class EditorScene
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         camera.AddComponent<MouseControl>();
+        // the roam's fade (MovePath starts and ends a roam when it completes)
+        player.GetComponent<MovePath>().m_CameraFade = camera.AddComponent<VRCameraFade>();
         Child(root, "LightOffMusic", false).AddComponent<AudioSource>();
         Child(new GameObject("Environmental").transform, "SorptionNode", false);
 
@@ -242,6 +254,12 @@ public static class EditorScene
         {
             tool.tagSignType = tool.name == "PointLight" ? TagSignType.PointLight : TagSignType.SpotLight;
             ((RectTransform)tool.transform).sizeDelta = new Vector2(60f, 60f);
+        }
+        // the UIToggles' types, as the scene sets them
+        foreach (UIToggle toggle in canvas.GetComponentsInChildren<UIToggle>(true))
+        {
+            toggle.uIToggleType = toggle.transform.parent.name == "Transform" ? (toggle.name == "Bright" ? UIToggle.UIToggleType.Emiss : UIToggle.UIToggleType.ShowHide)
+                : toggle.transform.parent.name == "CookieLightNode" ? UIToggle.UIToggleType.TopAnimLight : UIToggle.UIToggleType.CamerHalo;
         }
         canvas.AddComponent<CaseAniManageTime>();
         canvas.AddComponent<FindUIObject>();
