@@ -97,6 +97,11 @@ namespace Tests.Editor
             top.OnShowEditorThingPlatform(true);
             Assert.True(wm.IsEditThingMode);
             Assert.Equal(WeddingAreaType.Thing, wm.WorkingArea.AreaType);
+            // the menu's "Create thing" clears the thing area when nothing needs saving
+            EditorUi.Add("box", new Vector3(1, 0, 2));
+            FindUIObject.topPanelManage.transform.Find("MainMenuShow/MainMenuNode/Source/DropItemList/BackGround/CreateThing").GetComponent<Button>().onClick.Invoke();
+            EngineHost.RunFrames(2);
+            Assert.Empty(wm.WorkingArea.ThingList);
         }
 
         // PROP-1, PROP-4: a selected thing shows its transform; the quick buttons turn and mirror it.
@@ -108,6 +113,10 @@ namespace Tests.Editor
             EditorUi.RowButton(box).onClick.Invoke();
             InputSliderManage ism = FindUIObject.bottomPanelInputSlider;
             Assert.Equal(100f, ism.Xpos);
+            Assert.Equal(100f, ism.Length, 2);
+            Transform property = ism.transform.Find("ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode");
+            Assert.True(property.Find("SampleThing").gameObject.activeSelf);
+            Assert.False(property.Find("PointLight").gameObject.activeSelf);
             ism.OnClockWiseClick();
             Assert.Equal(90f, box.transform.eulerAngles.y, 2);
             ism.OnOverTurnClick();
