@@ -12,14 +12,14 @@ namespace Tests.Boot
             TestHost.Init();
             ShaderPropertyTable.InitShaderProperty();
 
-            Assert.Equal(4, ShaderPropertyTable.GetHaloGroupNums());
+            Assert.Equal(5, ShaderPropertyTable.GetHaloGroupNums());
             Assert.Equal(ShaderPropertyType.BaseGroup, ShaderPropertyTable.GetHaloGroup(0).BaseProperty.ShaderType);
-            Assert.Null(ShaderPropertyTable.GetHaloGroup(4));
+            Assert.Null(ShaderPropertyTable.GetHaloGroup(5));
             ShaderPropertyBase cutoff = ShaderPropertyTable.GetShaderProperty("Cutoff");
             Assert.Equal("_Cutoff", cutoff.SelfName);
             Assert.Equal(ShaderPropertyValueType.Float, cutoff.ValueType);
-            Assert.Equal(ShaderPropertyType.MaskGroup, ShaderPropertyTable.GetShaderProperty("MaskR").ShaderType);
-            Assert.Equal(ShaderPropertyType.Keyword, ShaderPropertyTable.GetShaderProperty("Emission").ShaderType);
+            Assert.Equal(ShaderPropertyType.MaskGroup, ShaderPropertyTable.GetShaderProperty("mask_r").ShaderType);
+            Assert.Equal(ShaderPropertyType.Keyword, ShaderPropertyTable.GetShaderProperty("use_Emiss").ShaderType);
             Assert.Equal(ShaderPropertyOpen.Disable, ShaderPropertyTable.GetShaderProperty("BumpScale").ShaderOpen);
             Assert.Null(ShaderPropertyTable.GetShaderProperty("BumpOffset"));
             Assert.Null(ShaderPropertyTable.GetShaderProperty("Gloss"));
@@ -41,7 +41,7 @@ namespace Tests.Boot
             ShaderPropertyItem bumpScale = new ShaderPropertyItem(ShaderPropertyTable.GetShaderProperty("BumpScale"), 1f);
             bumpScale.IsOpen = true;
             Assert.False(bumpScale.IsOpen);
-            Assert.True(new ShaderPropertyItem(ShaderPropertyTable.GetShaderProperty("Base"), 1).IsOpen);
+            Assert.True(new ShaderPropertyItem(ShaderPropertyTable.GetShaderProperty("base"), 1).IsOpen);
         }
 
         [Fact]

@@ -52,7 +52,7 @@ namespace Tests.Props
             picker.SetActive(false);
 
             ThingObject thing = ThingObjectTests.Thing("12");
-            Transform row = UiHost.Rect("MainColor", canvas, new Vector2(0, 200), new Vector2(300, 30));
+            Transform row = UiHost.Rect("color", canvas, new Vector2(0, 200), new Vector2(300, 30));
             UiHost.Add<Toggle>("Open", row, new Vector2(-140, 0), new Vector2(20, 20));
             Transform node = UiHost.Rect("Node", row, Vector2.zero, new Vector2(300, 30));
             UiHost.Add<Text>("Name", node, new Vector2(-100, 0), new Vector2(60, 30)).raycastTarget = false;

@@ -50,8 +50,8 @@ namespace Tests.Thing
             thing.transform.localRotation = Quaternion.Euler(0, 90, 0);
             thing.SetLayer(2);
             Assert.Equal(1, thing.materialCount);
-            thing.SetMateiralPropertyOpen(0, "MainColor", true);
-            thing.SetMateiralProperty(0, "MainColor", Color.red);
+            thing.SetMateiralPropertyOpen(0, "color", true);
+            thing.SetMateiralProperty(0, "color", Color.red);
             thing.SetMateiralProperty(0, "Cutoff", 0.3f);   // not opened: written to the material, not saved
             Assert.Equal(Color.red, Lod(thing, 0).GetColor("_Color"));
             Assert.Equal(Color.red, Lod(thing, 1).GetColor("_Color"));
@@ -60,7 +60,7 @@ namespace Tests.Thing
             Assert.Equal("T_12", xml.Name);
             Assert.Equal("2", ((XmlElement)xml.SelectSingleNode("Property")).GetAttribute("layer"));
             XmlElement mat = (XmlElement)xml.SelectSingleNode("MatList/Material_0");
-            Assert.Equal("RGBA(1.000, 0.000, 0.000, 1.000)", mat.GetAttribute("MainColor"));
+            Assert.Equal("RGBA(1.000, 0.000, 0.000, 1.000)", mat.GetAttribute("color"));
             Assert.False(mat.HasAttribute("Cutoff"));
 
             ThingObject copy = Thing("12");
@@ -70,7 +70,7 @@ namespace Tests.Thing
             Assert.Equal(2, copy.layer);
             Assert.Equal(Color.red, Lod(copy, 0).GetColor("_Color"));
             Assert.Equal(Color.red, Lod(copy, 1).GetColor("_Color"));
-            Assert.Equal(Color.red, (Color)copy.GetMaterial(0).GetPropertyItem("MainColor").Value);
+            Assert.Equal(Color.red, (Color)copy.GetMaterial(0).GetPropertyItem("color").Value);
         }
 
         [Fact]
@@ -78,16 +78,16 @@ namespace Tests.Thing
         {
             Init();
             ThingObject raw = Thing("7", ThingObjectType.ThingRaw);
-            raw.SetMateiralPropertyOpen(0, "MainColor", true);
+            raw.SetMateiralPropertyOpen(0, "color", true);
             raw.SetMateiralPropertyOpen(0, "BumpScale", true);
 
             XmlElement xml = raw.SaveToXml(new XmlDocument(), false, true);
             Assert.Equal("T_7", xml.Name);
             XmlElement mat = (XmlElement)xml.SelectSingleNode("MatList/Material_0");
-            Assert.Equal("1", mat.GetAttribute("_open_MainColor"));
+            Assert.Equal("1", mat.GetAttribute("_open_color"));
             Assert.False(mat.HasAttribute("_open_Cutoff"));
-            Assert.Equal("1", mat.GetAttribute("_open_MaskR"));
-            Assert.Equal("1", mat.GetAttribute("Emission"));
+            Assert.Equal("1", mat.GetAttribute("_open_mask_r"));
+            Assert.Equal("1", mat.GetAttribute("use_Emiss"));
             Assert.Equal("2", mat.GetAttribute("EmissionScale"));
 
             // 素材加载原件的设置：开关、关键字和默认值
@@ -96,7 +96,7 @@ namespace Tests.Thing
             mat.SetAttribute("EmissionScale", "4");
             thing.LoadFromXml(xml, true);
             HaloMaterial halo = thing.GetMaterial(0);
-            Assert.True(halo.GetPropertyItem("MainColor").IsOpen);
+            Assert.True(halo.GetPropertyItem("color").IsOpen);
             Assert.False(halo.GetPropertyItem("Cutoff").IsOpen);
             Assert.True(Lod(thing, 0).IsKeywordEnabled("_EMISSION"));
             Assert.True(Lod(thing, 1).IsKeywordEnabled("_EMISSION"));

@@ -1,0 +1,219 @@
+using System;
+using Tests.Edit;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests.Props
+{
+    // PROP-8: the material tab of the property panel lists the selected thing's materials, one toggle each (single choice);
+    // PROP-9: the shader-property editor, one group per HaloMaterial group and one row per property, refreshed on a switch;
+    // PROP-10: the shader feature switches (use_*) of the material; PROP-11: the colour-mask channels and their open flags.
+    public class MaterialPanelTests
+    {
+        static GameObject Child(string path, Transform root, params Type[] types) { return EditorUi.Child(path, root, types); }
+
+        static void Prefab(string path, params string[] nodes)
+        {
+            GameObject prefab = EngineHost.CreatePrefab(path.Substring(path.LastIndexOf('/') + 1));
+            prefab.AddComponent<RectTransform>();
+            foreach (string node in nodes)
+            {
+                string[] parts = node.Split(':');
+                GameObject go = parts[0] == "." ? prefab : Child(parts[0], prefab.transform);
+                go.AddComponent(typeof(UIColor).Assembly.GetType(parts[1]) ?? typeof(Text).Assembly.GetType("UnityEngine.UI." + parts[1]));
+            }
+            EngineHost.RegisterResource(path, prefab);
+        }
+
+        // The editor with the material tab (MaterialShaderPanel) as the scene holds it, and the row prefabs it loads.
+        static ShowMaterialPreview Start()
+        {
+            EditorUi.Start();
+            ShaderPropertyTable.InitShaderProperty();
+            Prefab("UIPrefabs/UIColor", "Open:Toggle", "Node/Name:Text", "Node/dragImage:DragChangeValue", "Node/ShowColor/Color:UIColorComponent", ".:UIColor");
+            Prefab("UIPrefabs/UIRangle", "Open:Toggle", "Node/Name:Text", "Node/Slider:Slider", "Node/InputField:InputField", ".:UIRange");
+            Prefab("UIPrefabs/UITexture");
+            GameObject camera = EngineHost.CreatePrefab("PreviewCamera");
+            Child("Camera", camera.transform, typeof(Camera));
+            EngineHost.RegisterResource("Prefabs/PreviewCamera", camera);
+
+            // 左右两页签同组，单选
+            Transform tabs = FindUIObject.bottomPanelInputSlider.transform.Find("ToggleGroup");
+            ToggleGroup group = tabs.gameObject.AddComponent<ToggleGroup>();
+            foreach (Toggle tab in tabs.GetComponentsInChildren<Toggle>()) tab.group = group;
+            Transform panel = FindUIObject.bottomPanelInputSlider.transform.Find("ShowRightContent/Viewport/Content/MaterialShaderPanel");
+            Child("PreviewRect", panel);
+            Child("SelectMaterialID", panel, typeof(ToggleGroup));
+            Child("SelectMaterialID/Item/Toggle", panel, typeof(Toggle));
+            Child("SelectMaterialID/Item/Text", panel, typeof(Text));
+            panel.Find("SelectMaterialID/Item").gameObject.SetActive(false);
+            panel.Find("SelectMaterialID").gameObject.AddComponent<SelectCurrMaterialWithUIShow>();
+            Child("ShowMatProperty/UseShow/Viewport/Content", panel, typeof(VerticalLayoutGroup));
+            GameObject item = Child("ShowMatProperty/UseShow/Viewport/Content/Item", panel, typeof(Toggle), typeof(UITipLable));
+            item.GetComponent<UITipLable>().backRect = (RectTransform)item.transform;
+            item.GetComponent<UITipLable>().tipBack = (RectTransform)Child("Tip", item.transform).transform;
+            Child("Tip/backGround/Text", item.transform, typeof(Text));
+            item.SetActive(false);
+            panel.Find("ShowMatProperty/UseShow").gameObject.AddComponent<LoadShaderUseProperty>();
+            Transform chananel = Child("ShowMatProperty/ShowChananel", panel).transform;
+            Child("Viewport/Content/PropertyNode/item/textBack/Text", chananel, typeof(Text));
+            Child("Viewport/Content/PropertyNode/item/propetyBack", chananel);
+            chananel.Find("Viewport/Content/PropertyNode/item").gameObject.SetActive(false);
+            Child("ShowColorChannel/Single", chananel);
+            Child("ShowColorChannel/Multi", chananel, typeof(ToggleGroup));
+            foreach (string c in new[] { "r", "g", "b", "a" })
+            {
+                Child("ShowColorChannel/Multi/" + c, chananel, typeof(Toggle)).GetComponent<Toggle>().group = chananel.Find("ShowColorChannel/Multi").GetComponent<ToggleGroup>();
+                Child("ShowColorChannel/MultiOpen/Open_" + c, chananel, typeof(Toggle));
+            }
+            chananel.gameObject.AddComponent<LoadShaderPropertyItem>();
+            panel.gameObject.AddComponent<PreviewThingObject>();
+            return panel.gameObject.AddComponent<ShowMaterialPreview>();
+        }
+
+        // A thing of the working area with two Halo materials (the second with colour channels) and its preview copy.
+        static ThingObject Thing()
+        {
+            ThingObject to = EditorUi.Add("flower", Vector3.zero);
+            Material[] mats = new Material[2];
+            for (int i = 0; i < 2; i++)
+            {
+                mats[i] = new Material(Shader.Find("Halo/Opaque")) { name = "flower" + i };
+                mats[i].SetFloat("_Use_Mask", i);
+                mats[i].SetFloat("_EMISSION", 1);
+                mats[i].SetColor("_ColorR", Color.red);
+                mats[i].SetColor("_ColorG", Color.green);
+            }
+            to.transform.GetChild(0).GetComponent<MeshRenderer>().sharedMaterials = mats;
+            GameObject view = new GameObject("flower_view");
+            view.transform.SetParent(to.transform, false);
+            view.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(mats[0]), new Material(mats[1]) };
+            to.InitMaterialProperty();
+            // 原件编辑时打开的属性
+            foreach (string name in new[] { "color", "Cutoff", "maskTex_r", "maskTex_g" })
+            {
+                to.SetMateiralPropertyOpen(0, name, true);
+                to.SetMateiralPropertyOpen(1, name, true);
+            }
+            to.SetMateiralPropertyOpen(1, "mask_b", false);
+            to.SetMateiralPropertyOpen(1, "mask_a", false);
+            return to;
+        }
+
+        static Transform Node(ShowMaterialPreview preview, string path)
+        {
+            return preview.transform.Find("ShowMatProperty/ShowChananel/" + path);
+        }
+
+        static bool Shown(ShowMaterialPreview preview, string path)
+        {
+            return Node(preview, path).gameObject.activeSelf;
+        }
+
+        static ShowMaterialPreview Open(bool major)
+        {
+            ShowMaterialPreview preview = Start();
+            if (major)
+            {
+                // 打开原始素材编辑（素材包不在，物件不加载）：之后的材质页为专业模式
+                WeddingManager.Instance.LoadThing(new RDThingItem(true, false) { id = "7", name = "raw", raw_id = "7", type = RDThingType.ThingRaw });
+            }
+            ThingObject thing = Thing();
+            SelectThing.SimpleObjectSelectEffect(thing, false);
+            FindUIObject.bottomPanelInputSlider.transform.Find("ToggleGroup/RightListToggle").GetComponent<Toggle>().isOn = true;
+            Assert.Equal(thing, preview.currentThing);
+            Assert.Equal(major ? UseType.Major : UseType.Ordinary, preview.useType);
+            return preview;
+        }
+
+        static void Choose(ShowMaterialPreview preview, int material)
+        {
+            preview.transform.Find("SelectMaterialID/" + material + "/Toggle").GetComponent<Toggle>().isOn = true;
+        }
+
+        const string Base = "Viewport/Content/PropertyNode/base/propetyBack/";
+        const string Channels = "ShowColorChannel/Multi/";
+
+        [Fact]
+        public void MaterialTabListsMaterialsAndShowsTheOpenedPropertiesOfTheChosenOne()
+        {
+            ShowMaterialPreview preview = Open(false);
+            Transform select = preview.transform.Find("SelectMaterialID");
+            Assert.Equal(3, select.childCount);
+            Assert.Equal("材质2", select.Find("1/Text").GetComponent<Text>().text);
+            Assert.Equal(1, preview.transform.Find("ShowMatProperty/UseShow/Viewport/Content").childCount);   // 普通模式没有功能开关
+
+            // 材质1：单色，只显示打开的属性
+            Assert.True(Shown(preview, "ShowColorChannel/Single"));
+            Assert.False(Shown(preview, "ShowColorChannel/Multi"));
+            Assert.True(Shown(preview, Base + "color"));
+            Assert.True(Shown(preview, Base + "Cutoff"));
+            Assert.Null(Node(preview, Base + "MainTex"));
+            Assert.False(Shown(preview, Base + "maskTex_r"));
+            Assert.False(Shown(preview, "Viewport/Content/PropertyNode/use_Emiss"));
+
+            // 材质2：颜色通道，先显示 r；关闭的 b、a 通道不显示
+            Choose(preview, 1);
+            Assert.Equal(1, preview.currMatIndex);
+            Assert.Equal(1, preview.previewMatList[1].GetInt("_Mat_Select"));
+            Assert.True(Shown(preview, "ShowColorChannel/Multi"));
+            Assert.True(Node(preview, Channels + "r").GetComponent<Toggle>().isOn);
+            Assert.False(Shown(preview, Channels + "b"));
+            Assert.True(Shown(preview, Base + "maskTex_r"));
+            Assert.False(Shown(preview, Base + "color"));
+            Assert.Equal(1, preview.previewMatList[1].GetInt("_R"));
+
+            // 换到 g 通道
+            Node(preview, Channels + "g").GetComponent<Toggle>().isOn = true;
+            Assert.False(Node(preview, Channels + "r").GetComponent<Toggle>().isOn);
+            Assert.Equal(ColorChananelTyle.G, preview.currentChananel);
+            Assert.True(Shown(preview, Base + "maskTex_g"));
+            Assert.False(Shown(preview, Base + "maskTex_r"));
+            Assert.Equal(0, preview.previewMatList[1].GetInt("_R"));
+            Assert.Equal(1, preview.previewMatList[1].GetInt("_G"));
+
+            // 回到材质1：材质2的预览选中取消
+            Choose(preview, 0);
+            Assert.False(select.Find("1/Toggle").GetComponent<Toggle>().isOn);
+            Assert.Equal(0, preview.previewMatList[1].GetInt("_Mat_Select"));
+            Assert.Equal(0, preview.currMatIndex);
+            Assert.True(Shown(preview, "ShowColorChannel/Single"));
+        }
+
+        [Fact]
+        public void RawThingSwitchesShaderFeaturesAndOpensMaskChannels()
+        {
+            ShowMaterialPreview preview = Open(true);
+            HaloMaterial halo = preview.currentThing.GetMaterial(0);
+            Transform uses = preview.transform.Find("ShowMatProperty/UseShow/Viewport/Content");
+            Assert.Equal(3, uses.childCount);
+            Assert.Equal("use_Mask", uses.GetChild(1).name);                         // 颜色通道开关排在最前
+            Assert.False(uses.Find("use_Mask").GetComponent<Toggle>().isOn);
+            Assert.True(uses.Find("use_Emiss").GetComponent<Toggle>().isOn);
+            Assert.True(Shown(preview, Base + "MainTex"));                            // 专业模式显示全部属性
+            Assert.True(Shown(preview, "Viewport/Content/PropertyNode/use_Emiss"));
+
+            // 关闭自发光：写入材质，属性组隐藏
+            uses.Find("use_Emiss").GetComponent<Toggle>().isOn = false;
+            Assert.Equal(0, preview.currentThing.transform.GetChild(0).GetComponent<MeshRenderer>().sharedMaterials[0].GetInt("_EMISSION"));
+            Assert.False(Shown(preview, "Viewport/Content/PropertyNode/use_Emiss"));
+
+            // 打开颜色通道：r 通道及其开关
+            uses.Find("use_Mask").GetComponent<Toggle>().isOn = true;
+            Assert.Equal(1, (int)halo.GetPropertyItem("use_Mask").Value);
+            Assert.Equal(ColorChananelTyle.R, preview.currentChananel);
+            Assert.True(Shown(preview, "ShowColorChannel/MultiOpen"));
+            Assert.True(Shown(preview, Base + "maskTex_r"));
+            Assert.True(Shown(preview, Channels + "b"));                             // 专业模式四个通道都在
+
+            // 材质2：通道的开放开关读自材质，改动写回
+            Choose(preview, 1);
+            Toggle openB = Node(preview, "ShowColorChannel/MultiOpen/Open_b").GetComponent<Toggle>();
+            Assert.True(Node(preview, "ShowColorChannel/MultiOpen/Open_r").GetComponent<Toggle>().isOn);
+            Assert.False(openB.isOn);
+            openB.isOn = true;
+            Assert.True(preview.currentThing.GetMaterial(1).GetPropertyItem("mask_b").IsOpen);
+        }
+    }
+}
