@@ -55,7 +55,7 @@ public static class EditorScene
         "3DUIRoot/RightPanel/ViewPort/BottomPanel: InputSliderManage",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ToggleGroup/LeftListToggle: Toggle on",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ToggleGroup/RightListToggle: Toggle",
-        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ToggleGroup/LeftListToggle/Label: Text",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ToggleGroup/LeftListToggle/Label, ~/RightListToggle/Label: Text",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/TransShow",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/Transform/ThingLaye: ShowObjectLayer",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/Transform/ThingDecLaye: ShowDecorateLayer",
@@ -64,7 +64,20 @@ public static class EditorScene
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/Transform/ShowHide/ShowText/Toggle, ~/Bright/ShowText/Toggle, 3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/CookieLightNode/ShowHide/ShowText/Toggle, 3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/EffectNode/ShowHide/ShowText/Toggle: Toggle",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/SampleThing",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/PointLight/PropertyShow, ~/SpotLight/PropertyShow, ~/BeamLight/PropertyShow, ~/BeamLightGroup/PropertyShow: Text",
-        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel: PreviewThingObject ShowMaterialPreview",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/PreviewRect",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/SelectMaterialID: ToggleGroup SelectCurrMaterialWithUIShow",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/SelectMaterialID/Item/Toggle: Toggle",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/SelectMaterialID/Item/Text: Text",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/ShowMatProperty/UseShow: LoadShaderUseProperty",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/ShowMatProperty/UseShow/Viewport/Content: VerticalLayoutGroup",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/ShowMatProperty/UseShow/Viewport/Content/Item: Toggle UITipLable backRect=. tipBack=Tip",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/ShowMatProperty/UseShow/Viewport/Content/Item/Tip/backGround/Text: Text",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/ShowMatProperty/ShowChananel: LoadShaderPropertyItem",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/ShowMatProperty/ShowChananel/Viewport/Content/PropertyNode/item/textBack/Text: Text",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/ShowMatProperty/ShowChananel/Viewport/Content/PropertyNode/item/propetyBack",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/ShowMatProperty/ShowChananel/ShowColorChannel/Single",
+                "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/ShowMatProperty/ShowChananel/ShowColorChannel/Multi/r, ~/g, ~/b, ~/a, 3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/ShowMatProperty/ShowChananel/ShowColorChannel/MultiOpen/Open_r, ~/Open_g, ~/Open_b, ~/Open_a: Toggle",
         "3DUIRoot/RightPanel/ViewPort/TopPanel: ShowObectListManage",
         "3DUIRoot/RightPanel/ViewPort/TopPanel/ToggleGroup/ThingList, ~/AmbientList, ~/InfoList: Toggle",
         "3DUIRoot/RightPanel/ViewPort/TopPanel/ToggleGroup/ThingList/Label: Text",
@@ -102,6 +115,23 @@ public static class EditorScene
         "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/HallNode/TableNum, ~/XLength, ~/YWidth: UI2DRange",
         "2DDrawHall/UIRoot/UIPlaneRoot/ShowUIThing: DrawClassifManage",
         "2DDrawHall/UIRoot/UIPlaneRoot/ShowUIThing/TipControll",
+        "UIPrefabs/UIColor|: UIColor",
+        "UIPrefabs/UIColor|Open: Toggle",
+        "UIPrefabs/UIColor|Node/Name: Text",
+        "UIPrefabs/UIColor|Node/dragImage: Image DragChangeValue",
+        "UIPrefabs/UIColor|Node/ShowColor/Color: Image UIColorComponent",
+        "UIPrefabs/UIRangle|: UIRange",
+        "UIPrefabs/UIRangle|Open: Toggle",
+        "UIPrefabs/UIRangle|Node/Name: Text",
+        "UIPrefabs/UIRangle|Node/Slider: Slider",
+        "UIPrefabs/UIRangle|Node/InputField: InputField",
+        "UIPrefabs/UIVector|: UIVector",
+        "UIPrefabs/UIVector|Open: Toggle",
+        "UIPrefabs/UIVector|Node/Name: Text",
+        "UIPrefabs/UIVector|Node/Slider: Slider",
+        "UIPrefabs/UIVector|Node/InputField: InputField",
+        "UIPrefabs/UITexture|",
+        "Prefabs/PreviewCamera|Camera: Camera",
         "UIPrefabs/MainMenuItem|: Image MainMenuItem",
         "UIPrefabs/MainMenuItem|Text: Text",
         "UIPrefabs/MainMenuItem|DropItemList: Image DropItemList",
@@ -242,6 +272,13 @@ public static class EditorScene
         {
             tool.tagSignType = tool.name == "PointLight" ? TagSignType.PointLight : TagSignType.SpotLight;
             ((RectTransform)tool.transform).sizeDelta = new Vector2(60f, 60f);
+        }
+        // the toggles that the scene puts in one group: the property panel's two tabs and the material's colour channels
+        foreach (string path in new[] { "3DUIRoot/RightPanel/ViewPort/BottomPanel/ToggleGroup", "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/ShowMatProperty/ShowChananel/ShowColorChannel/Multi" })
+        {
+            Transform group = canvas.transform.Find(path);
+            ToggleGroup toggleGroup = group.GetComponent<ToggleGroup>() ?? group.gameObject.AddComponent<ToggleGroup>();
+            foreach (Toggle toggle in group.GetComponentsInChildren<Toggle>(true)) toggle.group = toggleGroup;
         }
         canvas.AddComponent<CaseAniManageTime>();
         canvas.AddComponent<FindUIObject>();

@@ -1,6 +1,7 @@
-using System;
 using Tests.Edit;
+using Tests.Online;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -9,67 +10,21 @@ namespace Tests.Props
     // PROP-8: the material tab of the property panel lists the selected thing's materials, one toggle each (single choice);
     // PROP-9: the shader-property editor, one group per HaloMaterial group and one row per property, refreshed on a switch;
     // PROP-10: the shader feature switches (use_*) of the material; PROP-11: the colour-mask channels and their open flags.
-    public class MaterialPanelTests
+    public class MaterialPanelTests : IClassFixture<ServerFixture>
     {
-        static GameObject Child(string path, Transform root, params Type[] types) { return EditorUi.Child(path, root, types); }
-
-        static void Prefab(string path, params string[] nodes)
+        public MaterialPanelTests(ServerFixture server)
         {
-            GameObject prefab = EngineHost.CreatePrefab(path.Substring(path.LastIndexOf('/') + 1));
-            prefab.AddComponent<RectTransform>();
-            foreach (string node in nodes)
-            {
-                string[] parts = node.Split(':');
-                GameObject go = parts[0] == "." ? prefab : Child(parts[0], prefab.transform);
-                go.AddComponent(typeof(UIColor).Assembly.GetType(parts[1]) ?? typeof(Text).Assembly.GetType("UnityEngine.UI." + parts[1]));
-            }
-            EngineHost.RegisterResource(path, prefab);
+            server.Begin();
         }
 
-        // The editor with the material tab (MaterialShaderPanel) as the scene holds it, and the row prefabs it loads.
+        // The editor as the player starts it.
         static ShowMaterialPreview Start()
         {
-            EditorUi.Start();
-            ShaderPropertyTable.InitShaderProperty();
-            Prefab("UIPrefabs/UIColor", "Open:Toggle", "Node/Name:Text", "Node/dragImage:DragChangeValue", "Node/ShowColor/Color:UIColorComponent", ".:UIColor");
-            Prefab("UIPrefabs/UIRangle", "Open:Toggle", "Node/Name:Text", "Node/Slider:Slider", "Node/InputField:InputField", ".:UIRange");
-            Prefab("UIPrefabs/UITexture");
-            GameObject camera = EngineHost.CreatePrefab("PreviewCamera");
-            Child("Camera", camera.transform, typeof(Camera));
-            EngineHost.RegisterResource("Prefabs/PreviewCamera", camera);
-
-            // 左右两页签同组，单选
-            Transform tabs = FindUIObject.bottomPanelInputSlider.transform.Find("ToggleGroup");
-            ToggleGroup group = tabs.gameObject.AddComponent<ToggleGroup>();
-            foreach (Toggle tab in tabs.GetComponentsInChildren<Toggle>()) tab.group = group;
-            Transform panel = FindUIObject.bottomPanelInputSlider.transform.Find("ShowRightContent/Viewport/Content/MaterialShaderPanel");
-            Child("PreviewRect", panel);
-            Child("SelectMaterialID", panel, typeof(ToggleGroup));
-            Child("SelectMaterialID/Item/Toggle", panel, typeof(Toggle));
-            Child("SelectMaterialID/Item/Text", panel, typeof(Text));
-            panel.Find("SelectMaterialID/Item").gameObject.SetActive(false);
-            panel.Find("SelectMaterialID").gameObject.AddComponent<SelectCurrMaterialWithUIShow>();
-            Child("ShowMatProperty/UseShow/Viewport/Content", panel, typeof(VerticalLayoutGroup));
-            GameObject item = Child("ShowMatProperty/UseShow/Viewport/Content/Item", panel, typeof(Toggle), typeof(UITipLable));
-            item.GetComponent<UITipLable>().backRect = (RectTransform)item.transform;
-            item.GetComponent<UITipLable>().tipBack = (RectTransform)Child("Tip", item.transform).transform;
-            Child("Tip/backGround/Text", item.transform, typeof(Text));
-            item.SetActive(false);
-            panel.Find("ShowMatProperty/UseShow").gameObject.AddComponent<LoadShaderUseProperty>();
-            Transform chananel = Child("ShowMatProperty/ShowChananel", panel).transform;
-            Child("Viewport/Content/PropertyNode/item/textBack/Text", chananel, typeof(Text));
-            Child("Viewport/Content/PropertyNode/item/propetyBack", chananel);
-            chananel.Find("Viewport/Content/PropertyNode/item").gameObject.SetActive(false);
-            Child("ShowColorChannel/Single", chananel);
-            Child("ShowColorChannel/Multi", chananel, typeof(ToggleGroup));
-            foreach (string c in new[] { "r", "g", "b", "a" })
-            {
-                Child("ShowColorChannel/Multi/" + c, chananel, typeof(Toggle)).GetComponent<Toggle>().group = chananel.Find("ShowColorChannel/Multi").GetComponent<ToggleGroup>();
-                Child("ShowColorChannel/MultiOpen/Open_" + c, chananel, typeof(Toggle));
-            }
-            chananel.gameObject.AddComponent<LoadShaderPropertyItem>();
-            panel.gameObject.AddComponent<PreviewThingObject>();
-            return panel.gameObject.AddComponent<ShowMaterialPreview>();
+            MySettings.SetUser("demo", true);
+            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            SceneManager.LoadScene("main");
+            EngineHost.RunFrames(120);
+            return FindUIObject.bottomPanelInputSlider.transform.Find("ShowRightContent/Viewport/Content/MaterialShaderPanel").GetComponent<ShowMaterialPreview>();
         }
 
         // A thing of the working area with two Halo materials (the second with colour channels) and its preview copy.
