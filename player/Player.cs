@@ -97,7 +97,18 @@ public static class Player
         eye.tag = "MainCamera";
         eye.AddComponent<Camera>();
         path.m_CameraFade = eye.AddComponent<VRCameraFade>();
-        ViewerMaps(Child(gameplay, "Canvas"));
+        GameObject canvas = Child(gameplay, "Canvas");
+        ViewerMaps(canvas);
+        // the first-run tips that diyScene.InitTips finds (each tip and its text fade by their CanvasRenderer)
+        GameObject tips = Child(canvas, "TipGroup");
+        tips.AddComponent<CanvasRenderer>();
+        tips.SetActive(false);
+        foreach (string name in new[] { "TipMove", "TipRotate", "TipAuto" })
+        {
+            GameObject tip = Child(tips, name);
+            tip.AddComponent<CanvasRenderer>();
+            Child(tip, "Text").AddComponent<CanvasRenderer>();
+        }
         // background music, looped as the scene sets it
         walk.lightOnMusic = Child(gameplay, "LightOnMusic").AddComponent<AudioSource>();
         walk.lightOffMusic = Child(gameplay, "LightOffMusic").AddComponent<AudioSource>();

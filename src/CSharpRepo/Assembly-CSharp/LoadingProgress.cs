@@ -91,7 +91,7 @@ public class LoadingProgress : MonoBehaviour
         {
             case LoadProgressDataType.LOAD_HALL:
                 RDHallItem hallItem = item as RDHallItem;
-                if (ShowHallManage.loadHallType == LoadHallType.CaseAndHall)
+                if (ShowHallManage.loadHallType == LoadHallType.CreatEmptyHall)
                 {
                     StartCoroutine(OnLoadHall(hallItem));
                 }

@@ -1,0 +1,131 @@
+using System.IO;
+using Tests.Online;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Tests.Library
+{
+    // In the editor as the player starts it: LIB-7 the chosen case or hall loaded behind the progress bar (LoadingProgress)
+    // by ShowHallManage.loadHallType; SAVE-9 asking to save unsaved work before a new case or quitting;
+    // UI-6 the loading spinner (LoadingWait) and its 60 s timeout.
+    public class LoadingTests : IClassFixture<ServerFixture>
+    {
+        readonly ServerFixture m_Server;
+
+        public LoadingTests(ServerFixture server)
+        {
+            m_Server = server;
+            server.Begin();
+        }
+
+        static WeddingManager Start(bool editor)
+        {
+            MySettings.SetUser("demo", editor);
+            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            SceneManager.LoadScene("main");
+            EngineHost.RunFrames(120);
+            return WeddingManager.Instance;
+        }
+
+        static void Click(Component c)
+        {
+            ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        }
+
+        // A library thing downloaded and placed in the working area, as a click on its item does.
+        static void Place(WeddingManager wm)
+        {
+            RequestData rd = new RequestData();
+            Co.Run(rd.RequestRawThing(2, 1));
+            RDThingItem raw = rd.GetThingList()[0];
+            if (ThingDownload.DownloadThing(raw)) Assert.True(EngineHost.RunUntil(() => !ThingDownload.UpdateThing(raw) && raw.downstate == RDThingState.HasDown, 2000));
+            wm.LoadThing(raw);
+        }
+
+        [Fact]
+        public void ACaseFromTheLibraryLoadsBehindTheProgressBar()
+        {
+            WeddingManager wm = Start(false);
+            CaseItem caseItem = FindUIObject.casePanelManage.GetComponentInChildren<CaseItem>();
+            Click(caseItem);
+            Assert.True(EngineHost.RunUntil(() => caseItem.rDCaseItem.downstate == RDThingState.HasDown, 600), "download did not end");
+            EngineHost.RunFrames(2);
+            Click(caseItem);
+            Assert.True(EngineHost.RunUntil(() => FindUIObject.loadingProgress.gameObject.activeSelf, 600), "no progress bar");
+            Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingProgress.gameObject.activeSelf, 3000), "progress bar stayed");
+            Assert.Equal("白色浪漫", wm.EditCaseName);
+            Assert.False(wm.IsNewCase);
+            Assert.False(FindUIObject.casePanelManage.transform.Find("BackGround").gameObject.activeSelf);
+        }
+
+        // SAVE-9 then LIB-7 (CreatEmptyHall): a new case asks to save the unsaved thing; "no" opens the hall library,
+        // and the chosen hall loads into a new case behind the progress bar.
+        [Fact]
+        public void ANewCaseAsksToSaveThenLoadsTheChosenHall()
+        {
+            WeddingManager wm = Start(true);
+            Place(wm);
+            wm.SetEdited();     // as moving it does
+            Assert.True(wm.NeedSaveThing());
+            DropItemList.createCase();
+            Assert.Equal("当前原始素材未保存，是否保存", FindUIObject.messageTipShow.contentText.text);
+            FindUIObject.messageTipShow.rightButton.onClick.Invoke();
+            Assert.Equal(LoadHallType.CreatEmptyHall, ShowHallManage.loadHallType);
+            Assert.True(EngineHost.RunUntil(() => FindUIObject.showHallManage.GetComponentInChildren<ShowHallItem>() != null, 2000), "no halls");
+            ShowHallItem hall = FindUIObject.showHallManage.GetComponentInChildren<ShowHallItem>();
+            Click(hall);
+            Assert.True(EngineHost.RunUntil(() => hall.rDHallItem.downstate == RDThingState.HasDown, 2000), "hall download did not end");
+            EngineHost.RunFrames(2);
+            Click(hall);
+            Assert.True(EngineHost.RunUntil(() => FindUIObject.loadingProgress.gameObject.activeSelf, 600), "no progress bar");
+            Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingProgress.gameObject.activeSelf, 3000), "progress bar stayed");
+            Assert.True(wm.IsNewCase);
+            Assert.Equal(hall.rDHallItem.name, wm.EditHallName);
+            Assert.False(FindUIObject.showHallManage.gameObject.activeSelf);
+        }
+    
+        // SAVE-9: quitting with an unsaved case asks to save it; "no" asks to quit, and "yes" to that quits.
+        [Fact]
+        public void QuitAsksToSaveTheUnsavedCaseThenQuits()
+        {
+            WeddingManager wm = Start(true);
+            FindUIObject.topMiddlePanelManage.OnShowEditorScenePlatform();
+            Place(wm);
+            Assert.True(wm.NeedSaveCase());
+            Transform start = FindUIObject.topPanelManage.transform.Find("MainMenuShow/MainMenuNode/Start");
+            Click(start);
+            start.Find("DropItemList/BackGround/Quit").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.Equal("当前婚礼方案未保存，是否保存", FindUIObject.messageTipShow.contentText.text);
+            FindUIObject.messageTipShow.rightButton.onClick.Invoke();
+            Assert.Equal("确定退出客户端", FindUIObject.messageTipShow.contentText.text);
+            Assert.False(EngineHost.QuitRequested);
+            FindUIObject.messageTipShow.leftButton.onClick.Invoke();
+            Assert.True(EngineHost.QuitRequested);
+        }
+
+        // UI-6: the spinner turns its middle or its left image; left showing for 60 s it hides, says so and reports the exception log.
+        [Fact]
+        public void TheSpinnerTurnsAndTimesOutAfterAMinute()
+        {
+            Start(true);
+            LoadingWait wait = FindUIObject.loadingWait;
+            Transform middle = wait.transform.Find("RotateImage"), left = wait.transform.Find("Node/RotateImage_Left");
+            wait.ShowLoadingPanel(false);
+            EngineHost.RunFrames(10);
+            Assert.True(left.gameObject.activeSelf && !middle.gameObject.activeSelf);
+            Assert.NotEqual(Quaternion.identity, left.localRotation);
+            wait.HideLoadingPanel();
+            File.WriteAllText(Application.persistentDataPath + "/output_log.txt", "NullReferenceException");
+            wait.ShowLoadingPanel(true);
+            EngineHost.RunFrames(59 * 60);
+            Assert.True(wait.gameObject.activeSelf && middle.gameObject.activeSelf);
+            Assert.NotEqual(Quaternion.identity, middle.localRotation);
+            EngineHost.RunFrames(2 * 60);
+            Assert.False(wait.gameObject.activeSelf);
+            Assert.Equal("请求超时，加载失败", FindUIObject.messageTipShow.contentText.text);
+            Assert.True(EngineHost.RunUntil(() => File.Exists(m_Server.Store + "/log/exception.log"), 600));
+        }
+    }
+}
