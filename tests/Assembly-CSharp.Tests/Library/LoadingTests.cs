@@ -1,4 +1,5 @@
 using System.IO;
+using FenvoVan;
 using Tests.Online;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -23,6 +24,7 @@ namespace Tests.Library
         static WeddingManager Start(bool editor)
         {
             MySettings.SetUser("demo", editor);
+            CloseRegionManager.Instance.ClearAll();     // a new run of the program: no hall plan left by an earlier test
             EngineHost.RegisterScene("main", EditorScene.SetUp);
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
@@ -44,20 +46,47 @@ namespace Tests.Library
             wm.LoadThing(raw);
         }
 
-        [Fact]
-        public void ACaseFromTheLibraryLoadsBehindTheProgressBar()
+        // A library item clicked to download it, then clicked again to load it behind the progress bar.
+        static void Choose(Component item, RequestDataItem data)
         {
-            WeddingManager wm = Start(false);
-            CaseItem caseItem = FindUIObject.casePanelManage.GetComponentInChildren<CaseItem>();
-            Click(caseItem);
-            Assert.True(EngineHost.RunUntil(() => caseItem.rDCaseItem.downstate == RDThingState.HasDown, 600), "download did not end");
+            Click(item);
+            Assert.True(EngineHost.RunUntil(() => data.downstate == RDThingState.HasDown, 2000), "download did not end");
             EngineHost.RunFrames(2);
-            Click(caseItem);
+            Click(item);
             Assert.True(EngineHost.RunUntil(() => FindUIObject.loadingProgress.gameObject.activeSelf, 600), "no progress bar");
             Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingProgress.gameObject.activeSelf, 3000), "progress bar stayed");
+        }
+
+        // CaseAndHall, then ChangeHall and OnlyCase from the menu.
+        [Fact]
+        public void ACaseThenAnotherHallThenAnotherCaseLoadBehindTheProgressBar()
+        {
+            m_Server.Put("halls", 12, "{\"id\":12,\"name\":\"第二宴会厅\",\"cover\":\"files/cover.png\",\"asset_file\":\"files/Fg8pIJlqDw_qK-knOoDhW4z7uhXt.unity3d\",\"asset_lmd\":\"files/FjNXgf2LoZuuTOQSAQCAs_cZ-NZz.unity3d\"}");
+            m_Server.Put("cases", 2, File.ReadAllText(m_Server.Store + "/cases/1.json").Replace("\"id\": 1,", "\"id\": 2,").Replace("白色浪漫", "第二方案"));
+            WeddingManager wm = Start(false);
+            CaseItem caseItem = FindUIObject.casePanelManage.GetComponentInChildren<CaseItem>();
+            foreach (CaseItem one in FindUIObject.casePanelManage.GetComponentsInChildren<CaseItem>()) if (one.rDCaseItem.id == "1") caseItem = one;
+            Choose(caseItem, caseItem.rDCaseItem);
             Assert.Equal("白色浪漫", wm.EditCaseName);
             Assert.False(wm.IsNewCase);
             Assert.False(FindUIObject.casePanelManage.transform.Find("BackGround").gameObject.activeSelf);
+
+            DropItemList.changeHall();
+            Assert.True(EngineHost.RunUntil(() => FindUIObject.showHallManage.GetComponentsInChildren<ShowHallItem>().Length > 1, 2000), "no halls");
+            ShowHallItem hall = null;
+            foreach (ShowHallItem one in FindUIObject.showHallManage.GetComponentsInChildren<ShowHallItem>()) if (one.rDHallItem.id == "12") hall = one;
+            Choose(hall, hall.rDHallItem);
+            Assert.Equal("第二宴会厅", wm.EditHallName);
+            Assert.Equal("白色浪漫", wm.EditCaseName);
+            Assert.False(FindUIObject.showHallManage.gameObject.activeSelf);
+
+            DropItemList.changCase();
+            Assert.Equal(LoadHallType.OnlyCase, ShowHallManage.loadHallType);
+            Assert.True(EngineHost.RunUntil(() => FindUIObject.casePanelManage.GetComponentsInChildren<CaseItem>().Length > 1, 2000), "no cases");
+            foreach (CaseItem one in FindUIObject.casePanelManage.GetComponentsInChildren<CaseItem>()) if (one.rDCaseItem.id == "2") caseItem = one;
+            Choose(caseItem, caseItem.rDCaseItem);
+            Assert.Equal("第二方案", wm.EditCaseName);
+            Assert.Equal("第二宴会厅", wm.EditHallName);
         }
 
         // SAVE-9 then LIB-7 (CreatEmptyHall): a new case asks to save the unsaved thing; "no" opens the hall library,
@@ -75,12 +104,7 @@ namespace Tests.Library
             Assert.Equal(LoadHallType.CreatEmptyHall, ShowHallManage.loadHallType);
             Assert.True(EngineHost.RunUntil(() => FindUIObject.showHallManage.GetComponentInChildren<ShowHallItem>() != null, 2000), "no halls");
             ShowHallItem hall = FindUIObject.showHallManage.GetComponentInChildren<ShowHallItem>();
-            Click(hall);
-            Assert.True(EngineHost.RunUntil(() => hall.rDHallItem.downstate == RDThingState.HasDown, 2000), "hall download did not end");
-            EngineHost.RunFrames(2);
-            Click(hall);
-            Assert.True(EngineHost.RunUntil(() => FindUIObject.loadingProgress.gameObject.activeSelf, 600), "no progress bar");
-            Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingProgress.gameObject.activeSelf, 3000), "progress bar stayed");
+            Choose(hall, hall.rDHallItem);
             Assert.True(wm.IsNewCase);
             Assert.Equal(hall.rDHallItem.name, wm.EditHallName);
             Assert.False(FindUIObject.showHallManage.gameObject.activeSelf);
