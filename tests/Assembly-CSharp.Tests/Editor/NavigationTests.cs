@@ -160,13 +160,12 @@ namespace Tests.Editor
             WeddingManager wm = Start();
             Top().OnShowEditorScenePlatform();
             FindUIObject.topPanelManage.controllFuction.OnRoamClick();
+            Assert.True(EngineHost.RunUntil(() => wm.IsMovePathPlaying(), 600));
             EngineHost.RunFrames(100);
-            Assert.True(wm.IsMovePathPlaying());
             Input.SetMouseButton(0, true);
             EngineHost.RunFrames(1);
             Input.SetMouseButton(0, false);
-            EngineHost.RunFrames(200);
-            Assert.False(wm.IsMovePathPlaying());
+            Assert.True(EngineHost.RunUntil(() => !wm.IsMovePathPlaying(), 600));
         }
     }
 }

@@ -222,7 +222,13 @@ namespace Tests.Launcher
                 Click(Item(page, 1).Find("Button"));
                 Assert.Equal("失败", ButtonText(page, 1));
                 Click(Item(page, 0).Find("Button"));
-                Assert.True(EngineHost.RunUntil(() => ButtonText(page, 0) == "进入", 300));
+                // the download runs on MainPage's own thread: give it real time between frames
+                for (int i = 0; i < 2000 && ButtonText(page, 0) != "进入"; i++)
+                {
+                    EngineHost.RunFrames(1);
+                    System.Threading.Thread.Sleep(5);
+                }
+                Assert.Equal("进入", ButtonText(page, 0));
                 Assert.True(File.Exists(Application.persistentDataPath + "/Windows/c9/scene.txt"));
 
                 MainPage.offline = true;
