@@ -14,7 +14,7 @@ namespace Tests.Plan
         const string Dir = "2DHall/UIPrefabe/";
 
         // The 2D canvas as FindUIObject.InitDrawHallData finds it in the scene, with the prefabs the editor loads.
-        static void Canvas()
+        public static void Canvas()
         {
             Transform canvas = UiHost.Canvas();
             CloseRegionManager.Instance.ClearAll();

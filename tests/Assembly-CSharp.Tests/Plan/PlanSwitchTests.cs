@@ -19,7 +19,7 @@ namespace Tests.Plan
 
         // The editor with what the scene holds beyond the start: the 2D canvas's full-screen raycast target, the
         // draw-2D/to-3D toggle pair and its handlers, the ruler label's back image, the 2D and hall prefabs.
-        static ControllFuction Start()
+        public static ControllFuction Start()
         {
             MySettings.SetUser("demo", false);
             FindUIObject.isShowCaseHallCloseBut = true;
@@ -44,7 +44,7 @@ namespace Tests.Plan
             return cf;
         }
 
-        static void DrawHall()
+        public static void DrawHall()
         {
             FindUIObject.showHallManage.transform.Find("BackGround/TopArea/DrawHall").GetComponent<Button>().onClick.Invoke();
             EngineHost.RunFrames(30);

@@ -78,6 +78,27 @@ public class UIMeshLine : MaskableGraphic
         SetVerticesDirty();
     }
 
+    // 矩形铺满整个画布，只有落在线段宽度内的点才算点中
+    public override bool Raycast(Vector2 sp, Camera eventCamera)
+    {
+        Vector2 localPos;
+        if (!base.Raycast(sp, eventCamera) || !RectTransformUtility.ScreenPointToLocalPointInRectangle(rectTransform, sp, eventCamera, out localPos))
+        {
+            return false;
+        }
+        for (int i = 0; i + 1 < m_points.Count; i++)
+        {
+            Vector2 startPos = m_points[i].point;
+            Vector2 dir = m_points[i + 1].point - startPos;
+            float t = dir.sqrMagnitude > 0f ? Mathf.Clamp01(Vector2.Dot(localPos - startPos, dir) / dir.sqrMagnitude) : 0f;
+            if (Vector2.Distance(localPos, startPos + dir * t) <= m_width * 0.5f)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
     protected override void OnPopulateMesh(VertexHelper vh)
     {
         vh.Clear();

@@ -1,0 +1,61 @@
+using FenvoVan;
+using Tests.Online;
+using Tests.Ui;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Plan
+{
+    // Working on a drawn plan in the editor: hover, select, drag and delete walls and points (PLAN-4); a wall line's
+    // hit area, colours by wall type and length label (PLAN-5).
+    public class PlanInteractTests : IClassFixture<ServerFixture>
+    {
+        public PlanInteractTests(ServerFixture server)
+        {
+            server.Begin();
+        }
+
+        static Color Colour(UILine line)
+        {
+            return line.GetComponent<UIMeshLine>().color;
+        }
+
+        [Fact]
+        public void AWallIsHoveredSelectedAndDraggedAndAPointBetweenTwoWallsOffersItsDeletion()
+        {
+            PlanSwitchTests.Start();
+            PlanSwitchTests.DrawHall();
+            // the lower wall is drawn in two collinear parts: its middle point may be deleted
+            PointLineManage.brushType = PointLineManage.BrushType.PointLine;
+            foreach (Vector2 p in new[] { new Vector2(700, 600), new Vector2(900, 600), new Vector2(1100, 600), new Vector2(1100, 400), new Vector2(700, 400), new Vector2(700, 600) }) PlanEditorTests.ClickAt(p.x, p.y);
+            PlanEditorTests.ClickAt(700, 600, 1);
+            PointLineManage.brushType = PointLineManage.BrushType.None;
+            Assert.Equal(5, FindUIObject.lineAreaRect.childCount);
+            UILine right = null;
+            foreach (UILine l in FindUIObject.lineAreaRect.GetComponentsInChildren<UILine>()) if (l.StartPos.x == 1100 && l.EndPos.x == 1100) right = l;
+
+            // PLAN-5: the wall takes the pointer only along its own line (its length label lies at its middle)
+            UiHost.MoveTo(new Vector2(1100, 500));
+            Assert.Equal(new Color(0.7607843f, 0.87058824f, 1f), Colour(right));
+            UiHost.MoveTo(new Vector2(1080, 440));
+            Assert.Equal(right.normalColor, Colour(right));
+            PlanEditorTests.ClickAt(1102, 540);
+            Assert.Equal(right.selectColor, Colour(right));
+
+            // dragging the wall moves it across, with its two corners, and the room follows
+            UiHost.MoveTo(new Vector2(1100, 540));
+            UiHost.Press(true);
+            for (int x = 1112; x <= 1160; x += 12) UiHost.MoveTo(new Vector2(x, 540));
+            UiHost.Press(false);
+            Assert.Equal(1148f, right.StartPos.x, 0);
+            Assert.Equal(1148f, right.EndPos.x, 0);
+            Assert.Equal(448f * 200f * 50f * 50f, CloseRegionManager.Instance.regionList[0].area, 0);
+
+            // PLAN-4: hovering the middle point shows the delete tip, leaving it hides the tip
+            UiHost.MoveTo(new Vector2(900, 600));
+            Assert.True(FindUIObject.tipLable.gameObject.activeSelf);
+            UiHost.MoveTo(new Vector2(900, 500));
+            Assert.False(FindUIObject.tipLable.gameObject.activeSelf);
+        }
+    }
+}
