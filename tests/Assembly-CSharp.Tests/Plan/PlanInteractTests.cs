@@ -2,6 +2,7 @@ using FenvoVan;
 using Tests.Online;
 using Tests.Ui;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Plan
@@ -21,10 +22,14 @@ namespace Tests.Plan
         }
 
         [Fact]
-        public void AWallIsHoveredSelectedAndDraggedAndAPointBetweenTwoWallsOffersItsDeletion()
+        public void AWallIsHoveredSelectedAndDraggedAndADoubleClickDeletesAPointBetweenTwoWalls()
         {
             PlanSwitchTests.Start();
             PlanSwitchTests.DrawHall();
+            // the plan's node covers the screen; a point is as wide as a wall; a wall's length label takes no clicks
+            FindUIObject.screenNode.sizeDelta = new Vector2(1920, 1080);
+            ((RectTransform)Resources.Load<GameObject>("2DHall/UIPrefabe/Point").transform).sizeDelta = new Vector2(12, 12);
+            foreach (Graphic g in Resources.Load<GameObject>("2DHall/UIPrefabe/line").transform.Find("ScaleLine/showText").GetComponentsInChildren<Graphic>(true)) g.raycastTarget = false;
             // the lower wall is drawn in two collinear parts: its middle point may be deleted
             PointLineManage.brushType = PointLineManage.BrushType.PointLine;
             foreach (Vector2 p in new[] { new Vector2(700, 600), new Vector2(900, 600), new Vector2(1100, 600), new Vector2(1100, 400), new Vector2(700, 400), new Vector2(700, 600) }) PlanEditorTests.ClickAt(p.x, p.y);
@@ -41,6 +46,7 @@ namespace Tests.Plan
             Assert.Equal(right.normalColor, Colour(right));
             PlanEditorTests.ClickAt(1102, 540);
             Assert.Equal(right.selectColor, Colour(right));
+            Assert.Same(right.gameObject, PointLineManage.colliderObj);
 
             // dragging the wall moves it across, with its two corners, and the room follows
             UiHost.MoveTo(new Vector2(1100, 540));
@@ -51,10 +57,19 @@ namespace Tests.Plan
             Assert.Equal(1148f, right.EndPos.x, 0);
             Assert.Equal(448f * 200f * 50f * 50f, CloseRegionManager.Instance.regionList[0].area, 0);
 
-            // PLAN-4: hovering the middle point shows the delete tip, leaving it hides the tip
+            // PLAN-4: hovering the middle point offers its deletion, a double click deletes it and joins the walls
+            // the tip beside the cursor takes no clicks
+            foreach (Graphic g in FindUIObject.tipLable.GetComponentsInChildren<Graphic>(true)) g.raycastTarget = false;
             UiHost.MoveTo(new Vector2(900, 600));
             Assert.True(FindUIObject.tipLable.gameObject.activeSelf);
-            UiHost.MoveTo(new Vector2(900, 500));
+            UIPoint middle = null;
+            foreach (UIPoint pt in FindUIObject.pointAreaRect.GetComponentsInChildren<UIPoint>()) if ((Vector2)pt.transform.position == new Vector2(900, 600)) middle = pt;
+            UiHost.Press(true);
+            UiHost.Press(false);
+            UiHost.Press(true);
+            UiHost.Press(false);
+            Assert.False(middle);
+            Assert.Equal(4, FindUIObject.lineAreaRect.GetComponentsInChildren<UILine>().Length);
             Assert.False(FindUIObject.tipLable.gameObject.activeSelf);
         }
     }
