@@ -72,5 +72,34 @@ namespace Tests.Plan
             Assert.Equal(4, FindUIObject.lineAreaRect.GetComponentsInChildren<UILine>().Length);
             Assert.False(FindUIObject.tipLable.gameObject.activeSelf);
         }
+    
+        // PLAN-8, PLAN-16: Ctrl-clicks gather elements, the aligning buttons line them up on the first one
+        [Fact]
+        public void CtrlClicksGatherElementsThatTheAlignButtonsLineUpOnTheFirst()
+        {
+            PlanEditorTests.Canvas();
+            UIThingElement[] things = new UIThingElement[3];
+            for (int i = 0; i < 3; i++)
+            {
+                SceneElementData data = new SceneElementData { elementType = UIThingElement.ElementType.Welcome, Length = 60, Width = 40, Pos = new Vector2(700 + 200 * i, 400 + 60 * i) };
+                things[i] = DrawClassifManage.LoadSceneElement(data, null, false);
+                // the element's label takes no clicks
+                things[i].transform.Find("Text").GetComponent<Text>().raycastTarget = false;
+            }
+            Input.SetKey(KeyCode.LeftControl, true);
+            PlanEditorTests.ClickAt(900, 440);
+            PlanEditorTests.ClickAt(700, 380);
+            PlanEditorTests.ClickAt(1100, 500);
+            Input.SetKey(KeyCode.LeftControl, false);
+            Assert.Equal(new[] { things[1], things[0], things[2] }, UIThingElement.seleTableList.ToArray());
+            ControllFuction cf = FindUIObject.topPanelManage.controllFuction;
+            cf.HoverzontalAlign();
+            foreach (UIThingElement t in things) Assert.Equal(440f, t.transform.position.y, 1);
+            cf.VericalAlign();
+            foreach (UIThingElement t in things) Assert.Equal(900f, t.transform.position.x, 1);
+            // a click without Ctrl lets the group go
+            PlanEditorTests.ClickAt(900, 440);
+            Assert.Empty(UIThingElement.seleTableList);
+        }
     }
 }
