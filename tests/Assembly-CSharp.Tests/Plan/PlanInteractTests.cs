@@ -73,9 +73,9 @@ namespace Tests.Plan
             Assert.False(FindUIObject.tipLable.gameObject.activeSelf);
         }
     
-        // PLAN-8, PLAN-16: Ctrl-clicks gather elements, the aligning buttons line them up on the first one
+        // PLAN-8, PLAN-16: an element follows a drag; Ctrl-clicks gather elements, the aligning buttons line them up on the first one
         [Fact]
-        public void CtrlClicksGatherElementsThatTheAlignButtonsLineUpOnTheFirst()
+        public void AnElementFollowsADragAndCtrlClickedElementsAreAlignedOnTheFirst()
         {
             PlanEditorTests.Canvas();
             UIThingElement[] things = new UIThingElement[3];
@@ -86,19 +86,22 @@ namespace Tests.Plan
                 // the element's label takes no clicks
                 things[i].transform.Find("Text").GetComponent<Text>().raycastTarget = false;
             }
+            // PLAN-8: an element dragged by the mouse keeps its centre under the cursor
+            UiHost.Drag(things[0], new Vector2(0, -100));
+            Assert.Equal(new Vector3(701, 269, 0), things[0].transform.position);
+            // the dragged element is selected: the first Ctrl-click puts it first in the group
             Input.SetKey(KeyCode.LeftControl, true);
             PlanEditorTests.ClickAt(900, 440);
-            PlanEditorTests.ClickAt(700, 380);
             PlanEditorTests.ClickAt(1100, 500);
             Input.SetKey(KeyCode.LeftControl, false);
-            Assert.Equal(new[] { things[1], things[0], things[2] }, UIThingElement.seleTableList.ToArray());
+            Assert.Equal(things, UIThingElement.seleTableList.ToArray());
             ControllFuction cf = FindUIObject.topPanelManage.controllFuction;
             cf.HoverzontalAlign();
-            foreach (UIThingElement t in things) Assert.Equal(440f, t.transform.position.y, 1);
+            foreach (UIThingElement t in things) Assert.Equal(269f, t.transform.position.y, 1);
             cf.VericalAlign();
-            foreach (UIThingElement t in things) Assert.Equal(900f, t.transform.position.x, 1);
+            foreach (UIThingElement t in things) Assert.Equal(701f, t.transform.position.x, 1);
             // a click without Ctrl lets the group go
-            PlanEditorTests.ClickAt(900, 440);
+            PlanEditorTests.ClickAt(701, 269);
             Assert.Empty(UIThingElement.seleTableList);
         }
     }
