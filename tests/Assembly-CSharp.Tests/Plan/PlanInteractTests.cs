@@ -29,6 +29,7 @@ namespace Tests.Plan
             // the plan's node covers the screen; a point is as wide as a wall; a wall's length label takes no clicks
             FindUIObject.screenNode.sizeDelta = new Vector2(1920, 1080);
             ((RectTransform)Resources.Load<GameObject>("2DHall/UIPrefabe/Point").transform).sizeDelta = new Vector2(12, 12);
+            Resources.Load<GameObject>("2DHall/UIPrefabe/line").GetComponent<UILine>().hideWallColor = Color.gray;
             foreach (Graphic g in Resources.Load<GameObject>("2DHall/UIPrefabe/line").transform.Find("ScaleLine/showText").GetComponentsInChildren<Graphic>(true)) g.raycastTarget = false;
             // the lower wall is drawn in two collinear parts: its middle point may be deleted
             PointLineManage.brushType = PointLineManage.BrushType.PointLine;
@@ -57,6 +58,17 @@ namespace Tests.Plan
             Assert.Equal(1148f, right.EndPos.x, 0);
             Assert.Equal(448f * 200f * 50f * 50f, CloseRegionManager.Instance.regionList[0].area, 0);
 
+            // a virtual wall (the panel's wall type) is grey, and grey again after a hover
+            UILine top = null;
+            foreach (UILine l in FindUIObject.lineAreaRect.GetComponentsInChildren<UILine>()) if (l.StartPos.y == 400 && l.EndPos.y == 400) top = l;
+            top.WallName = FindUIObject.wallList[1];
+            Assert.Equal(1, top.Crline.wallType);
+            Assert.Equal(Color.gray, Colour(top));
+            UiHost.MoveTo(new Vector2(800, 400));
+            Assert.Equal(new Color(0.7607843f, 0.87058824f, 1f), Colour(top));
+            UiHost.MoveTo(new Vector2(800, 500));
+            Assert.Equal(Color.gray, Colour(top));
+
             // PLAN-4: hovering the middle point offers its deletion, a double click deletes it and joins the walls
             // the tip beside the cursor takes no clicks
             foreach (Graphic g in FindUIObject.tipLable.GetComponentsInChildren<Graphic>(true)) g.raycastTarget = false;
@@ -72,7 +84,7 @@ namespace Tests.Plan
             Assert.Equal(4, FindUIObject.lineAreaRect.GetComponentsInChildren<UILine>().Length);
             Assert.False(FindUIObject.tipLable.gameObject.activeSelf);
         }
-    
+
         // PLAN-8, PLAN-16: an element follows a drag; Ctrl-clicks gather elements, the aligning buttons line them up on the first one
         [Fact]
         public void AnElementFollowsADragAndCtrlClickedElementsAreAlignedOnTheFirst()
@@ -103,6 +115,26 @@ namespace Tests.Plan
             // a click without Ctrl lets the group go
             PlanEditorTests.ClickAt(701, 269);
             Assert.Empty(UIThingElement.seleTableList);
+        }
+    
+        // PLAN-20: a 2D value label shows the drag cursor while hovered and while pressed, even off the label
+        [Fact]
+        public void AValueLabelKeepsTheDragCursorFromPressToRelease()
+        {
+            Transform canvas = UiHost.Canvas();
+            UI2DDragChangeValue label = UiHost.Add<Image>("Length", canvas, Vector2.zero, new Vector2(80, 20)).gameObject.AddComponent<UI2DDragChangeValue>();
+            label.cursorTexture = new Texture2D(16, 16);
+            Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
+            UiHost.MoveTo(UiHost.Centre(label));
+            Assert.Same(label.cursorTexture, Cursor.currentTexture);
+            UiHost.Press(true);
+            UiHost.MoveTo(UiHost.Centre(label) + new Vector2(200, 0));
+            Assert.Same(label.cursorTexture, Cursor.currentTexture);
+            UiHost.Press(false);
+            Assert.Null(Cursor.currentTexture);
+            UiHost.MoveTo(UiHost.Centre(label));
+            UiHost.MoveTo(UiHost.Centre(label) + new Vector2(0, 100));
+            Assert.Null(Cursor.currentTexture);
         }
     }
 }
