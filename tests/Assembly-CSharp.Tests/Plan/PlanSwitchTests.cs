@@ -86,7 +86,7 @@ namespace Tests.Plan
             // PLAN-10: a multi-door on the lower wall; the panel counts its doors (1500 mm each) and sets their number
             PointLineManage.brushType = PointLineManage.BrushType.None;
             UI2DRange doors = Row(ShowValueType.DoorNum, 10);
-            // (placed through the model, as a loaded plan is: a wall line's hit area is the scene's, not built here)
+            // (placed through the model, as a loaded plan is)
             CRThing thing = CloseRegionManager.Instance.AddThingAnchor(CRThingType.MultipDoor, -3000, -7000, 0, Vector2.one, 4500, true, false);
             UIThingElement door = null;
             foreach (UIThingElement e in FindUIObject.thingElement.GetComponentsInChildren<UIThingElement>()) if (e.CrThing == thing) door = e;
