@@ -19,7 +19,7 @@ namespace Tests.Plan
 
         // The editor with what the scene holds beyond the start: the 2D canvas's full-screen raycast target, the
         // draw-2D/to-3D toggle pair and its handlers, the ruler label's back image, the 2D and hall prefabs.
-        static ControllFuction Start()
+        public static ControllFuction Start()
         {
             MySettings.SetUser("demo", false);
             FindUIObject.isShowCaseHallCloseBut = true;
@@ -44,7 +44,7 @@ namespace Tests.Plan
             return cf;
         }
 
-        static void DrawHall()
+        public static void DrawHall()
         {
             FindUIObject.showHallManage.transform.Find("BackGround/TopArea/DrawHall").GetComponent<Button>().onClick.Invoke();
             EngineHost.RunFrames(30);
@@ -86,7 +86,7 @@ namespace Tests.Plan
             // PLAN-10: a multi-door on the lower wall; the panel counts its doors (1500 mm each) and sets their number
             PointLineManage.brushType = PointLineManage.BrushType.None;
             UI2DRange doors = Row(ShowValueType.DoorNum, 10);
-            // (placed through the model, as a loaded plan is: a wall line's hit area is the scene's, not built here)
+            // (placed through the model, as a loaded plan is)
             CRThing thing = CloseRegionManager.Instance.AddThingAnchor(CRThingType.MultipDoor, -3000, -7000, 0, Vector2.one, 4500, true, false);
             UIThingElement door = null;
             foreach (UIThingElement e in FindUIObject.thingElement.GetComponentsInChildren<UIThingElement>()) if (e.CrThing == thing) door = e;
