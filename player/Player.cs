@@ -15,10 +15,11 @@ public static class Player
         { "editor", "main" },
         { "viewer", "c0-loader" },
         { "launcher", "MainPage" },
+        { "launcher-online", "MainPage" },
     };
 
     // programs that talk to the product's server: they get the server stand-in
-    private static readonly HashSet<string> NeedServer = new HashSet<string> { "editor", "viewer" };
+    private static readonly HashSet<string> NeedServer = new HashSet<string> { "editor", "viewer", "launcher", "launcher-online" };
 
     // the hosts that the code names, all sent to the server stand-in
     private static readonly string[] Hosts = { "diy.meldelix.example", "upload.qiniup.com", "case3d.example", "www.voiceguide.example" };
@@ -41,6 +42,7 @@ public static class Player
         RegisterScenes();
         StubServer server = NeedServer.Contains(program) ? StartServer(root, run) : null;
         if (program == "viewer") ViewerPrefs();
+        if (program.StartsWith("launcher")) LauncherPrefs(program == "launcher-online");
 
         Debug.Log("player: " + program + ", scene " + firstScene);
         SceneManager.LoadScene(firstScene);
@@ -77,6 +79,17 @@ public static class Player
         PlayerPrefs.SetString("diycaseid", "1");
         PlayerPrefs.Save();
         SDK.MenuSceneName = "VRMainPage";
+    }
+
+    // The launcher as its sign-in (not in the project) leaves it: the company's name and its hotel right. The online
+    // build lists the server's cases and hotels (MainPage.offline false, as that build sets it).
+    public static void LauncherPrefs(bool online)
+    {
+        PlayerPrefs.SetString("username", "demo");
+        PlayerPrefs.SetString("companyname", "演示公司");
+        PlayerPrefs.SetInt("hotelauth", 1);
+        PlayerPrefs.Save();
+        MainPage.offline = !online;
     }
 
     // c0-loader: the loading canvas and the walk-through (GamePlay: diyScene, the player with its camera, the maps, music).
@@ -162,28 +175,30 @@ public static class Player
         }
     }
 
-    // MainPage: the launcher's canvas with the children Start finds by name and the panels the scene assigns.
-    private static void LauncherScene()
+    // MainPage: the launcher's canvas with the children Start finds by name, the panels the scene assigns,
+    // and the buttons the scene wires to MainPage's handlers.
+    public static void LauncherScene()
     {
         RegisterLauncherPrefabs();
+        new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         GameObject canvas = new GameObject("MainPage");
         canvas.SetActive(false);
         canvas.AddComponent<Canvas>();
         MainPage page = canvas.AddComponent<MainPage>();
         GameObject top = Child(canvas, "Top");
-        Child(Child(top, "FullScreen"), "Text").AddComponent<UnityEngine.UI.Text>();
-        Child(Child(top, "Logout"), "Text").AddComponent<UnityEngine.UI.Text>();
-        Child(top, "Manage");
+        Child(Button(top, "FullScreen", page.SwitchFullScreen), "Text").AddComponent<UnityEngine.UI.Text>();
+        Child(Button(top, "Logout", page.Logout), "Text").AddComponent<UnityEngine.UI.Text>();
+        Button(top, "Manage", page.SwitchManage);
         Child(top, "OnlineMode");
         Child(top, "UserName").AddComponent<UnityEngine.UI.Text>();
         GameObject tabs = Child(canvas, "TabGroup");
-        Child(Child(tabs, "CaseTab"), "Background");
-        Child(Child(tabs, "HotelTab"), "Background");
+        Child(Button(tabs, "CaseTab", () => page.SwitchToHotel(false)), "Background");
+        Child(Button(tabs, "HotelTab", () => page.SwitchToHotel(true)), "Background");
         Child(canvas, "Loading");
         Child(Child(canvas, "Bottom"), "Dropdown").AddComponent<UnityEngine.UI.Dropdown>().options.AddRange(new[]
             { new UnityEngine.UI.Dropdown.OptionData("HTC Vive"), new UnityEngine.UI.Dropdown.OptionData("Oculus"), new UnityEngine.UI.Dropdown.OptionData("无") });
-        Child(canvas, "Arrow-L");
-        Child(canvas, "Arrow-R");
+        Button(canvas, "Arrow-L", page.PagePrevious);
+        Button(canvas, "Arrow-R", page.PageNext);
         GameObject content = Child(canvas, "Content");
         Child(content, "ErrorInfo").AddComponent<UnityEngine.UI.Text>();
         page.listViewTrans = Rect(content, "ListView", new Vector2(2100, 1000));
@@ -193,6 +208,14 @@ public static class Player
         page.hotelLeftTrans = Rect(Child(Child(page.hotelPanelTrans.gameObject, "Left"), "Viewport"), "Content", Vector2.zero);
         page.hotelRightTrans = Rect(Child(Child(page.hotelPanelTrans.gameObject, "Right"), "Viewport"), "Content", Vector2.zero);
         canvas.SetActive(true);
+    }
+
+    private static GameObject Button(GameObject parent, string name, UnityEngine.Events.UnityAction click)
+    {
+        GameObject go = Child(parent, name);
+        go.AddComponent<UnityEngine.UI.Image>();
+        go.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(click);
+        return go;
     }
 
     // The launcher's prefabs, with the children MainPage finds in them.

@@ -12,6 +12,7 @@
 //   favourites/<user>.json       {"user","material_ids":[...]}
 //   files/<name>                 uploaded and downloadable files; records hold "files/<name>"
 //   log/exception.log, log/sms.log
+//   vrcases/, vrhotels/, vr/<vr_name>/   the PC launcher's lists and scenes (see VrLists.cs)
 // things and groups share one id space (both are addressed as /material/<id>).
 using System;
 using System.Collections.Generic;

@@ -15,7 +15,7 @@ using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-public class StubServer
+public partial class StubServer
 {
     const string V1 = "/api/material/client/v1";
     const string V2 = "/api/material/client/v2";
@@ -66,6 +66,8 @@ public class StubServer
         AddRoute(V2, "POST", "program", SaveCase);
         AddRoute(V2, "PUT", "program/#", SaveCase);
         AddRoute(V2, "GET", "program/mobile/#", CaseInfo);
+        AddRoute(V1, "GET", "vr/program", VrCaseList);
+        AddRoute(V1, "GET", "vr/hotel", VrHotelList);
     }
 
     // port 0 picks a free loopback port
@@ -233,6 +235,10 @@ public class StubServer
                 return Fail(405, "不支持的请求方法: " + req.Method + " " + req.Path);
             }
             return ServeFile(req);
+        }
+        if (req.Path.StartsWith("/vr/", StringComparison.Ordinal) && req.Method == "GET")
+        {
+            return VrZip(req.Path.Substring("/vr/".Length));
         }
         if (req.Path == "/")
         {

@@ -1302,7 +1302,7 @@ public class MainPage : MonoBehaviour
                 }
 
                 Button button = (Button)butTrans.GetComponent<Button>();
-                button.GetComponentInChildren<Text>().text = butText;
+                button.GetComponentInChildren<Text>(true).text = butText;
 
                 if (isDown)
                 {
