@@ -65,10 +65,18 @@ namespace Tests.Launcher
         [Fact]
         public void OnlineTheServersCasesArePagedDownloadedHiddenAndShown()
         {
+            // besides the store's seven: a case whose scene name leaves the data folder, and one not yet published
+            m_Server.Put("vrcases", 20, "{\"id\":20,\"name\":\"坏\",\"vr_name\":\"../x\",\"version\":\"1.0\"}");
+            m_Server.Put("vrcases", 21, "{\"id\":21,\"name\":\"未发布\",\"vr_name\":\"\",\"version\":\"\"}");
             MainPage page = Start(true);
-            // nothing downloaded yet: manage mode, the server's seven cases on two pages
+            // nothing downloaded yet: manage mode, the server's cases on two pages
             RectTransform list = page.listPanelTrans;
-            Wait(() => list.childCount == 7);
+            Wait(() => list.childCount == 9);
+            File.Delete(Path.Combine(m_Server.Store, "vrcases", "20.json"));
+            File.Delete(Path.Combine(m_Server.Store, "vrcases", "21.json"));
+            Click(Item(list, 7).Find("Button"));
+            Assert.Equal("失败", ButtonText(Item(list, 7)));
+            Assert.True(Active(Item(list, 8), "InfoGroup"));
             Assert.Equal("返回", page.transform.Find("Top/Logout/Text").GetComponent<Text>().text);
             Assert.False(page.transform.Find("Top/Manage").gameObject.activeSelf);
             Assert.Equal(2, page.pagePanelTrans.childCount);
