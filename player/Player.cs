@@ -57,6 +57,7 @@ public static class Player
         EngineHost.RegisterScene("main", EditorScene.SetUp);
         EngineHost.RegisterScene("c0-loader", ViewerScene);
         EngineHost.RegisterScene("MainPage", LauncherScene);
+        HallScene.Register();
         // where the viewer's "back" and "loaderror" lead: the launcher's menu scenes (VRMainPage is not written) and "first"
         EngineHost.RegisterScene("first", Quit);
         EngineHost.RegisterScene("VRMainPage", Quit);
@@ -114,6 +115,8 @@ public static class Player
         walk.lightOffMusic = Child(gameplay, "LightOffMusic").AddComponent<AudioSource>();
         walk.lightOnMusic.loop = walk.lightOffMusic.loop = true;
 
+        ViewerLights();
+
         GameObject host = new GameObject("LoadDiyScene");
         host.SetActive(false);
         LoadDiyScene load = host.AddComponent<LoadDiyScene>();
@@ -159,6 +162,21 @@ public static class Player
             prefab.AddComponent<RectTransform>();
             prefab.AddComponent<UnityEngine.UI.Image>();
             EngineHost.RegisterResource("UI/" + mark, prefab);
+        }
+    }
+
+    // The case's light things (ThingManager.CreateLight), as the editor's scene has them: a collider and the light,
+    // the light it gives the hall, its icon.
+    private static void ViewerLights()
+    {
+        foreach (string name in new[] { "ThingPointLight", "ThingSpotLight" })
+        {
+            GameObject prefab = EngineHost.CreatePrefab(name);
+            prefab.AddComponent<SphereCollider>();
+            Light light = prefab.AddComponent<Light>(), hall = Child(prefab, "LightHall").AddComponent<Light>();
+            Child(prefab, "LightIcon");
+            if (name == "ThingSpotLight") light.type = hall.type = LightType.Spot;
+            EngineHost.RegisterResource("Prefabs/" + name, prefab);
         }
     }
 

@@ -18,7 +18,7 @@ namespace Tests
             string temp = Path.Combine(Path.GetTempPath(), "wedding-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(temp);
             EngineHost.Init(dataPath ?? Path.Combine(Root, "src", "Assets"), Path.Combine(temp, "persistent"),
-                Path.Combine(temp, "StreamingAssets"), 1920, 1080);
+                Path.Combine(Root, "src", "Assets", "StreamingAssets"), 1920, 1080);
             return temp;
         }
 

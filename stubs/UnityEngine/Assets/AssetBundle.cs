@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.AssetBundle (Unity engine); written for this project, no Unity code.
 // Reads its file from disk (a missing file gives null); its assets are blank placeholders named after the requested asset.
 // A bundle opened from a file holds one prefab named after the file ("assets/<file name>.prefab", listed by GetAllAssetNames).
+// A placeholder bundle file is text: "placeholder asset bundle: <what it stands for>", then "key: value" lines
+// (see Described; "scene: <path>" names a scene it holds).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -100,7 +102,19 @@ namespace UnityEngine
             foreach (string k in m_Assets.Keys) { string n = k.Substring(k.IndexOf('|') + 1).ToLowerInvariant(); if (!names.Contains(n)) names.Add(n); }
             return names.ToArray();
         }
-        public string[] GetAllScenePaths() { return new string[0]; }
+        public string[] GetAllScenePaths() { return Described("scene"); }
+
+        // The values of the placeholder file's "key: value" lines for a key, in their order.
+        string[] Described(string key)
+        {
+            var values = new List<string>();
+            if (m_Path == null || !File.Exists(m_Path)) return values.ToArray();
+            string[] lines = File.ReadAllLines(m_Path);
+            if (lines.Length == 0 || !lines[0].StartsWith("placeholder asset bundle")) return values.ToArray();
+            foreach (string line in lines)
+                if (line.StartsWith(key + ":")) values.Add(line.Substring(key.Length + 1).Trim());
+            return values.ToArray();
+        }
         public void Unload(bool unloadAllLoadedObjects)
         {
             if (unloadAllLoadedObjects) foreach (Object o in m_Assets.Values) if (IsAlive(o)) EngineLoop.DestroyNow(o);

@@ -13,6 +13,7 @@ namespace UnityEngine
 
         public static void Init(string dataPath, string persistentDataPath, string streamingAssetsPath, int screenWidth, int screenHeight)
         {
+            AssetBundle.UnloadAllAssetBundles(false);
             EngineLoop.Reset();
             SceneManagement.SceneManager.Reset();
             Resources.Reset();

@@ -1,118 +1,146 @@
 using System.IO;
-using System.Xml;
+using Tests.Online;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Light
 {
-    // CASE-2 and LIGHT-1: a hall loaded from its bundle with the light-off lightmaps of its _lmd bundle, lights switched
-    // off and on; LIGHT-2/3: the hall's light colours and cookie light, saved and loaded with the case.
-    public class HallSceneTests
+    // In the editor as the player starts it, with the hall scenes it registers: BOOT-2 the default hall, CASE-2/4 a hall
+    // from the library with its anchors, LIGHT-1 lights off with the _lmd bundle's lightmaps, LIGHT-2/3/4 the hall's
+    // colours and cookie light from a case, changed from the ambient tab, and the top-light animation.
+    public class HallSceneTests : IClassFixture<ServerFixture>
     {
-        // What the hall scene holds: lighton/lightoff groups with hall and corridor lights, a cookie light, a roof.
-        static void HallScene()
+        readonly ServerFixture m_Server;
+
+        public HallSceneTests(ServerFixture server)
         {
-            foreach (string group in new[] { "lighton", "lightoff" })
-            {
-                GameObject go = new GameObject(group) { tag = group };
-                foreach (string name in new[] { "hall_light", "corrider_light" })
-                {
-                    GameObject l = new GameObject(name);
-                    l.transform.SetParent(go.transform);
-                    l.AddComponent<UnityEngine.Light>();
-                }
-            }
-            GameObject cookie = new GameObject("cookie") { tag = "cooklight" };
-            cookie.AddComponent<UnityEngine.Light>().cookie = new Texture2D(4, 4) { name = "star" };
-            new GameObject("roof") { tag = "hallroof" };
+            m_Server = server;
+            server.Begin();
         }
 
-        static SceneObject Load(string temp, bool withLightmaps)
+        static WeddingManager Start(bool editor)
         {
-            string hall = Path.Combine(temp, "console02.unity3d");
-            File.WriteAllBytes(hall, new byte[16]);
-            File.WriteAllBytes(Path.Combine(temp, "console02_lmd.unity3d"), new byte[16]);
-            SceneObject scene = new GameObject("WsHall").AddComponent<SceneObject>();
-            scene.StartCoroutine(withLightmaps ? scene.LoadFromFile(hall, Path.Combine(temp, "console02_lmd.unity3d")) : scene.LoadFromFile(hall));
-            Assert.True(EngineHost.RunUntil(() => scene.IsLoadDone, 20));
-            Assert.Equal(1f, scene.LoadProgresss());
-            return scene;
+            MySettings.SetUser("demo", editor);
+            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            HallScene.Register();
+            SceneManager.LoadScene("main");
+            EngineHost.RunFrames(120);
+            return WeddingManager.Instance;
         }
 
-        static string LightmapName(int i)
+        static void Click(Component c)
         {
-            return LightmapSettings.lightmaps[i].lightmapColor.name;
+            ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        }
+
+        // A library item clicked to download it, then clicked again to load it behind the progress bar.
+        static void Choose(Component item, RequestDataItem data)
+        {
+            Click(item);
+            Assert.True(EngineHost.RunUntil(() => data.downstate == RDThingState.HasDown, 2000), "download did not end");
+            EngineHost.RunFrames(2);
+            Click(item);
+            Assert.True(EngineHost.RunUntil(() => FindUIObject.loadingProgress.gameObject.activeSelf, 600), "no progress bar");
+            Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingProgress.gameObject.activeSelf, 3000), "progress bar stayed");
+        }
+
+        // a root object of the hall scene loaded (found also when inactive)
+        static GameObject HallRoot(string name)
+        {
+            foreach (GameObject go in SceneManager.GetSceneByName(GameObject.Find("WsHall").GetComponent<SceneObject>().SceneName).GetRootGameObjects()) if (go.name == name) return go;
+            return null;
+        }
+
+        static UnityEngine.Light HallLight(GameObject group, string name)
+        {
+            return group.transform.Find(name).GetComponent<UnityEngine.Light>();
         }
 
         [Fact]
-        public void SwitchesLightmapsAndLightGroupsOffAndOn()
+        public void TheDefaultHallLoadsAtStartThenAHallFromTheLibraryReplacesIt()
         {
-            string temp = TestHost.Init();
-            HallScene();
-            LightmapSettings.lightmaps = new[] { new LightmapData { lightmapColor = new Texture2D(2, 2) { name = "on0" } }, new LightmapData { lightmapColor = new Texture2D(2, 2) { name = "on1" } } };
-            SceneObject scene = Load(temp, true);
-            GameObject lightOn = GameObject.Find("lighton"), lightOff = GameObject.Find("lightoff");
+            WeddingManager wm = Start(true);
+            SceneObject hall = GameObject.Find("WsHall").GetComponent<SceneObject>();
+            Assert.Equal("console02", hall.SceneName);
+            Assert.Equal(new Vector3(0, 0, 10), wm.GetArea(WeddingAreaType.Stage).transform.position);
+            Transform guests = wm.GetArea(WeddingAreaType.GuestTable).transform;
+            Assert.Equal(new Vector3(-4, 0, 0), guests.position);
+            Assert.Equal(4, guests.parent.childCount);
 
-            scene.SwitchLightOff(true);
-            Assert.Equal("Lightmap-1_comp_light", LightmapName(1));
-            Assert.False(HBLightSwitchItem.g_isLightOn);
+            // lights off: the _lmd bundle's lightmaps and the lightoff group; lights on again
+            GameObject lightOn = HallRoot("lighton"), lightOff = HallRoot("lightoff");
+            Texture2D day = LightmapSettings.lightmaps[0].lightmapColor;
+            FindUIObject.topPanelManage.controllFuction.OnNightChange(true);
+            Assert.NotSame(day, LightmapSettings.lightmaps[0].lightmapColor);
             Assert.False(lightOn.activeSelf);
             Assert.True(lightOff.activeSelf);
-            scene.SwitchLightOff(false);
-            Assert.Equal("on1", LightmapName(1));
-            Assert.True(HBLightSwitchItem.g_isLightOn);
-            Assert.True(lightOn.activeSelf);
-            Assert.False(lightOff.activeSelf);
+            FindUIObject.topPanelManage.controllFuction.OnDayChange(true);
+            Assert.Same(day, LightmapSettings.lightmaps[0].lightmapColor);
+            Assert.True(lightOn.activeSelf && !lightOff.activeSelf);
 
-            // 卸载后不再切换光照贴图；没有 _lmd 的大厅也不切换
-            scene.StartCoroutine(scene.UnloadScene());
-            EngineHost.RunFrames(2);
-            scene.SwitchLightOff(true);
-            Assert.Equal("on0", LightmapName(0));
-            scene = Load(temp, false);
-            scene.SwitchLightOff(true);
-            Assert.Equal("on0", LightmapName(0));
-            Assert.False(lightOn.activeSelf);
+            DropItemList.createCase();
+            Assert.True(EngineHost.RunUntil(() => FindUIObject.showHallManage.GetComponentInChildren<ShowHallItem>() != null, 2000), "no halls");
+            ShowHallItem item = FindUIObject.showHallManage.GetComponentInChildren<ShowHallItem>();
+            Choose(item, item.rDHallItem);
+            Assert.Equal("示例宴会厅", wm.EditHallName);
+            Assert.Equal("hotel_01", hall.SceneName);
+            Assert.True(lightOn == null);
+            Assert.Equal("hotel_01", GameObject.Find("MakeScene").scene.name);
+            Assert.Equal(new Vector3(0, 0, 10), wm.GetArea(WeddingAreaType.Stage).transform.position);
+            FindUIObject.topPanelManage.controllFuction.OnNightChange(true);
+            Assert.False(GameObject.FindGameObjectWithTag("lighton"));
+            Assert.Equal("Lightmap-0_comp_light", LightmapSettings.lightmaps[0].lightmapColor.name);
         }
 
         [Fact]
-        public void SavesLightColoursAndCookieAndLoadsThem()
+        public void ACaseSetsTheHallsColoursAndCookieThenTheAmbientTabAndTheTopLightAnimationActOnThem()
         {
-            string temp = TestHost.Init();
-            HallScene();
-            SceneObject scene = Load(temp, false);
-            scene.SetLightColor(Color.red, true, true);
-            scene.SetLightColor(Color.blue, false, false);
-            Assert.Equal(Color.blue, GameObject.Find("lightoff").transform.Find("corrider_light").GetComponent<UnityEngine.Light>().color);
-
-            XmlElement xml = scene.SaveToXml(new XmlDocument());
-            Assert.Equal("star", ((XmlElement)xml.SelectSingleNode("CL")).GetAttribute("name"));
-            XmlElement music = xml.OwnerDocument.CreateElement("music");
-            music.SetAttribute("lightoff", "romance");
-            xml.AppendChild(music);
-            ((XmlElement)xml.SelectSingleNode("CL")).SetAttribute("name", "rose");
-            EngineHost.RegisterResource("CookieTex/rose", new Texture2D(4, 4) { name = "rose" });
-
-            scene.SetLightColor(Color.white, true, true);
-            scene.SetLightColor(Color.white, false, false);
-            scene.LoadFromXml(xml);
-            Assert.Equal(Color.red, scene.GetLightColor(true, true));
-            Assert.Equal(Color.blue, scene.GetLightColor(false, false));
-            Assert.Equal("romance", scene.lightOffMusicName);
+            string file = Path.Combine(m_Server.Store, "files", "case_1.xml");
+            File.WriteAllText(file, File.ReadAllText(file).Replace("<DLOnIn color=\"RGBA(1.000, 0.957, 0.839, 1.000)\" />", "<DLOnIn color=\"RGBA(0.000, 0.000, 1.000, 1.000)\" />")
+                .Replace("<CL name=\"cookie\" />", "<CL name=\"rose\" />"));
+            WeddingManager wm = Start(false);
+            CaseItem caseItem = FindUIObject.casePanelManage.GetComponentInChildren<CaseItem>();
+            Choose(caseItem, caseItem.rDCaseItem);
+            GameObject lightOn = HallRoot("lighton"), lightOff = HallRoot("lightoff");
             UnityEngine.Light cookie = GameObject.FindGameObjectWithTag("cooklight").GetComponent<UnityEngine.Light>();
+            Assert.Equal(Color.blue, HallLight(lightOn, "hall_light").color);
             Assert.Equal("rose", cookie.cookie.name);
 
-            // 灯光动画：灭灯时打开图案灯，关闭厅内灭灯的主光，并让图案灯闪烁转动
-            scene.SwitchCookieLight(true);
+            // the ambient tab shows the hall's colours and cookie; a colour picked for day inside lights the hall
+            Transform list = Object.FindObjectOfType<ShowObectListManage>().transform;
+            list.Find("ToggleGroup/AmbientList").GetComponent<Toggle>().isOn = true;
+            Transform lights = list.Find("ShowRightContent/Viewport/Content/DirectionNode");
+            Assert.Equal("rose", lights.Find("CookieLightNode/Cookie/Button/Text").GetComponent<Text>().text);
+            UIColorComponent dayInside = lights.Find("DayInside/ShowColor/Color").GetComponent<UIColorComponent>();
+            Assert.Equal(Color.blue, dayInside.GetShowColor());
+            Click(dayInside);
+            FindUIObject.colorPicker.CurrentColor = Color.red;
+            EngineHost.RunFrames(1);
+            Assert.Equal(Color.red, HallLight(lightOn, "hall_light").color);
+
+            // with lights off, the top-light animation turns the cookie light on in place of the hall's light-off light
+            FindUIObject.topPanelManage.controllFuction.OnNightChange(true);
+            Assert.False(cookie.enabled);
+            Toggle anim = lights.Find("CookieLightNode/ShowHide/ShowText/Toggle").GetComponent<Toggle>();
+            anim.isOn = true;
             Assert.True(cookie.enabled);
-            Assert.False(GameObject.Find("lightoff").transform.Find("hall_light").GetComponent<UnityEngine.Light>().enabled);
+            Assert.False(HallLight(lightOff, "hall_light").enabled);
             Quaternion before = cookie.transform.rotation;
-            EngineHost.RunFrames(30);
-            scene.CookieLightUpdate();
-            Assert.InRange(cookie.intensity, 0.4f, 1.2f);
+            EngineHost.RunFrames(10);
             Assert.NotEqual(before, cookie.transform.rotation);
-            scene.ShowHallRoof(false);
-            Assert.Null(GameObject.FindGameObjectWithTag("hallroof"));
+            Assert.InRange(cookie.intensity, 0.4f, 1.2f);
+            anim.isOn = false;
+            Assert.False(cookie.enabled);
+            Assert.True(HallLight(lightOff, "hall_light").enabled);
+
+            // the top view hides the hall's roof
+            GameObject roof = GameObject.FindGameObjectWithTag("hallroof");
+            FindUIObject.bottomMiddleManage.transform.Find("ViewPort/Content/ViewConversion/Button").GetComponent<Button>().onClick.Invoke();
+            Assert.True(wm.IsCameraTopView);
+            Assert.False(roof.activeSelf);
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Tests.Panels
             player.transform.SetParent(new GameObject("PlayerRoot").transform);
             player.AddComponent<MovePath>();
             WeddingManager wm = WeddingManager.CreateSingleton();
-            EngineHost.RunFrames(2);
+            EngineHost.RunUntil(() => wm.EditCaseItem != null, 60);     // its Start loads the default hall first
             return wm;
         }
 

@@ -24,6 +24,7 @@ namespace Tests.Save
         {
             MySettings.SetUser("demo", true);
             EngineHost.RegisterScene("main", EditorScene.SetUp);
+            HallScene.Register();
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
             return WeddingManager.Instance;
@@ -54,7 +55,7 @@ namespace Tests.Save
             return placed;
         }
 
-        // The library's case (hall 11, no things) opened in case editing, as a click on its item and the progress bar do.
+        // The library's case (hall 11 with a group, a thing and a light) opened in case editing, as a click on its item and the progress bar do.
         static void OpenCase(WeddingManager wm)
         {
             FindUIObject.topMiddlePanelManage.OnShowEditorScenePlatform();
@@ -201,10 +202,11 @@ namespace Tests.Save
             Assert.Equal(wm.EditCaseItem.id, saved.id);
             Assert.Equal("说明", saved.description);
             Co.Run(rd.RequestCaseInfo(saved));
-            Assert.Equal(new[] { "2" }, new List<string>(saved.thingList.Keys).ToArray());
+            Assert.Equal(new[] { "3", "1", "2" }, new List<string>(saved.thingList.Keys).ToArray());
             string xml = File.ReadAllText(StoreFile(m_Server.Store, saved.xml_file));
             Assert.Contains("<Hall id=\"11\"", xml);
             Assert.Contains("<T_2 name=\"白色宴会椅\"", xml);
+            Assert.Contains("<CL name=\"cookie\" />", xml);
             Assert.Equal(new Vector2(640, 360), PngSize(StoreFile(m_Server.Store, saved.cover)));
 
             FindUIObject.caseSaveUpLoading.ShowSaveCasePanel(UpdataDataType.SaveAsCase);

@@ -26,6 +26,7 @@ namespace Tests.Viewer
             m_Server.Begin();
             EngineHost.RegisterScene("first", () => new GameObject("First"));
             EngineHost.RegisterScene("VRMainPage", () => new GameObject("VRMenu"));
+            HallScene.Register();
             SDK.MenuSceneName = "VRMainPage";
             PlayerPrefs.SetString("diycaseid", caseId);
             PlayerPrefs.SetFloat("movepath_wait", 1f);
@@ -66,15 +67,25 @@ namespace Tests.Viewer
         public void ACaseIsDownloadedAndLoadedThenTheWalkThroughTakesOver()
         {
             LoadDiyScene load = Scene("1");
-            // the case names its lights-off music (a URL on the server); the hall scene holds a cookie light
+            // the case names its lights-off music (a URL on the server)
+            string file = System.IO.Path.Combine(m_Server.Store, "files", "case_1.xml");
             System.IO.File.WriteAllBytes(System.IO.Path.Combine(m_Server.Store, "files", "wedding.ogg"), new byte[64]);
-            System.IO.File.WriteAllText(System.IO.Path.Combine(m_Server.Store, "files", "case_1.xml"), "<WeddingCase><Version>133</Version><WeddingHall>" +
-                "<Hall id=\"11\" type=\"0\" /><Scene><music lightoff=\"" + m_Server.Server.BaseUrl + "/files/wedding\"/></Scene></WeddingHall>" +
-                "<WeddingAreas ThingCount=\"0\"><anchors /></WeddingAreas></WeddingCase>");
-            UnityEngine.Light cookie = new GameObject("cookie") { tag = "cooklight" }.AddComponent<UnityEngine.Light>();
+            System.IO.File.WriteAllText(file, System.IO.File.ReadAllText(file).Replace("<Scene>", "<Scene><music lightoff=\"" + m_Server.Server.BaseUrl + "/files/wedding\"/>"));
             diyScene walk = load.gameplay.GetComponent<diyScene>();
             Assert.True(EngineHost.RunUntil(() => walk.enabled, 3000), load.errorText.text);
             EngineHost.RunFrames(1);
+            // the hall's scene with its anchors, the case's things in their areas, its light with lights on
+            Assert.Equal("hotel_01", GameObject.Find("WsHall").GetComponent<SceneObject>().SceneName);
+            WeddingAreaCase areas = GameObject.Find("WaCase").GetComponent<WeddingAreaCase>();
+            Assert.Equal("水晶吊灯", areas.GetArea(WeddingAreaType.Hall).ThingList[0].name);
+            Assert.Equal("主桌组合", areas.GetArea(WeddingAreaType.MainTable).ThingList[0].name);
+            ThingObject spot = areas.GetArea(WeddingAreaType.Stage).ThingList[0];
+            Assert.True(Vector3.Distance(new Vector3(0, 4, 13), spot.transform.position) < 0.001f);
+            UnityEngine.Light spotLight = spot.GetComponent<UnityEngine.Light>();
+            Assert.Equal(LightType.Spot, spotLight.type);
+            Assert.False(spotLight.enabled);
+            GameObject lightOn = GameObject.Find("lighton");
+            UnityEngine.Light cookie = GameObject.FindGameObjectWithTag("cooklight").GetComponent<UnityEngine.Light>();
             Assert.False(load.loader.activeSelf);
             Assert.Equal("loading... 100%", load.loadingText.text);
             Assert.True(System.IO.File.Exists(Utility.GetDLCPakPath() + "WeddingCase/WC_1_case_1.xml"));
@@ -86,6 +97,7 @@ namespace Tests.Viewer
             // lights off (Fire2); the tour starts after movepath_wait idle seconds, a move stops it
             Key(KeyCode.Mouse1);
             Assert.True(LightProperty.enableLight && ThingObject.isLightOff);
+            Assert.True(spotLight.enabled && !lightOn.activeSelf);
             // VIEW-5: at night the cookie light turns and the lights-off music plays; O stops the light animation
             Assert.True(cookie.enabled);
             Assert.True(EngineHost.RunUntil(() => walk.lightOffMusic.clip != null, 200));
@@ -104,7 +116,8 @@ namespace Tests.Viewer
             Assert.False(path.IsPlaying);
 
             Key(KeyCode.Mouse1);
-            Assert.False(cookie.enabled || walk.lightOffMusic.isPlaying);
+            Assert.False(cookie.enabled || walk.lightOffMusic.isPlaying || spotLight.enabled);
+            Assert.True(lightOn.activeSelf);
 
             Key(KeyCode.Escape);
             Assert.Equal("VRMainPage", SceneManager.GetActiveScene().name);
