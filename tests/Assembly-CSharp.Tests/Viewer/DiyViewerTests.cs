@@ -152,6 +152,7 @@ namespace Tests.Viewer
             diyScene walk = load.gameplay.GetComponent<diyScene>();
             Assert.True(EngineHost.RunUntil(() => walk.enabled, 3000), load.errorText.text);
             EngineHost.RunFrames(2);
+            Assert.Equal("diyhotel", GameObject.Find("WsHall").GetComponent<SceneObject>().SceneName);
             Transform canvas = load.gameplay.transform.Find("Canvas");
             Transform small = canvas.Find("SmallMap"), large = canvas.Find("Largemap");
             Assert.True(small.gameObject.activeSelf);
