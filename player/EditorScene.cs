@@ -191,6 +191,27 @@ public static class EditorScene
         "UIPrefabs/CookieShowPanle|: CookieShowManage",
         "UIPrefabs/CookieShowPanle|BakcGround/ShowArea/TopTip/CloseButton: Button",
         "UIPrefabs/CookieShowPanle|BakcGround/ShowArea/ShowCookie/Viewport/Content: GridLayoutGroup",
+        // issue 11 (3, 5) and 15 (9): the cookie light's button and the cookie items; the house style templates (Hall3D takes
+        // them from the norm bundle, else from Resources), laid out in WireBundles
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/CookieLightNode/Cookie/Button: Image Button",
+        "UIPrefabs/CookieShowPanle|BakcGround/ShowArea/ShowCookie/Viewport/Content: ToggleGroup",
+        "UIPrefabs/CookieItem|: Toggle",
+        "UIPrefabs/CookieItem|Label: Text",
+        "UIPrefabs/CookieItem|Background: RawImage",
+        "UIPrefabs/CookieItem|SelectImage",
+        "HouseStyle/norm/Wall/Template1|: LayoutDecProperty",
+        "HouseStyle/norm/Wall/Template2|: LayoutDecProperty",
+        "HouseStyle/norm/Wall/Pillar1|: LayoutDecProperty",
+        "HouseStyle/norm/Wall/Pillar2|: LayoutDecProperty",
+        "HouseStyle/norm/Wall/Fill|: LayoutDecProperty",
+        "HouseStyle/norm/Pillar/Pillar|: LayoutDecProperty",
+        "HouseStyle/norm/SkyBoard/Sky|: MultiSkyProperty MainCeilingObj=Main FillObj=Fill",
+        "HouseStyle/norm/SkyBoard/Sky|Main, Edge, Fill: MeshRenderer",
+        "HouseStyle/norm/Door/Door|: MultiDoorProperty singleDoor=SingleDoor twoDoor=DualDoor",
+        "HouseStyle/norm/Door/Door|SingleDoor: DoorProperty doorFrameObj=Frame topObj=Lintel openDoorObj=Leaf",
+        "HouseStyle/norm/Door/Door|DualDoor: DoorProperty doorFrameObj=Frame topObj=Lintel openDoorObj=Leaf openDoorObj_1=Leaf1",
+        "HouseStyle/norm/Door/Door|SingleDoor/Frame, ~/Lintel, ~/Leaf, DualDoor/Frame, ~/Lintel, ~/Leaf, ~/Leaf1: LayoutDecProperty",
+        "HouseStyle/norm/Floor/Floor|: MeshRenderer",
         "UIPrefabs/MousRightShow|: MouseRightShowPanel",
         "UIPrefabs/MousRightShow|Combin_Group, ~/Remove_Group, ~/Storage_Group, ~/Split_Group, ~/Copy, ~/Delete, ~/ReName, ~/AutoGenerat, ~/Replace: Button",
         "UIPrefabs/MouseRightTipMenu|: VerticalLayoutGroup MouseRightMenu",
@@ -298,9 +319,45 @@ public static class EditorScene
             ToggleGroup toggleGroup = group.GetComponent<ToggleGroup>() ?? group.gameObject.AddComponent<ToggleGroup>();
             foreach (Toggle toggle in group.GetComponentsInChildren<Toggle>(true)) toggle.group = toggleGroup;
         }
+        WireBundles(canvas.transform);
         canvas.AddComponent<CaseAniManageTime>();
         canvas.AddComponent<FindUIObject>();
         canvas.SetActive(true);
+    }
+
+    // issue 11 (3, 5) and 15 (9): the cookie button, blank cookie textures, and the style templates' sizes as their prefabs
+    // set them: a wall template 2 m wide; every layout part holds a Middle run (MiddleProperty) whose fill takes its height;
+    // the ceiling's main board and edge board; a door set of a 1 m single and a 2 m double door.
+    static void WireBundles(Transform canvas)
+    {
+        Transform cookie = canvas.Find("3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode");
+        cookie.Find("CookieLightNode/Cookie/Button").GetComponent<Button>().onClick.AddListener(cookie.GetComponent<EnvironmentalLightManage>().OnShowCookiePanle);
+        foreach (string name in new[] { "cookie1", "cookie2" }) EngineHost.RegisterResource("CookieTex/" + name, new Texture2D(16, 16) { name = name });
+        foreach (string path in new[] { "Wall/Template1", "Wall/Template2", "Wall/Pillar1", "Wall/Pillar2", "Wall/Fill", "Pillar/Pillar", "SkyBoard/Sky", "Door/Door", "Floor/Floor" })
+        {
+            // the norm bundle's placeholder gives the prefab registered under the asset's name
+            GameObject prefab = Resources.Load<GameObject>("HouseStyle/norm/" + path);
+            EngineHost.RegisterResource("Assets/HouseStyle/norm/" + path + ".prefab", prefab);
+            foreach (LayoutDecProperty part in prefab.GetComponentsInChildren<LayoutDecProperty>(true))
+            {
+                if (path.StartsWith("Wall/Template")) part.Width = 2f;
+                Node(part.transform, "Top");
+                MiddleProperty run = Node(part.transform, "Middle/Run").AddComponent<MiddleProperty>();
+                Node(part.transform, "Bottom");
+                run.layoutType = MiddleProperty.LayoutType.Fill;
+                MiddleProperty.LayoutStruct fill = run.layoutStruct;
+                fill.fillObj = Node(run.transform, "Fill");
+                fill.fillObj.AddComponent<MeshRenderer>();
+                run.layoutStruct = fill;
+            }
+        }
+        MultiSkyProperty sky = Resources.Load<GameObject>("HouseStyle/norm/SkyBoard/Sky").GetComponent<MultiSkyProperty>();
+        sky.MainLength = sky.MainWidth = 1f;
+        sky.CeilList.Add(new SecondaryCeil { CeilingObj = sky.transform.Find("Edge").gameObject, CeilLength = 0.5f, CeilWidth = 0.5f });
+        MultiDoorProperty door = Resources.Load<GameObject>("HouseStyle/norm/Door/Door").GetComponent<MultiDoorProperty>();
+        door.singleWidth = 1f;
+        door.twoDoorWidth = 2f;
+        door.twoDoor.doorType = DoorProperty.DoorType.DualDoor;
     }
 
     static void Build(Transform canvas, string line)

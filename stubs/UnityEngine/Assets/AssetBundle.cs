@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.AssetBundle (Unity engine); written for this project, no Unity code.
 // Reads its file from disk (a missing file gives null); its assets are blank placeholders named after the requested asset.
 // A bundle opened from a file holds one prefab named after the file ("assets/<file name>.prefab", listed by GetAllAssetNames).
+// A placeholder file ("placeholder asset bundle: ...") may describe that prefab's renderers in more lines (see DescribePrefab).
+// An asset name that the host registered (EngineHost.RegisterResource) gives that asset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,9 +33,43 @@ namespace UnityEngine
             }
             var bundle = new AssetBundle { m_Path = path, m_Length = length, name = path != null ? Path.GetFileName(path) : "" };
             s_Loaded.Add(bundle);
-            if (path != null) bundle.LoadAsset("assets/" + Placeholders.AssetName(path).ToLowerInvariant() + ".prefab", typeof(GameObject));
+            if (path != null) bundle.DescribePrefab((GameObject)bundle.LoadAsset("assets/" + Placeholders.AssetName(path).ToLowerInvariant() + ".prefab", typeof(GameObject)), path);
             return bundle;
         }
+
+        // The placeholder's lines "renderer: <child>" (a child with a MeshRenderer) and, under it, one line a material
+        // "material: <shader> [<property>=<number>|<r,g,b,a>]...", e.g. "material: Halo/Opaque _EMISSION=1 _ColorR=1,0,0,1".
+        void DescribePrefab(GameObject prefab, string path)
+        {
+            string[] lines = File.ReadAllLines(path);
+            if (lines.Length == 0 || !lines[0].StartsWith("placeholder asset bundle:")) return;
+            MeshRenderer renderer = null;
+            var materials = new List<Material>();
+            foreach (string line in lines)
+            {
+                int colon = line.IndexOf(": ");
+                string key = colon > 0 ? line.Substring(0, colon) : "", value = colon > 0 ? line.Substring(colon + 2).Trim() : "";
+                if (key == "renderer")
+                {
+                    var child = new GameObject(value);
+                    child.transform.SetParent(prefab.transform, false);
+                    renderer = child.AddComponent<MeshRenderer>();
+                    materials = new List<Material>();
+                }
+                if (key != "material" || renderer == null) continue;
+                string[] words = value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                var mat = new Material(Shader.Find(words[0])) { name = renderer.name + "_" + materials.Count };
+                for (int i = 1; i < words.Length; i++)
+                {
+                    string[] kv = words[i].Split('='), n = kv[1].Split(',');
+                    if (n.Length == 4) mat.SetColor(kv[0], new Color(Num(n[0]), Num(n[1]), Num(n[2]), Num(n[3])));
+                    else mat.SetFloat(kv[0], Num(n[0]));
+                }
+                materials.Add(mat);
+                renderer.sharedMaterials = materials.ToArray();
+            }
+        }
+        static float Num(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
         public static AssetBundle LoadFromFile(string path) { return LoadFromFile(path, 0u, 0ul); }
         public static AssetBundle LoadFromFile(string path, uint crc) { return LoadFromFile(path, crc, 0ul); }
         public static AssetBundle LoadFromFile(string path, uint crc, ulong offset)
@@ -71,6 +107,8 @@ namespace UnityEngine
             string key = type.FullName + "|" + name;
             Object o;
             if (m_Assets.TryGetValue(key, out o) && IsAlive(o)) return o;
+            o = Resources.Registered(name);
+            if (o != null && type.IsInstanceOfType(o)) return o;
             foreach (KeyValuePair<string, Object> kv in m_Assets)
                 if (string.Equals(kv.Key.Substring(kv.Key.IndexOf('|') + 1), name, StringComparison.OrdinalIgnoreCase) && type.IsInstanceOfType(kv.Value) && IsAlive(kv.Value)) return kv.Value;
             o = type == typeof(TextAsset) ? new TextAsset("") { name = Placeholders.AssetName(name) } : Placeholders.Create(type, Placeholders.AssetName(name));

@@ -22,6 +22,12 @@ namespace UnityEngine
             if (go != null) EngineHost.MakePrefab(go);
             s_Registered[Normalize(path)] = asset;
         }
+        // The asset registered under this path, or null (an asset bundle's placeholder resolves its names by it).
+        internal static Object Registered(string path)
+        {
+            Object o;
+            return s_Registered.TryGetValue(Normalize(path), out o) && Object.IsAlive(o) ? o : null;
+        }
         static string Normalize(string path) { return (path ?? "").Replace('\\', '/').Trim('/'); }
 
         static List<string> Roots()

@@ -153,7 +153,8 @@ namespace UnityEngine
                 return m_Map.TryGetValue(o, out mapped) ? mapped : o;
             }
             Type t = v.GetType();
-            if (t.IsValueType || v is string) return v;
+            // a project's serializable struct is copied field by field (its object references are remapped), other values as they are
+            if ((t.IsValueType && (t.IsPrimitive || t.IsEnum || t.Assembly == s_Engine || !t.IsDefined(typeof(SerializableAttribute), false))) || v is string) return v;
             if (v is Delegate) return Skip;
             if (depth > 10) return engine ? v : Skip;
             Array arr = v as Array;

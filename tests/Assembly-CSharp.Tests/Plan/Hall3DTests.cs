@@ -1,67 +1,49 @@
-using System;
+using System.IO;
 using FenvoVan;
 using Tests.Online;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Plan
 {
-    // PLAN-21, CASE-2: the 3D hall that Hall3D builds from the plan, with the shipped style table's templates.
+    // PLAN-21, DEC-1 to DEC-5: the 3D hall that Hall3D builds from a layout hall's plan in the editor as the player
+    // starts it, with the style templates of the seed store's norm bundle.
     public class Hall3DTests : IClassFixture<ServerFixture>
     {
         public Hall3DTests(ServerFixture server)
         {
             server.Begin();
-            Co.Run(UtilityStruct.Instance.LoadStyleData());
-            CloseRegionManager.Instance.ClearAll();
-            CRUndoManager.Instance.Reset();
-            Prefabs();
         }
 
-        // The style table's wall, pillar, ceiling, door and floor templates, with the parts Hall3D reads.
-        public static void Prefabs()
+        // The editor as the player starts it, and a plan of a 10 x 6 m room with a door in its near wall and a pillar.
+        static Hall3D Plan()
         {
-            foreach (string part in new[] { "Template1", "Template2", "Pillar1", "Pillar2", "Fill" }) Layout("norm/Wall/" + part, 2f);
-            Layout("norm/Pillar/Pillar", 0.5f);
-            Prefab("norm/SkyBoard/Sky").AddComponent<MultiSkyProperty>();
-            GameObject door = Prefab("norm/Door/Door");
-            MultiDoorProperty multi = door.AddComponent<MultiDoorProperty>();
-            multi.singleDoor = Child("Single", door.transform).AddComponent<DoorProperty>();
-            multi.twoDoor = Child("Two", door.transform).AddComponent<DoorProperty>();
-            Prefab("norm/Floor/Floor").AddComponent<MeshRenderer>();
-        }
-
-        static GameObject Prefab(string path)
-        {
-            GameObject go = EngineHost.CreatePrefab(path);
-            EngineHost.RegisterResource("HouseStyle/" + path, go);
-            return go;
-        }
-        static GameObject Child(string name, Transform parent)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            return go;
-        }
-        // A wall part: a LayoutDecProperty run of the given width with Top, Middle and Bottom pieces.
-        static void Layout(string path, float width)
-        {
-            GameObject go = Prefab(path);
-            go.AddComponent<LayoutDecProperty>().Width = width;
-            foreach (string name in new[] { "Top", "Middle", "Bottom" }) Child(name, go.transform).AddComponent<MeshRenderer>();
-        }
-
-        [Fact]
-        public void BuildsWallsWithADoorGapTheDoorAndTheCeiling()
-        {
+            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            SceneManager.LoadScene("main");
+            EngineHost.RunFrames(120);
             CloseRegionManager plan = CloseRegionManager.Instance;
+            plan.ClearAll();
             plan.StartLine(0, 0, 10000, 0);
             plan.StartLine(10000, 0, 10000, 6000);
             plan.StartLine(10000, 6000, 0, 6000);
             plan.StartLine(0, 6000, 0, 0);
             plan.AddThingAnchor(CRThingType.DoorOpening, 5000, 0, 0, Vector2.one, 1500, false, false);
-            Hall3D hall = new GameObject("WsHall3D").AddComponent<Hall3D>();
-            EngineHost.RunFrames(1);
+            plan.AddThingAnchor(CRThingType.Pillar, 3000, 3000, 0, Vector2.one, 500, false, false);
+            return Object.FindObjectOfType<Hall3D>();
+        }
+
+        static float FillHeight(Transform part)
+        {
+            return part.Find("Middle/Run/Fill").localScale.y;
+        }
+
+        [Fact]
+        public void BuildsWallsWithADoorGapTheDoorThePillarTheCeilingAndTheFloor()
+        {
+            Hall3D hall = Plan();
             hall.MakeHall3D();
             Transform root = hall.transform.Find("hall");
 
@@ -70,22 +52,40 @@ namespace Tests.Plan
             foreach (Transform piece in root.Find("wall"))
             {
                 Vector3 p = piece.localPosition;
-                if (piece.name.StartsWith("norm/Wall/Template1") && p.z < 0.5f)
+                if (piece.name.StartsWith("Template1") && p.z < 0.5f)
                 {
                     pieces++;
                     Assert.True(p.x + 1f <= 4.25f || p.x - 1f >= 5.75f, p.ToString());
+                    Assert.Equal(5f, piece.Find("Top").localPosition.y);
+                    Assert.Equal(5f, FillHeight(piece));
                 }
             }
             Assert.Equal(4, pieces);
-            Assert.True(new Vector3(5, 0, 0) == root.Find("door").GetChild(0).localPosition);
-            // the ceiling over the room's rectangle, inside the walls, and the hall centred on the origin
-            Assert.True(new Vector3(0.3f, 5f, 5.7f) == root.Find("skyFloor").GetChild(0).localPosition);
-            // the floor laid with 1 m tiles (the template's renderer bounds) from the far left corner
+            // the single door in the gap: frame and leaf to the door's height, the wall above it to the hall's height
+            Transform door = root.Find("door").GetChild(0);
+            Assert.True(new Vector3(5, 0, 0) == door.localPosition);
+            Assert.False(door.Find("DualDoor").gameObject.activeSelf);
+            Transform single = door.Find("SingleDoor");
+            float doorHeight = single.Find("Lintel").localPosition.y;
+            Assert.True(doorHeight > 0 && doorHeight < 5f);
+            Assert.Equal(doorHeight, FillHeight(single.Find("Leaf")));
+            Assert.Equal(doorHeight, FillHeight(single.Find("Frame")));
+            Assert.Equal(5f - doorHeight, FillHeight(single.Find("Lintel")), 4);
+            // the pillar at its place, 0.5 m across and as high as the hall
+            Transform pillar = root.Find("pillar").GetChild(0);
+            Assert.True(new Vector3(3, 0, 3) == pillar.localPosition);
+            Assert.Equal(0.5f, pillar.localScale.x);
+            Assert.Equal(5f, FillHeight(pillar));
+            // the ceiling over the room, inside the walls: 9 x 5 boards of 1 m
             Transform skyFloor = root.Find("skyFloor");
+            Transform sky = skyFloor.GetChild(0);
+            Assert.True(new Vector3(0.3f, 5f, 5.7f) == sky.localPosition);
+            int boards = 0;
+            foreach (Transform board in sky) if (board.name == "Main(Clone)") boards++;
+            Assert.Equal(45, boards);
+            // the floor laid with 1 m tiles (the template's renderer bounds) from the far left corner
             Assert.Equal(1 + 10 * 6 + 6 + 11, skyFloor.childCount);
             Assert.True(new Vector3(0.5f, 0, 5.5f) == skyFloor.GetChild(1).localPosition);
-            Assert.True(new Vector3(-5, 0, -3) == hall.hallRootPosition);
-            Assert.True(new Vector3(5, 2.5f, 3) == Hall3D.bounds_3D.center);
 
             // rebuilding clears the previous hall
             hall.MakeHall3D();

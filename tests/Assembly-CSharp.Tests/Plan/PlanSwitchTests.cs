@@ -25,7 +25,6 @@ namespace Tests.Plan
             FindUIObject.isShowCaseHallCloseBut = true;
             Tests.Edit.EditorUi.RowPrefab();
             PlanEditorTests.Prefabs();
-            Hall3DTests.Prefabs();
             EngineHost.RegisterScene("main", EditorScene.SetUp);
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);

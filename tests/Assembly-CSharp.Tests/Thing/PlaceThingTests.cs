@@ -206,18 +206,6 @@ namespace Tests.Thing
             plan.ClearAll();
 
             Start();
-            // the house bundles hold blank art: Hall3D takes the style templates from Resources (as Hall3DTests builds them)
-            Directory.Delete(Path.Combine(Application.persistentDataPath, "DLC", "HouseThing"), true);
-            foreach (string part in new[] { "Wall/Template1", "Wall/Template2", "Wall/Pillar1", "Wall/Pillar2", "Wall/Fill", "Pillar/Pillar" })
-            {
-                GameObject wall = EngineHost.CreatePrefab(part);
-                wall.AddComponent<LayoutDecProperty>().Width = 2f;
-                foreach (string name in new[] { "Top", "Middle", "Bottom" }) new GameObject(name).transform.SetParent(wall.transform);
-                EngineHost.RegisterResource("HouseStyle/norm/" + part, wall);
-            }
-            GameObject sky = EngineHost.CreatePrefab("Sky");
-            sky.AddComponent<MultiSkyProperty>();
-            EngineHost.RegisterResource("HouseStyle/norm/SkyBoard/Sky", sky);
             FindUIObject.showHallManage.ShowHallPanel();
             EngineHost.RunFrames(30);
             FindUIObject.showHallManage.transform.Find("BackGround/TopArea/MyHall").GetComponent<Toggle>().isOn = true;
@@ -229,13 +217,15 @@ namespace Tests.Thing
 
             Assert.True(m_Wm.IsHallLayout && m_Wm.IsHallLoadDone());
             Assert.Single(plan.regionList);
-            Assert.NotNull(Object.FindObjectOfType<Hall3D>().transform.Find("hall/wall"));
-            Assert.Equal(5f, m_Wm.GetArea(WeddingAreaType.Hall).areaAnchor.position.x, 3);
+            Hall3D hall = Object.FindObjectOfType<Hall3D>();
+            Assert.NotEmpty(hall.transform.Find("hall/wall"));
+            // the hall centred on the origin by its walls' bounds: the plan's positions move by its root
+            Assert.Equal(5f + hall.hallRootPosition.x, m_Wm.GetArea(WeddingAreaType.Hall).areaAnchor.position.x, 3);
             WeddingArea stage = m_Wm.GetArea(WeddingAreaType.Stage);
             Assert.True(stage.IsAreaExist);
-            // the plan's stage at (5 m, 5 m) facing the room, moved 10 cm inwards (the blank walls give the hall root 0)
+            // the plan's stage at (5 m, 5 m) facing the room, moved 10 cm inwards
             Assert.Equal(180f, stage.areaAnchor.rotation.y);
-            Assert.True(new Vector3(5f, 0f, 4.9f) == stage.areaAnchor.position);
+            Assert.True(new Vector3(5f, 0f, 4.9f) + hall.hallRootPosition == stage.areaAnchor.position);
         }
     }
 }
