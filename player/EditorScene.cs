@@ -325,7 +325,8 @@ public static class EditorScene
         canvas.SetActive(true);
     }
 
-    // issue 11 (3, 5) and 15 (9): the cookie button, blank cookie textures, and the style templates' sizes as their prefabs
+    // issue 11 (3, 5) and 15 (9): the cookie button, blank cookie textures, an item's selection mark hidden until chosen,
+    // and the style templates' sizes as their prefabs
     // set them: a wall template 2 m wide; every layout part holds a Middle run (MiddleProperty) whose fill takes its height;
     // the ceiling's main board and edge board; a door set of a 1 m single and a 2 m double door.
     static void WireBundles(Transform canvas)
@@ -333,6 +334,7 @@ public static class EditorScene
         Transform cookie = canvas.Find("3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode");
         cookie.Find("CookieLightNode/Cookie/Button").GetComponent<Button>().onClick.AddListener(cookie.GetComponent<EnvironmentalLightManage>().OnShowCookiePanle);
         foreach (string name in new[] { "cookie1", "cookie2" }) EngineHost.RegisterResource("CookieTex/" + name, new Texture2D(16, 16) { name = name });
+        Resources.Load<GameObject>("UIPrefabs/CookieItem").transform.Find("SelectImage").gameObject.SetActive(false);
         foreach (string path in new[] { "Wall/Template1", "Wall/Template2", "Wall/Pillar1", "Wall/Pillar2", "Wall/Fill", "Pillar/Pillar", "SkyBoard/Sky", "Door/Door", "Floor/Floor" })
         {
             // the norm bundle's placeholder gives the prefab registered under the asset's name

@@ -1,6 +1,6 @@
-using Tests.Edit;
 using Tests.Online;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -17,45 +17,6 @@ namespace Tests.Props
             server.Begin();
         }
 
-        // The editor as the player starts it.
-        static ShowMaterialPreview Start()
-        {
-            MySettings.SetUser("demo", true);
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
-            SceneManager.LoadScene("main");
-            EngineHost.RunFrames(120);
-            return FindUIObject.bottomPanelInputSlider.transform.Find("ShowRightContent/Viewport/Content/MaterialShaderPanel").GetComponent<ShowMaterialPreview>();
-        }
-
-        // A thing of the working area with two Halo materials (the second with colour channels) and its preview copy.
-        static ThingObject Thing()
-        {
-            ThingObject to = EditorUi.Add("flower", Vector3.zero);
-            Material[] mats = new Material[2];
-            for (int i = 0; i < 2; i++)
-            {
-                mats[i] = new Material(Shader.Find("Halo/Opaque")) { name = "flower" + i };
-                mats[i].SetFloat("_Use_Mask", i);
-                mats[i].SetFloat("_EMISSION", 1);
-                mats[i].SetColor("_ColorR", Color.red);
-                mats[i].SetColor("_ColorG", Color.green);
-            }
-            to.transform.GetChild(0).GetComponent<MeshRenderer>().sharedMaterials = mats;
-            GameObject view = new GameObject("flower_view");
-            view.transform.SetParent(to.transform, false);
-            view.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(mats[0]), new Material(mats[1]) };
-            to.InitMaterialProperty();
-            // 原件编辑时打开的属性
-            foreach (string name in new[] { "color", "Cutoff", "maskTex_r", "maskTex_g" })
-            {
-                to.SetMateiralPropertyOpen(0, name, true);
-                to.SetMateiralPropertyOpen(1, name, true);
-            }
-            to.SetMateiralPropertyOpen(1, "mask_b", false);
-            to.SetMateiralPropertyOpen(1, "mask_a", false);
-            return to;
-        }
-
         static Transform Node(ShowMaterialPreview preview, string path)
         {
             return preview.transform.Find("ShowMatProperty/ShowChananel/" + path);
@@ -66,20 +27,42 @@ namespace Tests.Props
             return Node(preview, path).gameObject.activeSelf;
         }
 
+        // The editor as the player starts it; the first thing of the library (the seed store's chandelier: two Halo
+        // materials, the second with colour channels) placed from the Source tab in the stage area, or the first
+        // original from the Original tab, which opens it for editing (the material tab's major mode).
         static ShowMaterialPreview Open(bool major)
         {
-            ShowMaterialPreview preview = Start();
-            if (major)
+            MySettings.SetUser("demo", true);
+            LeftPanelFuctionManage.classifyType = ClassifyType.ORIGINAL;
+            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            SceneManager.LoadScene("main");
+            EngineHost.RunFrames(120);
+            Transform left = Object.FindObjectOfType<LeftPanelFuctionManage>().transform;
+            if (!major)
             {
-                // 打开原始素材编辑（素材包不在，物件不加载）：之后的材质页为专业模式
-                WeddingManager.Instance.LoadThing(new RDThingItem(true, false) { id = "7", name = "raw", raw_id = "7", type = RDThingType.ThingRaw });
+                left.Find("ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle").GetComponent<Toggle>().isOn = true;
+                EngineHost.RunFrames(2);
+                Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingWait.gameObject.activeSelf, 2000));
             }
-            ThingObject thing = Thing();
-            SelectThing.SimpleObjectSelectEffect(thing, false);
+            ShowImageItem item = left.Find("ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content").GetChild(0).GetComponent<ShowImageItem>();
+            Click(item);
+            Assert.True(EngineHost.RunUntil(() => item.thingItem.downstate == RDThingState.HasDown, 2000));
+            EngineHost.RunFrames(2);
+            if (!major) WeddingManager.Instance.SwitchWorkingArea(WeddingAreaType.Stage);
+            Click(item);
+            ThingObject thing = WeddingManager.Instance.WorkingArea.ThingList[0];
             FindUIObject.bottomPanelInputSlider.transform.Find("ToggleGroup/RightListToggle").GetComponent<Toggle>().isOn = true;
+            ShowMaterialPreview preview = FindUIObject.bottomPanelInputSlider.transform.Find("ShowRightContent/Viewport/Content/MaterialShaderPanel").GetComponent<ShowMaterialPreview>();
             Assert.Equal(thing, preview.currentThing);
             Assert.Equal(major ? UseType.Major : UseType.Ordinary, preview.useType);
             return preview;
+        }
+
+        static void Click(Component c)
+        {
+            PointerEventData data = new PointerEventData(EventSystem.current);
+            data.position = Tests.Ui.UiHost.Centre(c);
+            ExecuteEvents.Execute(c.gameObject, data, ExecuteEvents.pointerClickHandler);
         }
 
         static void Choose(ShowMaterialPreview preview, int material)
@@ -166,9 +149,9 @@ namespace Tests.Props
             Choose(preview, 1);
             Toggle openB = Node(preview, "ShowColorChannel/MultiOpen/Open_b").GetComponent<Toggle>();
             Assert.True(Node(preview, "ShowColorChannel/MultiOpen/Open_r").GetComponent<Toggle>().isOn);
-            Assert.False(openB.isOn);
-            openB.isOn = true;
-            Assert.True(preview.currentThing.GetMaterial(1).GetPropertyItem("mask_b").IsOpen);
+            Assert.True(openB.isOn);
+            openB.isOn = false;
+            Assert.False(preview.currentThing.GetMaterial(1).GetPropertyItem("mask_b").IsOpen);
         }
     }
 }
