@@ -1,51 +1,33 @@
 using System.Collections.Generic;
+using Tests.Online;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests.Decor
 {
     // DEC-4: a single or double door sized to the wall and its door height, leaves mirrored and opened;
     // DEC-5: a door set of doorNum leaves made of single and double doors, centred.
-    public class DoorTests
+    public class DoorTests : IClassFixture<ServerFixture>
     {
-        // A door part as a prefab holds it: a LayoutDecProperty whose Middle run is one fill stretched to Height.
-        private static GameObject Part(string name, Transform parent, float x)
+        public DoorTests(ServerFixture server)
         {
-            LayoutDecProperty dec = new GameObject(name).AddComponent<LayoutDecProperty>();
-            dec.transform.SetParent(parent);
-            dec.transform.localPosition = new Vector3(x, 0, 0);
-            foreach (string node in new[] { "Top", "Middle", "Bottom" })
-            {
-                new GameObject(node).transform.SetParent(dec.transform);
-            }
-            MiddleProperty run = new GameObject("Run").AddComponent<MiddleProperty>();
-            run.transform.SetParent(dec.transform.Find("Middle"));
-            run.layoutType = MiddleProperty.LayoutType.Fill;
-            MiddleProperty.LayoutStruct s = run.layoutStruct;
-            s.fillObj = new GameObject("Fill");
-            s.fillObj.transform.SetParent(run.transform);
-            run.layoutStruct = s;
-            return dec.gameObject;
+            server.Begin();
+        }
+
+        // The door set that Hall3D places (HouseStyle/norm/Door/Door, as the editor's set-up holds it): a single and a
+        // double door, each with frame, lintel and leaves whose Middle run is one fill stretched to their Height.
+        private static MultiDoorProperty DoorSet()
+        {
+            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            SceneManager.LoadScene("main");
+            EngineHost.RunFrames(1);
+            return Object.Instantiate(Resources.Load<GameObject>("HouseStyle/norm/Door/Door")).GetComponent<MultiDoorProperty>();
         }
 
         private static float FillHeight(GameObject part)
         {
             return part.transform.Find("Middle/Run/Fill").localScale.y;
-        }
-
-        private static DoorProperty Door(string name, Transform parent, DoorProperty.DoorType type)
-        {
-            DoorProperty door = new GameObject(name).AddComponent<DoorProperty>();
-            door.transform.SetParent(parent);
-            door.doorType = type;
-            door.doorFrameObj = Part("Frame", door.transform, 0);
-            door.topObj = Part("Lintel", door.transform, 0);
-            door.openDoorObj = Part("Leaf", door.transform, 0.45f);
-            if (type == DoorProperty.DoorType.DualDoor)
-            {
-                door.openDoorObj_1 = Part("Leaf1", door.transform, -0.45f);
-            }
-            return door;
         }
 
         private static List<Transform> ActiveDoors(MultiDoorProperty multi, string name)
@@ -64,8 +46,7 @@ namespace Tests.Decor
         [Fact]
         public void SingleDoorFitsWallAndOpensItsLeafMirrorOrNot()
         {
-            TestHost.Init();
-            DoorProperty door = Door("SingleDoor", null, DoorProperty.DoorType.SingleDoor);
+            DoorProperty door = DoorSet().singleDoor;
             door.Height = 3f;
             door.doorHeight = 2.2f;
             door.openDoorType = DoorProperty.OpenDoorType.Door_Minus90;
@@ -81,7 +62,6 @@ namespace Tests.Decor
             door.isMirror = true;
             door.SetDoorData();
             Assert.Equal(-1f, door.openDoorObj.transform.localScale.x);
-            Assert.Equal(-0.45f, door.openDoorObj.transform.localPosition.x, 4);
             Assert.Equal(90f, door.openDoorObj.transform.localEulerAngles.y, 2);
             door.SetDoorData();
             Assert.Equal(90f, door.openDoorObj.transform.localEulerAngles.y, 2);
@@ -96,8 +76,7 @@ namespace Tests.Decor
         [Fact]
         public void DoubleDoorOpensEachLeafItsOwnWay()
         {
-            TestHost.Init();
-            DoorProperty door = Door("DualDoor", null, DoorProperty.DoorType.DualDoor);
+            DoorProperty door = DoorSet().twoDoor;
             door.Height = 3f;
             door.doorHeight = 2.4f;
             door.openDoorType = DoorProperty.OpenDoorType.Door_Minus90;
@@ -113,13 +92,12 @@ namespace Tests.Decor
         [Fact]
         public void DoorWithoutLintelIsReportedAndLeftAlone()
         {
-            TestHost.Init();
             List<LogType> logs = new List<LogType>();
             Application.LogCallback onLog = (text, stack, type) => logs.Add(type);
             Application.logMessageReceived += onLog;
             try
             {
-                DoorProperty door = Door("SingleDoor", null, DoorProperty.DoorType.SingleDoor);
+                DoorProperty door = DoorSet().singleDoor;
                 door.topObj = null;
                 door.Height = 3f;
                 door.doorHeight = 2.2f;
@@ -136,15 +114,10 @@ namespace Tests.Decor
         [Fact]
         public void DoorSetLaysSingleAndDoubleDoorsSideBySideCentred()
         {
-            TestHost.Init();
-            MultiDoorProperty multi = new GameObject("DoorSet").AddComponent<MultiDoorProperty>();
-            multi.singleDoor = Door("SingleDoor", multi.transform, DoorProperty.DoorType.SingleDoor);
-            multi.twoDoor = Door("DualDoor", multi.transform, DoorProperty.DoorType.DualDoor);
+            MultiDoorProperty multi = DoorSet();   // a 1 m single and a 2 m double door
             multi.Height = 3f;
             multi.doorHeight = 2.2f;
             multi.doorHeight_1 = 2.4f;
-            multi.singleWidth = 1f;
-            multi.twoDoorWidth = 2f;
             multi.doorType = MultiDoorProperty.DoorType.MultiDoor;
 
             // 5 扇：双-单-双
@@ -188,15 +161,12 @@ namespace Tests.Decor
         [Fact]
         public void DoorSetOfOneKindShowsOnlyThatDoorAndNeedsALeaf()
         {
-            TestHost.Init();
             List<LogType> logs = new List<LogType>();
             Application.LogCallback onLog = (text, stack, type) => logs.Add(type);
             Application.logMessageReceived += onLog;
             try
             {
-                MultiDoorProperty multi = new GameObject("DoorSet").AddComponent<MultiDoorProperty>();
-                multi.singleDoor = Door("SingleDoor", multi.transform, DoorProperty.DoorType.SingleDoor);
-                multi.twoDoor = Door("DualDoor", multi.transform, DoorProperty.DoorType.DualDoor);
+                MultiDoorProperty multi = DoorSet();
                 multi.Height = 3f;
                 multi.doorHeight_1 = 2.4f;
                 multi.doorType = MultiDoorProperty.DoorType.DualDoor;

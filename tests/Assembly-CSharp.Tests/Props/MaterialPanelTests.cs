@@ -30,7 +30,7 @@ namespace Tests.Props
         // The editor as the player starts it; the first thing of the library (the seed store's chandelier: two Halo
         // materials, the second with colour channels) placed from the Source tab in the stage area, or the first
         // original from the Original tab, which opens it for editing (the material tab's major mode).
-        static ShowMaterialPreview Open(bool major)
+        internal static ShowMaterialPreview Open(bool major)
         {
             MySettings.SetUser("demo", true);
             LeftPanelFuctionManage.classifyType = ClassifyType.ORIGINAL;

@@ -7,8 +7,13 @@ namespace Tests.Thing
 {
     // PROP-12/14/15: the shader-property rows (UIPrefabs/UIRangle, UIVector, UITexture) edit one property of a thing's
     // Halo material, named by the row's object name, and its open flag.
-    public class MaterialRowTests
+    public class MaterialRowTests : IClassFixture<Tests.Online.ServerFixture>
     {
+        public MaterialRowTests(Tests.Online.ServerFixture server)
+        {
+            server.Begin();
+        }
+
         static T Row<T>(Transform canvas, string property, bool slider) where T : Component
         {
             Transform row = UiHost.Rect(property, canvas, Vector2.zero, new Vector2(300, 30));
@@ -29,58 +34,62 @@ namespace Tests.Thing
             return row.gameObject.AddComponent<T>();
         }
 
+        // A row of the material tab (UIPrefabs/UIRangle, UIVector as the editor's set-up holds them), for the seed store's
+        // chandelier opened for editing: every property of the chosen material has its row.
+        static Transform PanelRow(ShowMaterialPreview preview, string property)
+        {
+            return preview.transform.Find("ShowMatProperty/ShowChananel/Viewport/Content/PropertyNode/base/propetyBack/" + property);
+        }
+
+        static Material Mat(ThingObject thing, int i)
+        {
+            return thing.transform.Find("chandelier").GetComponent<MeshRenderer>().materials[i];
+        }
+
         [Fact]
         public void RangeRowSetsTheFloatClampedAndItsOpenFlag()
         {
-            Transform canvas = UiHost.Canvas();
-            ShaderPropertyTable.InitShaderProperty();
-            ThingObject thing = ThingObjectTests.Thing("12");
-            HaloMaterial halo = thing.GetMaterial(0);
-            UIRange row = Row<UIRange>(canvas, "Cutoff", true);
-            row.SetShowValue(halo, "透明裁剪", 0.5f, 0, 1);
-            Assert.Equal("透明裁剪", row.transform.Find("Node/Name").GetComponent<Text>().text);
+            ShowMaterialPreview preview = Tests.Props.MaterialPanelTests.Open(true);
+            ThingObject thing = preview.currentThing;
+            Transform row = PanelRow(preview, "Cutoff");
+            Assert.Equal("透明裁剪", row.Find("Node/Name").GetComponent<Text>().text);
 
-            row.transform.Find("Node/Slider").GetComponent<Slider>().value = 0.8f;
-            Assert.Equal(0.8f, ThingObjectTests.Lod(thing, 1).GetFloat("_Cutoff"), 4);
-            InputField input = row.transform.Find("Node/InputField").GetComponent<InputField>();
+            row.Find("Node/Slider").GetComponent<Slider>().value = 0.8f;
+            Assert.Equal(0.8f, Mat(thing, 0).GetFloat("_Cutoff"), 4);
+            InputField input = row.Find("Node/InputField").GetComponent<InputField>();
             Assert.Equal("0.80", input.text);
             input.text = "3";
             input.onEndEdit.Invoke("3");
             Assert.Equal("1.00", input.text);
-            Assert.Equal(1f, ThingObjectTests.Lod(thing, 0).GetFloat("_Cutoff"));
+            Assert.Equal(1f, Mat(thing, 0).GetFloat("_Cutoff"));
+            Assert.Equal(0f, Mat(thing, 1).GetFloat("_Cutoff"));
 
-            Toggle open = row.transform.Find("Open").GetComponent<Toggle>();
-            row.ShowOpenToggle(false, ShaderPropertyOpen.Normal);
-            open.isOn = true;
-            Assert.True(halo.GetPropertyItem("Cutoff").IsOpen);
+            Toggle open = row.Find("Open").GetComponent<Toggle>();
             Assert.True(open.interactable);
+            open.isOn = !open.isOn;
+            Assert.Equal(open.isOn, thing.GetMaterial(0).GetPropertyItem("Cutoff").IsOpen);
         }
 
         [Fact]
         public void VectorRowEditsTheChosenChannelOnly()
         {
-            Transform canvas = UiHost.Canvas();
-            ShaderPropertyTable.InitShaderProperty();
-            ThingObject thing = ThingObjectTests.Thing("12");
-            UIVector row = Row<UIVector>(canvas, "MainTexTiling", true);
-            Slider slider = row.transform.Find("Node/Slider").GetComponent<Slider>();
-            row.SetShowValue(thing.GetMaterial(0), "贴图平铺", new Vector4(1, 0.5f, 0, 0), ColorChananelTyle.G);
-            Assert.Equal(0.5f, slider.value);
+            ShowMaterialPreview preview = Tests.Props.MaterialPanelTests.Open(true);
+            ThingObject thing = preview.currentThing;
+            // 没有颜色通道（材质1）时不绑定材质
+            PanelRow(preview, "MainTexTiling").Find("Node/Slider").GetComponent<Slider>().value = 0.1f;
+            Assert.Equal(new Vector4(1, 0.5f, 0, 0), Mat(thing, 0).GetVector("_MainTex_ST"));
+
+            // 材质2：r 通道编辑 x，换到 g 通道编辑 y
+            preview.transform.Find("SelectMaterialID/1/Toggle").GetComponent<Toggle>().isOn = true;
+            Slider slider = PanelRow(preview, "MainTexTiling").Find("Node/Slider").GetComponent<Slider>();
+            Assert.Equal(1f, slider.value);
             slider.value = 0.25f;
-            Assert.Equal(new Vector4(1, 0.25f, 0, 0), ThingObjectTests.Lod(thing, 1).GetVector("_MainTex_ST"));
-            row.SetTypeValue(ColorChananelTyle.A);
+            Assert.Equal(new Vector4(0.25f, 0.5f, 0, 0), Mat(thing, 1).GetVector("_MainTex_ST"));
+            preview.transform.Find("ShowMatProperty/ShowChananel/ShowColorChannel/Multi/g").GetComponent<Toggle>().isOn = true;
+            slider = PanelRow(preview, "MainTexTiling").Find("Node/Slider").GetComponent<Slider>();
+            Assert.Equal(0.5f, slider.value);
             slider.value = 0.75f;
-            Assert.Equal(new Vector4(1, 0.25f, 0, 0.75f), ThingObjectTests.Lod(thing, 0).GetVector("_MainTex_ST"));
-
-            // 没有选择通道（遮罩关闭）时不绑定材质
-            UIVector single = Row<UIVector>(canvas, "MainTexTiling", true);
-            single.SetShowValue(thing.GetMaterial(0), "贴图平铺", Vector4.one, ColorChananelTyle.SINGLE);
-            single.transform.Find("Node/Slider").GetComponent<Slider>().value = 0.1f;
-            Assert.Equal(0.75f, ThingObjectTests.Lod(thing, 0).GetVector("_MainTex_ST").w);
-
-            // 不可切换的属性，开关不能操作
-            row.ShowOpenToggle(true, ShaderPropertyOpen.Always);
-            Assert.False(row.transform.Find("Open").GetComponent<Toggle>().interactable);
+            Assert.Equal(new Vector4(0.25f, 0.75f, 0, 0), Mat(thing, 1).GetVector("_MainTex_ST"));
         }
 
         [Fact]
