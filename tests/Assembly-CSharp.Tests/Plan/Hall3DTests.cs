@@ -1,16 +1,14 @@
-using System.IO;
 using FenvoVan;
 using Tests.Online;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Plan
 {
-    // PLAN-21, DEC-1 to DEC-5: the 3D hall that Hall3D builds from a layout hall's plan in the editor as the player
-    // starts it, with the style templates of the seed store's norm bundle.
+    // PLAN-21, DEC-1 to DEC-5: the 3D hall that the editor's Hall3D (WsHall3D) builds from the plan, with the style
+    // templates that the player's set-up holds (a new plan's norm bundle is not downloaded: Hall3D takes them from
+    // Resources). The plan is drawn in its model; the To3D toggle that makes the hall is issue 15's item 1.
     public class Hall3DTests : IClassFixture<ServerFixture>
     {
         public Hall3DTests(ServerFixture server)
