@@ -104,6 +104,23 @@ public static class EditorScene
         "CaseShowPanel/BackGround/TopShowArea/MyCase/Text, ~/ServerCase/Text: Text",
         "CaseShowPanel/BackGround/TopShowArea/Close: Button",
         "ShortCutPanle: ShortCutManage *",
+        // issue 9: the editor's 3D side: undo, redo and roam buttons, the gizmo's handles, the context menu's labels,
+        // the quick-combine rows and the measuring lines
+        "TopPanel/ControllFuction/3DSceene/Revoke, ~/Recovery, ~/Roam: Button",
+        "TopPanel/ControllFuction/LightGroup, ~/AxisGroup: ToggleGroup",
+        "UIPrefabs/CoordAxis|Position/X, ~/Y, ~/Z, ~/Center, ~/XY, ~/XZ, ~/YZ, Scale/X, ~/Y, ~/Z, ~/Center, ~/XY, ~/XZ, ~/YZ, Rotation/X, ~/Y, ~/Z: MeshRenderer BoxCollider",
+        "UIPrefabs/CoordAxis|Rotation/RotatPlate: MeshRenderer",
+        "UIPrefabs/CoordAxis|Rotation/RotatPlate/Point",
+        "UIPrefabs/CoordAxis|Rotation/RotatPlate/Degree/Image/Text: Text",
+        "UIPrefabs/CoordAxis|Position, Scale: PositonScaleControl",
+        "UIPrefabs/CoordAxis|Rotation: RotationControl",
+        "UIPrefabs/MousRightShow|Combin_Group/Name, ~/ShortCut, Remove_Group/Name, ~/ShortCut, Storage_Group/Name, ~/ShortCut, Split_Group/Name, ~/ShortCut, Copy/Name, ~/ShortCut, Delete/Name, ~/ShortCut, ReName/Name, ~/ShortCut, AutoGenerat/Name, ~/ShortCut, Replace/Name, ~/ShortCut: Text",
+        "UIPrefabs/QuickCombineManage|BackGround/MiddleAream/ShowCircleContent/InputNode/Num, ~/Radius, ~/Angle, BackGround/MiddleAream/ShowRactangleContent/InputNode/RowNum, ~/ColNum, ~/RowSpace, ~/ColSpace: UIQuickInput",
+        "UIPrefabs/QuickCombineManage|BackGround/MiddleAream/ShowCircleContent/InputNode/Num/InputField, ~/Radius/InputField, ~/Angle/InputField, BackGround/MiddleAream/ShowRactangleContent/InputNode/RowNum/InputField, ~/ColNum/InputField, ~/RowSpace/InputField, ~/ColSpace/InputField: InputField",
+        "UIPrefabs/MeasuringLine|: MeasuringLineControl",
+        "UIPrefabs/MeasuringLine|Forward, Back, Left, Right, Up, Down: LineRenderer MeasuringDistanceLine",
+        "UIPrefabs/MeasuringLine|Forward/node, Back/node, Left/node, Right/node, Up/node, Down/node: Fllow3DObject rectBloodPos=Label",
+        "UIPrefabs/MeasuringLine|Forward/node/Label/Text, Back/node/Label/Text, Left/node/Label/Text, Right/node/Label/Text, Up/node/Label/Text, Down/node/Label/Text: Text",
         "2DDrawHall/UIRoot: OperationControll AutoCalculationPos PointLineManage CursorTexture=DrawLine",
         "2DDrawHall/UIRoot/ScreenLine: UIMeshLine ScreenShowLine",
         "2DDrawHall/UIRoot/ScaleParentNode/ScreenNode/CopyImage: Image",
@@ -298,9 +315,72 @@ public static class EditorScene
             ToggleGroup toggleGroup = group.GetComponent<ToggleGroup>() ?? group.gameObject.AddComponent<ToggleGroup>();
             foreach (Toggle toggle in group.GetComponentsInChildren<Toggle>(true)) toggle.group = toggleGroup;
         }
+        WireEditing(canvas.transform);
         canvas.AddComponent<CaseAniManageTime>();
         canvas.AddComponent<FindUIObject>();
         canvas.SetActive(true);
+    }
+
+    // issue 9: the 3D side as the scene has it: the 2D tracing image hidden, the top bar's listeners and groups, the gizmo's
+    // handles (layer 3DAxis, sizes), the quick-combine rows' kinds and ranges, the measuring lines' directions, the
+    // sorption node and the scene picking (SelectThing beside MouseControl).
+    static void WireEditing(Transform canvas)
+    {
+        // the tracing image, shown only for a hall's painting (ControllFuction); the 2D canvas itself stays active at
+        // load, as its PointLineManage must start before "draw hall" clears it
+        canvas.Find("2DDrawHall/UIRoot/ScaleParentNode/ScreenNode/CopyImage").gameObject.SetActive(false);
+        EngineHost.SetLayerName(MyGlobal.Layer_3DAxis, "3DAxis");
+        ControllFuction cf = canvas.Find("TopPanel/ControllFuction").GetComponent<ControllFuction>();
+        cf.dayToggle.group = cf.nightToggle.group = cf.transform.Find("LightGroup").GetComponent<ToggleGroup>();
+        cf.dayToggle.isOn = true;
+        cf.dayToggle.onValueChanged.AddListener(cf.OnDayChange);
+        cf.nightToggle.onValueChanged.AddListener(cf.OnNightChange);
+        cf.moveToggle.group = cf.rotateToggle.group = cf.scaleToggle.group = cf.transform.Find("AxisGroup").GetComponent<ToggleGroup>();
+        cf.moveToggle.isOn = true;
+        cf.moveToggle.onValueChanged.AddListener(cf.OnMoveClick);
+        cf.rotateToggle.onValueChanged.AddListener(cf.OnRotateClick);
+        cf.scaleToggle.onValueChanged.AddListener(cf.OnScaleClick);
+        cf.transform.Find("3DSceene/Revoke").GetComponent<Button>().onClick.AddListener(cf.OnRevokeClick);
+        cf.transform.Find("3DSceene/Recovery").GetComponent<Button>().onClick.AddListener(cf.OnRecoveryClick);
+        cf.transform.Find("3DSceene/Roam").GetComponent<Button>().onClick.AddListener(cf.OnRoamClick);
+        TopMiddlePanelManage top = cf.transform.Find("3DSceene/TopMiddlePanel").GetComponent<TopMiddlePanelManage>();
+        Toggle[] areas = { top.hallToggle, top.stageToggle, top.mainTableToggle, top.guesttableToggle, top.welcomeToggle, top.signToggle, top.foodToggle, top.decorateToggle };
+        UnityEngine.Events.UnityAction<bool>[] changes = { top.OnHallChangeClick, top.OnStageChangeClick, top.OnMainDeskChangeClick, top.OnSecondaryDeskChangeClick,
+            top.OnUsherChangeClick, top.OnSignChangeClick, top.OnSweetChangeClick, top.OnDecorateChangeClick };
+        for (int i = 0; i < areas.Length; i++)
+        {
+            areas[i].group = top.toggleGroup;
+            areas[i].onValueChanged.AddListener(changes[i]);
+        }
+        top.editorThing.onValueChanged.AddListener(top.OnShowEditorThingPlatform);
+
+        GameObject axis = Resources.Load<GameObject>("UIPrefabs/CoordAxis");
+        axis.transform.Find("Scale").GetComponent<PositonScaleControl>().coordTypeValue = CoordTypeValue.Scale;
+        foreach (MeshRenderer handle in axis.GetComponentsInChildren<MeshRenderer>(true))
+        {
+            handle.gameObject.layer = MyGlobal.Layer_3DAxis;
+            handle.sharedMaterial = new Material(Shader.Find("Standard"));
+            BoxCollider box = handle.GetComponent<BoxCollider>();
+            if (box == null) continue;
+            // an axis handle 1 long along its axis, a plane handle a square between its two axes, the centre a cube
+            Vector3 along = Vector3.zero;
+            foreach (char c in handle.name) along += c == 'X' ? Vector3.right : c == 'Y' ? Vector3.up : c == 'Z' ? Vector3.forward : Vector3.zero;
+            box.size = handle.name.Length == 1 ? along * 0.8f + Vector3.one * 0.2f : handle.name.Length == 2 ? along * 0.28f + Vector3.one * 0.02f : Vector3.one * 0.2f;
+            handle.transform.localPosition = handle.name.Length == 1 ? along * 0.6f : handle.name.Length == 2 ? along * 0.25f : Vector3.zero;
+        }
+        foreach (UIQuickInput input in Resources.Load<GameObject>("UIPrefabs/QuickCombineManage").GetComponentsInChildren<UIQuickInput>(true))
+        {
+            input.quickInputType = (UIQuickInput.QuickInputType)Enum.Parse(typeof(UIQuickInput.QuickInputType), input.name);
+            input.minValue = input.quickInputType == UIQuickInput.QuickInputType.Angle ? 0 : input.name.EndsWith("Num") ? 1 : 0.1f;
+            // as WeddingManager's array copies limit them: 360 degrees, 100 on a circle, 20 rows or columns
+            input.maxValue = input.quickInputType == UIQuickInput.QuickInputType.Angle ? 360 : input.name.Length == 6 ? 20 : 100;
+        }
+        foreach (MeasuringDistanceLine line in Resources.Load<GameObject>("UIPrefabs/MeasuringLine").GetComponentsInChildren<MeasuringDistanceLine>(true))
+        {
+            line.directionType = (MeasuringDistanceLine.DirectionType)Enum.Parse(typeof(MeasuringDistanceLine.DirectionType), line.name);
+        }
+        GameObject.Find("Environmental/SorptionNode").AddComponent<ThingSorption>();
+        Camera.main.gameObject.AddComponent<SelectThing>();
     }
 
     static void Build(Transform canvas, string line)

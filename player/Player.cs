@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 
 public static class Player
@@ -41,6 +42,11 @@ public static class Player
         RegisterScenes();
         StubServer server = NeedServer.Contains(program) ? StartServer(root, run) : null;
         if (program == "viewer") ViewerPrefs();
+        if (program == "editor" && args.Length > 2 && !SignIn(args[2], args.Length > 3 ? args[3] : string.Empty))
+        {
+            server.Stop();
+            return 1;
+        }
 
         Debug.Log("player: " + program + ", scene " + firstScene);
         SceneManager.LoadScene(firstScene);
@@ -77,6 +83,31 @@ public static class Player
         PlayerPrefs.SetString("diycaseid", "1");
         PlayerPrefs.Save();
         SDK.MenuSceneName = "VRMainPage";
+    }
+
+    // The editor's sign-in stand-in (the product's sign-in is outside this code): the user name and password sign in
+    // through the server's sign-in route, and the answer goes to MySettings (name, thing editing, tokens). No user: a guest.
+    public static bool SignIn(string user, string password)
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("account", user);
+        form.AddField("password", password);
+        UnityWebRequest www = UnityWebRequest.Post(MyGlobal.API_LoginUrl + Utility.GetHttpExtraInfo(true), form);
+        www.SetRequestHeader("Halo-App", "client");
+        www.SendWebRequest();
+        EngineHost.RunUntil(() => www.isDone, 600);
+        LitJson.JsonData json = www.isNetworkError ? null : LitJson.JsonMapper.ToObject(www.downloadHandler.text);
+        if (json == null || (int)json["iRet"] != 1)
+        {
+            Debug.LogError("player: sign-in refused: " + (json == null ? www.error : (string)json["info"]));
+            return false;
+        }
+        LitJson.JsonData data = json["data"];
+        MySettings.SetUser((string)data["nick"], (int)data["public"] == 1);
+        MySettings.token = (string)data["token"];
+        MySettings.uptoken = (string)data["uptoken"];
+        Debug.Log("player: signed in as " + MySettings.UserName);
+        return true;
     }
 
     // c0-loader: the loading canvas and the walk-through (GamePlay: diyScene, the player with its camera, the maps, music).

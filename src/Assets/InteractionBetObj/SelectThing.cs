@@ -3,9 +3,10 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// 场景中物件的选择管理：当前选中列表、选中状态、右键菜单的操作（成组、解组、拆分、复制、删除、替换）
+/// 场景中物件的选择管理：当前选中列表、选中状态、右键菜单的操作（成组、解组、拆分、复制、删除、替换），
+/// 挂在场景节点上，每帧处理鼠标在场景中的点选
 /// </summary>
-public static class SelectThing
+public class SelectThing : MonoBehaviour
 {
     /// <summary>
     /// 是否正在拾取（新加入的物件跟随鼠标）
@@ -24,6 +25,100 @@ public static class SelectThing
 
     private const string replaceCursorPath = "CursorTex/ReplaceCursor";
     private static List<Transform> m_CurrSelectList = new List<Transform>();
+
+    #region 鼠标点选
+
+    void Update()
+    {
+        if (pickUPType != PickUPType.NoPickUp || Camera.main == null || WeddingManager.Instance == null || WeddingManager.Instance.IsMovePathPlaying())
+        {
+            return;
+        }
+        //左键按下记录物件，抬起时仍是它才选中（拖动坐标轴时坐标轴会清掉记录）
+        if (Input.GetMouseButtonDown(0) && !Input.GetKey(KeyCode.LeftAlt))
+        {
+            mouseDownObj = MousePickObject(!Input.GetKey(KeyCode.LeftControl));
+        }
+        else if (Input.GetMouseButtonUp(0) && mouseDownObj != null)
+        {
+            if (MousePickObject(false) == mouseDownObj)
+            {
+                ThingObject thingObj = GetPickThing(mouseDownObj);
+                if (Input.GetKey(KeyCode.LeftControl))
+                {
+                    MultipleSelectObject(thingObj, true);
+                }
+                else if (thingObj != null)
+                {
+                    SimpleObjectSelectEffect(thingObj, true);
+                }
+                else
+                {
+                    HideAllSelectState();
+                }
+            }
+            mouseDownObj = null;
+        }
+        //右键按下记录物件，没有转动相机就抬起时弹出菜单（转动相机时MouseControl清掉记录）
+        if (Input.GetMouseButtonDown(1))
+        {
+            rightMouDownObj = MousePickObject(false);
+        }
+        else if (Input.GetMouseButtonUp(1) && rightMouDownObj != null)
+        {
+            ThingObject thingObj = GetPickThing(rightMouDownObj);
+            rightMouDownObj = null;
+            if (thingObj != null)
+            {
+                if (!IsExitCurrSelectList(thingObj.transform))
+                {
+                    SimpleObjectSelectEffect(thingObj, true);
+                }
+                MouseRightTriggerShowUI(Input.mousePosition, true, false);
+            }
+        }
+    }
+
+    /// <summary>
+    /// 鼠标下的场景物体（在UI上或点中坐标轴时为空）
+    /// </summary>
+    private static GameObject MousePickObject(bool checkAxis)
+    {
+        if (IsPointOverGameObject(Input.mousePosition))
+        {
+            return null;
+        }
+        Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+        RaycastHit hit;
+        if (checkAxis && Physics.Raycast(ray, 1000, 1 << MyGlobal.Layer_3DAxis))
+        {
+            return null;
+        }
+        if (Physics.Raycast(ray, out hit, 1000, ~(1 << MyGlobal.Layer_3DAxis)))
+        {
+            return hit.collider.gameObject;
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// 点中的物体所属的、工作区域中最上层的物件
+    /// </summary>
+    private static ThingObject GetPickThing(GameObject obj)
+    {
+        ThingObject thingObj = obj != null ? obj.GetComponentInParent<ThingObject>() : null;
+        while (thingObj != null && thingObj.ParentThing != null && !thingObj.ParentThing.IsArea)
+        {
+            thingObj = thingObj.ParentThing;
+        }
+        if (thingObj == null || thingObj.ParentThing != WeddingManager.Instance.WorkingArea)
+        {
+            return null;
+        }
+        return thingObj;
+    }
+
+    #endregion
 
     #region 查询
 
@@ -529,7 +624,17 @@ public static class SelectThing
                 FindUIObject.axisTrans.position = m_CurrSelectList[0].position;
                 FindUIObject.axisTrans.gameObject.SetActive(true);
             }
+            //测距线
+            if (FindUIObject.mesuringDistaneTran != null)
+            {
+                FindUIObject.mesuringDistaneTran.gameObject.SetActive(true);
+                FindUIObject.mesuringDistaneTran.GetComponent<MeasuringLineControl>().SetMeasuringLineToObj(m_CurrSelectList[0]);
+            }
             return;
+        }
+        if (FindUIObject.mesuringDistaneTran != null)
+        {
+            FindUIObject.mesuringDistaneTran.gameObject.SetActive(false);
         }
         if (FindUIObject.axisTrans != null)
         {

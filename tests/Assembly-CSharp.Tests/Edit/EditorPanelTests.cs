@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Tests.Online;
 using Tests.Ui;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,11 +7,16 @@ using Xunit;
 
 namespace Tests.Edit
 {
-    // EDIT-1/2/6/7/8/9/18 and PROP-2 through the editor's panels: object-list rows select, the context menu on a
-    // selected row groups, ungroups, copies and deletes, a new light follows the mouse until a click drops it,
-    // and the property rows move the selection with undo.
-    public class EditorPanelTests
+    // EDIT-1/2/6/7/8/9/11/18 and PROP-2 through the editor's panels: object-list rows select, the context menu (as the
+    // editor's set-up builds it) on a selected row groups, ungroups, copies, deletes and makes array copies, a new light
+    // follows the mouse until a click drops it, and the property rows move the selection with undo.
+    public class EditorPanelTests : IClassFixture<ServerFixture>
     {
+        public EditorPanelTests(ServerFixture server)
+        {
+            server.Begin();
+        }
+
         static Button Entry(string name)
         {
             return FindUIObject.mouseRightShowPanel.transform.Find(name).GetComponent<Button>();
@@ -28,15 +34,15 @@ namespace Tests.Edit
         [Fact]
         public void RowsSelectAndTheContextMenuGroupsAndUngroups()
         {
-            EditorUi.Start();
+            EditorUi.Player();
             ThingObject a = EditorUi.Add("a", new Vector3(1, 0, 0)), b = EditorUi.Add("b", new Vector3(-1, 0, 0));
-            UiHost.Click(EditorUi.RowButton(a));
+            EditorUi.RowButton(a).onClick.Invoke();
             Assert.Equal(new List<Transform> { a.transform }, SelectThing.GetCurrSelectList());
             Assert.NotNull(a.GetComponent<HighlightableObject>());
             Assert.True(FindUIObject.axisTrans.gameObject.activeSelf);
             Assert.Equal(a.transform.position, FindUIObject.axisTrans.position);
             Input.SetKey(KeyCode.LeftControl, true);
-            UiHost.Click(EditorUi.RowButton(b));
+            EditorUi.RowButton(b).onClick.Invoke();
             Input.SetKey(KeyCode.LeftControl, false);
             Assert.Equal(new List<Transform> { a.transform, b.transform }, SelectThing.GetCurrSelectList());
 
@@ -44,7 +50,7 @@ namespace Tests.Edit
             Assert.True(FindUIObject.mouseRightShowPanel.gameObject.activeSelf);
             Assert.True(Entry("Combin_Group").interactable);
             Assert.False(Entry("Split_Group").interactable);
-            UiHost.Click(Entry("Combin_Group"));
+            Entry("Combin_Group").onClick.Invoke();
             ThingObject group = a.ParentThing;
             Assert.True(group.IsNormalGroup);
             Assert.Same(group, b.ParentThing);
@@ -55,7 +61,7 @@ namespace Tests.Edit
             RightClick(EditorUi.RowButton(group));
             Assert.False(Entry("Combin_Group").interactable);
             Assert.True(Entry("Remove_Group").interactable);
-            UiHost.Click(Entry("Remove_Group"));
+            Entry("Remove_Group").onClick.Invoke();
             EngineHost.RunFrames(1);
             Assert.True(group == null);
             Assert.Same(WeddingManager.Instance.WorkingArea, a.ParentThing);
@@ -66,23 +72,46 @@ namespace Tests.Edit
         [Fact]
         public void CopyGetsItsOwnRowAndDeleteTakesTheRowsAway()
         {
-            EditorUi.Start();
+            EditorUi.Player();
             ThingObject a = EditorUi.Add("a", new Vector3(1, 0, 0));
-            UiHost.Click(EditorUi.RowButton(a));
+            EditorUi.RowButton(a).onClick.Invoke();
             RightClick(EditorUi.RowButton(a));
-            UiHost.Click(Entry("Copy"));
+            Entry("Copy").onClick.Invoke();
             ThingObject copy = SelectThing.GetCurrSelectList()[0].GetComponent<ThingObject>();
             Assert.NotSame(a, copy);
             Assert.NotSame(EditorUi.Row(a), EditorUi.Row(copy));
             Assert.Same(copy, EditorUi.Row(copy).GetThingObject());
 
             RightClick(EditorUi.RowButton(copy));
-            UiHost.Click(Entry("Delete"));
+            Entry("Delete").onClick.Invoke();
             EngineHost.RunFrames(1);
             Assert.True(copy == null);
             Assert.Empty(SelectThing.GetCurrSelectList());
             Assert.False(FindUIObject.axisTrans.gameObject.activeSelf);
             Assert.Single(Object.FindObjectsOfType<ObjectListItem>());
+        }
+
+        // EDIT-11: the menu's auto-generate opens the array copy panel on the chair preset; six on a 2 m circle make a group.
+        [Fact]
+        public void AutoGenerateCopiesTheThingOnACircle()
+        {
+            EditorUi.Player();
+            ThingObject a = EditorUi.Add("a", new Vector3(1, 0, 0));
+            EditorUi.RowButton(a).onClick.Invoke();
+            RightClick(EditorUi.RowButton(a));
+            Entry("AutoGenerat").onClick.Invoke();
+            Transform panel = FindUIObject.quickCombine.transform;
+            Assert.True(panel.gameObject.activeSelf);
+            Transform circle = panel.Find("BackGround/MiddleAream/ShowCircleContent/InputNode");
+            Assert.Equal("4", circle.Find("Num/InputField").GetComponent<InputField>().text);
+            circle.Find("Num/InputField").GetComponent<InputField>().text = "6";
+            circle.Find("Radius/InputField").GetComponent<InputField>().text = "2";
+            panel.Find("BackGround/ButtonArea/MakeSure").GetComponent<Button>().onClick.Invoke();
+            Assert.False(panel.gameObject.activeSelf);
+            ThingObject group = a.ParentThing;
+            Assert.Equal(6, group.ChildThings.Count);
+            Assert.Equal(2, a.transform.localPosition.magnitude, 3);
+            Assert.Equal(new List<Transform> { group.transform }, SelectThing.GetCurrSelectList());
         }
 
         [Fact]

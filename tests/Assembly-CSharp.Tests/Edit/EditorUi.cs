@@ -6,10 +6,36 @@ using UnityEngine.UI;
 namespace Tests.Edit
 {
     // The editor's 3D side as FindUIObject.InitFindObject finds it: the camera, WeddingManager (thing-edit mode,
-    // working area WaThing), the object list with its row prefab, the property panel, the gizmo and the context menu.
+    // working area WaThing), the object list with its row prefab, the property panel's rows and an empty gizmo.
     public static class EditorUi
     {
         public static Transform Canvas;
+
+        // The editor as the player starts it (its scene set-up, then FindUIObject and WeddingManager).
+        public static WeddingManager Player()
+        {
+            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            UnityEngine.SceneManagement.SceneManager.LoadScene("main");
+            EngineHost.RunFrames(120);
+            return WeddingManager.Instance;
+        }
+
+        // A left (0) or right (1) click at a screen point, Ctrl held when asked.
+        public static void Click(Vector2 at, int button = 0, bool ctrl = false)
+        {
+            Input.SetKey(KeyCode.LeftControl, ctrl);
+            UiHost.MoveTo(at);
+            Input.SetMouseButton(button, true);
+            EngineHost.RunFrames(1);
+            Input.SetMouseButton(button, false);
+            EngineHost.RunFrames(1);
+            Input.SetKey(KeyCode.LeftControl, false);
+        }
+
+        public static Vector2 OnScreen(Component c)
+        {
+            return Camera.main.WorldToScreenPoint(c.GetComponentInChildren<Collider>().bounds.center);
+        }
 
         public static void Start()
         {
@@ -31,8 +57,6 @@ namespace Tests.Edit
             FindUIObject.bottomPanelInputSlider = PropertyPanel();
             FindUIObject.bottomPanelInputSlider.InitData();
             ObjectList().InitData();
-            FindUIObject.mouseRightShowPanel = Menu();
-            FindUIObject.mouseRightShowPanel.gameObject.SetActive(false);
         }
 
         // A thing of the working area (a 1 m box) with its row, as ShowImageItem adds one.
@@ -168,21 +192,6 @@ namespace Tests.Edit
             slider.minValue = -5000;
             slider.maxValue = 5000;
             row.gameObject.SetActive(true);
-        }
-
-        // The context menu (UIPrefabs/MousRightShow): one button with its name and shortcut labels per entry.
-        static MouseRightShowPanel Menu()
-        {
-            Transform menu = UiHost.Rect("MousRightShow", Canvas, Vector2.zero, new Vector2(120, 300));
-            string[] entries = { "Combin_Group", "Remove_Group", "Storage_Group", "Split_Group", "Copy", "Delete", "ReName", "AutoGenerat", "Replace" };
-            for (int i = 0; i < entries.Length; i++)
-            {
-                GameObject button = Child(entries[i], menu, typeof(Image), typeof(Button));
-                button.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 130 - i * 30);
-                Child(entries[i] + "/Name", menu, typeof(Text));
-                Child(entries[i] + "/ShortCut", menu, typeof(Text));
-            }
-            return menu.gameObject.AddComponent<MouseRightShowPanel>();
         }
     }
 }

@@ -1,4 +1,5 @@
-using Tests.Panels;
+using System.Collections.Generic;
+using Tests.Online;
 using Tests.Ui;
 using UnityEngine;
 using UnityEngine.UI;
@@ -6,45 +7,31 @@ using Xunit;
 
 namespace Tests.Edit
 {
-    // EDIT-3/4/5: the gizmo (UIPrefabs/CoordAxis) as its prefab holds it: handles on layer 15 under Position, Rotation
-    // and Scale; dragging a handle moves, scales or turns the selection with undo; Space and 1/2/3 choose the mode.
-    public class GizmoTests
+    // EDIT-1/13 picking in 3D with the measuring lines, EDIT-3/4/5/6/12: the gizmo (UIPrefabs/CoordAxis) as the set-up
+    // builds it: dragging a handle moves, scales or turns the selection (sorption box closed after), the top bar's
+    // buttons undo and redo, its toggles and Space and 1/2/3 choose the mode.
+    public class GizmoTests : IClassFixture<ServerFixture>
     {
-        static Transform Handles(string mode, params string[] names)
+        public GizmoTests(ServerFixture server)
         {
-            Transform node = FindUIObject.axisTrans.Find(mode);
-            node.gameObject.SetActive(false);
-            foreach (string name in names)
-            {
-                GameObject h = new GameObject(name);
-                h.layer = 15;
-                h.transform.SetParent(node, false);
-                h.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Standard"));
-                h.AddComponent<BoxCollider>().size = name == "X" ? new Vector3(1, 0.2f, 0.2f) : name == "Y" ? new Vector3(0.2f, 1, 0.2f) : new Vector3(0.2f, 0.2f, 1);
-                h.transform.localPosition = name == "X" ? new Vector3(0.6f, 0, 0) : name == "Y" ? new Vector3(0, 0.6f, 0) : new Vector3(0, 0, 0.6f);
-            }
-            return node;
+            server.Begin();
         }
 
+        // The editor as the player starts it, a thing 6 m ahead and 2 m right of the camera (off the labels that the set-up
+        // leaves at the centre), picked by a click in 3D.
         static ThingObject Start()
         {
-            EditorUi.Start();
+            EditorUi.Player();
             while (UndoManager.Instance.Undo()) { }
-            new GameObject("SorptionNode").AddComponent<ThingSorption>();
-            FindUIObject.sorptionNode = GameObject.Find("SorptionNode").transform;
-            Handles("Position", "X", "Y", "Z", "Center", "XY", "XZ", "YZ").gameObject.AddComponent<PositonScaleControl>().coordTypeValue = CoordTypeValue.Positon;
-            Handles("Scale", "X", "Y", "Z", "Center", "XY", "XZ", "YZ").gameObject.AddComponent<PositonScaleControl>().coordTypeValue = CoordTypeValue.Scale;
-            Transform rotation = Handles("Rotation", "X", "Y", "Z", "RotatPlate");
-            rotation.Find("RotatPlate").GetComponent<BoxCollider>().enabled = false;
-            new GameObject("Point").transform.SetParent(rotation.Find("RotatPlate"), false);
-            UiHost.Add<Text>("Text", UiHost.Rect("Image", UiHost.Rect("Degree", rotation.Find("RotatPlate"), Vector2.zero, Vector2.one), Vector2.zero, Vector2.one), Vector2.zero, Vector2.one);
-            rotation.gameObject.AddComponent<RotationControl>();
-            FindUIObject.axisTrans.Find("Position").gameObject.SetActive(true);
-            ThingObject a = EditorUi.Add("a", new Vector3(0, 0, 0));
-            SelectThing.SimpleObjectSelectEffect(a, false);
-            EngineHost.RunFrames(1);
+            Transform cam = Camera.main.transform;
+            ThingObject a = EditorUi.Add("a", cam.position + cam.forward * 6 + cam.right * 2);
+            EditorUi.Click(EditorUi.OnScreen(a));
             return a;
         }
+
+        static ControllFuction Top() { return FindUIObject.topPanelManage.controllFuction; }
+
+        static Button TopButton(string name) { return Top().transform.Find("3DSceene/" + name).GetComponent<Button>(); }
 
         static void DragHandle(string mode, string handle, Vector2 by)
         {
@@ -58,36 +45,90 @@ namespace Tests.Edit
             Input.SetAxis("Mouse X", 0);
         }
 
+        // EDIT-1, EDIT-13: a click on a thing selects it and measures around it, Ctrl adds and removes, a click on no thing
+        // lets go; a right click opens the context menu, a right drag that turns the camera does not.
+        [Fact]
+        public void ClicksInTheScenePickThingsAndARightClickOpensTheMenu()
+        {
+            ThingObject a = Start();
+            Assert.Equal(new List<Transform> { a.transform }, SelectThing.GetCurrSelectList());
+            Assert.Equal(a.transform.position, FindUIObject.axisTrans.position);
+            Assert.True(FindUIObject.mesuringDistaneTran.gameObject.activeSelf);
+            Assert.Same(a.transform, MeasuringLineControl.currentTrans);
+            Assert.NotNull(FindUIObject.mesuringDistaneTran.Find("Down/node").GetComponent<Fllow3DObject>().rectBloodPos.Find("Text").GetComponent<Text>());
+
+            Transform cam = Camera.main.transform;
+            ThingObject b = EditorUi.Add("b", cam.position + cam.forward * 6 - cam.right * 2);
+            EditorUi.Click(EditorUi.OnScreen(b), 0, true);
+            Assert.Equal(new List<Transform> { a.transform, b.transform }, SelectThing.GetCurrSelectList());
+            EditorUi.Click(EditorUi.OnScreen(a), 0, true);
+            Assert.Equal(new List<Transform> { b.transform }, SelectThing.GetCurrSelectList());
+
+            EditorUi.Click(EditorUi.OnScreen(a), 1);
+            Assert.Equal(new List<Transform> { a.transform }, SelectThing.GetCurrSelectList());
+            MouseRightShowPanel menu = FindUIObject.mouseRightShowPanel;
+            Assert.True(menu.gameObject.activeSelf);
+            Assert.True(menu.transform.Find("Copy").GetComponent<Button>().interactable);
+            Assert.False(menu.transform.Find("Remove_Group").GetComponent<Button>().interactable);
+            Assert.Equal(menu.disableColor, menu.transform.Find("Remove_Group/Name").GetComponent<Text>().color);
+            menu.HidePanel();
+
+            // 右键拖动转动相机：不弹菜单
+            UiHost.MoveTo(EditorUi.OnScreen(b));
+            Input.SetMouseButton(1, true);
+            EngineHost.RunFrames(2);
+            Input.SetAxis("Mouse X", 0.5f);
+            EngineHost.RunFrames(2);
+            Input.SetAxis("Mouse X", 0);
+            Input.SetMouseButton(1, false);
+            EngineHost.RunFrames(1);
+            Assert.False(menu.gameObject.activeSelf);
+            Assert.Equal(new List<Transform> { a.transform }, SelectThing.GetCurrSelectList());
+        }
+
         [Fact]
         public void DraggingHandlesMovesScalesAndTurnsTheSelectionWithUndo()
         {
             ThingObject a = Start();
-            DragHandle("Position", "X", new Vector2(200, 0));
-            Assert.True(a.transform.position.x > 0.5f, "moved " + a.transform.position);
-            Assert.Equal(0, a.transform.position.y, 3);
+            Vector3 at = a.transform.position;
+            Toggle sorption = FindUIObject.bottomMiddleManage.transform.Find("ViewPort/Content/SorptionNode/ShowBackGround/Toggle").GetComponent<Toggle>();
+            sorption.isOn = true;
+            DragHandle("Position", "X", new Vector2(-120, 0));     // the camera looks down -z: +x is to the left
+            Assert.True(a.transform.position.x > at.x + 0.5f, "moved " + a.transform.position);
+            Assert.Equal(at.y, a.transform.position.y, 3);
             Assert.Equal(a.transform.position, FindUIObject.axisTrans.position);
-            Assert.True(UndoManager.Instance.Undo());
-            Assert.Equal(Vector3.zero, a.transform.position);
+            Assert.Equal(new List<Transform> { a.transform }, SelectThing.GetCurrSelectList());
+            // the sorption box is closed and the thing's own collider back on
+            Assert.False(FindUIObject.sorptionNode.GetComponent<BoxCollider>().enabled);
+            Assert.True(a.GetComponentInChildren<BoxCollider>().enabled);
+            sorption.isOn = false;
+            TopButton("Revoke").onClick.Invoke();
+            Assert.Equal(at, a.transform.position);
+            TopButton("Recovery").onClick.Invoke();
+            Assert.True(a.transform.position.x > at.x + 0.5f);
+            TopButton("Revoke").onClick.Invoke();
 
-            FindUIObject.axisTrans.GetComponent<CoordAxisControl>().coordTypeValue = CoordTypeValue.Scale;
-            FindUIObject.axisTrans.GetComponent<CoordAxisControl>().SetAxisShow();
+            EditorUi.Click(EditorUi.OnScreen(a));
+            Top().scaleToggle.isOn = true;
             DragHandle("Scale", "Y", new Vector2(0, 150));
             Assert.True(a.transform.localScale.y > 1.2f, "scaled " + a.transform.localScale);
             Assert.Equal(1, a.transform.localScale.x, 3);
-            Assert.True(UndoManager.Instance.Undo());
+            TopButton("Revoke").onClick.Invoke();
             Assert.Equal(Vector3.one, a.transform.localScale);
 
-            FindUIObject.axisTrans.GetComponent<CoordAxisControl>().coordTypeValue = CoordTypeValue.Rotation;
-            FindUIObject.axisTrans.GetComponent<CoordAxisControl>().SetAxisShow();
+            EditorUi.Click(EditorUi.OnScreen(a));
+            Top().rotateToggle.isOn = true;
             DragHandle("Rotation", "Y", new Vector2(100, 0));
             float turned = a.transform.eulerAngles.y;
             Assert.NotEqual(0, turned, 1);
             Text degree = FindUIObject.axisTrans.Find("Rotation/RotatPlate/Degree/Image/Text").GetComponent<Text>();
             Assert.Equal(Mathf.DeltaAngle(0, turned), float.Parse(degree.text), 1);   // the readout is the signed turn
-            Assert.True(UndoManager.Instance.Undo());
+            TopButton("Revoke").onClick.Invoke();
             Assert.Equal(0, a.transform.eulerAngles.y, 3);
+            TopButton("Revoke").onClick.Invoke();
+            Assert.Equal("无法撤销", FindUIObject.topPanelManage.bubbleTipShow.showText.text);
         }
-    
+
         static void Key(KeyCode key)
         {
             Input.SetKey(key, true);
@@ -96,22 +137,14 @@ namespace Tests.Edit
             EngineHost.RunFrames(1);
         }
 
-        // EDIT-5 through MouseControl's keys and the top bar's move/rotate/scale toggles (wired as the scene wires them).
+        // EDIT-5 through MouseControl's keys and the top bar's move/rotate/scale toggles (one group).
         [Fact]
         public void SpaceCyclesTheGizmoModesAndNumberKeysPickOne()
         {
             Start();
-            ControllFuction cf = PanelHost.TopPanel(EditorUi.Canvas).controllFuction;
-            cf.rotateToggle = PanelHost.Toggle("Rotate", cf.transform, new Vector2(-220, 0));
-            cf.scaleToggle = PanelHost.Toggle("Scale", cf.transform, new Vector2(-140, 0));
-            ToggleGroup group = new GameObject("AxisGroup").AddComponent<ToggleGroup>();
-            foreach (Toggle t in new[] { cf.moveToggle, cf.rotateToggle, cf.scaleToggle }) t.group = group;
-            cf.moveToggle.onValueChanged.AddListener(cf.OnMoveClick);
-            cf.rotateToggle.onValueChanged.AddListener(cf.OnRotateClick);
-            cf.scaleToggle.onValueChanged.AddListener(cf.OnScaleClick);
-            cf.moveToggle.isOn = true;
-            FindUIObject.mouseControl.gameObject.SetActive(true);
+            ControllFuction cf = Top();
             Transform axis = FindUIObject.axisTrans;
+            Assert.True(cf.moveToggle.isOn);
 
             Key(KeyCode.Space);
             Assert.True(cf.rotateToggle.isOn);
@@ -127,19 +160,24 @@ namespace Tests.Edit
             Key(KeyCode.Alpha3);
             Assert.True(cf.scaleToggle.isOn);
             Assert.Equal(CoordTypeValue.Scale, axis.GetComponent<CoordAxisControl>().coordTypeValue);
-            Key(KeyCode.Alpha1);
+            cf.moveToggle.isOn = true;
+            Assert.False(cf.scaleToggle.isOn);
             Assert.True(axis.Find("Position").gameObject.activeSelf);
 
             // 坐标轴随相机距离保持屏幕上的大小
+            EngineHost.RunFrames(1);
             float distance = Vector3.Distance(axis.position, Camera.main.transform.position);
             Assert.Equal(1920f / 1080f * distance / 3 * 0.2f, axis.localScale.x, 3);
         }
-    
+
         // PROP-3: dragging on a transform row's label moves the slider by the mouse's travel, with undo.
         [Fact]
         public void DraggingARowLabelChangesItsValueWithUndo()
         {
-            ThingObject a = Start();
+            EditorUi.Start();
+            while (UndoManager.Instance.Undo()) { }
+            ThingObject a = EditorUi.Add("a", Vector3.zero);
+            SelectThing.SimpleObjectSelectEffect(a, false);
             Transform row = FindUIObject.bottomPanelInputSlider.transform.Find("ShowLeftContent/Viewport/Content/SetInfoText/TransShow/X");
             DragChangeValue drag = UiHost.Add<Image>("dragImage", row, new Vector2(-100, 0), new Vector2(40, 24)).gameObject.AddComponent<DragChangeValue>();
             drag.slider = row.Find("ShowText/Slider").GetComponent<Slider>();
