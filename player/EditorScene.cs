@@ -332,6 +332,8 @@ public static class EditorScene
         EngineHost.SetLayerName(MyGlobal.Layer_3DAxis, "3DAxis");
         ControllFuction cf = canvas.Find("TopPanel/ControllFuction").GetComponent<ControllFuction>();
         cf.dayToggle.group = cf.nightToggle.group = cf.transform.Find("LightGroup").GetComponent<ToggleGroup>();
+        // an unselected label is grey (InitData keeps that colour and whitens the day's)
+        cf.dayToggle.transform.Find("Label").GetComponent<Text>().color = cf.nightToggle.transform.Find("Label").GetComponent<Text>().color = Color.gray;
         cf.dayToggle.isOn = true;
         cf.dayToggle.onValueChanged.AddListener(cf.OnDayChange);
         cf.nightToggle.onValueChanged.AddListener(cf.OnNightChange);

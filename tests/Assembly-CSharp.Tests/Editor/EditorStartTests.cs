@@ -56,6 +56,26 @@ namespace Tests.Editor
             Assert.NotEmpty(RequestData.GetHouseThingUrl("styleconfig"));
         }
 
+        // The player's sign-in stand-in (Player.exe editor frames user password): a wrong password is refused and leaves a
+        // guest; the seed store's user signs in through the server and the editor opens for him in thing editing.
+        [Fact]
+        public void ThePlayerSignsInTheStoresUserAndRefusesAWrongPassword()
+        {
+            MySettings.SetUser(string.Empty, false);
+            MySettings.token = string.Empty;
+            Assert.False(Player.SignIn("demo", "wrong"));
+            Assert.Equal(string.Empty, MySettings.UserName);
+            Assert.True(Player.SignIn("demo", "demo"));
+            Assert.Equal("演示账号", MySettings.UserName);
+            Assert.Equal(m_Server.Token, MySettings.token);
+            Assert.NotEmpty(MySettings.uptoken);
+            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            SceneManager.LoadScene("main");
+            EngineHost.RunFrames(120);
+            Assert.True(WeddingManager.Instance.IsEditThingMode);
+            Assert.False(CasePanel("").gameObject.activeSelf);
+        }
+
         // BOOT-6: anyone else gets the case library, without a close button, listing the server's cases.
         [Fact]
         public void AnyoneElseOpensOnTheCaseLibrary()
@@ -91,10 +111,13 @@ namespace Tests.Editor
             Assert.Equal("花艺", hall.ThingList[1].name);
             Assert.Single(hall.ThingList[1].ChildThings);
 
-            FindUIObject.topPanelManage.controllFuction.OnDayChange(true);
+            ControllFuction cf = FindUIObject.topPanelManage.controllFuction;
+            cf.nightToggle.isOn = true;
+            cf.dayToggle.isOn = true;
+            Assert.False(cf.nightToggle.isOn);
             Assert.False(wm.IsLightOff);
             Assert.False(ThingObject.isLightOff);
-            FindUIObject.topPanelManage.controllFuction.OnNightChange(true);
+            cf.nightToggle.isOn = true;
             Assert.True(ThingObject.isLightOff && LightProperty.enableLight);
 
             Co.Run(wm.NewCase());

@@ -77,8 +77,9 @@ namespace Tests.Editor
             Assert.True(FindUIObject.axisTrans.Find("Position/Y").gameObject.activeSelf);
         }
 
-        // EDIT-16/17: case editing opens on the hall, the area toggles switch the working area (not the decorate area of a
-        // hall without a 2D layout, which is greyed out with a tip), and thing editing comes back.
+        // EDIT-16/17: case editing opens on the hall, the top bar's area toggles (one group) switch the working area (not
+        // the decorate area of a hall without a 2D layout, which is greyed out with a tip), and the Thing toggle brings
+        // thing editing back.
         [Fact]
         public void CaseEditingSwitchesAreasAndThingEditingReturns()
         {
@@ -86,15 +87,19 @@ namespace Tests.Editor
             TopMiddlePanelManage top = Top();
             top.SetAreaShowHide();
             top.OnShowEditorScenePlatform();
-            top.OnHallChangeClick(true);
+            Assert.True(top.hallToggle.isOn);
             Assert.False(wm.IsEditThingMode);
             Assert.Equal(WeddingAreaType.Hall, wm.WorkingArea.AreaType);
-            top.OnStageChangeClick(true);
+            top.stageToggle.isOn = true;
+            Assert.False(top.hallToggle.isOn);
             Assert.Equal(WeddingAreaType.Stage, wm.WorkingArea.AreaType);
-            top.OnDecorateChangeClick(true);
-            Assert.Equal(WeddingAreaType.Stage, wm.WorkingArea.AreaType);
+            top.signToggle.isOn = true;
+            Assert.Equal(WeddingAreaType.Sign, wm.WorkingArea.AreaType);
+            top.decorateToggle.isOn = true;
+            Assert.Equal(WeddingAreaType.Sign, wm.WorkingArea.AreaType);
             Assert.Equal("请在有2D户型的酒店尝试", FindUIObject.topPanelManage.bubbleTipShow.showText.text);
-            top.OnShowEditorThingPlatform(true);
+            top.editorThing.isOn = false;
+            top.editorThing.isOn = true;
             Assert.True(wm.IsEditThingMode);
             Assert.Equal(WeddingAreaType.Thing, wm.WorkingArea.AreaType);
             // the menu's "Create thing" clears the thing area when nothing needs saving
@@ -153,13 +158,13 @@ namespace Tests.Editor
             Assert.False(wm.IsLightAnim);
         }
 
-        // ANIM-5: roaming runs in case editing and a click stops it.
+        // ANIM-5: the top bar's roam button runs the roam in case editing and a click stops it.
         [Fact]
         public void RoamingRunsInCaseEditingAndAClickStopsIt()
         {
             WeddingManager wm = Start();
             Top().OnShowEditorScenePlatform();
-            FindUIObject.topPanelManage.controllFuction.OnRoamClick();
+            FindUIObject.topPanelManage.controllFuction.transform.Find("3DSceene/Roam").GetComponent<Button>().onClick.Invoke();
             Assert.True(EngineHost.RunUntil(() => wm.IsMovePathPlaying(), 600));
             EngineHost.RunFrames(100);
             Input.SetMouseButton(0, true);

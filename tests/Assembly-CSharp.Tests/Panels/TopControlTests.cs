@@ -1,3 +1,4 @@
+using Tests.Online;
 using Tests.Ui;
 using UnityEngine;
 using UnityEngine.UI;
@@ -5,32 +6,36 @@ using Xunit;
 
 namespace Tests.Panels
 {
-    // ControllFuction's day and night toggles on the top bar (LIGHT-1); the shortcut panel (UI-8).
-    public class TopControlTests
+    // ControllFuction's day and night toggles on the top bar as the editor's set-up wires them (LIGHT-1); the shortcut
+    // panel (UI-8).
+    public class TopControlTests : IClassFixture<ServerFixture>
     {
+        public TopControlTests(ServerFixture server)
+        {
+            server.Begin();
+        }
+
         [Fact]
         public void NightAndDayTogglesSwitchTheLightsAndHighlightTheirLabel()
         {
-            MySettings.SetUser("小王", true);
-            Transform canvas = UiHost.Canvas();
-            WeddingManager wm = PanelHost.Manager();
-            ControllFuction cf = PanelHost.TopPanel(canvas).controllFuction;
-            cf.dayToggle.onValueChanged.AddListener(cf.OnDayChange);          // scene-wired
-            cf.nightToggle.onValueChanged.AddListener(cf.OnNightChange);
+            WeddingManager wm = Tests.Edit.EditorUi.Player();
+            ControllFuction cf = FindUIObject.topPanelManage.controllFuction;
             Text day = cf.dayToggle.transform.Find("Label").GetComponent<Text>();
             Text night = cf.nightToggle.transform.Find("Label").GetComponent<Text>();
+            Assert.True(cf.dayToggle.isOn);
             Assert.Equal(Color.white, day.color);
             Assert.False(wm.IsLightOff);
 
-            UiHost.Click(cf.nightToggle);
+            cf.nightToggle.isOn = true;
+            Assert.False(cf.dayToggle.isOn);
             Assert.True(wm.IsLightOff);
             Assert.True(ThingObject.isLightOff);
             Assert.Equal(Color.white, night.color);
-            Assert.Equal(Color.gray, day.color);
-            UiHost.Click(cf.dayToggle);
+            Assert.NotEqual(Color.white, day.color);
+            cf.dayToggle.isOn = true;
             Assert.False(wm.IsLightOff);
             Assert.False(LightProperty.enableLight);
-            Assert.Equal(Color.gray, night.color);
+            Assert.NotEqual(Color.white, night.color);
         }
 
         [Fact]

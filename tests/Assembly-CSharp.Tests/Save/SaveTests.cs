@@ -173,7 +173,7 @@ namespace Tests.Save
         {
             WeddingManager wm = Start();
             OpenCase(wm);
-            wm.SwitchWorkingArea(WeddingAreaType.Stage);
+            FindUIObject.topMiddlePanelManage.stageToggle.isOn = true;
             Place(false, 2);
             Assert.True(wm.NeedSaveCase());
             Camera main = Camera.main;
