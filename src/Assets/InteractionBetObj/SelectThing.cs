@@ -30,7 +30,8 @@ public class SelectThing : MonoBehaviour
 
     void Update()
     {
-        if (pickUPType != PickUPType.NoPickUp || Camera.main == null || WeddingManager.Instance == null || WeddingManager.Instance.IsMovePathPlaying())
+        //点选随相机的鼠标控制（2D户型和输入时关闭）
+        if (pickUPType != PickUPType.NoPickUp || !FindUIObject.mouseControl.enabled || WeddingManager.Instance == null || WeddingManager.Instance.IsMovePathPlaying())
         {
             return;
         }
