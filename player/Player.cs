@@ -13,7 +13,7 @@ public static class Player
     private static readonly Dictionary<string, string> Programs = new Dictionary<string, string>
     {
         { "editor", "main" },
-        { "viewer", "c0-loader" },
+        { "viewer", "diy-loader" },
         { "launcher", "MainPage" },
     };
 
@@ -52,14 +52,15 @@ public static class Player
 
     // The set-ups of the scenes: each creates only the root objects that the code finds by name
     // or that the scene would assign, adds the scene's entry component and hands over.
-    private static void RegisterScenes()
+    public static void RegisterScenes()
     {
         EngineHost.RegisterScene("main", EditorScene.SetUp);
-        EngineHost.RegisterScene("c0-loader", ViewerScene);
+        EngineHost.RegisterScene("diy-loader", ViewerScene);
         EngineHost.RegisterScene("MainPage", LauncherScene);
-        // where the viewer's "back" and "loaderror" lead: the launcher's menu scenes (VRMainPage is not written) and "first"
+        EngineHost.RegisterScene("c0-loader", CaseScene.LoaderScene);
+        EngineHost.RegisterScene("VRMainPage", CaseScene.VRMenuScene);
+        // where the DIY viewer's "back" and "loaderror" lead: the DIY app's first scene, not in this build
         EngineHost.RegisterScene("first", Quit);
-        EngineHost.RegisterScene("VRMainPage", Quit);
     }
 
     private static void Quit()
@@ -67,7 +68,7 @@ public static class Player
         Application.Quit();
     }
 
-    // The viewer as the launcher starts it (MainPage.startLoader's PlayerPrefs), on the server stand-in's case 1.
+    // The DIY viewer (LoadDiyScene) as the DIY app starts it, on the server stand-in's case 1.
     private static void ViewerPrefs()
     {
         PlayerPrefs.SetInt("selectvr", 0);
@@ -76,10 +77,10 @@ public static class Player
         PlayerPrefs.SetString("hotelname", string.Empty);
         PlayerPrefs.SetString("diycaseid", "1");
         PlayerPrefs.Save();
-        SDK.MenuSceneName = "VRMainPage";
+        SDK.MenuSceneName = "first";
     }
 
-    // c0-loader: the loading canvas and the walk-through (GamePlay: diyScene, the player with its camera, the maps, music).
+    // diy-loader: the loading canvas and the walk-through (GamePlay: diyScene, the player with its camera, the maps, music).
     public static void ViewerScene()
     {
         GameObject loader = new GameObject("Loader");
@@ -163,7 +164,7 @@ public static class Player
     }
 
     // MainPage: the launcher's canvas with the children Start finds by name and the panels the scene assigns.
-    private static void LauncherScene()
+    public static void LauncherScene()
     {
         RegisterLauncherPrefabs();
         GameObject canvas = new GameObject("MainPage");
@@ -237,7 +238,7 @@ public static class Player
         return rt;
     }
 
-    private static GameObject Child(GameObject parent, string name)
+    internal static GameObject Child(GameObject parent, string name)
     {
         GameObject go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);

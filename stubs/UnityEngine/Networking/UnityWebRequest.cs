@@ -119,7 +119,8 @@ namespace UnityEngine.Networking
             {
                 Uri uri;
                 if (string.IsNullOrEmpty(url) || !Uri.TryCreate(url, UriKind.Absolute, out uri)) Fail("Unsupported URL: " + url);
-                else if (uri.IsFile) ReadFile(uri.LocalPath, handler);
+                // "file:///" + a POSIX path ("file:////tmp/x") names that path, as on the product's desktop systems, not a share
+                else if (uri.IsFile) ReadFile(uri.Host.Length > 0 ? "/" + uri.Host + Uri.UnescapeDataString(uri.AbsolutePath) : uri.LocalPath, handler);
                 else Exchange(uri, handler);
             }
             catch (WebException e)

@@ -147,7 +147,7 @@ namespace Tests.Launcher
             EngineHost.RunFrames(1);
             Assert.Equal("c0-loader", SceneManager.GetActiveScene().name);
             Assert.Equal(new object[] { 1, 1, "c7", "file:///" + Application.persistentDataPath, "", "VRMainPage" },
-                new object[] { PlayerPrefs.GetInt("selectvr"), LoadDiyScene.SelectVR, PlayerPrefs.GetString("scenename"),
+                new object[] { PlayerPrefs.GetInt("selectvr"), LoadScenes.SelectVR, PlayerPrefs.GetString("scenename"),
                     PlayerPrefs.GetString("docpath"), PlayerPrefs.GetString("hotelname"), SDK.MenuSceneName });
             Assert.Equal(7, MyInterfaceData.getInstance().GetCaseData().Length);
         }

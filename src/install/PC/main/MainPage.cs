@@ -1570,7 +1570,7 @@ public class MainPage : MonoBehaviour
         if (vrSelectDrop != null)
         {
             PlayerPrefs.SetInt("selectvr", vrSelectDrop.value);
-            LoadDiyScene.SelectVR = vrSelectDrop.value;
+            LoadScenes.SelectVR = vrSelectDrop.value;
         }
         PlayerPrefs.SetString("scenename", sceneName);
         PlayerPrefs.SetString("docpath", docPath);

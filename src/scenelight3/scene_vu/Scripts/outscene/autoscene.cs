@@ -74,6 +74,7 @@ public class autoscene : MonoBehaviour
         AppInit();
 
         loadSettingsFromXml();
+        loadMatsFromXml();
         ApplyMaterial(true, true);
 
         lightonObjs = GameObject.FindGameObjectsWithTag("lighton");
