@@ -171,5 +171,30 @@ namespace Tests.Viewer
             ring = GameObject.Find("VRPageMove").transform.GetChild(0);
             Assert.True(EngineHost.RunUntil(() => ring.childCount == 2, 300));
         }
+
+        // The loader as a hall's case leaves it (hotel mode): the hotel's scene first, the case's over it; a second visit
+        // opens the bundles again; a hotel folder gone leads back to the menu.
+        [Fact]
+        public void AHallsCaseOpensOverItsHotelAgainAndAgainAndAMissingFolderLeadsBackToTheMenu()
+        {
+            Launcher();
+            Downloaded("3", "hotel_a");
+            PlayerPrefs.SetString("scenename", "case_a");
+            PlayerPrefs.SetString("docpath", "file:///" + Application.persistentDataPath);
+            PlayerPrefs.SetString("hotelname", "hotel_a");
+            SDK.MenuSceneName = "VRMainPage";
+            for (int i = 0; i < 2; i++)
+            {
+                SceneManager.LoadScene("c0-loader");
+                EngineHost.RunFrames(1);
+                Opened("case_a");
+                Assert.Equal(2, SceneManager.sceneCount);
+                Assert.Equal(new Vector3(0, 0, -12), GameObject.FindWithTag("Player").transform.position);
+            }
+            Directory.Delete(Path.Combine(Application.persistentDataPath, "Windows", "hotel_a"), true);
+            SceneManager.LoadScene("c0-loader");
+            EngineHost.RunFrames(1);
+            Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "VRMainPage", 300));
+        }
     }
 }

@@ -10,11 +10,11 @@ namespace Tests.Viewer
     // VIEW-15: a case is picked by head look and click or by the controller's laser and trigger, and the loader starts.
     public class VRCaseMenuTests
     {
-        // cases from the launcher; the first has a cover in the launcher's image cache
+        // The player's VR menu on cases from the launcher; the first has a cover in the launcher's image cache
         private static Transform Menu(int cases)
         {
             TestHost.Init();
-            EngineHost.RegisterScene("c0-loader", () => new GameObject("Loader"));
+            global::Player.RegisterScenes();
             string cover = Path.Combine(Application.persistentDataPath, "cover0");
             File.WriteAllBytes(cover, new Texture2D(4, 3).EncodeToPNG());
             MyInterfaceData data = MyInterfaceData.getInstance();
@@ -28,10 +28,9 @@ namespace Tests.Viewer
             VRPageMove.pageMove = VRPageMove.PageMove.Stop;
             HeadLookSelect.lookCaseIndex = -1;
             HandDirectionController.controllIndex = HandDirectionController.ControllIndex.None;
-            GameObject menu = new GameObject("VRMenu");
-            menu.AddComponent<VRPageMove>();
-            EngineHost.RunFrames(1);
-            return menu.transform;
+            SceneManager.LoadScene("VRMainPage");
+            EngineHost.RunFrames(2);
+            return GameObject.Find("VRPageMove").transform;
         }
 
         private static Transform Ring(Transform menu) { return menu.GetChild(0); }
@@ -105,11 +104,8 @@ namespace Tests.Viewer
         [Fact]
         public void HeadLookFindsTheCaseInViewAcrossNorthAndClickStartsIt()
         {
-            Transform menu = Menu(10);
-            GameObject head = new GameObject("Head", typeof(Camera));
-            HeadLookSelect look = new GameObject("Look").AddComponent<HeadLookSelect>();
-            look.camerTran = head.transform;
-            look.root = menu;
+            Menu(10);
+            GameObject head = GameObject.Find("[CameraRig]").transform.Find("Camera (head)").gameObject;
             Settle();
 
             head.transform.localEulerAngles = new Vector3(0, 1, 0);
@@ -133,14 +129,13 @@ namespace Tests.Viewer
         public void LaserDrawsFromTheControllerPullsInTheHoveredCaseAndTriggerStartsIt()
         {
             Transform ring = Ring(Menu(10));
-            GameObject hand = new GameObject("RightHand", typeof(LineRenderer), typeof(AudioSource));
-            RaySelectCase laser = hand.AddComponent<RaySelectCase>();
-            GameObject controller = new GameObject("Controller");
+            GameObject hand = GameObject.Find("Laser");
+            GameObject controller = GameObject.Find("[CameraRig]").transform.Find("Controller (right)").gameObject;
+            // the controller's model as SteamVR brings it with a device: its tip's attach point
             GameObject attach = new GameObject("attach");
             attach.transform.SetParent(new GameObject("tip").transform, false);
             attach.transform.parent.SetParent(controller.transform, false);
             controller.transform.position = new Vector3(0.3f, 0, 0.2f);
-            laser.tra = controller.transform;
 
             // while the ring rises nothing is pulled in
             controller.transform.rotation = Quaternion.Euler(0, 2.5f * VRPageMove.ricticalAngle, 0);
