@@ -82,12 +82,12 @@ namespace Tests.Viewer
             EngineHost.Platform = RuntimePlatform.WindowsEditor;   // the first-run tips show in the editor and on mobiles
             try
             {
-                page.transform.Find("Bottom/Dropdown").GetComponent<Dropdown>().value = 0;
+                page.transform.Find("Bottom/Dropdown").GetComponent<Dropdown>().value = 1;   // Oculus
                 Transform item = page.listPanelTrans.GetChild(0);
                 Assert.Equal("case_a", item.Find("Title").GetComponent<Text>().text);
                 ExecuteEvents.Execute(item.Find("Button").gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
                 autoscene scene = Opened("case_a");
-                Assert.True(VRSettings.enabled && SteamVR.enabled);
+                Assert.True(VRSettings.enabled && !SteamVR.enabled);
 
                 // the case's settings and materials, lights on
                 Transform player = GameObject.FindWithTag("Player").transform;

@@ -44,11 +44,11 @@ public class LoadScenes : MonoBehaviour
         www = new WWW(sceneDir + "materials.txt");
         yield return www;
         autoscene.SceneMatsAsset = LoadText(www, "materials");
+        string localDir = docPath.StartsWith("file:///") ? docPath.Substring("file:///".Length) : docPath;
         autoscene.SceneName = sceneName;
-        autoscene.DocumentDir = sceneDir;
+        autoscene.DocumentDir = localDir + "/Windows/" + sceneName;
 
         // 场景包：酒店的和案例的
-        string localDir = docPath.StartsWith("file:///") ? docPath.Substring("file:///".Length) : docPath;
         AssetBundle hotelBundle = null;
         if (hotelName.Length > 0)
         {
