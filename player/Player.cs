@@ -164,7 +164,7 @@ public static class Player
     }
 
     // MainPage: the launcher's canvas with the children Start finds by name and the panels the scene assigns.
-    public static void LauncherScene()
+    private static void LauncherScene()
     {
         RegisterLauncherPrefabs();
         GameObject canvas = new GameObject("MainPage");
