@@ -100,11 +100,8 @@ namespace Tests.Viewer
                 Assert.True(LightOn("Directional light01"));
                 Assert.False(LightOn("Directional light03"));
                 Assert.True(GameObject.Find("MakeScene").transform.Find("LampsOn").gameObject.activeSelf);
-                AudioSource onMusic = GameObject.Find("GamePlay/LightOnMusic").GetComponent<AudioSource>();
-                Assert.True(EngineHost.RunUntil(() => onMusic.isPlaying, 1000));
-                Assert.Equal("Wedding", onMusic.clip.name);
 
-                // the tips, stepped by Space, then the tour after the idle wait
+                // the tips, stepped by Space; the light-on music; the tour after the idle wait
                 GameObject tips = scene.transform.Find("Canvas/TipGroup").gameObject;
                 Assert.True(tips.activeSelf);
                 for (int i = 0; i < 3; i++)
@@ -113,6 +110,9 @@ namespace Tests.Viewer
                     EngineHost.RunFrames(90);
                 }
                 Assert.True(EngineHost.RunUntil(() => !tips.activeSelf, 300));
+                AudioSource onMusic = GameObject.Find("GamePlay/LightOnMusic").GetComponent<AudioSource>();
+                Assert.True(EngineHost.RunUntil(() => onMusic.isPlaying, 1000));
+                Assert.Equal("Wedding", onMusic.clip.name);
                 MovePath tour = player.GetComponent<MovePath>();
                 Assert.True(EngineHost.RunUntil(() => tour.IsPlaying, 200));
                 Vector3 at = player.position;
