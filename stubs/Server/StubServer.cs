@@ -14,11 +14,13 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using QRCoder;
 
 public class StubServer
 {
     const string V1 = "/api/material/client/v1";
     const string V2 = "/api/material/client/v2";
+    const string VoiceRoot = "/api/app/v1/unity";
 
     readonly HttpListener m_Listener = new HttpListener();
     readonly Store m_Store;
@@ -66,6 +68,9 @@ public class StubServer
         AddRoute(V2, "POST", "program", SaveCase);
         AddRoute(V2, "PUT", "program/#", SaveCase);
         AddRoute(V2, "GET", "program/mobile/#", CaseInfo);
+        // the voice guide (VoiceInfo.getVoiceInfoUrl): "/<id>" (sent with a double slash) or "?cname=<case name>"
+        AddRoute(VoiceRoot, "GET", "review", Voices);
+        AddRoute(VoiceRoot, "GET", "review//#", Voices);
     }
 
     // port 0 picks a free loopback port
@@ -1191,7 +1196,8 @@ public class StubServer
         List<JObject> items = new List<JObject>();
         foreach (JObject house in NewestFirst(m_Store.All("housetypes")))
         {
-            if (OwnMatches(req, house) && NameMatches(req, house["hall"], house["hotel"]))
+            // the list is the signed-in user's own layouts (the client sends no is_own flag here)
+            if (Store.Str(house["owner"]) == req.UserName && NameMatches(req, house["hall"], house["hotel"]))
             {
                 items.Add(house);
             }
@@ -1635,13 +1641,12 @@ public class StubServer
         {
             return Fail(404, "方案不存在");
         }
-        if (Store.Str(rec["qrcode"]).Length == 0)
-        {
-            return Fail(404, "该方案没有二维码");
-        }
+        // the code holds the case's link for the phone (its v2 mobile info)
+        string link = "http://" + req.Host + V2 + "/program/mobile/" + id;
+        byte[] png = PngByteQRCodeHelper.GetQRCode(link, QRCodeGenerator.ECCLevel.Q, 8);
         JObject data = new JObject();
         data["id"] = id;
-        data["url"] = FileUrl(req, rec["qrcode"]);
+        data["url"] = FileUrl(req, m_Store.SaveFile("qrcode_case_" + id + ".png", png));
         return Ok(data, "获取成功");
     }
 
@@ -1681,5 +1686,26 @@ public class StubServer
         data["phone"] = phone;
         data["shared"] = 1;
         return Ok(data, "发送成功");
+    }
+
+    // a case's voice guide (voices/<id>.json): by id, or by case name with ?cname=
+    Reply Voices(Request req, int id)
+    {
+        JObject rec = null;
+        foreach (JObject one in m_Store.All("voices"))
+        {
+            if (req.Has("cname") ? Store.Str(one["cname"]) == req.Arg("cname") : Store.Int(one["id"]) == id)
+            {
+                rec = one;
+            }
+        }
+        JArray list = new JArray();
+        foreach (JToken voice in rec == null ? new JArray() : (JArray)rec["list"])
+        {
+            JObject o = (JObject)voice.DeepClone();
+            o["path"] = FileUrl(req, voice["path"]);
+            list.Add(o);
+        }
+        return Ok(list, string.Empty);
     }
 }

@@ -260,7 +260,7 @@ public class MovePath : MonoBehaviour
                     {
                         if (part.duration > 2.0f)
                         {
-                            part.duration = 2.0f + item.duration / m_PlaySpeed;
+                            part.duration = 2.0f + item.duration / 1000f / m_PlaySpeed;
                         }
                     }
                     StartCoroutine(m_voicePlay.PlayVoice(item.voiceUrl));

@@ -1,12 +1,13 @@
 using Tests.Online;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static Tests.Library.LibraryUi;
 
 namespace Tests.Library
 {
-    // LIB-5/LIB-6: the hall library panel against the server stand-in.
+    // LIB-5/LIB-6: the hall library panel of the editor as the player starts it, against the server stand-in.
     public class HallLibraryTests : IClassFixture<ServerFixture>
     {
         readonly ShowHallManage m_Panel;
@@ -14,22 +15,14 @@ namespace Tests.Library
         public HallLibraryTests(ServerFixture server)
         {
             server.Begin();
-            Transform canvas = Canvas();
-            GameObject root = Node(canvas, "BanquetHall");
-            Grid(root.transform, "BackGround/ShowImagePanel/Viewport/Content");
-            Node(root.transform, "BackGround/ShowImagePanel/Scrollbar Vertical", typeof(Scrollbar));
-            Node(root.transform, "BackGround/TopArea/CloseButton", typeof(Button));
-            Node(root.transform, "BackGround/TopArea/DrawHall", typeof(Button));
-            ToggleGroup tabs = Node(root.transform, "BackGround/TopArea", typeof(ToggleGroup)).GetComponent<ToggleGroup>();
-            foreach (string tab in new[] { "MyHall", "ServerHall" })
-            {
-                Node(root.transform, "BackGround/TopArea/" + tab, typeof(Toggle)).GetComponent<Toggle>().group = tabs;
-                Node(root.transform, "BackGround/TopArea/" + tab + "/Text", typeof(Text));
-            }
-            Paging(Node(root.transform, "BackGround/BottomPanel").transform);
-            m_Panel = root.AddComponent<ShowHallManage>();
-            root.SetActive(false);
-            FindUIObject.showHallManage = m_Panel;
+            // another user's layout, which My halls leaves out
+            server.Put("housetypes", 2, "{\"id\":2,\"hall\":\"别人的厅\",\"hotel\":\"别家酒店\",\"asset_file\":\"files/house_1.xml\",\"owner\":\"other\"}");
+            MySettings.SetUser("demo", true);
+            FenvoVan.CloseRegionManager.Instance.ClearAll();
+            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            SceneManager.LoadScene("main");
+            EngineHost.RunFrames(120);
+            m_Panel = FindUIObject.showHallManage;
         }
 
         Transform Halls { get { return m_Panel.transform.Find("BackGround/ShowImagePanel/Viewport/Content"); } }
@@ -42,12 +35,12 @@ namespace Tests.Library
 
         static string Name(Transform item) { return item.Find("ShowText/Name").GetComponent<Text>().text; }
 
-        // LIB-5: the panel opens on the server's halls; My halls lists the user's layouts and offers "draw hall".
+        // LIB-5: a new case opens the panel on the server's halls; My halls lists the signed-in user's layouts only
+        // and offers "draw hall".
         [Fact]
         public void OpensOnServerHallsAndMyHallsListsTheLayouts()
         {
-            ShowHallManage.loadHallType = LoadHallType.CreatEmptyHall;
-            m_Panel.ShowHallPanel();
+            DropItemList.createCase();
             WaitLoaded();
             Assert.True(m_Panel.gameObject.activeSelf);
             Assert.Equal(1, Halls.childCount);
@@ -58,6 +51,7 @@ namespace Tests.Library
             WaitLoaded();
             Assert.Equal(CaseLibraryType.MyCase, ShowHallManage.caseLibraryType);
             Assert.True(m_Panel.transform.Find("BackGround/TopArea/DrawHall").gameObject.activeSelf);
+            Assert.Equal(1, Halls.childCount);
             Assert.Equal("一号厅", Name(Halls.GetChild(0)));
             Assert.True(Halls.GetChild(0).GetComponent<ShowHallItem>().rDHallItem.is_layout);
 
@@ -69,8 +63,7 @@ namespace Tests.Library
         [Fact]
         public void AClickDownloadsALayoutThenTheNextOpensIt()
         {
-            ShowHallManage.loadHallType = LoadHallType.ChangeHall;
-            m_Panel.ShowHallPanel();
+            DropItemList.createCase();
             WaitLoaded();
             m_Panel.transform.Find("BackGround/TopArea/MyHall").GetComponent<Toggle>().isOn = true;
             WaitLoaded();

@@ -23,6 +23,7 @@ namespace Tests.Online
             Server = StubServer.Start(0, Store);
             EngineHost.MapHost("diy.meldelix.example", "127.0.0.1:" + Server.Port);
             EngineHost.MapHost("upload.qiniup.com", "127.0.0.1:" + Server.Port);
+            EngineHost.MapHost("www.voiceguide.example", "127.0.0.1:" + Server.Port);
             using (WebClient web = new WebClient())
             {
                 NameValueCollection form = new NameValueCollection { { "account", "demo" }, { "password", "demo" } };
@@ -46,6 +47,7 @@ namespace Tests.Online
             Server.Stop();
             EngineHost.MapHost("diy.meldelix.example", null);
             EngineHost.MapHost("upload.qiniup.com", null);
+            EngineHost.MapHost("www.voiceguide.example", null);
         }
 
         static void Copy(string from, string to)

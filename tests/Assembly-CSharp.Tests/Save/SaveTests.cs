@@ -256,8 +256,8 @@ namespace Tests.Save
             Assert.Contains("<WeddingHall>", File.ReadAllText(StoreFile(m_Server.Store, hall.asset_file)));
         }
 
-        // SAVE-10: "sync to phone" on a saved case shows its QR code, and sends it to an 11-digit phone; a new case
-        // must be saved first.
+        // SAVE-10: "sync to phone" on a case saved from the editor shows its QR code, and sends it to an 11-digit phone;
+        // a new case must be saved first.
         [Fact]
         public void SharesASavedCaseToAPhone()
         {
@@ -267,11 +267,22 @@ namespace Tests.Save
             Assert.Equal("需要先保存，才能同步到手机", Message());
 
             OpenCase(wm);
+            wm.SwitchWorkingArea(WeddingAreaType.Stage);
+            Place(false, 2);
+            FindUIObject.caseSaveUpLoading.ShowSaveCasePanel(UpdataDataType.SaveAsCase);
+            FindUIObject.caseSaveUpLoading.nameInputField.text = "新方案";
+            FindUIObject.caseSaveUpLoading.saveButton.onClick.Invoke();
+            WaitSaved();
+            Assert.Equal("2", wm.EditCaseItem.id);
             FindUIObject.topPanelManage.OnSyncIphoneClick();
             ShareFuctionManage share = FindUIObject.shareFuctionManage;
             Assert.True(share.gameObject.activeSelf);
-            Assert.Equal(wm.EditCaseName, share.caseNameText.text);
+            Assert.Equal("新方案", share.caseNameText.text);
             Assert.True(EngineHost.RunUntil(() => share.qRCodeImage.sprite != null, 600), "no QR code");
+            // a QR code: light margin, dark finder patterns in the corners (8 pixels a module, 4 modules of margin)
+            Texture2D code = share.qRCodeImage.sprite.texture;
+            Assert.True(code.width == code.height && code.GetPixel(4, 4).r > 0.5f, code.width + "x" + code.height);
+            Assert.True(code.GetPixel(36, 36).r < 0.5f && code.GetPixel(36, code.height - 37).r < 0.5f);
             share.inputField.text = "1391234";
             Assert.False(share.sendBut.interactable);
             share.inputField.text = "13912345678";

@@ -110,6 +110,23 @@ namespace Tests.Viewer
             Assert.Equal("VRMainPage", SceneManager.GetActiveScene().name);
         }
 
+        // VIEW-13: the tour plays the case's voice guide, each stop held for its voice's length (given in ms).
+        [Fact]
+        public void TheTourPlaysTheCaseVoicesForTheirLength()
+        {
+            LoadDiyScene load = Scene("1");
+            diyScene walk = load.gameplay.GetComponent<diyScene>();
+            Assert.True(EngineHost.RunUntil(() => walk.enabled, 3000), load.errorText.text);
+            AudioSource voice = walk.lightOnMusic;
+            // the hall's voice (3 s) opens the tour, the stage's follows
+            Assert.True(EngineHost.RunUntil(() => voice.clip != null, 600), "no voice");
+            AudioClip hall = voice.clip;
+            float start = Time.time;
+            Assert.Equal("voice_guide", hall.name);
+            Assert.True(EngineHost.RunUntil(() => voice.clip != hall, 900), "the tour stays on the hall");
+            Assert.InRange(Time.time - start, 3f, 7f);
+        }
+
         // A 10 x 6 m layout hall with a pillar and a stage, two best-placed tables and three at most.
         static readonly string House = "<WeddingHall><Version>133</Version>" +
             "<Points><Point x=\"0\" y=\"0\"/><Point x=\"10000\" y=\"0\"/><Point x=\"10000\" y=\"6000\"/><Point x=\"0\" y=\"6000\"/></Points>" +
