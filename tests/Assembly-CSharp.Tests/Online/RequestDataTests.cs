@@ -91,7 +91,7 @@ namespace Tests.Online
             Assert.Equal(RDThingType.ThingGroup, item.thingList["3"].type);
             Assert.Equal("宴会椅", item.thingList["2"].raw_name);
 
-            m_Server.Put("housetypes", 1, "{\"id\":1,\"hall\":\"一号厅\",\"hotel\":\"示例酒店\",\"asset_file\":\"files/house_1.xml\",\"styles\":\"欧式,中式\",\"material_ids\":[3]}");
+            m_Server.Put("housetypes", 1, "{\"id\":1,\"hall\":\"一号厅\",\"hotel\":\"示例酒店\",\"asset_file\":\"files/house_1.xml\",\"styles\":\"欧式,中式\",\"material_ids\":[3],\"owner\":\"demo\"}");
             RDHallItem hall = new RDHallItem(true);
             hall.id = "1";
             Co.Run(new RequestData().RequestHallLayoutInfo(hall));

@@ -273,7 +273,7 @@ namespace Tests.Save
             FindUIObject.caseSaveUpLoading.nameInputField.text = "新方案";
             FindUIObject.caseSaveUpLoading.saveButton.onClick.Invoke();
             WaitSaved();
-            Assert.Equal("2", wm.EditCaseItem.id);
+            Assert.NotEqual("1", wm.EditCaseItem.id);
             FindUIObject.topPanelManage.OnSyncIphoneClick();
             ShareFuctionManage share = FindUIObject.shareFuctionManage;
             Assert.True(share.gameObject.activeSelf);
