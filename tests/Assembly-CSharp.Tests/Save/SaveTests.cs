@@ -278,7 +278,8 @@ namespace Tests.Save
             ShareFuctionManage share = FindUIObject.shareFuctionManage;
             Assert.True(share.gameObject.activeSelf);
             Assert.Equal("新方案", share.caseNameText.text);
-            Assert.True(EngineHost.RunUntil(() => share.qRCodeImage.sprite != null, 600), "no QR code");
+            // the server makes the code on the request: real time between frames
+            Assert.True(EngineHost.RunUntil(() => { System.Threading.Thread.Sleep(2); return share.qRCodeImage.sprite != null; }, 1000), "no QR code");
             // a QR code: light margin, dark finder patterns in the corners (8 pixels a module, 4 modules of margin)
             Texture2D code = share.qRCodeImage.sprite.texture;
             Assert.True(code.width == code.height && code.GetPixel(4, 4).r > 0.5f, code.width + "x" + code.height);

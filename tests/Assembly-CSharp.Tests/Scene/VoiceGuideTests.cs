@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using Tests.Online;
 using UnityEngine;
 using Xunit;
@@ -25,20 +24,18 @@ namespace Tests.Scene
             m_Music.clip = AudioClip.Create("bg", 44100, 1, 44100, false);
             m_Music.loop = true;
             m_Music.Play();
-            string files = server.Server.BaseUrl + "/files/voice/";
-            Directory.CreateDirectory(Path.Combine(server.Store, "files", "voice", "review"));
-            File.WriteAllText(Path.Combine(server.Store, "files", "voice", "review", "26"), "{\"iRet\":1,\"data\":["
-                + "{\"model\":\"topstage\",\"type\":\"stage\",\"path\":\"" + files + "stage.ogg\",\"duration\":\"10000\"},"
-                + "{\"model\":\"halls\",\"type\":\"feast\",\"path\":\"" + files + "hall.mp3\",\"duration\":3000},"
-                + "{\"model\":\"other\",\"type\":\"dance\",\"path\":\"" + files + "dance.ogg\",\"duration\":1000}]}");
-            File.WriteAllText(Path.Combine(server.Store, "files", "voice", "case"),
-                "{\"iRet\":1,\"data\":[{\"type\":\"sign\",\"path\":\"" + files + "sign.ogg\",\"duration\":3000}]}");
+            // the store's voice guides: category 26 by id, a case by its name
+            server.Put("voices", 26, "{\"id\":26,\"list\":["
+                + "{\"model\":\"topstage\",\"type\":\"stage\",\"path\":\"files/voice/stage.ogg\",\"duration\":\"10000\"},"
+                + "{\"model\":\"halls\",\"type\":\"feast\",\"path\":\"files/voice/hall.mp3\",\"duration\":3000},"
+                + "{\"model\":\"other\",\"type\":\"dance\",\"path\":\"files/voice/dance.ogg\",\"duration\":1000}]}");
+            server.Put("voices", 27, "{\"id\":27,\"cname\":\"c27-rose\",\"list\":[{\"type\":\"sign\",\"path\":\"files/voice/sign.ogg\",\"duration\":3000}]}");
+            Directory.CreateDirectory(Path.Combine(server.Store, "files", "voice"));
             File.WriteAllBytes(Path.Combine(server.Store, "files", "voice", "stage.ogg"), new byte[] { 1, 2, 3 });
         }
 
-        private VoiceInfo Load(string url, string caseName, string cateId)
+        private VoiceInfo Load(string caseName, string cateId)
         {
-            typeof(VoiceInfo).GetField("getVoiceInfoUrl", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, url);
             VoiceInfo voice = new VoiceInfo();
             Co.Run(voice.InitAudioSource(caseName, cateId));
             return voice;
@@ -47,7 +44,7 @@ namespace Tests.Scene
         [Fact]
         public void CategoryVoiceItemsLoadAndOnePlaysOverTheMusic()
         {
-            VoiceInfo voice = Load(m_Server.Server.BaseUrl + "/files/voice/review/", "c26-lotus", "");
+            VoiceInfo voice = Load("c26-lotus", "");
             Assert.Equal(2, voice.GetVoiceCount());
             Assert.Null(voice.GetVoiceItem((int)VoiceInfo.VoiceType.Sign));
             Assert.True(m_Music.isPlaying);
@@ -64,17 +61,19 @@ namespace Tests.Scene
         [Fact]
         public void CaseNameAsksByNameAndCategory567MeansTheLotusCategory()
         {
-            Assert.Equal(1, Load(m_Server.Server.BaseUrl + "/files/voice/case/", "c27-rose", "").GetVoiceCount());
-            Assert.Equal(2, Load(m_Server.Server.BaseUrl + "/files/voice/review/", "", "567").GetVoiceCount());
+            Assert.Equal(1, Load("c27-rose", "").GetVoiceCount());
+            Assert.Equal(2, Load("", "567").GetVoiceCount());
         }
 
         [Fact]
         public void RefusalsAndWindowsOnlyOggLoadNothing()
         {
-            Assert.Equal(0, Load(m_Server.Server.BaseUrl + "/files/voice/none/", "", "3").GetVoiceCount());
-            Assert.Equal(0, Load("http://voice.unreachable.example/review/", "", "26").GetVoiceCount());
+            Assert.Equal(0, Load("", "3").GetVoiceCount());
+            EngineHost.MapHost("www.voiceguide.example", null);
+            try { Assert.Equal(0, Load("", "26").GetVoiceCount()); }
+            finally { EngineHost.MapHost("www.voiceguide.example", "127.0.0.1:" + m_Server.Server.Port); }
 
-            VoiceInfo voice = Load(m_Server.Server.BaseUrl + "/files/voice/review/", "", "26");
+            VoiceInfo voice = Load("", "26");
             Co.Run(voice.PlayVoice(voice.GetVoiceItem((int)VoiceInfo.VoiceType.Hall).voiceUrl));
             Assert.Null(m_Voice.clip);
         }

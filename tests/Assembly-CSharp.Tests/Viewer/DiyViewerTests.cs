@@ -110,21 +110,30 @@ namespace Tests.Viewer
             Assert.Equal("VRMainPage", SceneManager.GetActiveScene().name);
         }
 
-        // VIEW-13: the tour plays the case's voice guide, each stop held for its voice's length (given in ms).
+        static object Field(object owner, string name)
+        {
+            return owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
+        }
+
+        // VIEW-13: the tour (P) plays the case's voice guide, each stop held for its voice's length (given in ms).
         [Fact]
         public void TheTourPlaysTheCaseVoicesForTheirLength()
         {
             LoadDiyScene load = Scene("1");
+            PlayerPrefs.SetFloat("movepath_wait", 600f);
             diyScene walk = load.gameplay.GetComponent<diyScene>();
             Assert.True(EngineHost.RunUntil(() => walk.enabled, 3000), load.errorText.text);
-            AudioSource voice = walk.lightOnMusic;
-            // the hall's voice (3 s) opens the tour, the stage's follows
-            Assert.True(EngineHost.RunUntil(() => voice.clip != null, 600), "no voice");
-            AudioClip hall = voice.clip;
+            MovePath path = load.gameplay.GetComponentInChildren<MovePath>();
+            // the voice guide comes from the server while the player looks round (real time between frames for the request)
+            Assert.True(EngineHost.RunUntil(() => { System.Threading.Thread.Sleep(2); VoiceInfo v = (VoiceInfo)Field(path, "m_voicePlay"); return v != null && v.GetVoiceCount() == 8; }, 2000), "no voice guide");
+
+            // the hall's voice (3 s) opens the tour: its stop lasts the voice, a fade and 2 s of walk at speed 0.6
+            Key(KeyCode.P);
             float start = Time.time;
-            Assert.Equal("voice_guide", hall.name);
-            Assert.True(EngineHost.RunUntil(() => voice.clip != hall, 900), "the tour stays on the hall");
+            Assert.True(EngineHost.RunUntil(() => (int)Field(path, "m_currentClipIdx") == 1, 900), "the tour stays on the hall");
             Assert.InRange(Time.time - start, 3f, 7f);
+            Assert.True(EngineHost.RunUntil(() => { System.Threading.Thread.Sleep(2); return walk.lightOnMusic.clip != null; }, 2000), "no voice");
+            Assert.Equal("voice_guide", walk.lightOnMusic.clip.name);
         }
 
         // A 10 x 6 m layout hall with a pillar and a stage, two best-placed tables and three at most.
