@@ -9,7 +9,7 @@
 //   housetypes/<id>.json         {"id","hall","hotel","description","cover","asset_file","painting_file","styles","material_ids":[...],"owner"}
 //   cases/<id>.json              {"id","name","description","category_id","cover","asset_file","hall_type","hall_id","house_id","material_ids":[...],"owner","shared","share_phones"}
 //   common/<id>.json, houseresources/<id>.json   {"id","name","asset_file"}
-//   voices/<id>.json             {"id","cname","list":[{"model","type","path","duration"}]}   (a case's voice guide, duration in ms)
+//   voices/<id>.json             {"id","cname","list":[{"model","type","path","duration"}]}   (the voice guide of a case or category id, or of a case name; duration in ms)
 //   favourites/<user>.json       {"user","material_ids":[...]}
 //   files/<name>                 uploaded and downloadable files; records hold "files/<name>"
 //   log/exception.log, log/sms.log

@@ -1688,7 +1688,7 @@ public class StubServer
         return Ok(data, "发送成功");
     }
 
-    // a case's voice guide (voices/<id>.json): by id, or by case name with ?cname=
+    // the voice guide (voices/<id>.json): by the case or category id, or by the case name with ?cname=
     Reply Voices(Request req, int id)
     {
         JObject rec = null;
