@@ -96,6 +96,54 @@ public static class EditorScene
         "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/NightOutside/dragIamge: DragChangeValue",
         "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/CookieLightNode/Cookie/Button/Text: Text",
         "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/CookieLightNode/Cookie/Button/Image: RawImage",
+        // issue 10: the property panel's transform and light rows, the library's sub-menus, the menu bar, the side and bottom panels, the demo build
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/TransShow/X, ~/Y, ~/Z, ~/XAngle, ~/YAngle, ~/ZAngle, ~/XScale, ~/YScale, ~/ZScale, ~/Length, ~/Width, ~/height: Image InputInteractiveSlider",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/TransShow/X/ShowText/InputField, ~/Y/ShowText/InputField, ~/Z/ShowText/InputField, ~/XAngle/ShowText/InputField, ~/YAngle/ShowText/InputField, ~/ZAngle/ShowText/InputField, ~/XScale/ShowText/InputField, ~/YScale/ShowText/InputField, ~/ZScale/ShowText/InputField, ~/Length/ShowText/InputField, ~/Width/ShowText/InputField, ~/height/ShowText/InputField: Image InputField",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/TransShow/X/ShowText/Slider, ~/Y/ShowText/Slider, ~/Z/ShowText/Slider, ~/XAngle/ShowText/Slider, ~/YAngle/ShowText/Slider, ~/ZAngle/ShowText/Slider, ~/XScale/ShowText/Slider, ~/YScale/ShowText/Slider, ~/ZScale/ShowText/Slider, ~/Length/ShowText/Slider, ~/Width/ShowText/Slider, ~/height/ShowText/Slider: Image Slider",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/TransShow/X/dragImage, ~/Y/dragImage, ~/Z/dragImage, ~/XAngle/dragImage, ~/YAngle/dragImage, ~/ZAngle/dragImage, ~/XScale/dragImage, ~/YScale/dragImage, ~/ZScale/dragImage, ~/Length/dragImage, ~/Width/dragImage, ~/height/dragImage: Image DragChangeValue cursorTexture=DragCursor",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/TransShow/QuickTransform/ClockWise, ~/AntiClockWise, ~/OverTurn, ~/XMirror, ~/YMirror: Image Button",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/PointLight/Intensity, ~/Range, ~/SpotLight/Intensity, ~/Range, ~/SpotAngle: UILightRange",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/PointLight/Intensity/ShowText/InputField, ~/Range/ShowText/InputField, ~/SpotLight/Intensity/ShowText/InputField, ~/Range/ShowText/InputField, ~/SpotAngle/ShowText/InputField, ~/BeamLight/Handler/ShowText/InputField, ~/Tube/ShowText/InputField: Image InputField",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/PointLight/Intensity/ShowText/Slider, ~/Range/ShowText/Slider, ~/SpotLight/Intensity/ShowText/Slider, ~/Range/ShowText/Slider, ~/SpotAngle/ShowText/Slider, ~/BeamLight/Handler/ShowText/Slider, ~/Tube/ShowText/Slider: Image Slider",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/PointLight/Enable, ~/SpotLight/Enable: UILightEnable",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/PointLight/Enable/Toggle, ~/SpotLight/Enable/Toggle: Image Toggle",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/PointLight/Color, ~/SpotLight/Color: UILightColor",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/PointLight/Color/dragIamge, ~/SpotLight/Color/dragIamge: Image DragChangeValue cursorTexture=DragCursor slider=Slider",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/PointLight/Color/ShowColor/Color, ~/SpotLight/Color/ShowColor/Color: Image UIColorComponent",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/PointLight/CullingMask, ~/SpotLight/CullingMask: UILightCullingMask",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/PointLight/CullingMask/MulitDropDown/Label, ~/SpotLight/CullingMask/MulitDropDown/Label: Text",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/PointLight/CullingMask/MulitDropDown/Template/Content/Item, ~/SpotLight/CullingMask/MulitDropDown/Template/Content/Item: Image Toggle OpenCloseLayout",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/PointLight/CullingMask/MulitDropDown/Template/Content/Item/Item Label, ~/SpotLight/CullingMask/MulitDropDown/Template/Content/Item/Item Label: Text",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/PointLight/CullingMask/MulitDropDown, ~/SpotLight/CullingMask/MulitDropDown: Image MulitDropDown Template=Template contentNode=Template/Content Item=Template/Content/Item",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/BeamLight/Handler, ~/Tube: UIBeamLightRangle",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/BeamLight/SelectColor, ~/BeamLightGroup/SelectColor: UIBeamLightSelectColor",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/BeamLight/SelectColor/ColorSelect/Viewport/Content, ~/BeamLightGroup/SelectColor/ColorSelect/Viewport/Content: GridLayoutGroup ToggleGroup",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/BeamLight/SelectColor/ColorSelect/Viewport/Content/Item, ~/BeamLightGroup/SelectColor/ColorSelect/Viewport/Content/Item: Image Toggle",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/BeamLight/SelectColor/ColorSelect/Viewport/Content/Item/Background, ~/BeamLightGroup/SelectColor/ColorSelect/Viewport/Content/Item/Background: Image",
+        "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/SecondMenu, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/SecondMenu: Image SecondMenuMange",
+        "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/SecondMenu/Viewport/GridGroup, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/SecondMenu/Viewport/GridGroup: GridLayoutGroup",
+        "UIPrefabs/ScendMenuItem|: Image SecondMenuItem",
+        "UIPrefabs/ScendMenuItem|Text: Text",
+        "TopPanel/MainMenuShow/MainMenuNode: ToggleGroup",
+        "3DUIRoot/RightPanel: RightPanelManage",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ToggleGroup/HideButton/Button, 3DUIRoot/RightPanel/RightShowButton/Button, 3DUIRoot/RightPanel/QuickOperator/CreateNode, ~/HelpNode: Image Button",
+        "3DUIRoot/BottomMiddlePanel/ViewPort/Content/SorptionNode, ~/HeghtNode, ~/SpeedNode: BottomFuctionShowAndHide",
+        "3DUIRoot/BottomMiddlePanel/ViewPort/Content/SorptionNode/Toggle, ~/HeghtNode/Toggle, ~/SpeedNode/Toggle: Image Toggle",
+        "3DUIRoot/LeftPanel/EdgeDrag, 3DUIRoot/RightPanel/EdgeDrag: Image UIEdgeDrag textureCurose=EdgeCursor",
+        "3DUIRoot/RightPanel/ViewPort/MiddleDrag: Image UIMiddleDrag textureCurose=MiddleCursor",
+        "UIPrefabs/Picker|ColorImage: Image ColorImage",
+        "UIPrefabs/Picker|ColorImage/Slider: Slider",
+        "UIPrefabs/HelpPanel|: HelpPanelManange",
+        "UIPrefabs/HelpPanel|BackNode/MiddleNode/ClassifyNode/MenuClassify/Viewport/Content: GridLayoutGroup",
+        "UIPrefabs/HelpPanel|BackNode/TopNode/Icon/Image, BackNode/MiddleNode/ShowViewNode/MaxShow/PlayMax, ~/Close, BackNode/MiddleNode/ShowViewNode/MaxShow/Bottom/Play: Image Button",
+        "UIPrefabs/HelpPanel|BackNode/MiddleNode/ShowViewNode/MaxShow/RawImage: RawImage Button",
+        "UIPrefabs/HelpPanel|BackNode/MiddleNode/ShowViewNode/MaxShow/Bottom/Slider: Slider",
+        "UIPrefabs/HelpPanel|BackNode/MiddleNode/ShowViewNode/MaxShow/Bottom/Cur, ~/Total, BackNode/MiddleNode/ShowViewNode/TextShow/Title, ~/Describe: Text",
+        "UIPrefabs/HelpPanel|BackNode/MiddleNode/ShowViewNode: VideoPlayerTeach maxShowRect=MaxShow rawImage=MaxShow/RawImage rawImageRect=MaxShow/RawImage bottomRect=MaxShow/Bottom playerBut=MaxShow/Bottom/Play playerMaxButton=MaxShow/PlayMax closeButton=MaxShow/Close sliderVideo=MaxShow/Bottom/Slider curTimeText=MaxShow/Bottom/Cur totalTimeText=MaxShow/Bottom/Total showTitleText=TextShow/Title showContentText=TextShow/Describe",
+        "UIPrefabs/HelpItem|: Image HelpItem",
+        "UIPrefabs/HelpItem|Text: Text",
+        "UIPrefabs/QuickOpertaorPanel|: QuickOperatorManage",
+        "UIPrefabs/QuickOpertaorPanel|CreateHall, ~/CreateCase, ~/ShareCase, ~/ChangeHall, ~/Close: Image Button",
         "CaseShowPanel/BackGround/MiddleShowArea/MenuPanel/Viewport/MenuShow: GridLayoutGroup ToggleGroup",
         "CaseShowPanel/BackGround/CaseListShowArea: CaseItemManage",
         "CaseShowPanel/BackGround/CaseListShowArea/ShowCaseItemGroup/Scrollbar Vertical: Scrollbar",
@@ -298,9 +346,145 @@ public static class EditorScene
             ToggleGroup toggleGroup = group.GetComponent<ToggleGroup>() ?? group.gameObject.AddComponent<ToggleGroup>();
             foreach (Toggle toggle in group.GetComponentsInChildren<Toggle>(true)) toggle.group = toggleGroup;
         }
+        WirePanels(canvas.transform);
         canvas.AddComponent<CaseAniManageTime>();
-        canvas.AddComponent<FindUIObject>();
+        canvas.AddComponent<FindUIObject>().isDemoVersion = s_Demo;
         canvas.SetActive(true);
+    }
+
+    static bool s_Demo;
+
+    // The demo build: the editor's scene with FindUIObject.isDemoVersion on; the quick-operation panel that its
+    // start instantiates has its buttons wired as the scene's listeners.
+    public static void SetUpDemo()
+    {
+        s_Demo = true;
+        SetUp();
+        s_Demo = false;
+        QuickOperatorManage quick = FindUIObject.quickOperatorManange;
+        quick.transform.Find("CreateHall").GetComponent<Button>().onClick.AddListener(quick.OnCreateHall);
+        quick.transform.Find("CreateCase").GetComponent<Button>().onClick.AddListener(quick.OnCreateCase);
+        quick.transform.Find("ShareCase").GetComponent<Button>().onClick.AddListener(quick.OnShareCase);
+        quick.transform.Find("ChangeHall").GetComponent<Button>().onClick.AddListener(quick.OnChangeHall);
+        quick.transform.Find("Close").GetComponent<Button>().onClick.AddListener(quick.HidePanel);
+        quick.HidePanel();
+        FindUIObject.helpPanelManage.HidePanel();
+    }
+    // issue 10: what the scene sets on its panels: the property rows' types, ranges and parts, the quick-transform
+    // buttons, the exclusive toggles' groups, the menu prefabs' sizes, the case library's Close, the side panels, the
+    // bottom bar's ranges, the splitters' panels and the picker's swatch.
+    static void WirePanels(Transform canvas)
+    {
+        Transform info = canvas.Find("3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText");
+        InputSliderManage manage = canvas.Find("3DUIRoot/RightPanel/ViewPort/BottomPanel").GetComponent<InputSliderManage>();
+        float y = 0f;
+        foreach (InputInteractiveSlider row in info.Find("TransShow").GetComponentsInChildren<InputInteractiveSlider>(true))
+        {
+            row.inputSliderManage = manage;
+            row.transformType = (TransformTypeValue)Enum.Parse(typeof(TransformTypeValue), row.name);
+            bool angle = row.name.Contains("Angle"), scale = row.name.Contains("Scale");
+            row.minValue = angle ? -360f : scale ? -10f : row.name.Length > 1 ? 0f : -5000f;
+            row.maxValue = angle ? 360f : scale ? 10f : 5000f;
+            row.transform.Find("dragImage").GetComponent<DragChangeValue>().slider = row.transform.Find("ShowText/Slider").GetComponent<Slider>();
+            Size(row.transform, 0f, y, 280f, 24f);
+            y -= 30f;
+        }
+        Transform quick = info.Find("TransShow/QuickTransform");
+        quick.Find("ClockWise").GetComponent<Button>().onClick.AddListener(manage.OnClockWiseClick);
+        quick.Find("AntiClockWise").GetComponent<Button>().onClick.AddListener(manage.OnAntiClockWiseClick);
+        quick.Find("OverTurn").GetComponent<Button>().onClick.AddListener(manage.OnOverTurnClick);
+        quick.Find("XMirror").GetComponent<Button>().onClick.AddListener(manage.OnXMirrorClick);
+        quick.Find("YMirror").GetComponent<Button>().onClick.AddListener(manage.OnYMirrorClick);
+        Size(info.Find("TransShow"), 0f, 0f, 280f, -y + 30f);
+        Size(quick, 0f, y, 280f, 24f);
+        foreach (UILightRange range in info.GetComponentsInChildren<UILightRange>(true))
+        {
+            range.rangeValueType = (UILightRange.RangeValueType)Enum.Parse(typeof(UILightRange.RangeValueType), range.name == "Intensity" ? "Instensity" : range.name);
+            range.minValue = range.name == "SpotAngle" ? 1f : 0f;
+            range.maxValue = range.name == "SpotAngle" ? 179f : range.name == "Range" ? 100f : 8f;
+        }
+        UIBeamLightRangle handler = info.Find("PropertyNode/BeamLight/Handler").GetComponent<UIBeamLightRangle>(), tube = info.Find("PropertyNode/BeamLight/Tube").GetComponent<UIBeamLightRangle>();
+        handler.maxValue = 360f;
+        tube.beamLightRangType = UIBeamLightRangle.BeamLightRangType.TuberXAngle;
+        tube.minValue = -90f;
+        tube.maxValue = 90f;
+        info.Find("PropertyNode/BeamLightGroup/SelectColor").GetComponent<UIBeamLightSelectColor>().beamLightType = UIBeamLightSelectColor.BeamLightType.GroupSing;
+        foreach (Transform item in info.GetComponentsInChildren<Transform>(true))
+        {
+            if (item.name == "Item" && item.GetComponent<Toggle>() != null) item.gameObject.SetActive(false);
+        }
+        // the exclusive toggles: My/Server cases and halls, Source/Tool/Original, Thing/MyThing/Collector
+        Transform hall = Resources.Load<GameObject>("UIPrefabs/BanquetHall").transform.Find("BackGround/TopArea");
+        foreach (Transform group in new[] { canvas.Find("CaseShowPanel/BackGround/TopShowArea"), hall, canvas.Find("3DUIRoot/LeftPanel/ViewPort/LeftTotalToggle/ToggleGroup"), canvas.Find("3DUIRoot/LeftPanel/ViewPort/ThingMangePanel/ThingManage") })
+        {
+            ToggleGroup toggleGroup = group.gameObject.AddComponent<ToggleGroup>();
+            // registered at once: FindUIObject's start sets them before their own OnEnable runs
+            foreach (Toggle toggle in group.GetComponentsInChildren<Toggle>(true))
+            {
+                toggle.group = toggleGroup;
+                toggleGroup.RegisterToggle(toggle);
+            }
+        }
+        foreach (string path in new[] { "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/SecondMenu/Viewport/GridGroup", "3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/SecondMenu/Viewport/GridGroup" })
+        {
+            canvas.Find(path).GetComponent<GridLayoutGroup>().cellSize = new Vector2(100f, 30f);
+        }
+        // the menu bar: one menu open at a time, its texts stretched over the item (the width is measured from the characters)
+        canvas.Find("TopPanel/MainMenuShow/MainMenuNode").GetComponent<ToggleGroup>().allowSwitchOff = true;
+        canvas.Find("TopPanel/MainMenuShow/MainMenuNode").GetComponent<HorizontalLayoutGroup>().padding = new RectOffset(10, 0, 0, 0);
+        Transform menu = Resources.Load<GameObject>("UIPrefabs/MainMenuItem").transform;
+        Size(menu, 0f, 0f, 60f, 40f);
+        Size(menu.Find("Text"), 0f, 0f, 0f, 0f);
+        RectTransform list = (RectTransform)menu.Find("DropItemList");
+        Size(list, 0f, 0f, 0f, 0f);
+        list.anchorMin = list.anchorMax = new Vector2(0.5f, 0f);
+        list.pivot = new Vector2(0.5f, 1f);
+        Size(list.Find("BackGround"), 0f, 0f, 0f, 0f);
+        list.Find("BackGround").GetComponent<VerticalLayoutGroup>().padding = new RectOffset(10, 10, 5, 5);
+        Transform entry = Resources.Load<GameObject>("UIPrefabs/DropListItem").transform;
+        Size(entry, 0f, 0f, 120f, 30f);
+        Size(entry.Find("Text"), 0f, 0f, 0f, 0f);
+        Resources.Load<GameObject>("UIPrefabs/DropListLine").GetComponent<RectTransform>().sizeDelta = new Vector2(120f, 2f);
+        CaseFuctionManage cases = canvas.Find("CaseShowPanel").GetComponent<CaseFuctionManage>();
+        canvas.Find("CaseShowPanel/BackGround/TopShowArea/Close").GetComponent<Button>().onClick.AddListener(cases.HideCasePanle);
+        // the right panel at the screen's right edge, the bottom bar beside it; the quick operations are the demo build's
+        RectTransform right = (RectTransform)canvas.Find("3DUIRoot/RightPanel");
+        right.anchorMin = right.anchorMax = right.pivot = new Vector2(1f, 0.5f);
+        Size(right, 0f, 0f, 320f, 900f);
+        RectTransform bottom = (RectTransform)canvas.Find("3DUIRoot/BottomMiddlePanel");
+        bottom.anchorMin = Vector2.zero;
+        bottom.anchorMax = new Vector2(1f, 0f);
+        bottom.offsetMin = Vector2.zero;
+        bottom.offsetMax = new Vector2(-320f, 60f);
+        right.Find("QuickOperator").gameObject.SetActive(s_Demo);
+        Slider height = bottom.Find("ViewPort/Content/HeghtNode/ShowBackGround/Slider").GetComponent<Slider>();
+        height.minValue = 100f;
+        height.maxValue = 300f;
+        height.value = 160f;
+        bottom.Find("ViewPort/Content/SpeedNode/ShowBackGround/Slider").GetComponent<Slider>().value = 0.1f;
+        // the splitters: the left panel's edge, the right panel's edge (moving the other way), the right panel's middle
+        foreach (UIEdgeDrag edge in canvas.GetComponentsInChildren<UIEdgeDrag>(true))
+        {
+            edge.isReverseMove = edge.transform.parent == right;
+            edge.ShowImageRect = (RectTransform)edge.transform.parent;
+            edge.topMiddelRect = (RectTransform)canvas.Find("TopPanel/ControllFuction/3DSceene/TopMiddlePanel");
+            edge.bottomMiddelRect = bottom;
+        }
+        UIMiddleDrag middle = right.Find("ViewPort/MiddleDrag").GetComponent<UIMiddleDrag>();
+        middle.upPanelWithDrag = (RectTransform)right.Find("ViewPort/TopPanel");
+        middle.downPanelWithDrag = (RectTransform)right.Find("ViewPort/BottomPanel");
+        GameObject picker = Resources.Load<GameObject>("UIPrefabs/Picker");
+        picker.GetComponentInChildren<ColorImage>(true).colorPicker = picker.GetComponent<ColorPicker>();
+        VideoPlayerTeach teach = Resources.Load<GameObject>("UIPrefabs/HelpPanel").GetComponentInChildren<VideoPlayerTeach>(true);
+        teach.vPlayer = teach.gameObject.AddComponent<UnityEngine.Video.VideoPlayer>();
+        teach.playSprite = Sprite.Create(new Texture2D(16, 16), new Rect(0f, 0f, 16f, 16f), Vector2.zero);
+        teach.pauseSprite = Sprite.Create(new Texture2D(16, 16), new Rect(0f, 0f, 16f, 16f), Vector2.zero);
+    }
+
+    static void Size(Transform node, float x, float y, float width, float height)
+    {
+        ((RectTransform)node).anchoredPosition = new Vector2(x, y);
+        ((RectTransform)node).sizeDelta = new Vector2(width, height);
     }
 
     static void Build(Transform canvas, string line)

@@ -13,12 +13,13 @@ public static class Player
     private static readonly Dictionary<string, string> Programs = new Dictionary<string, string>
     {
         { "editor", "main" },
+        { "demo", "main" },
         { "viewer", "c0-loader" },
         { "launcher", "MainPage" },
     };
 
     // programs that talk to the product's server: they get the server stand-in
-    private static readonly HashSet<string> NeedServer = new HashSet<string> { "editor", "viewer" };
+    private static readonly HashSet<string> NeedServer = new HashSet<string> { "editor", "demo", "viewer" };
 
     // the hosts that the code names, all sent to the server stand-in
     private static readonly string[] Hosts = { "diy.meldelix.example", "upload.qiniup.com", "case3d.example", "www.voiceguide.example" };
@@ -39,6 +40,8 @@ public static class Player
         EngineHost.Init(Path.Combine(root, "src", "Assets"), Path.Combine(run, "persistent"),
             Path.Combine(root, "src", "Assets", "StreamingAssets"), 1920, 1080);
         RegisterScenes();
+        // the demo build: the editor's scene with FindUIObject.isDemoVersion on
+        if (program == "demo") EngineHost.RegisterScene("main", EditorScene.SetUpDemo);
         StubServer server = NeedServer.Contains(program) ? StartServer(root, run) : null;
         if (program == "viewer") ViewerPrefs();
 
