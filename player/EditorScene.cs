@@ -129,7 +129,7 @@ public static class EditorScene
         "3DUIRoot/RightPanel/ViewPort/TopPanel/ToggleGroup/HideButton/Button, 3DUIRoot/RightPanel/RightShowButton/Button, 3DUIRoot/RightPanel/QuickOperator/CreateNode, ~/HelpNode: Image Button",
         "3DUIRoot/BottomMiddlePanel/ViewPort/Content/SorptionNode, ~/HeghtNode, ~/SpeedNode: BottomFuctionShowAndHide",
         "3DUIRoot/BottomMiddlePanel/ViewPort/Content/SorptionNode/Toggle, ~/HeghtNode/Toggle, ~/SpeedNode/Toggle: Image Toggle",
-        "3DUIRoot/LeftPanel/EdgeDrag, 3DUIRoot/RightPanel/EdgeDrag: Image UIEdgeDrag textureCurose=EdgeCursor",
+        "3DUIRoot/LeftEdgeDrag, 3DUIRoot/RightEdgeDrag: Image UIEdgeDrag textureCurose=EdgeCursor",
         "3DUIRoot/RightPanel/ViewPort/MiddleDrag: Image UIMiddleDrag textureCurose=MiddleCursor",
         "UIPrefabs/Picker|ColorImage: Image ColorImage",
         "UIPrefabs/Picker|ColorImage/Slider: Slider",
@@ -367,8 +367,6 @@ public static class EditorScene
         quick.transform.Find("ShareCase").GetComponent<Button>().onClick.AddListener(quick.OnShareCase);
         quick.transform.Find("ChangeHall").GetComponent<Button>().onClick.AddListener(quick.OnChangeHall);
         quick.transform.Find("Close").GetComponent<Button>().onClick.AddListener(quick.HidePanel);
-        quick.HidePanel();
-        FindUIObject.helpPanelManage.HidePanel();
     }
     // issue 10: what the scene sets on its panels: the property rows' types, ranges and parts, the quick-transform
     // buttons, the exclusive toggles' groups, the menu prefabs' sizes, the case library's Close, the side panels, the
@@ -465,12 +463,14 @@ public static class EditorScene
         // the splitters: the left panel's edge, the right panel's edge (moving the other way), the right panel's middle
         foreach (UIEdgeDrag edge in canvas.GetComponentsInChildren<UIEdgeDrag>(true))
         {
-            edge.isReverseMove = edge.transform.parent == right;
-            edge.ShowImageRect = (RectTransform)edge.transform.parent;
+            edge.isReverseMove = edge.name == "RightEdgeDrag";
+            edge.ShowImageRect = (RectTransform)canvas.Find(edge.isReverseMove ? "3DUIRoot/RightPanel" : "3DUIRoot/LeftPanel");
+            Size(edge.transform, 0f, 0f, 6f, 900f);
             edge.topMiddelRect = (RectTransform)canvas.Find("TopPanel/ControllFuction/3DSceene/TopMiddlePanel");
             edge.bottomMiddelRect = bottom;
         }
         UIMiddleDrag middle = right.Find("ViewPort/MiddleDrag").GetComponent<UIMiddleDrag>();
+        Size(middle.transform, 0f, 0f, 320f, 6f);
         middle.upPanelWithDrag = (RectTransform)right.Find("ViewPort/TopPanel");
         middle.downPanelWithDrag = (RectTransform)right.Find("ViewPort/BottomPanel");
         GameObject picker = Resources.Load<GameObject>("UIPrefabs/Picker");

@@ -76,6 +76,8 @@ namespace UnityEngine.Video
         void OnFrame()
         {
             if (m_Destroyed) { EngineHost.FrameStarted -= OnFrame; return; }
+            // a disabled player (or one on an inactive object) stops, and drops what it had prepared, as Unity's does
+            if (!isActiveAndEnabled) { Stop(); return; }
             if (m_Preparing && Time.frameCount > m_LastFrame)
             {
                 m_Preparing = false; m_Prepared = true;

@@ -116,33 +116,6 @@ namespace Tests.Edit
             Assert.Equal(dropped, light.transform.position);
             Assert.Equal(PickUPType.NoPickUp, SelectThing.pickUPType);
         }
-
-        [Fact]
-        public void TypedPositionMovesTheSelectionAndUndoPutsItBack()
-        {
-            EditorUi.Start();
-            while (UndoManager.Instance.Undo()) { }
-            ThingObject a = EditorUi.Add("a", new Vector3(1, 0, 0)), b = EditorUi.Add("b", new Vector3(-1, 0, 2));
-            SelectThing.SimpleObjectSelectEffect(a, false);
-            SelectThing.MultipleSelectObject(b, true);
-            Transform row = FindUIObject.bottomPanelInputSlider.transform.Find("ShowLeftContent/Viewport/Content/SetInfoText/TransShow/X");
-            InputField x = row.Find("ShowText/InputField").GetComponent<InputField>();
-            Assert.Equal("100.0", x.text);                                // the first selected thing, in cm
-
-            UiHost.MoveTo(UiHost.Centre(row.GetComponent<Image>()) - new Vector2(100, 0));
-            UiHost.Press(true);                                           // a press on the row records the selection for undo
-            UiHost.Press(false);
-            UiHost.Click(x);
-            UiHost.Type("250\n");
-            UiHost.Type("");
-            Assert.Equal(2.5f, a.transform.localPosition.x, 3);
-            Assert.Equal(2.5f, b.transform.localPosition.x, 3);
-            Assert.Equal(2, b.transform.localPosition.z, 3);
-
-            Assert.True(UndoManager.Instance.Undo());
-            Assert.Equal(1, a.transform.localPosition.x, 3);
-            Assert.Equal(-1, b.transform.localPosition.x, 3);
-        }
     }
 }
 

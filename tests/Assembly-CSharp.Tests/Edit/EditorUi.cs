@@ -116,7 +116,7 @@ namespace Tests.Edit
             return panel.gameObject.AddComponent<ShowObectListManage>();
         }
 
-        // The property panel: transform rows (InputInteractiveSlider) for x and y, layer and toggles, per-type panels.
+        // The property panel: layer and toggles, per-type panels.
         static InputSliderManage PropertyPanel()
         {
             Transform panel = UiHost.Rect("BottomPanel", Canvas, new Vector2(800, -300), new Vector2(300, 400));
@@ -148,26 +148,7 @@ namespace Tests.Edit
             }
             Child("PropertyNode/SampleThing", info);
             Child("ShowRightContent/Viewport/Content/MaterialShaderPanel", panel);
-            InputSliderManage manage = panel.gameObject.AddComponent<InputSliderManage>();
-            Slider(manage, info, "X", TransformTypeValue.X, new Vector2(0, 0));
-            Slider(manage, info, "Y", TransformTypeValue.Y, new Vector2(0, -30));
-            return manage;
-        }
-
-        static void Slider(InputSliderManage manage, Transform info, string name, TransformTypeValue type, Vector2 pos)
-        {
-            RectTransform row = UiHost.Rect(name, info.Find("TransShow"), pos, new Vector2(280, 24));
-            row.gameObject.SetActive(false);
-            row.gameObject.AddComponent<Image>();
-            Child("ShowText/InputField", row, typeof(Image), typeof(InputField)).GetComponent<RectTransform>().sizeDelta = new Vector2(60, 20);
-            row.Find("ShowText/InputField").localPosition = new Vector3(100, 0, 0);
-            Child("ShowText/Slider", row, typeof(Slider));
-            InputInteractiveSlider slider = row.gameObject.AddComponent<InputInteractiveSlider>();
-            slider.inputSliderManage = manage;
-            slider.transformType = type;
-            slider.minValue = -5000;
-            slider.maxValue = 5000;
-            row.gameObject.SetActive(true);
+            return panel.gameObject.AddComponent<InputSliderManage>();
         }
 
         // The context menu (UIPrefabs/MousRightShow): one button with its name and shortcut labels per entry.

@@ -134,22 +134,5 @@ namespace Tests.Edit
             float distance = Vector3.Distance(axis.position, Camera.main.transform.position);
             Assert.Equal(1920f / 1080f * distance / 3 * 0.2f, axis.localScale.x, 3);
         }
-    
-        // PROP-3: dragging on a transform row's label moves the slider by the mouse's travel, with undo.
-        [Fact]
-        public void DraggingARowLabelChangesItsValueWithUndo()
-        {
-            ThingObject a = Start();
-            Transform row = FindUIObject.bottomPanelInputSlider.transform.Find("ShowLeftContent/Viewport/Content/SetInfoText/TransShow/X");
-            DragChangeValue drag = UiHost.Add<Image>("dragImage", row, new Vector2(-100, 0), new Vector2(40, 24)).gameObject.AddComponent<DragChangeValue>();
-            drag.slider = row.Find("ShowText/Slider").GetComponent<Slider>();
-            drag.cursorTexture = new Texture2D(16, 16);
-            EngineHost.RunFrames(1);
-            UiHost.Drag(drag, new Vector2(3, 0));
-            Assert.False(drag.IsDrag());
-            Assert.True(a.transform.localPosition.x > 0.5f, "moved " + a.transform.localPosition);
-            Assert.True(UndoManager.Instance.Undo());
-            Assert.Equal(0, a.transform.localPosition.x, 3);
-        }
     }
 }

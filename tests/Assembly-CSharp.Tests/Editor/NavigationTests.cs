@@ -117,11 +117,12 @@ namespace Tests.Editor
             Transform property = ism.transform.Find("ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode");
             Assert.True(property.Find("SampleThing").gameObject.activeSelf);
             Assert.False(property.Find("PointLight").gameObject.activeSelf);
-            ism.OnClockWiseClick();
+            Transform quick = ism.transform.Find("ShowLeftContent/Viewport/Content/SetInfoText/TransShow/QuickTransform");
+            quick.Find("ClockWise").GetComponent<Button>().onClick.Invoke();
             Assert.Equal(90f, box.transform.eulerAngles.y, 2);
-            ism.OnOverTurnClick();
+            quick.Find("OverTurn").GetComponent<Button>().onClick.Invoke();
             Assert.Equal(270f, box.transform.eulerAngles.y, 2);
-            ism.OnXMirrorClick();
+            quick.Find("XMirror").GetComponent<Button>().onClick.Invoke();
             Assert.Equal(-1f, box.transform.localScale.x);
         }
 

@@ -4,12 +4,13 @@ using Tests.Ui;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static Tests.Library.LibraryUi;
 
 namespace Tests.Library
 {
-    // LIB-1..LIB-4: the case library panel against the server stand-in.
+    // LIB-1..LIB-4: the case library panel of the editor as the player starts it, against the server stand-in.
     public class CaseLibraryTests : IClassFixture<ServerFixture>
     {
         readonly ServerFixture m_Server;
@@ -23,23 +24,10 @@ namespace Tests.Library
                 server.Put("cases", id, "{\"id\":" + id + ",\"name\":\"方案" + id + "\",\"description\":\"\",\"category_id\":2,\"cover\":\"files/cover.png\",\"asset_file\":\"files/case_1.xml\",\"hall_type\":0,\"hall_id\":11,\"house_id\":0,\"material_ids\":[],\"owner\":\"demo\"}");
             }
             server.Begin();
-            Transform canvas = Canvas();
-            GameObject root = Node(canvas, "CaseShowPanel");
-            Node(root.transform, "BackGround/MiddleShowArea/MenuPanel/Viewport/MenuShow", typeof(GridLayoutGroup), typeof(ToggleGroup));
-            GameObject list = Node(root.transform, "BackGround/CaseListShowArea");
-            Node(list.transform, "ShowCaseItemGroup/Scrollbar Vertical", typeof(Scrollbar));
-            Grid(list.transform, "ShowCaseItemGroup/Viewport/Content");
-            Paging(Node(list.transform, "BottomPanel").transform);
-            list.AddComponent<CaseItemManage>();
-            ToggleGroup tabs = Node(root.transform, "BackGround/TopShowArea", typeof(ToggleGroup)).GetComponent<ToggleGroup>();
-            foreach (string tab in new[] { "MyCase", "ServerCase" })
-            {
-                Node(root.transform, "BackGround/TopShowArea/" + tab, typeof(Toggle)).GetComponent<Toggle>().group = tabs;
-                Node(root.transform, "BackGround/TopShowArea/" + tab + "/Text", typeof(Text));
-            }
-            Node(root.transform, "BackGround/TopShowArea/Close", typeof(Button));
-            m_Panel = root.AddComponent<CaseFuctionManage>();
-            EngineHost.RunFrames(1);
+            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            SceneManager.LoadScene("main");
+            EngineHost.RunFrames(120);
+            m_Panel = FindUIObject.casePanelManage;
         }
 
         Transform Cases { get { return m_Panel.transform.Find("BackGround/CaseListShowArea/ShowCaseItemGroup/Viewport/Content"); } }
@@ -84,6 +72,7 @@ namespace Tests.Library
             m_Panel.transform.Find("BackGround/TopShowArea/MyCase").GetComponent<Toggle>().isOn = true;
             WaitLoaded();
             Assert.Equal(CaseLibraryType.MyCase, CaseFuctionManage.caseLibraryType);
+            Assert.False(m_Panel.transform.Find("BackGround/TopShowArea/ServerCase").GetComponent<Toggle>().isOn);
             Menu.GetChild(2).GetComponent<Toggle>().isOn = true;
             WaitLoaded();
             Assert.Equal(2, CaseFuctionManage.caseClassfiyId);
@@ -117,6 +106,21 @@ namespace Tests.Library
             Assert.False(FindUIObject.loadingProgress.gameObject.activeSelf);
             Click(item);
             Assert.True(EngineHost.RunUntil(() => FindUIObject.loadingProgress.gameObject.activeSelf, 2000));
+        }
+        // LIB-1: the menu's "Open case" shows the library with its Close button, which hides it again.
+        [Fact]
+        public void OpenCaseShowsTheLibraryAndCloseHidesIt()
+        {
+            FindUIObject.isShowCaseHallCloseBut = true;
+            Transform start = FindUIObject.topPanelManage.transform.Find("MainMenuShow/MainMenuNode/Start");
+            start.GetComponent<Toggle>().isOn = true;
+            start.Find("DropItemList/BackGround/OpenCase").GetComponent<Button>().onClick.Invoke();
+            WaitLoaded();
+            Button close = m_Panel.transform.Find("BackGround/TopShowArea/Close").GetComponent<Button>();
+            Assert.True(m_Panel.transform.Find("BackGround").gameObject.activeInHierarchy);
+            Assert.True(close.gameObject.activeInHierarchy);
+            Click(close);
+            Assert.False(m_Panel.transform.Find("BackGround").gameObject.activeInHierarchy);
         }
     }
 }

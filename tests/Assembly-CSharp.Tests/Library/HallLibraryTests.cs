@@ -1,12 +1,13 @@
 using Tests.Online;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static Tests.Library.LibraryUi;
 
 namespace Tests.Library
 {
-    // LIB-5/LIB-6: the hall library panel against the server stand-in.
+    // LIB-5/LIB-6: the hall library panel of the editor as the player starts it, against the server stand-in.
     public class HallLibraryTests : IClassFixture<ServerFixture>
     {
         readonly ShowHallManage m_Panel;
@@ -14,22 +15,10 @@ namespace Tests.Library
         public HallLibraryTests(ServerFixture server)
         {
             server.Begin();
-            Transform canvas = Canvas();
-            GameObject root = Node(canvas, "BanquetHall");
-            Grid(root.transform, "BackGround/ShowImagePanel/Viewport/Content");
-            Node(root.transform, "BackGround/ShowImagePanel/Scrollbar Vertical", typeof(Scrollbar));
-            Node(root.transform, "BackGround/TopArea/CloseButton", typeof(Button));
-            Node(root.transform, "BackGround/TopArea/DrawHall", typeof(Button));
-            ToggleGroup tabs = Node(root.transform, "BackGround/TopArea", typeof(ToggleGroup)).GetComponent<ToggleGroup>();
-            foreach (string tab in new[] { "MyHall", "ServerHall" })
-            {
-                Node(root.transform, "BackGround/TopArea/" + tab, typeof(Toggle)).GetComponent<Toggle>().group = tabs;
-                Node(root.transform, "BackGround/TopArea/" + tab + "/Text", typeof(Text));
-            }
-            Paging(Node(root.transform, "BackGround/BottomPanel").transform);
-            m_Panel = root.AddComponent<ShowHallManage>();
-            root.SetActive(false);
-            FindUIObject.showHallManage = m_Panel;
+            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            SceneManager.LoadScene("main");
+            EngineHost.RunFrames(120);
+            m_Panel = FindUIObject.showHallManage;
         }
 
         Transform Halls { get { return m_Panel.transform.Find("BackGround/ShowImagePanel/Viewport/Content"); } }
@@ -57,6 +46,7 @@ namespace Tests.Library
             m_Panel.transform.Find("BackGround/TopArea/MyHall").GetComponent<Toggle>().isOn = true;
             WaitLoaded();
             Assert.Equal(CaseLibraryType.MyCase, ShowHallManage.caseLibraryType);
+            Assert.False(m_Panel.transform.Find("BackGround/TopArea/ServerHall").GetComponent<Toggle>().isOn);
             Assert.True(m_Panel.transform.Find("BackGround/TopArea/DrawHall").gameObject.activeSelf);
             Assert.Equal("一号厅", Name(Halls.GetChild(0)));
             Assert.True(Halls.GetChild(0).GetComponent<ShowHallItem>().rDHallItem.is_layout);

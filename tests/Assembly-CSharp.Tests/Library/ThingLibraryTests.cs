@@ -3,12 +3,13 @@ using Tests.Online;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static Tests.Library.LibraryUi;
 
 namespace Tests.Library
 {
-    // THING-2..THING-8: the left panel's thing library (LeftPanelFuctionManage as FindUIObject starts it) against the server stand-in.
+    // THING-2..THING-8: the left panel's thing library in the editor as the player starts it, against the server stand-in.
     public class ThingLibraryTests : IClassFixture<ServerFixture>
     {
         readonly ServerFixture m_Server;
@@ -18,42 +19,11 @@ namespace Tests.Library
         {
             m_Server = server;
             server.Begin();
-            Transform canvas = Canvas();
-            FindUIObject.mouseControl = Node(canvas, "MouseControl").AddComponent<MouseControl>();
-            FindUIObject.mouseControl.gameObject.SetActive(false);
-            m_Left = Node(canvas, "LeftPanel").transform;
-            Tabs("ViewPort/LeftTotalToggle/ToggleGroup", "Label", "SourceToggle", "ToolToggle", "OriginalToggle");
-            Tabs("ViewPort/ThingMangePanel/ThingManage", "Text", "Thing", "MyThing", "Collector");
-            Node(m_Left, "ViewPort/ThingMangePanel/SearchAndFilter/Search/InputField", typeof(InputField));
-            Node(m_Left, "ViewPort/ThingMangePanel/SearchAndFilter/Search/SearchButton", typeof(Button));
-            Node(m_Left, "ViewPort/ToolPanel");
-            Node(m_Left, "ViewPort/LeftTotalToggle/HideButton/Button", typeof(Button));
-            Node(m_Left, "LeftShowButton/Button", typeof(Button));
-            Node(m_Left, "TipDirection");
-            foreach (string panel in new[] { "ViewPort/MenuAndImagePanel/", "ViewPort/CollectImagePanel/" })
-            {
-                Grid(m_Left, panel + "OneMenu/Viewport/GridGroup");
-                ((RectTransform)Node(m_Left, panel + "OneMenu", typeof(FirstMenuManage)).transform).sizeDelta = new Vector2(200f, 600f);
-                Grid(m_Left, panel + "SecondMenu/Viewport/GridGroup");
-                Node(m_Left, panel + "SecondMenu", typeof(SecondMenuMange));
-                Grid(m_Left, panel + "ShowImagePanel/Viewport/Content");
-                Node(m_Left, panel + "ShowImagePanel/Scrollbar Vertical", typeof(Scrollbar));
-                Node(m_Left, panel + "ShowImagePanel", typeof(ShowImageManage));
-                Paging(Node(m_Left, panel + "BottomPanel").transform);
-            }
-            LeftPanelFuctionManage.classifyType = ClassifyType.ORIGINAL;
-            m_Left.gameObject.AddComponent<LeftPanelFuctionManage>().InitData();
+            LeftPanelFuctionManage.classifyType = ClassifyType.ORIGINAL;        // a new run of the program
+            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            SceneManager.LoadScene("main");
             WaitLoaded();
-        }
-
-        void Tabs(string path, string label, params string[] names)
-        {
-            ToggleGroup group = Node(m_Left, path, typeof(ToggleGroup)).GetComponent<ToggleGroup>();
-            foreach (string name in names)
-            {
-                Node(m_Left, path + "/" + name, typeof(Toggle)).GetComponent<Toggle>().group = group;
-                Node(m_Left, path + "/" + name + "/" + label, typeof(Text));
-            }
+            m_Left = FindUIObject.leftPanelFuction.transform;
         }
 
         Toggle Tab(string path) { return m_Left.Find(path).GetComponent<Toggle>(); }

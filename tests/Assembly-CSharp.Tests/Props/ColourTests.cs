@@ -6,8 +6,8 @@ using Xunit;
 
 namespace Tests.Props
 {
-    // PROP-13/18: a colour row (UIPrefabs/UIColor) and the light-colour row open the picker (UIPrefabs/Picker with
-    // DragColorPanel) on their swatch and follow it; a right click on a swatch copies its colour, another pastes it.
+    // PROP-13: a colour row (UIPrefabs/UIColor) opens the picker (UIPrefabs/Picker with DragColorPanel) on its swatch
+    // and follows it; a right click on the swatch copies its colour.
     public class ColourTests
     {
         static MouseRightMenu Menu(Transform canvas)
@@ -77,36 +77,6 @@ namespace Tests.Props
             UiHost.Click(MenuButton("EditorThing"));
             Assert.True(FindUIObject.copyColorState);
             Assert.False(FindUIObject.mouseRightMenu.gameObject.activeSelf);
-
-            // 灯光颜色行：粘贴到灯光
-            ThingObject light = Light();
-            Transform lightRow = UiHost.Rect("LightColor", canvas, new Vector2(0, -200), new Vector2(300, 30));
-            UiHost.Add<Image>("dragIamge", lightRow, new Vector2(-120, 0), new Vector2(40, 30)).gameObject.AddComponent<DragChangeValue>();
-            Transform lightSwatch = UiHost.Add<Image>("Color", UiHost.Rect("ShowColor", lightRow, Vector2.zero, new Vector2(80, 30)), Vector2.zero, new Vector2(80, 30))
-                .gameObject.AddComponent<UIColorComponent>().transform;
-            UILightColor lightColour = lightRow.gameObject.AddComponent<UILightColor>();
-            lightColour.InitData();
-            lightColour.ShowLightColor(light);
-            RightClick(lightSwatch);
-            Assert.True(MenuButton("EditorThing1").interactable);
-            UiHost.Click(MenuButton("EditorThing1"));
-            Assert.Equal(new Color(1, 0, 0, 0.5f), light.thingLight.color);
-
-            // 调色板换到灯光色块后，材质行不再跟随
-            UiHost.Click(lightSwatch.GetComponent<Image>());
-            FindUIObject.colorPicker.CurrentColor = Color.green;
-            EngineHost.RunFrames(1);
-            Assert.Equal(Color.green, light.thingLight.color);
-            Assert.Equal(new Color(1, 0, 0, 0.5f), ThingObjectTests.Lod(thing, 0).GetColor("_Color"));
-        }
-
-        static ThingObject Light()
-        {
-            GameObject go = new GameObject("PointLight");
-            go.AddComponent<UnityEngine.Light>().type = LightType.Point;
-            ThingObject thing = go.AddComponent<ThingObject>();
-            thing.InitThing("灯光", string.Empty, ThingObjectType.Light);
-            return thing;
         }
     }
 }

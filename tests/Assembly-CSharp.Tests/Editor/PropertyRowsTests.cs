@@ -1,0 +1,221 @@
+using Tests.Edit;
+using Tests.Online;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests.Editor
+{
+    // The property panel's rows as the editor's set-up builds them: PROP-2 (typed transform), PROP-3 (drag label),
+    // PROP-4 (quick transforms), PROP-16..19 (a light's range, switch, colour, culling mask), PROP-20/21 (a moving head's
+    // angles and colour presets), UI-16 (the colour picker's swatch).
+    public class PropertyRowsTests : IClassFixture<ServerFixture>
+    {
+        public PropertyRowsTests(ServerFixture server)
+        {
+            server.Begin();
+            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            SceneManager.LoadScene("main");
+            EngineHost.RunFrames(120);
+            while (UndoManager.Instance.Undo()) { }
+        }
+
+        static Transform Info(string path)
+        {
+            return FindUIObject.bottomPanelInputSlider.transform.Find("ShowLeftContent/Viewport/Content/SetInfoText/" + path);
+        }
+
+        static void EndEdit(Transform row, string text)
+        {
+            InputField input = row.Find("ShowText/InputField").GetComponent<InputField>();
+            input.text = text;
+            input.onEndEdit.Invoke(input.text);
+        }
+
+        static string Shown(Transform row) { return row.Find("ShowText/InputField").GetComponent<InputField>().text; }
+        static Slider RowSlider(Transform row) { return row.Find("ShowText/Slider").GetComponent<Slider>(); }
+
+        static void Send<T>(Component c, ExecuteEvents.EventFunction<T> handler, Vector2 delta) where T : IEventSystemHandler
+        {
+            PointerEventData data = new PointerEventData(EventSystem.current) { position = Input.mousePosition, delta = delta, dragging = delta != Vector2.zero };
+            ExecuteEvents.Execute(c.gameObject, data, handler);
+        }
+
+        [Fact]
+        public void RowsMoveTurnAndMirrorTheSelectionWithUndo()
+        {
+            ThingObject a = EditorUi.Add("a", new Vector3(1, 0, 0)), b = EditorUi.Add("b", new Vector3(-1, 0, 2));
+            EditorUi.RowButton(a).onClick.Invoke();
+            SelectThing.MultipleSelectObject(b, true);
+            Transform x = Info("TransShow/X");
+            Assert.Equal("100.0", Shown(x));
+
+            // PROP-2: a press on the row records the selection; the typed value moves both, undo puts them back
+            Send<IPointerDownHandler>(x, ExecuteEvents.pointerDownHandler, Vector2.zero);
+            EndEdit(x, "250");
+            Assert.Equal(2.5f, a.transform.localPosition.x, 3);
+            Assert.Equal(2.5f, b.transform.localPosition.x, 3);
+            Assert.True(UndoManager.Instance.Undo());
+            Assert.Equal(1, a.transform.localPosition.x, 3);
+            Assert.Equal(-1, b.transform.localPosition.x, 3);
+            EndEdit(x, "9000");                                           // past the row's maximum: the maximum
+            Assert.Equal(50f, a.transform.localPosition.x, 3);
+            Assert.Equal("5000.0", Shown(x));
+            EndEdit(x, "abc");                                            // not a number: 0
+            Assert.Equal(0f, a.transform.localPosition.x, 3);
+            RowSlider(Info("TransShow/Z")).value = 30;
+            Assert.Equal(0.3f, a.transform.localPosition.z, 3);
+
+            // PROP-3: dragging on the row's label moves its slider by the mouse's travel, with undo
+            DragChangeValue drag = x.Find("dragImage").GetComponent<DragChangeValue>();
+            Input.SetMousePosition(Tests.Ui.UiHost.Centre(drag));
+            Send<IPointerEnterHandler>(drag, ExecuteEvents.pointerEnterHandler, Vector2.zero);
+            Send<IPointerDownHandler>(drag, ExecuteEvents.pointerDownHandler, Vector2.zero);
+            Send<IBeginDragHandler>(drag, ExecuteEvents.beginDragHandler, Vector2.zero);
+            Send<IDragHandler>(drag, ExecuteEvents.dragHandler, new Vector2(30, 0));
+            Assert.True(drag.IsDrag());
+            Send<IEndDragHandler>(drag, ExecuteEvents.endDragHandler, Vector2.zero);
+            Send<IPointerUpHandler>(drag, ExecuteEvents.pointerUpHandler, Vector2.zero);
+            Assert.Equal(10f, a.transform.localPosition.x, 3);           // 30 px of 300 over the range of 10000 cm
+            Assert.True(UndoManager.Instance.Undo());
+            Assert.Equal(0f, a.transform.localPosition.x, 3);
+
+            // PROP-4: the quick buttons turn and mirror the first selected thing
+            Transform quick = Info("TransShow/QuickTransform");
+            quick.Find("ClockWise").GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(90f, a.transform.eulerAngles.y, 2);
+            quick.Find("OverTurn").GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(270f, a.transform.eulerAngles.y, 2);
+            quick.Find("AntiClockWise").GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(180f, a.transform.eulerAngles.y, 2);
+            quick.Find("XMirror").GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(-1f, a.transform.localScale.x);
+            quick.Find("YMirror").GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(-1f, a.transform.localScale.y);
+        }
+        // A light from the Tool tab, dropped where the mouse is.
+        static ThingObject Place(string tool)
+        {
+            FindUIObject.leftPanelFuction.transform.Find("ViewPort/LeftTotalToggle/ToggleGroup/ToolToggle").GetComponent<Toggle>().isOn = true;
+            EngineHost.RunFrames(1);
+            Component item = FindUIObject.leftPanelFuction.transform.Find("ViewPort/ToolPanel/" + tool);
+            Input.SetMousePosition(Tests.Ui.UiHost.Centre(item));
+            Send<IPointerClickHandler>(item, ExecuteEvents.pointerClickHandler, Vector2.zero);
+            ThingObject light = SelectThing.GetCurrSelectList()[0].GetComponent<ThingObject>();
+            Tests.Ui.UiHost.MoveTo(new Vector2(960, 300));
+            Tests.Ui.UiHost.Press(true);
+            Tests.Ui.UiHost.Press(false);
+            EditorUi.RowButton(light).onClick.Invoke();
+            return light;
+        }
+
+        static void RightClick(Component c)
+        {
+            Tests.Ui.UiHost.MoveTo(Tests.Ui.UiHost.Centre(c));
+            Input.SetMouseButton(1, true);
+            EngineHost.RunFrames(1);
+            Input.SetMouseButton(1, false);
+            EngineHost.RunFrames(1);
+        }
+
+        [Fact]
+        public void LightRowsSetTheSelectedLight()
+        {
+            ThingObject spot = Place("SpotLight"), point = Place("PointLight");
+            Transform rows = Info("PropertyNode/PointLight");
+            Assert.True(rows.gameObject.activeSelf);
+            Assert.False(Info("PropertyNode/SpotLight").gameObject.activeSelf);
+
+            // PROP-16: intensity and range by input (a non-number is 0, past the maximum the maximum) and by slider
+            EndEdit(rows.Find("Intensity"), "2.5");
+            Assert.Equal(2.5f, point.thingLight.intensity);
+            EndEdit(rows.Find("Intensity"), "x");
+            Assert.Equal(0f, point.thingLight.intensity);
+            Assert.Equal("0.00", Shown(rows.Find("Intensity")));
+            EndEdit(rows.Find("Range"), "500");
+            Assert.Equal(100f, point.thingLight.range);
+            RowSlider(rows.Find("Range")).value = 12;
+            Assert.Equal(12f, point.thingLight.range);
+            Assert.Equal("12.00", Shown(rows.Find("Range")));
+
+            // PROP-17: the switch
+            Toggle enable = rows.Find("Enable/Toggle").GetComponent<Toggle>();
+            Assert.True(enable.isOn);
+            enable.isOn = false;
+            Assert.False(point.LightEnable);
+
+            // PROP-19: the culling mask's list: none, then all
+            MulitDropDown mask = rows.Find("CullingMask/MulitDropDown").GetComponent<MulitDropDown>();
+            Send<IPointerUpHandler>(mask, ExecuteEvents.pointerUpHandler, Vector2.zero);
+            Assert.True(mask.Template.gameObject.activeSelf);
+            Send<IPointerUpHandler>(mask.ByNameToObject("-2").transform, ExecuteEvents.pointerUpHandler, Vector2.zero);
+            Assert.Equal(0, point.cullingMask);
+            Send<IPointerUpHandler>(mask, ExecuteEvents.pointerUpHandler, Vector2.zero);
+            Send<IPointerUpHandler>(mask.ByNameToObject("-1").transform, ExecuteEvents.pointerUpHandler, Vector2.zero);
+            Assert.Equal(-1, point.cullingMask);
+
+            // PROP-18: the swatch opens the picker, which colours the light; a right click copies it to the spot light
+            Transform swatch = rows.Find("Color/ShowColor/Color");
+            Send<IPointerClickHandler>(swatch, ExecuteEvents.pointerClickHandler, Vector2.zero);
+            Assert.True(FindUIObject.colorPicker.gameObject.activeSelf);
+            FindUIObject.colorPicker.CurrentColor = new Color(0, 1, 0, 0.25f);
+            EngineHost.RunFrames(1);
+            Assert.Equal(new Color(0, 1, 0, 0.25f), point.thingLight.color);
+            ColorImage picked = FindUIObject.colorPicker.GetComponentInChildren<ColorImage>();    // UI-16: the picker's swatch and alpha
+            Assert.Equal(Color.green, picked.GetComponent<Image>().color);
+            Assert.Equal(0.25f, picked.GetComponentInChildren<Slider>().value);
+            RightClick(swatch);
+            FindUIObject.mouseRightMenu.transform.Find("EditorThing").GetComponent<Button>().onClick.Invoke();
+            EditorUi.RowButton(spot).onClick.Invoke();
+            rows = Info("PropertyNode/SpotLight");
+            RightClick(rows.Find("Color/ShowColor/Color"));
+            Assert.True(FindUIObject.mouseRightMenu.transform.Find("EditorThing1").GetComponent<Button>().interactable);
+            FindUIObject.mouseRightMenu.transform.Find("EditorThing1").GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(new Color(0, 1, 0, 0.25f), spot.thingLight.color);
+            EndEdit(rows.Find("SpotAngle"), "0");
+            Assert.Equal(1f, spot.thingLight.spotAngle);
+        }
+        // PROP-20/21: a moving head of the working area (with its row, as ShowImageItem adds one) turned by its angle
+        // rows and coloured from the preset swatches.
+        [Fact]
+        public void BeamRowsTurnAndColourTheSelectedHead()
+        {
+            GameObject go = new GameObject("beam");
+            Transform holder = new GameObject("spotlightHodler").transform;
+            holder.SetParent(go.transform, false);
+            new GameObject("spotlightTube").transform.SetParent(holder, false);
+            BeamLightManage manage = go.AddComponent<BeamLightManage>();
+            ThingObject head = go.AddComponent<ThingObject>();
+            head.InitThing("摇头灯", "5", ThingObjectType.Thing);
+            go.transform.SetParent(WeddingManager.Instance.WorkingArea.transform, false);
+            head.ParentThing = WeddingManager.Instance.WorkingArea;
+            go.AddComponent<SceneObjectRecordUIItem>();
+            ShowObectListManage.CreateUIItemDependentThingObject(head, false);
+            manage.LightHandlerAngle = 30;
+            manage.LightTuberAngle = -20;
+            EditorUi.RowButton(head).onClick.Invoke();
+
+            Transform rows = Info("PropertyNode/BeamLight");
+            Assert.True(rows.gameObject.activeSelf);
+            Assert.Equal(30, RowSlider(rows.Find("Handler")).value);
+            Assert.Equal("-20.00", Shown(rows.Find("Tube")));
+            RowSlider(rows.Find("Handler")).value = 90;
+            Assert.Equal(90, manage.LightHandlerAngle);
+            Assert.Equal(90, holder.localEulerAngles.y, 3);
+            EndEdit(rows.Find("Tube"), "120");                           // past the maximum: the maximum
+            Assert.Equal(90, manage.LightTuberAngle);
+            EndEdit(rows.Find("Tube"), "abc");                           // not a number: 0
+            Assert.Equal(0, manage.LightTuberAngle);
+            Assert.Equal("0.00", Shown(rows.Find("Tube")));
+
+            Transform swatches = rows.Find("SelectColor/ColorSelect/Viewport/Content");
+            Assert.Equal(new Color(1, 64 / 255f, 64 / 255f, 60 / 255f), swatches.Find("1/Background").GetComponent<Image>().color);
+            swatches.Find("1").GetComponent<Toggle>().isOn = true;
+            Assert.Equal(new Color(1, 96 / 255f, 96 / 255f, 60 / 255f), manage.ParticleStartColor);
+            swatches.Find("2").GetComponent<Toggle>().isOn = true;
+            Assert.False(swatches.Find("1").GetComponent<Toggle>().isOn);
+        }
+    }
+}
