@@ -442,6 +442,7 @@ public static class EditorScene
         Transform entry = Resources.Load<GameObject>("UIPrefabs/DropListItem").transform;
         Size(entry, 0f, 0f, 120f, 30f);
         Size(entry.Find("Text"), 0f, 0f, 0f, 0f);
+        entry.Find("Text").GetComponent<Text>().color = Color.black;
         Resources.Load<GameObject>("UIPrefabs/DropListLine").GetComponent<RectTransform>().sizeDelta = new Vector2(120f, 2f);
         CaseFuctionManage cases = canvas.Find("CaseShowPanel").GetComponent<CaseFuctionManage>();
         canvas.Find("CaseShowPanel/BackGround/TopShowArea/Close").GetComponent<Button>().onClick.AddListener(cases.HideCasePanle);

@@ -66,6 +66,7 @@ namespace Tests.Library
             Tab("ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle").isOn = true;
             WaitLoaded();
             Assert.Equal(ClassifyType.SOURCE, LeftPanelFuctionManage.classifyType);
+            Assert.False(Tab("ViewPort/LeftTotalToggle/ToggleGroup/OriginalToggle").isOn);     // the tabs are exclusive
             Assert.Equal("灯光,桌椅", Names(Menu, "Text"));
             Assert.Equal("水晶吊灯", Names(Things, "TextShow/Name"));
 
@@ -110,6 +111,7 @@ namespace Tests.Library
             Tab("ViewPort/ThingMangePanel/ThingManage/Collector").isOn = true;
             WaitLoaded();
             Assert.Equal(ClassifyType.COLLECTSOURCE, LeftPanelFuctionManage.classifyType);
+            Assert.False(Tab("ViewPort/ThingMangePanel/ThingManage/Thing").isOn);
             Assert.Equal("水晶吊灯", Names(Favourites, "TextShow/Name"));
         }
 

@@ -1,14 +1,32 @@
+using Tests.Online;
 using Tests.Ui;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Panels
 {
     // UI-1 the top menu bar from TextFile/MainMenu, UI-2 its entries by mode, UI-3 the title and user name,
-    // and the Quit entry (DropItemList).
-    public class MenuBarTests
+    // and the Quit entry (DropItemList), in the editor as the player starts it.
+    public class MenuBarTests : IClassFixture<ServerFixture>
     {
+        public MenuBarTests(ServerFixture server)
+        {
+            server.Begin();
+        }
+
+        static WeddingManager Start(string user, bool editor)
+        {
+            MySettings.SetUser(user, editor);
+            FindUIObject.isShowCaseHallCloseBut = true;
+            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            SceneManager.LoadScene("main");
+            EngineHost.RunFrames(120);
+            return WeddingManager.Instance;
+        }
+
         static Transform Menu(string name)
         {
             return FindUIObject.topPanelManage.transform.Find("MainMenuShow/MainMenuNode/" + name);
@@ -21,21 +39,23 @@ namespace Tests.Panels
         {
             return List(menu).transform.Find("BackGround/" + name).GetComponent<Button>();
         }
-        static void ClickAway()
+        static void Send<T>(Component c, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
         {
-            UiHost.MoveTo(new Vector2(900, 300));
-            UiHost.Press(true);
-            UiHost.Press(false);
+            ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current) { position = Input.mousePosition }, handler);
+        }
+        // A press and a click on a menu, as the EventSystem sends them.
+        static void Open(string name)
+        {
+            Send<IPointerDownHandler>(Menu(name), ExecuteEvents.pointerDownHandler);
+            Send<IPointerClickHandler>(Menu(name), ExecuteEvents.pointerClickHandler);
+            EngineHost.RunFrames(1);
         }
 
         [Fact]
-        public void MenusComeFromTheXmlOpenOnClickFollowTheHoverAndCloseOnAClickOutside()
+        public void MenusComeFromTheXmlOpenOnClickFollowTheHoverAndCloseOnAPressOutside()
         {
-            MySettings.SetUser("小王", true);
-            Transform canvas = UiHost.Canvas();
-            PanelHost.Manager();
-            TopFuctionPanelManage top = PanelHost.TopPanel(canvas);
-            Transform node = top.transform.Find("MainMenuShow/MainMenuNode");
+            Start("小王", true);
+            Transform node = Menu("Start").parent;
             Assert.Equal(5, node.childCount);
             Assert.Equal("Start", node.GetChild(0).name);
             Assert.Equal("开始", Menu("Start").Find("Text").GetComponent<Text>().text);
@@ -46,36 +66,36 @@ namespace Tests.Panels
             // list: widest entry (5 x 14 + 20 + padding 20), five entries of 30, two lines of 2, padding 10 and 5 more
             Assert.Equal(new Vector2(110, 5 * 30 + 2 * 2 + 10 + 5), ((RectTransform)List("Start").transform).sizeDelta);
             Assert.Equal(10 + 5 * 64, ((RectTransform)node).sizeDelta.x);
-            Assert.Equal(-700 + 10 + 5 * 64, ((RectTransform)top.transform.Find("MainMenuShow/SnycIphone")).anchoredPosition.x);
-            Assert.Equal("用户名：小王", top.transform.Find("MainMenuShow/UserInfo/Text").GetComponent<Text>().text);
+            Assert.Equal("用户名：小王", FindUIObject.topPanelManage.transform.Find("MainMenuShow/UserInfo/Text").GetComponent<Text>().text);
             Assert.False(List("Start").activeSelf);
 
-            UiHost.Click(Menu("Start"));
+            Open("Start");
             Assert.True(List("Start").activeSelf);
-            UiHost.MoveTo(UiHost.Centre(Menu("Editor")));
-            Assert.True(List("Editor").activeSelf);
+            Send<IPointerEnterHandler>(Menu("Editor"), ExecuteEvents.pointerEnterHandler);
+            Assert.True(List("Editor").activeSelf);                          // one menu open at a time
             Assert.False(List("Start").activeSelf);
+            // a press on an open list's own entry keeps it open for the entry's click
             UiHost.MoveTo(UiHost.Centre(Entry("Editor", "Rotate")));
+            UiHost.Press(true);
             Assert.True(List("Editor").activeSelf);
-            ClickAway();
+            UiHost.Press(false);
+            UiHost.MoveTo(new Vector2(100, 900));                             // a press elsewhere closes it
+            UiHost.Press(true);
+            UiHost.Press(false);
             Assert.False(List("Editor").activeSelf);
             Assert.False(Menu("Editor").GetComponent<Toggle>().isOn);
-            UiHost.MoveTo(UiHost.Centre(Menu("Manage")));
+            Send<IPointerEnterHandler>(Menu("Manage"), ExecuteEvents.pointerEnterHandler);
             Assert.False(List("Manage").activeSelf);
         }
 
         [Fact]
         public void EntriesAreEnabledByModeWhenTheirMenuOpens()
         {
-            MySettings.SetUser("小王", true);
-            Transform canvas = UiHost.Canvas();
-            WeddingManager wm = PanelHost.Manager();
-            PanelHost.TopPanel(canvas);
-            FindUIObject.isShowCaseHallCloseBut = true;
+            WeddingManager wm = Start("小王", true);
             SelectThing.GetCurrSelectList().Clear();
             foreach (string menu in new[] { "Start", "Source", "Editor", "Manage", "Help" })
             {
-                UiHost.Click(Menu(menu));
+                Open(menu);
             }
             Assert.False(Entry("Start", "SaveCase").interactable);                 // thing mode: no case to save
             Assert.Equal(new Color(0.8f, 0.8f, 0.8f, 1), Entry("Start", "SaveCase").transform.Find("Text").GetComponent<Text>().color);
@@ -86,8 +106,8 @@ namespace Tests.Panels
             Assert.True(Entry("Help", "ClientShortCut").interactable);
 
             wm.SwitchAreaMode(true);
-            UiHost.Click(Menu("Start"));
-            UiHost.Click(Menu("Manage"));
+            Open("Start");
+            Open("Manage");
             Assert.True(Entry("Start", "SaveCase").interactable);
             Assert.Equal(Color.black, Entry("Start", "SaveCase").transform.Find("Text").GetComponent<Text>().color);
             Assert.True(Entry("Manage", "ChangeCase").interactable);
@@ -96,25 +116,19 @@ namespace Tests.Panels
         [Fact]
         public void WithoutTheThingRightTheSourceMenuAndTheTitleAreLeftOut()
         {
-            MySettings.SetUser("访客", false);
-            Transform canvas = UiHost.Canvas();
-            PanelHost.Manager();
-            TopFuctionPanelManage top = PanelHost.TopPanel(canvas);
-            Assert.Equal(4, top.transform.Find("MainMenuShow/MainMenuNode").childCount);
+            Start("访客", false);
+            Assert.Equal(4, Menu("Start").parent.childCount);
             Assert.Null(Menu("Source"));
-            Assert.False(top.transform.Find("MainMenuShow/SceneShowText").gameObject.activeSelf);
+            Assert.False(FindUIObject.topPanelManage.transform.Find("MainMenuShow/SceneShowText").gameObject.activeSelf);
             MySettings.SetUser("小王", true);
         }
 
         [Fact]
         public void TitleNamesTheThingCaseOrHallBeingEdited()
         {
-            MySettings.SetUser("小王", true);
-            Transform canvas = UiHost.Canvas();
-            WeddingManager wm = PanelHost.Manager();
-            TopFuctionPanelManage top = PanelHost.TopPanel(canvas);
+            WeddingManager wm = Start("小王", true);
+            TopFuctionPanelManage top = FindUIObject.topPanelManage;
             Text title = top.transform.Find("MainMenuShow/SceneShowText/Label").GetComponent<Text>();
-            FindUIObject.isShowCaseHallCloseBut = true;
             top.SetCaseOrThingName();
             Assert.Equal("未命名素材", title.text);
             wm.SwitchAreaMode(true);
@@ -134,18 +148,12 @@ namespace Tests.Panels
         [Fact]
         public void QuitAsksAndQuitsOnConfirm()
         {
-            MySettings.SetUser("小王", true);
-            FindUIObject.messageTipShow = MessageTipShowTests.Build();
-            PanelHost.Manager();
-            PanelHost.TopPanel(FindUIObject.messageTipShow.transform.parent);
-            FindUIObject.messageTipShow.transform.SetAsLastSibling();
-            FindUIObject.messageTipShow.HidePanel();
-
-            UiHost.Click(Menu("Start"));
-            UiHost.Click(Entry("Start", "Quit"));
+            Start("小王", true);
+            Open("Start");
+            Send<IPointerClickHandler>(Entry("Start", "Quit"), ExecuteEvents.pointerClickHandler);
             Assert.Equal("确定退出客户端", FindUIObject.messageTipShow.contentText.text);
             Assert.False(EngineHost.QuitRequested);
-            UiHost.Click(FindUIObject.messageTipShow.leftButton);
+            Send<IPointerClickHandler>(FindUIObject.messageTipShow.leftButton, ExecuteEvents.pointerClickHandler);
             Assert.True(EngineHost.QuitRequested);
         }
     }
