@@ -146,16 +146,6 @@ namespace Tests.Editor
             enable.isOn = false;
             Assert.False(point.LightEnable);
 
-            // PROP-19: the culling mask's list: none, then all
-            MulitDropDown mask = rows.Find("CullingMask/MulitDropDown").GetComponent<MulitDropDown>();
-            Send<IPointerUpHandler>(mask, ExecuteEvents.pointerUpHandler, Vector2.zero);
-            Assert.True(mask.Template.gameObject.activeSelf);
-            Send<IPointerUpHandler>(mask.ByNameToObject("-2").transform, ExecuteEvents.pointerUpHandler, Vector2.zero);
-            Assert.Equal(0, point.cullingMask);
-            Send<IPointerUpHandler>(mask, ExecuteEvents.pointerUpHandler, Vector2.zero);
-            Send<IPointerUpHandler>(mask.ByNameToObject("-1").transform, ExecuteEvents.pointerUpHandler, Vector2.zero);
-            Assert.Equal(-1, point.cullingMask);
-
             // PROP-18: the swatch opens the picker, which colours the light; a right click copies it to the spot light
             Transform swatch = rows.Find("Color/ShowColor/Color");
             Send<IPointerClickHandler>(swatch, ExecuteEvents.pointerClickHandler, Vector2.zero);
@@ -216,6 +206,49 @@ namespace Tests.Editor
             Assert.Equal(new Color(1, 96 / 255f, 96 / 255f, 60 / 255f), manage.ParticleStartColor);
             swatches.Find("2").GetComponent<Toggle>().isOn = true;
             Assert.False(swatches.Find("1").GetComponent<Toggle>().isOn);
+        }
+        // An entry of the culling mask's list, opened first when closed.
+        static void Pick(MulitDropDown drop, string layer)
+        {
+            if (!drop.Template.gameObject.activeSelf) Send<IPointerUpHandler>(drop, ExecuteEvents.pointerUpHandler, Vector2.zero);
+            Transform item = drop.ByNameToObject(layer).transform;
+            if (layer.StartsWith("-")) Send<IPointerUpHandler>(item, ExecuteEvents.pointerUpHandler, Vector2.zero);
+            else Send<IPointerClickHandler>(item, ExecuteEvents.pointerClickHandler, Vector2.zero);
+        }
+
+        // PROP-19: the list's entries: none, single layers that add up (more than three shown as "Mix...."), a press outside closes it.
+        [Fact]
+        public void CullingMaskListCombinesLayers()
+        {
+            ThingObject point = Place("PointLight");
+            MulitDropDown drop = Info("PropertyNode/PointLight/CullingMask/MulitDropDown").GetComponent<MulitDropDown>();
+            Text label = drop.transform.Find("Label").GetComponent<Text>();
+            Pick(drop, "-2");
+            Assert.Equal(0, point.cullingMask);
+            Pick(drop, "-1");
+            Assert.Equal(-1, point.cullingMask);
+            Assert.Equal("所有层受影响", label.text);
+            Pick(drop, "-2");
+            Assert.Equal("所有层不受影响", label.text);
+            Assert.False(drop.Template.gameObject.activeSelf);
+
+            Pick(drop, "0");
+            Pick(drop, "5");
+            Assert.Equal(1 | 1 << 5, point.cullingMask);
+            Assert.Equal("物件层1,宴会厅", label.text);
+            Assert.False(drop.ByNameToObject("-2").GetComponent<Toggle>().isOn);
+            Pick(drop, "1");
+            Pick(drop, "2");
+            Assert.Equal("Mix....", label.text);
+            Pick(drop, "5");
+            Assert.Equal(7, point.cullingMask);
+
+            Send<IPointerUpHandler>(drop, ExecuteEvents.pointerUpHandler, Vector2.zero);
+            Assert.True(drop.Template.gameObject.activeSelf);
+            Tests.Ui.UiHost.MoveTo(new Vector2(10, 10));
+            Tests.Ui.UiHost.Press(true);
+            Tests.Ui.UiHost.Press(false);
+            Assert.False(drop.Template.gameObject.activeSelf);
         }
     }
 }

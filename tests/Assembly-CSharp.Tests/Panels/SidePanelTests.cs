@@ -162,13 +162,20 @@ namespace Tests.Panels
             Assert.False(collider.enabled);
         }
 
-        // UI-13: the right panel's edge widens it and narrows the bottom bar; its middle moves the border between the
-        // object list and the property panel.
+        // UI-13: the side panels' edges widen them and narrow the bottom bar (the cursor shows the splitter); the right
+        // panel's middle moves the border between the object list and the property panel.
         [Fact]
         public void SplittersResizeThePanels()
         {
             Transform root = Start(false);
             RectTransform right = (RectTransform)root.Find("RightPanel"), bottom = (RectTransform)root.Find("BottomMiddlePanel");
+            UIEdgeDrag left = root.Find("LeftEdgeDrag").GetComponent<UIEdgeDrag>();
+            ExecuteEvents.Execute(left.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
+            Assert.Same(left.textureCurose, Cursor.currentTexture);
+            float width = ((RectTransform)root.Find("LeftPanel")).rect.width;
+            Drag(left, new Vector2(100, 0));
+            Assert.Equal(width + 100, ((RectTransform)root.Find("LeftPanel")).sizeDelta.x, 1);
+            Assert.Equal(width + 100 + 6 - 1, bottom.offsetMin.x, 1);
             Drag(root.Find("RightEdgeDrag"), new Vector2(-100, 0));
             Assert.Equal(420, right.sizeDelta.x, 1);
             Assert.Equal(-(420 + 6 - 1), bottom.offsetMax.x, 1);
