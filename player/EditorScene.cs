@@ -116,10 +116,10 @@ public static class EditorScene
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/PointLight/CullingMask/MulitDropDown/Template/Content/Item/Item Label, ~/SpotLight/CullingMask/MulitDropDown/Template/Content/Item/Item Label: Text",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/PointLight/CullingMask/MulitDropDown, ~/SpotLight/CullingMask/MulitDropDown: Image MulitDropDown Template=Template contentNode=Template/Content Item=Template/Content/Item",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/BeamLight/Handler, ~/Tube: UIBeamLightRangle",
-        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/BeamLight/SelectColor, ~/BeamLightGroup/SelectColor: UIBeamLightSelectColor",
-        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/BeamLight/SelectColor/ColorSelect/Viewport/Content, ~/BeamLightGroup/SelectColor/ColorSelect/Viewport/Content: GridLayoutGroup ToggleGroup",
-        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/BeamLight/SelectColor/ColorSelect/Viewport/Content/Item, ~/BeamLightGroup/SelectColor/ColorSelect/Viewport/Content/Item: Image Toggle",
-        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/BeamLight/SelectColor/ColorSelect/Viewport/Content/Item/Background, ~/BeamLightGroup/SelectColor/ColorSelect/Viewport/Content/Item/Background: Image",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/BeamLight/SelectColor, ~/BeamLightGroup/SelectColor, ~/SelectColor2: UIBeamLightSelectColor",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/BeamLight/SelectColor/ColorSelect/Viewport/Content, ~/BeamLightGroup/SelectColor/ColorSelect/Viewport/Content, ~/SelectColor2/ColorSelect/Viewport/Content: GridLayoutGroup ToggleGroup",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/BeamLight/SelectColor/ColorSelect/Viewport/Content/Item, ~/BeamLightGroup/SelectColor/ColorSelect/Viewport/Content/Item, ~/SelectColor2/ColorSelect/Viewport/Content/Item: Image Toggle",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/BeamLight/SelectColor/ColorSelect/Viewport/Content/Item/Background, ~/BeamLightGroup/SelectColor/ColorSelect/Viewport/Content/Item/Background, ~/SelectColor2/ColorSelect/Viewport/Content/Item/Background: Image",
         "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/SecondMenu, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/SecondMenu: Image SecondMenuMange",
         "3DUIRoot/LeftPanel/ViewPort/MenuAndImagePanel/SecondMenu/Viewport/GridGroup, 3DUIRoot/LeftPanel/ViewPort/CollectImagePanel/SecondMenu/Viewport/GridGroup: GridLayoutGroup",
         "UIPrefabs/ScendMenuItem|: Image SecondMenuItem",
@@ -407,6 +407,7 @@ public static class EditorScene
         tube.minValue = -90f;
         tube.maxValue = 90f;
         info.Find("PropertyNode/BeamLightGroup/SelectColor").GetComponent<UIBeamLightSelectColor>().beamLightType = UIBeamLightSelectColor.BeamLightType.GroupSing;
+        info.Find("PropertyNode/BeamLightGroup/SelectColor2").GetComponent<UIBeamLightSelectColor>().beamLightType = UIBeamLightSelectColor.BeamLightType.GroupDual;
         foreach (Transform item in info.GetComponentsInChildren<Transform>(true))
         {
             if (item.name == "Item" && item.GetComponent<Toggle>() != null) item.gameObject.SetActive(false);

@@ -138,6 +138,7 @@ namespace Tests.Editor
             Assert.Equal(100f, point.thingLight.range);
             RowSlider(rows.Find("Range")).value = 12;
             Assert.Equal(12f, point.thingLight.range);
+            Assert.Equal(12f, point.GetComponentInChildren<LineRenderer>().GetPosition(9).magnitude, 3);     // the range lines redrawn
             Assert.Equal("12.00", Shown(rows.Find("Range")));
 
             // PROP-17: the switch
@@ -164,49 +165,75 @@ namespace Tests.Editor
             Assert.True(FindUIObject.mouseRightMenu.transform.Find("EditorThing1").GetComponent<Button>().interactable);
             FindUIObject.mouseRightMenu.transform.Find("EditorThing1").GetComponent<Button>().onClick.Invoke();
             Assert.Equal(new Color(0, 1, 0, 0.25f), spot.thingLight.color);
-            EndEdit(rows.Find("SpotAngle"), "0");
+            EndEdit(rows.Find("SpotAngle"), "0");                         // under the minimum: the minimum
             Assert.Equal(1f, spot.thingLight.spotAngle);
+            RowSlider(rows.Find("Range")).value = 20;
+            RowSlider(rows.Find("SpotAngle")).value = 90;
+            Vector3 rim = spot.GetComponentInChildren<LineRenderer>().GetPosition(1);
+            Assert.Equal(20f, rim.z, 3);
+            Assert.Equal(20f, new Vector2(rim.x, rim.y).magnitude, 3);
         }
-        // PROP-20/21: a moving head of the working area (with its row, as ShowImageItem adds one) turned by its angle
-        // rows and coloured from the preset swatches.
-        [Fact]
-        public void BeamRowsTurnAndColourTheSelectedHead()
+        // A thing of the working area with its row, as ShowImageItem adds one, selected from its row.
+        static ThingObject Select(ThingObject thing)
         {
-            GameObject go = new GameObject("beam");
-            Transform holder = new GameObject("spotlightHodler").transform;
-            holder.SetParent(go.transform, false);
-            new GameObject("spotlightTube").transform.SetParent(holder, false);
-            BeamLightManage manage = go.AddComponent<BeamLightManage>();
-            ThingObject head = go.AddComponent<ThingObject>();
-            head.InitThing("摇头灯", "5", ThingObjectType.Thing);
+            GameObject go = thing.gameObject;
             go.transform.SetParent(WeddingManager.Instance.WorkingArea.transform, false);
-            head.ParentThing = WeddingManager.Instance.WorkingArea;
+            thing.ParentThing = WeddingManager.Instance.WorkingArea;
             go.AddComponent<SceneObjectRecordUIItem>();
-            ShowObectListManage.CreateUIItemDependentThingObject(head, false);
+            ShowObectListManage.CreateUIItemDependentThingObject(thing, false);
+            EditorUi.RowButton(thing).onClick.Invoke();
+            return thing;
+        }
+
+        static Color Flare(Transform light) { return light.GetComponentInChildren<LensFlare>().color; }
+
+        // PROP-20/21: a moving head turned by its angle rows and coloured from the preset swatches; a group of heads
+        // takes a preset on its second colour.
+        [Fact]
+        public void BeamRowsTurnAndColourTheSelectedHeadOrGroup()
+        {
+            GameObject go = Tests.Light.BeamLightTests.Head("beam", null);
+            BeamLightManage manage = go.GetComponent<BeamLightManage>();
             manage.LightHandlerAngle = 30;
             manage.LightTuberAngle = -20;
-            EditorUi.RowButton(head).onClick.Invoke();
-
+            ThingObject head = Select(Tests.Light.BeamLightTests.Thing(go));
             Transform rows = Info("PropertyNode/BeamLight");
             Assert.True(rows.gameObject.activeSelf);
             Assert.Equal(30, RowSlider(rows.Find("Handler")).value);
             Assert.Equal("-20.00", Shown(rows.Find("Tube")));
             RowSlider(rows.Find("Handler")).value = 90;
             Assert.Equal(90, manage.LightHandlerAngle);
-            Assert.Equal(90, holder.localEulerAngles.y, 3);
+            Assert.Equal(90, go.transform.Find("spotlightHodler").localEulerAngles.y, 3);
             EndEdit(rows.Find("Tube"), "120");                           // past the maximum: the maximum
             Assert.Equal(90, manage.LightTuberAngle);
             EndEdit(rows.Find("Tube"), "abc");                           // not a number: 0
             Assert.Equal(0, manage.LightTuberAngle);
             Assert.Equal("0.00", Shown(rows.Find("Tube")));
 
-            Transform swatches = rows.Find("SelectColor/ColorSelect/Viewport/Content");
-            Assert.Equal(new Color(1, 64 / 255f, 64 / 255f, 60 / 255f), swatches.Find("1/Background").GetComponent<Image>().color);
-            swatches.Find("1").GetComponent<Toggle>().isOn = true;
-            Assert.Equal(new Color(1, 96 / 255f, 96 / 255f, 60 / 255f), manage.ParticleStartColor);
-            swatches.Find("2").GetComponent<Toggle>().isOn = true;
-            Assert.False(swatches.Find("1").GetComponent<Toggle>().isOn);
+            Transform content = rows.Find("SelectColor/ColorSelect/Viewport/Content");
+            Assert.Equal(6, content.childCount);
+            Color red = new Color(1, 64 / 255f, 64 / 255f, 60 / 255f);
+            Assert.Equal(red, content.Find("1/Background").GetComponent<Image>().color);
+            content.Find("1").GetComponent<Toggle>().isOn = true;
+            Assert.Equal(red, Flare(go.transform));
+            Assert.Equal(new Color(1, 0, 0, 0), manage.ParticleEndColor);
+            Assert.Equal(manage.ParticleEndColor, go.GetComponentInChildren<ParticleSystem>().main.startColor.colorMax);
+            Assert.Equal(128 / 255f, go.GetComponentInChildren<MeshRenderer>().material.GetColor("_TintColor").a, 4);
+            content.Find("2").GetComponent<Toggle>().isOn = true;
+            Assert.False(content.Find("1").GetComponent<Toggle>().isOn);
+            EditorUi.RowButton(head).onClick.Invoke();                    // shown again: the preset of its colour is on
+            Assert.True(content.Find("2").GetComponent<Toggle>().isOn);
+
+            ThingObject group = Select(Tests.Light.BeamLightTests.Group());
+            Assert.True(Info("PropertyNode/BeamLightGroup").gameObject.activeSelf);
+            Info("PropertyNode/BeamLightGroup/SelectColor2/ColorSelect/Viewport/Content/1").GetComponent<Toggle>().isOn = true;
+            Assert.Equal(red, group.GetComponent<BeamLightGroup>().color2);
+            Assert.Equal(red, Flare(group.transform.Find("light-2")));
+            Assert.NotEqual(red, Flare(group.transform.Find("light-1")));
+            Info("PropertyNode/BeamLightGroup/SelectColor/ColorSelect/Viewport/Content/1").GetComponent<Toggle>().isOn = true;
+            Assert.Equal(red, Flare(group.transform.Find("light-1")));
         }
+
         // An entry of the culling mask's list, opened first when closed.
         static void Pick(MulitDropDown drop, string layer)
         {

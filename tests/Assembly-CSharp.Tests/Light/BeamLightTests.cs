@@ -6,12 +6,11 @@ using Xunit;
 
 namespace Tests.Light
 {
-    // PROP-21: colour presets (TextFile/BeamLightColor) for a beam light or one colour of a beam-light group;
     // PROP-23: beam light on/off; a beam light's angles and colours saved and loaded with the thing; its beam shows only at night.
     public class BeamLightTests
     {
         // A moving-head light as its prefab holds it: holder, tube, beam (particles, ray) and lens flare.
-        static GameObject Head(string name, Transform parent)
+        internal static GameObject Head(string name, Transform parent)
         {
             GameObject go = new GameObject(name);
             go.transform.SetParent(parent);
@@ -32,14 +31,14 @@ namespace Tests.Light
             return t;
         }
 
-        static ThingObject Thing(GameObject go)
+        internal static ThingObject Thing(GameObject go)
         {
             ThingObject thing = go.AddComponent<ThingObject>();
             thing.InitThing("光环", "5", ThingObjectType.Thing);
             return thing;
         }
 
-        static ThingObject Group()
+        internal static ThingObject Group()
         {
             GameObject go = new GameObject("group");
             for (int i = 1; i <= 4; i++)
@@ -54,57 +53,6 @@ namespace Tests.Light
         static Color Flare(Transform light)
         {
             return light.GetComponentInChildren<LensFlare>().color;
-        }
-
-        static UIBeamLightSelectColor Presets(Transform canvas, UIBeamLightSelectColor.BeamLightType type)
-        {
-            Transform panel = UiHost.Rect("SelectColor" + type, canvas, Vector2.zero, new Vector2(300, 200));
-            Transform content = UiHost.Rect("Content", UiHost.Rect("Viewport", UiHost.Rect("ColorSelect", panel, Vector2.zero, new Vector2(300, 200)), Vector2.zero, new Vector2(300, 200)), Vector2.zero, new Vector2(300, 200));
-            content.gameObject.AddComponent<GridLayoutGroup>();
-            content.gameObject.AddComponent<ToggleGroup>();
-            Transform item = UiHost.Rect("Item", content, Vector2.zero, new Vector2(30, 30));
-            item.gameObject.AddComponent<Toggle>();
-            UiHost.Add<Image>("Background", item, Vector2.zero, new Vector2(30, 30));
-            item.gameObject.SetActive(false);
-            UIBeamLightSelectColor ui = panel.gameObject.AddComponent<UIBeamLightSelectColor>();
-            ui.beamLightType = type;
-            ui.InitData();
-            return ui;
-        }
-
-        [Fact]
-        public void PresetsColourALightOrOneHalfOfAGroup()
-        {
-            Transform canvas = UiHost.Canvas();
-            ThingObject beam = Thing(Head("beam", null));
-            Assert.True(beam.IsBeamLight);
-            UIBeamLightSelectColor single = Presets(canvas, UIBeamLightSelectColor.BeamLightType.Sample);
-            Transform content = single.transform.Find("ColorSelect/Viewport/Content");
-            Assert.Equal(6, content.childCount);
-            single.ShowSelectColorPanle(beam);
-            content.Find("1").GetComponent<Toggle>().isOn = true;
-            Color red = new Color(1, 64 / 255f, 64 / 255f, 60 / 255f);
-            Assert.Equal(red, Flare(beam.transform));
-            BeamLightManage manage = beam.GetComponent<BeamLightManage>();
-            Assert.Equal(new Color(1, 0, 0, 0), manage.ParticleEndColor);
-            Assert.Equal(manage.ParticleEndColor, beam.GetComponentInChildren<ParticleSystem>().main.startColor.colorMax);
-            Assert.Equal(128 / 255f, beam.GetComponentInChildren<MeshRenderer>().material.GetColor("_TintColor").a, 4);
-
-            // 再次显示面板时选中与当前颜色相同的一项
-            content.Find("2").GetComponent<Toggle>().isOn = true;
-            single.ShowSelectColorPanle(beam);
-            Assert.True(content.Find("2").GetComponent<Toggle>().isOn);
-            Assert.False(content.Find("1").GetComponent<Toggle>().isOn);
-
-            ThingObject group = Group();
-            Assert.True(group.IsBeamLightGroup);
-            UIBeamLightSelectColor dual = Presets(canvas, UIBeamLightSelectColor.BeamLightType.GroupDual);
-            dual.ShowSelectColorPanle(group);
-            dual.transform.Find("ColorSelect/Viewport/Content/1").GetComponent<Toggle>().isOn = true;
-            Assert.Equal(red, group.GetComponent<BeamLightGroup>().color2);
-            Assert.Equal(red, Flare(group.transform.Find("light-2")));
-            Assert.Equal(red, Flare(group.transform.Find("light-4")));
-            Assert.NotEqual(red, Flare(group.transform.Find("light-1")));
         }
 
         [Fact]

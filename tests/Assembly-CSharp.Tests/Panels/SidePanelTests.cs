@@ -140,6 +140,10 @@ namespace Tests.Panels
             Assert.Equal("300厘米", height.text);
             content.Find("SpeedNode/ShowBackGround/Slider").GetComponent<Slider>().value = 0.25f;
             Assert.Equal("500厘米/秒", content.Find("SpeedNode/ShowBackGround/Text").GetComponent<Text>().text);
+            UiHost.MoveTo(UiHost.Centre(slider));                               // a press on the popup keeps it
+            UiHost.Press(true);
+            UiHost.Press(false);
+            Assert.True(height.transform.parent.gameObject.activeSelf);
             UiHost.MoveTo(new Vector2(100, 900));
             UiHost.Press(true);
             UiHost.Press(false);
