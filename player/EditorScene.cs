@@ -101,6 +101,7 @@ public static class EditorScene
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/TransShow/X/ShowText/InputField, ~/Y/ShowText/InputField, ~/Z/ShowText/InputField, ~/XAngle/ShowText/InputField, ~/YAngle/ShowText/InputField, ~/ZAngle/ShowText/InputField, ~/XScale/ShowText/InputField, ~/YScale/ShowText/InputField, ~/ZScale/ShowText/InputField, ~/Length/ShowText/InputField, ~/Width/ShowText/InputField, ~/height/ShowText/InputField: Image InputField",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/TransShow/X/ShowText/Slider, ~/Y/ShowText/Slider, ~/Z/ShowText/Slider, ~/XAngle/ShowText/Slider, ~/YAngle/ShowText/Slider, ~/ZAngle/ShowText/Slider, ~/XScale/ShowText/Slider, ~/YScale/ShowText/Slider, ~/ZScale/ShowText/Slider, ~/Length/ShowText/Slider, ~/Width/ShowText/Slider, ~/height/ShowText/Slider: Image Slider",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/TransShow/X/dragImage, ~/Y/dragImage, ~/Z/dragImage, ~/XAngle/dragImage, ~/YAngle/dragImage, ~/ZAngle/dragImage, ~/XScale/dragImage, ~/YScale/dragImage, ~/ZScale/dragImage, ~/Length/dragImage, ~/Width/dragImage, ~/height/dragImage: Image DragChangeValue cursorTexture=DragCursor",
+        "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/DayInside/dragIamge, ~/DayOutside/dragIamge, ~/NightInside/dragIamge, ~/NightOutside/dragIamge: cursorTexture=DragCursor slider=Slider",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/TransShow/QuickTransform/ClockWise, ~/AntiClockWise, ~/OverTurn, ~/XMirror, ~/YMirror: Image Button",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/PointLight/Intensity, ~/Range, ~/SpotLight/Intensity, ~/Range, ~/SpotAngle: UILightRange",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/PointLight/Intensity/ShowText/InputField, ~/Range/ShowText/InputField, ~/SpotLight/Intensity/ShowText/InputField, ~/Range/ShowText/InputField, ~/SpotAngle/ShowText/InputField, ~/BeamLight/Handler/ShowText/InputField, ~/Tube/ShowText/InputField: Image InputField",
@@ -475,6 +476,9 @@ public static class EditorScene
         Size(middle.transform, 0f, 0f, 320f, 6f);
         middle.upPanelWithDrag = (RectTransform)right.Find("ViewPort/TopPanel");
         middle.downPanelWithDrag = (RectTransform)right.Find("ViewPort/BottomPanel");
+        DragChangeValue colourDrag = Resources.Load<GameObject>("UIPrefabs/UIColor").transform.Find("Node/dragImage").GetComponent<DragChangeValue>();
+        colourDrag.cursorTexture = new Texture2D(16, 16) { name = "DragCursor" };
+        colourDrag.slider = Node(colourDrag.transform, "Slider").AddComponent<Slider>();
         GameObject picker = Resources.Load<GameObject>("UIPrefabs/Picker");
         picker.GetComponentInChildren<ColorImage>(true).colorPicker = picker.GetComponent<ColorPicker>();
         VideoPlayerTeach teach = Resources.Load<GameObject>("UIPrefabs/HelpPanel").GetComponentInChildren<VideoPlayerTeach>(true);

@@ -6,9 +6,8 @@ using Xunit;
 
 namespace Tests.Edit
 {
-    // EDIT-1/2/6/7/8/9/18 and PROP-2 through the editor's panels: object-list rows select, the context menu on a
-    // selected row groups, ungroups, copies and deletes, a new light follows the mouse until a click drops it,
-    // and the property rows move the selection with undo.
+    // EDIT-1/2/6/7/8/9/18 through the editor's panels: object-list rows select, the context menu on a
+    // selected row groups, ungroups, copies and deletes, and a new light follows the mouse until a click drops it.
     public class EditorPanelTests
     {
         static Button Entry(string name)

@@ -69,6 +69,10 @@ namespace Tests.Panels
             Assert.True(FindUIObject.quickOperatorManange.gameObject.activeSelf);
             Click(FindUIObject.quickOperatorManange.transform.Find("ChangeHall"));   // editing a thing: no hall to change, the panel closes
             Assert.False(FindUIObject.quickOperatorManange.gameObject.activeSelf);
+            Click(right.Find("QuickOperator/CreateNode"));
+            Click(FindUIObject.quickOperatorManange.transform.Find("CreateCase"));   // opens the case library
+            Assert.False(FindUIObject.quickOperatorManange.gameObject.activeSelf);
+            Assert.True(FindUIObject.casePanelManage.transform.Find("BackGround").gameObject.activeInHierarchy);
             Click(right.Find("QuickOperator/HelpNode"));
             Assert.True(FindUIObject.helpPanelManage.gameObject.activeSelf);
         }
