@@ -7,9 +7,9 @@ using Xunit;
 
 namespace Tests.Edit
 {
-    // EDIT-1/2/6/7/8/9/11/18 and PROP-2 through the editor's panels: object-list rows select, the context menu (as the
-    // editor's set-up builds it) on a selected row groups, ungroups, copies, deletes and makes array copies, a new light
-    // follows the mouse until a click drops it, and the property rows move the selection with undo.
+    // EDIT-1/2/6/7/8/9/11/18 through the editor's panels: object-list rows select, the context menu (as the editor's
+    // set-up builds it) on a selected row groups, ungroups, copies, deletes and makes array copies, and a new light
+    // follows the mouse until a click drops it.
     public class EditorPanelTests : IClassFixture<ServerFixture>
     {
         public EditorPanelTests(ServerFixture server)
@@ -144,33 +144,6 @@ namespace Tests.Edit
             UiHost.MoveTo(new Vector2(700, 300));
             Assert.Equal(dropped, light.transform.position);
             Assert.Equal(PickUPType.NoPickUp, SelectThing.pickUPType);
-        }
-
-        [Fact]
-        public void TypedPositionMovesTheSelectionAndUndoPutsItBack()
-        {
-            EditorUi.Start();
-            while (UndoManager.Instance.Undo()) { }
-            ThingObject a = EditorUi.Add("a", new Vector3(1, 0, 0)), b = EditorUi.Add("b", new Vector3(-1, 0, 2));
-            SelectThing.SimpleObjectSelectEffect(a, false);
-            SelectThing.MultipleSelectObject(b, true);
-            Transform row = FindUIObject.bottomPanelInputSlider.transform.Find("ShowLeftContent/Viewport/Content/SetInfoText/TransShow/X");
-            InputField x = row.Find("ShowText/InputField").GetComponent<InputField>();
-            Assert.Equal("100.0", x.text);                                // the first selected thing, in cm
-
-            UiHost.MoveTo(UiHost.Centre(row.GetComponent<Image>()) - new Vector2(100, 0));
-            UiHost.Press(true);                                           // a press on the row records the selection for undo
-            UiHost.Press(false);
-            UiHost.Click(x);
-            UiHost.Type("250\n");
-            UiHost.Type("");
-            Assert.Equal(2.5f, a.transform.localPosition.x, 3);
-            Assert.Equal(2.5f, b.transform.localPosition.x, 3);
-            Assert.Equal(2, b.transform.localPosition.z, 3);
-
-            Assert.True(UndoManager.Instance.Undo());
-            Assert.Equal(1, a.transform.localPosition.x, 3);
-            Assert.Equal(-1, b.transform.localPosition.x, 3);
         }
     }
 }

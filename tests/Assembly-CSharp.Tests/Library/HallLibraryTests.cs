@@ -50,6 +50,7 @@ namespace Tests.Library
             m_Panel.transform.Find("BackGround/TopArea/MyHall").GetComponent<Toggle>().isOn = true;
             WaitLoaded();
             Assert.Equal(CaseLibraryType.MyCase, ShowHallManage.caseLibraryType);
+            Assert.False(m_Panel.transform.Find("BackGround/TopArea/ServerHall").GetComponent<Toggle>().isOn);
             Assert.True(m_Panel.transform.Find("BackGround/TopArea/DrawHall").gameObject.activeSelf);
             Assert.Equal(1, Halls.childCount);
             Assert.Equal("一号厅", Name(Halls.GetChild(0)));
