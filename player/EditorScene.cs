@@ -253,6 +253,31 @@ public static class EditorScene
         "2DHall/UIPrefabe/StyleShowPanle|BakcGround/ShowArea/ShowStyle/Viewport/Content: GridLayoutGroup",
         "2DHall/UIPrefabe/LableTipMessage|: TipLableMessage",
         "2DHall/UIPrefabe/LableTipMessage|Text: Text",
+        // issue 15: the plan's canvas takes the pointer; its palette, property rows, 2D buttons, grid and labels; every element prefab
+        "2DDrawHall/UIRoot: Image UIRayCastCollider",
+        "2DDrawHall/UIRoot/ScaleParentNode/ScreenNode/GridBack: DrawLineMesh",
+        "2DDrawHall/UIRoot/UIPlaneRoot/ShowUIThing/DrawLine, ~/Stage, ~/TStage, ~/Welcome, ~/Sign, ~/Food, ~/MainDesk, ~/GuestDesk, ~/DoorWay, ~/DoubleDoor, ~/SingDoor, ~/Pillar, ~/MultiDoor, ~/TrussLight: Image Button",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/ElementNode/Length/Node/Slider, ~/Width/Node/Slider, ~/Height/Node/Slider, ~/DoorNum/Node/Slider, ~/TableId/Node/Slider, 2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/Height/Node/Slider: Slider",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/ElementNode/Length/Node/InputField, ~/Width/Node/InputField, ~/Height/Node/InputField, ~/DoorNum/Node/InputField, ~/TableId/Node/InputField, 2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/Height/Node/InputField: InputField",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/ElementNode/Length/Node/Mask, ~/Width/Node/Mask, ~/Height/Node/Mask, ~/DoorNum/Node/Mask, ~/TableId/Node/Mask, 2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/Height/Node/Mask",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/ElementNode/Length/Node/Name, ~/Width/Node/Name, ~/Height/Node/Name, ~/DoorNum/Node/Name, ~/TableId/Node/Name, 2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/Height/Node/Name: Text UI2DDragChangeValue cursorTexture=DragValue",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/ElementNode/Length, ~/Width, ~/Height, ~/DoorNum, ~/TableId, 2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/Height: UI2DRange",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/ElementNode/Angle/left, ~/right: Image Button",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/ElementNode/Angle: UI2DRotate",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/ElementNode/Mirror/Node/left, ~/right: Image Button UI2DScale",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/ElementNode/Style1/Button, 2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/LineNode/Style1/Button, ~/Style2/Button, 2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/Style1/Button, ~/Style2/Button: Image Button",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/ElementNode/Style1/Button/Image, 2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/LineNode/Style1/Button/Image, ~/Style2/Button/Image, 2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/Style1/Button/Image, ~/Style2/Button/Image: RawImage",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/ElementNode/Style1, 2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/LineNode/Style1, ~/Style2, 2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/Style1, ~/Style2: UI2DStyle",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/LineNode/WallType/Node/Dropdown, 2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/AreaType/Node/Dropdown: Dropdown captionText=Label",
+        "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/LineNode/WallType, 2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/AreaType: UI2DDropDown",
+        "TopPanel/ControllFuction/2DSceene/Revoke, ~/Recovery, ~/ClearCanvas, ~/Delete, ~/ImportTexture, ~/ExportTexture, ~/Save, ~/HAlign, ~/VAlign: Button",
+        "TopPanel/ControllFuction: hAlign=2DSceene/HAlign vAlign=2DSceene/VAlign",
+        "2DHall/UIPrefabe/ScaleLine|showText, 2DHall/UIPrefabe/UIMeasuring|LengthLine/showText, WidthLine/showText: Image",
+        "2DHall/UIPrefabe/Point|Text, 2DHall/UIPrefabe/line|ScaleLine/showText: UILableChange",
+        "2DHall/UIPrefabe/Thing/Stage|: Rigidbody2D",
+        "2DHall/UIPrefabe/Thing/TStage|, 2DHall/UIPrefabe/Thing/Welcome|, 2DHall/UIPrefabe/Thing/Sign|, 2DHall/UIPrefabe/Thing/Food|, 2DHall/UIPrefabe/Thing/MainDesk|, 2DHall/UIPrefabe/Thing/GuestDesk|, 2DHall/UIPrefabe/Thing/Pillar|, 2DHall/UIPrefabe/Thing/TrussLight|, 2DHall/UIPrefabe/Thing/DoorWay|, 2DHall/UIPrefabe/Thing/DoubleDoor|, 2DHall/UIPrefabe/Thing/SingDoor|, 2DHall/UIPrefabe/Thing/MultiDoor|: Image BoxCollider2D Rigidbody2D UIThingElement",
+        "2DHall/UIPrefabe/Thing/TStage|Text, 2DHall/UIPrefabe/Thing/Welcome|Text, 2DHall/UIPrefabe/Thing/Sign|Text, 2DHall/UIPrefabe/Thing/Food|Text, 2DHall/UIPrefabe/Thing/MainDesk|Text, 2DHall/UIPrefabe/Thing/GuestDesk|Text, 2DHall/UIPrefabe/Thing/Pillar|Text, 2DHall/UIPrefabe/Thing/TrussLight|Text: Text",
+        "2DHall/UIPrefabe/Thing/DoorWay|Icon, 2DHall/UIPrefabe/Thing/DoubleDoor|Icon, 2DHall/UIPrefabe/Thing/SingDoor|Icon, 2DHall/UIPrefabe/Thing/MultiDoor|Icon: Image",
     };
 
     static readonly HashSet<string> s_Prefabs = new HashSet<string>();
@@ -298,9 +323,113 @@ public static class EditorScene
             ToggleGroup toggleGroup = group.GetComponent<ToggleGroup>() ?? group.gameObject.AddComponent<ToggleGroup>();
             foreach (Toggle toggle in group.GetComponentsInChildren<Toggle>(true)) toggle.group = toggleGroup;
         }
+        WirePlan(canvas.transform);
         canvas.AddComponent<CaseAniManageTime>();
         canvas.AddComponent<FindUIObject>();
         canvas.SetActive(true);
+    }
+
+    // issue 15: the plan editor as the scene holds it: sizes, groups, row types and the listeners of its controls.
+    static void WirePlan(Transform canvas)
+    {
+        Vector2 screen = new Vector2(Screen.width, Screen.height);
+        Transform root = canvas.Find("2DDrawHall/UIRoot");
+        foreach (string path in new[] { ".", "ScaleParentNode", "ScaleParentNode/ScreenNode", "ScaleParentNode/ScreenNode/PlaneArea", "ScaleParentNode/ScreenNode/LineArea", "ScaleParentNode/ScreenNode/PointArea", "ScaleParentNode/ScreenNode/ThingElement", "ScaleParentNode/ScreenNode/GridBack" })
+        {
+            ((RectTransform)(path == "." ? root : root.Find(path))).sizeDelta = screen;
+        }
+        // the grid lies under the plan and takes no clicks
+        DrawLineMesh grid = root.Find("ScaleParentNode/ScreenNode/GridBack").GetComponent<DrawLineMesh>();
+        grid.segmentSetting = new SegmentSettingBase();
+        grid.raycastTarget = false;
+        grid.transform.SetAsFirstSibling();
+        // the palette on the left edge, the property panel on the right
+        DrawClassifManage palette = root.Find("UIPlaneRoot/ShowUIThing").GetComponent<DrawClassifManage>();
+        Button[] buttons = palette.GetComponentsInChildren<Button>(true);
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            ((RectTransform)buttons[i].transform).sizeDelta = new Vector2(40f, 40f);
+            buttons[i].transform.position = new Vector3(30f, screen.y - 100f - 44f * i, 0f);
+            if (i == 0) buttons[i].onClick.AddListener(palette.OnDrawLineClick);
+            int type = (int)Enum.Parse(typeof(UIThingElement.ElementType), buttons[i].name == "DrawLine" ? "Stage" : buttons[i].name);
+            if (i > 0) buttons[i].onClick.AddListener(() => palette.OnLoadElementClick(type));
+        }
+        Transform attribute = root.Find("UIPlaneRoot/AttributePlane");
+        attribute.position = new Vector3(screen.x - 160f, screen.y * 0.5f, 0f);
+        Show2DPropertyManage property = attribute.GetComponent<Show2DPropertyManage>();
+        foreach (MonoBehaviour row in attribute.GetComponentsInChildren<MonoBehaviour>(true))
+        {
+            FieldInfo field = row.GetType().GetField("propertyManage");
+            if (field != null) field.SetValue(row, property);
+        }
+        // the rows one under another, each label beside its row
+        foreach (string node in new[] { "LineNode", "ElementNode", "AreaNode" })
+        {
+            Transform rows = attribute.Find("BackGround/Property/BackNode/" + node);
+            for (int i = 0; i < rows.childCount; i++)
+            {
+                RectTransform row = (RectTransform)rows.GetChild(i);
+                row.sizeDelta = new Vector2(300f, 28f);
+                row.anchoredPosition = new Vector2(0f, -30f * i);
+                Transform label = row.Find("Node/Name");
+                if (label != null) ((RectTransform)label).sizeDelta = new Vector2(80f, 24f);
+            }
+        }
+        foreach (UI2DRange range in attribute.GetComponentsInChildren<UI2DRange>(true))
+        {
+            string name = range.name == "XLength" ? "Length" : range.name == "YWidth" ? "Width" : range.name;
+            range.type = (ShowValueType)Enum.Parse(typeof(ShowValueType), name);
+            range.minValue = range.type == ShowValueType.DoorNum ? 1f : 0f;
+            range.maxValue = range.type == ShowValueType.DoorNum ? 10f : range.type == ShowValueType.TableNum || range.type == ShowValueType.TableId ? 100f : 50000f;
+            UI2DDragChangeValue drag = range.GetComponentInChildren<UI2DDragChangeValue>(true);
+            if (drag != null) drag.slider = range.transform.Find("Node/Slider").GetComponent<Slider>();
+        }
+        foreach (UI2DStyle style in attribute.GetComponentsInChildren<UI2DStyle>(true)) style.type = (ShowValueType)Enum.Parse(typeof(ShowValueType), style.name);
+        foreach (UI2DScale scale in attribute.GetComponentsInChildren<UI2DScale>(true)) scale.type = scale.name == "left" ? ShowValueType.XScale : ShowValueType.YScale;
+        // the 2D/3D pair and the 2D buttons of the top panel
+        ControllFuction cf = canvas.Find("TopPanel/ControllFuction").GetComponent<ControllFuction>();
+        ToggleGroup group = cf.modle2DAnd3DNode.AddComponent<ToggleGroup>();
+        cf.draw2DToggle.group = group;
+        cf.drawTo3DToggle.group = group;
+        cf.draw2DToggle.onValueChanged.AddListener(cf.OnDraw2DChange);
+        cf.drawTo3DToggle.onValueChanged.AddListener(cf.OnDrawTo3DChange);
+        Transform scene2D = cf.draw2DHallObj.transform;
+        scene2D.Find("Revoke").GetComponent<Button>().onClick.AddListener(cf.On2DRevokeClick);
+        scene2D.Find("Recovery").GetComponent<Button>().onClick.AddListener(cf.On2DRecoveryClick);
+        scene2D.Find("ClearCanvas").GetComponent<Button>().onClick.AddListener(cf.OnClearCanvasClick);
+        scene2D.Find("Delete").GetComponent<Button>().onClick.AddListener(cf.OnDeleteObject);
+        scene2D.Find("ImportTexture").GetComponent<Button>().onClick.AddListener(cf.OnImportTextureClick);
+        scene2D.Find("ExportTexture").GetComponent<Button>().onClick.AddListener(cf.OnExportTextureClick);
+        scene2D.Find("Save").GetComponent<Button>().onClick.AddListener(cf.OnSave2DDrawHall);
+        cf.hAlign.onClick.AddListener(cf.HoverzontalAlign);
+        cf.vAlign.onClick.AddListener(cf.VericalAlign);
+        cf.show2DCopyImageBut.onClick.AddListener(cf.OnShowCopyTextureClick);
+        cf.show2DRatoBut.onClick.AddListener(cf.OnMeasuringClick);
+        // the prefabs: wall colours by type, handles and points at the sizes the code draws, labels that take no clicks
+        string dir = DrawClassifManage.prefabeDirectory2DPath;
+        UILine line = Resources.Load<GameObject>(dir + "line").GetComponent<UILine>();
+        line.hideWallColor = Color.gray;
+        line.noShowWallColor = new Color(0.5f, 0.5f, 0.5f, 0.3f);
+        ((RectTransform)Resources.Load<GameObject>(dir + "Point").transform).sizeDelta = new Vector2(PointLineManage.PointWidth, PointLineManage.PointWidth);
+        foreach (RectTransform handle in Resources.Load<GameObject>(dir + "ControllPoint").GetComponentsInChildren<RectTransform>(true))
+        {
+            if (handle.GetComponent<ScalePointEvent>() != null) handle.sizeDelta = new Vector2(8f, 8f);
+        }
+        foreach (string name in new[] { "line", "ScaleLine", "UIMeasuring", "LableTipMessage" })
+        {
+            foreach (Graphic g in Resources.Load<GameObject>(dir + name).GetComponentsInChildren<Graphic>(true))
+            {
+                if (name == "LableTipMessage" || g.name == "showText" || g.transform.parent != null && g.transform.parent.name == "showText") g.raycastTarget = false;
+            }
+        }
+        foreach (string name in Enum.GetNames(typeof(UIThingElement.ElementType)))
+        {
+            GameObject thing = Resources.Load<GameObject>(dir + DrawClassifManage.loading2DThingPath + name);
+            thing.GetComponent<BoxCollider2D>().isTrigger = true;
+            thing.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            foreach (Text text in thing.GetComponentsInChildren<Text>(true)) text.raycastTarget = false;
+        }
+        Resources.Load<GameObject>(dir + "Thing/Stage").transform.Find("TStage").GetComponent<UIThingElement>().elementType = UIThingElement.ElementType.TStage;
     }
 
     static void Build(Transform canvas, string line)

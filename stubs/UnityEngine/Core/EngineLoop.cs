@@ -397,6 +397,7 @@ namespace UnityEngine
             s_PendingDestroy.Clear();
             s_TimedDestroy.Clear();
             s_Operations.Clear();
+            s_Touching2D.Clear();
             CoroutineRunner.Clear();
             Invoker.Clear();
         }
@@ -461,6 +462,7 @@ namespace UnityEngine
                 PollOperations();
                 RunStarts();
                 RunPhase(0);
+                SendTriggers2D();
                 CoroutineRunner.Resume(1);
                 RunStarts();
                 RunPhase(1);
@@ -490,6 +492,50 @@ namespace UnityEngine
                     foreach (MonoBehaviour mb in BehavioursOf(go))
                         if (mb.m_Awoken) Call(mb, FindNamed(mb.GetType(), r.m_Seen ? "OnBecameVisible" : "OnBecameInvisible", false));
                 }
+        }
+        // OnTriggerEnter2D/Stay2D/Exit2D to the scripts beside two overlapping 2D colliders, one of them a trigger and one
+        // with a Rigidbody2D (as Unity's 2D physics pairs them); sent after FixedUpdate, in the physics step.
+        static HashSet<KeyValuePair<Collider2D, Collider2D>> s_Touching2D = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
+        static void SendTriggers2D()
+        {
+            var all = new List<Collider2D>();
+            foreach (GameObject go in SceneObjects())
+                foreach (Component c in go.m_Components)
+                {
+                    Collider2D col = c as Collider2D;
+                    if (col != null && !col.m_Destroyed && col.m_Enabled && go.activeInHierarchy) all.Add(col);
+                }
+            var now = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
+            for (int i = 0; i < all.Count; i++)
+                for (int j = i + 1; j < all.Count; j++)
+                {
+                    Collider2D a = all[i], b = all[j];
+                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    if (!a.isTrigger && !b.isTrigger || ra == null && rb == null || ra == rb || !a.IsTouching(b)) continue;
+                    var pair = new KeyValuePair<Collider2D, Collider2D>(a, b);
+                    now.Add(pair);
+                    string name = s_Touching2D.Contains(pair) ? "OnTriggerStay2D" : "OnTriggerEnter2D";
+                    SendTrigger2D(a, b, name);
+                    SendTrigger2D(b, a, name);
+                }
+            foreach (KeyValuePair<Collider2D, Collider2D> pair in s_Touching2D)
+            {
+                if (now.Contains(pair) || pair.Key.m_Destroyed || pair.Value.m_Destroyed) continue;
+                SendTrigger2D(pair.Key, pair.Value, "OnTriggerExit2D");
+                SendTrigger2D(pair.Value, pair.Key, "OnTriggerExit2D");
+            }
+            s_Touching2D = now;
+        }
+        static void SendTrigger2D(Collider2D to, Collider2D other, string name)
+        {
+            if (to.m_Destroyed || other.m_Destroyed) return;
+            foreach (MonoBehaviour mb in BehavioursOf(to.m_GameObject))
+            {
+                MethodInfo mi = FindNamed(mb.GetType(), name, true);
+                if (mi == null || !mb.m_Enabled || !mb.m_Awoken) continue;
+                try { mi.Invoke(mb, new object[] { other }); }
+                catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, mb); }
+            }
         }
         internal static void ApplicationQuit()
         {

@@ -26,16 +26,10 @@ namespace Tests.Plan
         {
             PlanSwitchTests.Start();
             PlanSwitchTests.DrawHall();
-            // the plan's node covers the screen; a point is as wide as a wall; a wall's length label takes no clicks
-            FindUIObject.screenNode.sizeDelta = new Vector2(1920, 1080);
-            ((RectTransform)Resources.Load<GameObject>("2DHall/UIPrefabe/Point").transform).sizeDelta = new Vector2(12, 12);
-            Resources.Load<GameObject>("2DHall/UIPrefabe/line").GetComponent<UILine>().hideWallColor = Color.gray;
-            foreach (Graphic g in Resources.Load<GameObject>("2DHall/UIPrefabe/line").transform.Find("ScaleLine/showText").GetComponentsInChildren<Graphic>(true)) g.raycastTarget = false;
             // the lower wall is drawn in two collinear parts: its middle point may be deleted
-            PointLineManage.brushType = PointLineManage.BrushType.PointLine;
+            PlanEditorTests.Palette("DrawLine");
             foreach (Vector2 p in new[] { new Vector2(700, 600), new Vector2(900, 600), new Vector2(1100, 600), new Vector2(1100, 400), new Vector2(700, 400), new Vector2(700, 600) }) PlanEditorTests.ClickAt(p.x, p.y);
             PlanEditorTests.ClickAt(700, 600, 1);
-            PointLineManage.brushType = PointLineManage.BrushType.None;
             Assert.Equal(5, FindUIObject.lineAreaRect.childCount);
             UILine right = null;
             foreach (UILine l in FindUIObject.lineAreaRect.GetComponentsInChildren<UILine>()) if (l.StartPos.x == 1100 && l.EndPos.x == 1100) right = l;
@@ -61,7 +55,10 @@ namespace Tests.Plan
             // a virtual wall (the panel's wall type) is grey, and grey again after a hover
             UILine top = null;
             foreach (UILine l in FindUIObject.lineAreaRect.GetComponentsInChildren<UILine>()) if (l.StartPos.y == 400 && l.EndPos.y == 400) top = l;
-            top.WallName = FindUIObject.wallList[1];
+            PlanEditorTests.ClickAt(800, 400);
+            Dropdown wallType = FindUIObject.show2DProperty.transform.Find("BackGround/Property/BackNode/LineNode/WallType/Node/Dropdown").GetComponent<Dropdown>();
+            wallType.value = 1;
+            PlanEditorTests.ClickAt(800, 500);
             Assert.Equal(1, top.Crline.wallType);
             Assert.Equal(Color.gray, Colour(top));
             UiHost.MoveTo(new Vector2(800, 400));
@@ -70,8 +67,6 @@ namespace Tests.Plan
             Assert.Equal(Color.gray, Colour(top));
 
             // PLAN-4: hovering the middle point offers its deletion, a double click deletes it and joins the walls
-            // the tip beside the cursor takes no clicks
-            foreach (Graphic g in FindUIObject.tipLable.GetComponentsInChildren<Graphic>(true)) g.raycastTarget = false;
             UiHost.MoveTo(new Vector2(900, 600));
             Assert.True(FindUIObject.tipLable.gameObject.activeSelf);
             UIPoint middle = null;
@@ -89,18 +84,17 @@ namespace Tests.Plan
         [Fact]
         public void AnElementFollowsADragAndCtrlClickedElementsAreAlignedOnTheFirst()
         {
-            PlanEditorTests.Canvas();
+            PlanEditorTests.Editor();
             UIThingElement[] things = new UIThingElement[3];
             for (int i = 0; i < 3; i++)
             {
-                SceneElementData data = new SceneElementData { elementType = UIThingElement.ElementType.Welcome, Length = 60, Width = 40, Pos = new Vector2(700 + 200 * i, 400 + 60 * i) };
-                things[i] = DrawClassifManage.LoadSceneElement(data, null, false);
-                // the element's label takes no clicks
-                things[i].transform.Find("Text").GetComponent<Text>().raycastTarget = false;
+                PlanEditorTests.Palette("Welcome");
+                PlanEditorTests.ClickAt(700 + 200 * i, 400 + 60 * i);
+                things[i] = FindUIObject.thingElement.GetChild(FindUIObject.thingElement.childCount - 1).GetComponent<UIThingElement>();
             }
             // PLAN-8: an element dragged by the mouse keeps its centre under the cursor
             UiHost.Drag(things[0], new Vector2(0, -100));
-            Assert.Equal(new Vector3(701, 269, 0), things[0].transform.position);
+            Assert.Equal(new Vector3(701, 289, 0), things[0].transform.position);
             // the dragged element is selected: the first Ctrl-click puts it first in the group
             Input.SetKey(KeyCode.LeftControl, true);
             PlanEditorTests.ClickAt(900, 440);
@@ -108,12 +102,12 @@ namespace Tests.Plan
             Input.SetKey(KeyCode.LeftControl, false);
             Assert.Equal(things, UIThingElement.seleTableList.ToArray());
             ControllFuction cf = FindUIObject.topPanelManage.controllFuction;
-            cf.HoverzontalAlign();
-            foreach (UIThingElement t in things) Assert.Equal(269f, t.transform.position.y, 1);
-            cf.VericalAlign();
+            cf.hAlign.onClick.Invoke();
+            foreach (UIThingElement t in things) Assert.Equal(289f, t.transform.position.y, 1);
+            cf.vAlign.onClick.Invoke();
             foreach (UIThingElement t in things) Assert.Equal(701f, t.transform.position.x, 1);
             // a click without Ctrl lets the group go
-            PlanEditorTests.ClickAt(701, 269);
+            PlanEditorTests.ClickAt(701, 289);
             Assert.Empty(UIThingElement.seleTableList);
         }
     
@@ -121,9 +115,11 @@ namespace Tests.Plan
         [Fact]
         public void AValueLabelKeepsTheDragCursorFromPressToRelease()
         {
-            Transform canvas = UiHost.Canvas();
-            UI2DDragChangeValue label = UiHost.Add<Image>("Length", canvas, Vector2.zero, new Vector2(80, 20)).gameObject.AddComponent<UI2DDragChangeValue>();
-            label.cursorTexture = new Texture2D(16, 16);
+            PlanEditorTests.Editor();
+            PlanEditorTests.Palette("Welcome");
+            PlanEditorTests.ClickAt(900, 540);
+            PlanEditorTests.ClickAt(900, 520);
+            UI2DDragChangeValue label = PlanSwitchTests.Row(ShowValueType.Length).GetComponentInChildren<UI2DDragChangeValue>();
             Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
             UiHost.MoveTo(UiHost.Centre(label));
             Assert.Same(label.cursorTexture, Cursor.currentTexture);

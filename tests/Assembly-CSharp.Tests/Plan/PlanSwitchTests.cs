@@ -17,31 +17,17 @@ namespace Tests.Plan
             server.Begin();
         }
 
-        // The editor with what the scene holds beyond the start: the 2D canvas's full-screen raycast target, the
-        // draw-2D/to-3D toggle pair and its handlers, the ruler label's back image, the 2D and hall prefabs.
+        // The editor as the player starts it (the 3D hall's style templates are still registered here).
         public static ControllFuction Start()
         {
             MySettings.SetUser("demo", false);
             FindUIObject.isShowCaseHallCloseBut = true;
             Tests.Edit.EditorUi.RowPrefab();
-            PlanEditorTests.Prefabs();
             Hall3DTests.Prefabs();
             EngineHost.RegisterScene("main", EditorScene.SetUp);
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
-            foreach (UI2DRange range in FindUIObject.show2DProperty.GetComponentsInChildren<UI2DRange>(true)) range.propertyManage = FindUIObject.show2DProperty;
-            FindUIObject.uiRoot.sizeDelta = new Vector2(1920, 1080);
-            FindUIObject.uiRoot.gameObject.AddComponent<Image>();
-            FindUIObject.uiRoot.gameObject.AddComponent<UIRayCastCollider>();
-            PointLineManage.scaleLine.transform.Find("showText").gameObject.AddComponent<Image>().raycastTarget = false;
-            PointLineManage.scaleLine.transform.Find("showText/Text").GetComponent<Text>().raycastTarget = false;
-            ControllFuction cf = FindUIObject.topPanelManage.controllFuction;
-            ToggleGroup group = cf.draw2DToggle.gameObject.AddComponent<ToggleGroup>();
-            cf.draw2DToggle.group = group;
-            cf.drawTo3DToggle.group = group;
-            cf.draw2DToggle.onValueChanged.AddListener(cf.OnDraw2DChange);
-            cf.drawTo3DToggle.onValueChanged.AddListener(cf.OnDrawTo3DChange);
-            return cf;
+            return FindUIObject.topPanelManage.controllFuction;
         }
 
         public static void DrawHall()
@@ -50,21 +36,14 @@ namespace Tests.Plan
             EngineHost.RunFrames(30);
         }
 
-        // A property row (UI2DRange) under the element node, as the panel holds one.
-        static UI2DRange Row(ShowValueType type, float max)
+        // The property panel's row of the given value type for an element.
+        public static UI2DRange Row(ShowValueType type)
         {
-            Transform node = FindUIObject.show2DProperty.transform.Find("BackGround/Property/BackNode/ElementNode");
-            GameObject go = UiHost.Rect(type.ToString(), node, Vector2.zero, new Vector2(200, 20)).gameObject;
-            go.SetActive(false);
-            UiHost.Add<Slider>("Slider", UiHost.Rect("Node", go.transform, Vector2.zero, Vector2.one), Vector2.zero, Vector2.one);
-            UiHost.Add<InputField>("InputField", go.transform.Find("Node"), Vector2.zero, Vector2.one);
-            UiHost.Rect("Mask", go.transform.Find("Node"), Vector2.zero, Vector2.one);
-            UI2DRange range = go.AddComponent<UI2DRange>();
-            range.propertyManage = FindUIObject.show2DProperty;
-            range.type = type;
-            range.maxValue = max;
-            go.SetActive(true);
-            return range;
+            foreach (UI2DRange range in FindUIObject.show2DProperty.transform.Find("BackGround/Property/BackNode/ElementNode").GetComponentsInChildren<UI2DRange>(true))
+            {
+                if (range.type == type) return range;
+            }
+            return null;
         }
 
         [Fact]
@@ -85,7 +64,7 @@ namespace Tests.Plan
             Assert.Equal(1, CloseRegionManager.Instance.regionList.Count);
             // PLAN-10: a multi-door on the lower wall; the panel counts its doors (1500 mm each) and sets their number
             PointLineManage.brushType = PointLineManage.BrushType.None;
-            UI2DRange doors = Row(ShowValueType.DoorNum, 10);
+            UI2DRange doors = Row(ShowValueType.DoorNum);
             // (placed through the model, as a loaded plan is)
             CRThing thing = CloseRegionManager.Instance.AddThingAnchor(CRThingType.MultipDoor, -3000, -7000, 0, Vector2.one, 4500, true, false);
             UIThingElement door = null;

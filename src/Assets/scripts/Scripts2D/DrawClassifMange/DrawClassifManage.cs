@@ -18,6 +18,40 @@ public class DrawClassifManage : MonoBehaviour
     }
 
     /// <summary>
+    /// 工具栏：画墙按钮
+    /// </summary>
+    public void OnDrawLineClick()
+    {
+        PointLineManage.CancleDrawControll();
+        PointLineManage.InitDrawState();
+        PointLineManage.brushType = PointLineManage.BrushType.PointLine;
+        tipControllNode.SetActive(true);
+    }
+
+    /// <summary>
+    /// 工具栏：摆设按钮，type 为 UIThingElement.ElementType，生成的对象跟随鼠标
+    /// </summary>
+    public void OnLoadElementClick(int type)
+    {
+        PointLineManage.CancleDrawControll();
+        PointLineManage.InitDrawState();
+        SceneElementData data = new SceneElementData();
+        data.elementType = (UIThingElement.ElementType)type;
+        data.Name = elementNames[type];
+        Vector3 size = CRThingRule.GetThingRuleSize(elementThingTypes[type]) * PointLineManage.narrowConversion;
+        data.Length = size.x;
+        data.Width = IsDoor(data.elementType) || data.elementType == UIThingElement.ElementType.TrussLight ? 12 : size.y;
+        data.Pos = Input.mousePosition;
+        LoadSceneElement(data, null, true);
+    }
+
+    //按 UIThingElement.ElementType 顺序
+    static readonly string[] elementNames = { "舞台", "T台", "迎宾", "签到", "甜品", "主桌", "客桌", "门洞", "双开门", "单开门", "立柱", "多开门", "行架" };
+    static readonly CRThingType[] elementThingTypes = { CRThingType.Stage, CRThingType.Stage, CRThingType.Welcome, CRThingType.Sign, CRThingType.Food,
+        CRThingType.MainTable, CRThingType.GuestTable, CRThingType.DoorOpening, CRThingType.DoubleDoor, CRThingType.SingleDoor,
+        CRThingType.Pillar, CRThingType.MultipDoor, CRThingType.TrussLight };
+
+    /// <summary>
     /// 生成摆设对象；isFlying 为 true 时对象跟随鼠标，点击后放下
     /// </summary>
     public static UIThingElement LoadSceneElement(SceneElementData data, CRThing crThing, bool isFlying)
