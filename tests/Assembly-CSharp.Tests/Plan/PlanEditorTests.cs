@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using FenvoVan;
 using Tests.Online;
 using Tests.Ui;
@@ -54,6 +55,12 @@ namespace Tests.Plan
             ClickAt(700, 400);
             ClickAt(700, 600);
             ClickAt(700, 600, 1);
+        }
+        static List<UIThingElement> Desks()
+        {
+            List<UIThingElement> desks = new List<UIThingElement>();
+            foreach (UIThingElement e in FindUIObject.thingElement.GetComponentsInChildren<UIThingElement>()) if (e.elementType == UIThingElement.ElementType.GuestDesk) desks.Add(e);
+            return desks;
         }
         static int Count<T>(RectTransform area) where T : Component
         {
@@ -195,6 +202,96 @@ namespace Tests.Plan
             Assert.Equal(left, rect.position.x - rect.sizeDelta.x * 0.5f, 1);
             Assert.Equal(40f, rect.sizeDelta.y);
             Assert.Equal(new Vector2(0.5f, 0.5f), rect.pivot);
+        }
+
+        // The plan as a user makes it from the editor: two rooms, a stage, two doors snapped to walls, the tables; a door
+        // widened in the panel and measured; two tables aligned; undo and redo; the plan saved as a layout.
+        [Fact]
+        public void TwoRoomsWithAStageDoorsAndTablesAreMadeFromThePaletteAndSavedAsALayout()
+        {
+            ControllFuction cf = Editor();
+            DrawRoom();
+            // the second room shares the first one's right wall
+            Palette("DrawLine");
+            ClickAt(1100, 600);
+            ClickAt(1400, 600);
+            ClickAt(1400, 400);
+            ClickAt(1100, 400);
+            ClickAt(1100, 400, 1);
+            Assert.Equal(2, CloseRegionManager.Instance.regionList.Count);
+
+            // the stage in the first room, a door on each room's lower wall (they snap onto it)
+            Palette("Stage");
+            ClickAt(900, 520);
+            Palette("DoubleDoor");
+            UiHost.MoveTo(new Vector2(800, 602));
+            ClickAt(800, 600);
+            Palette("SingDoor");
+            UiHost.MoveTo(new Vector2(1250, 602));
+            ClickAt(1250, 600);
+            Assert.NotNull(CloseRegionManager.Instance.GetThingAnchor(CRThingType.Stage, true));
+            Assert.NotNull(CloseRegionManager.Instance.GetThingAnchor(CRThingType.DoubleDoor, true));
+            CRThing single = CloseRegionManager.Instance.GetThingAnchor(CRThingType.SingleDoor, true);
+            Assert.NotNull(single);
+            UIThingElement door = FindUIObject.thingElement.GetChild(FindUIObject.thingElement.childCount - 1).GetComponent<UIThingElement>();
+            Assert.Equal(600f, door.transform.position.y, 1);
+            // PLAN-8: a door dragged off its wall slides along it
+            UIThingElement twoDoor = null;
+            foreach (UIThingElement e in FindUIObject.thingElement.GetComponentsInChildren<UIThingElement>()) if (e.elementType == UIThingElement.ElementType.DoubleDoor) twoDoor = e;
+            UiHost.Drag(twoDoor, new Vector2(40, -30));
+            Assert.Equal(new Vector3(850.6f, 600, 0), twoDoor.transform.position);
+            // undo takes the last door away, redo brings it back
+            Button2D("Revoke");
+            Assert.Null(CloseRegionManager.Instance.GetThingAnchor(CRThingType.SingleDoor, true));
+            Button2D("Recovery");
+            Assert.NotNull(CloseRegionManager.Instance.GetThingAnchor(CRThingType.SingleDoor, true));
+
+            // the stage is made longer in its property row, and the measuring shows the new length
+            ClickAt(900, 500);
+            InputField length = PlanSwitchTests.Row(ShowValueType.Length).transform.Find("Node/InputField").GetComponent<InputField>();
+            Assert.Equal("8000.00", length.text);
+            length.text = "10000";
+            length.onEndEdit.Invoke("10000");
+            Assert.Equal(10000f, CloseRegionManager.Instance.GetThingAnchor(CRThingType.Stage, true).size, 1);
+            Assert.Equal("10000", FindUIObject.uIMeasuring.transform.Find("LengthLine/showText/Text").GetComponent<Text>().text);
+
+            // the tables of the stage's room from the area panel, two guest tables in the second room, aligned
+            ClickAt(720, 420);
+            // the spacing of the tables, typed in the area panel
+            foreach (string row in new[] { "XLength", "YWidth" })
+            {
+                InputField space = FindUIObject.show2DProperty.tableGenerate.transform.Find(row + "/Node/InputField").GetComponent<InputField>();
+                space.text = "1000";
+                space.onEndEdit.Invoke("1000");
+            }
+            FindUIObject.show2DProperty.tableGenerate.transform.Find("Generate/Node/Generate").GetComponent<Button>().onClick.Invoke();
+            Assert.NotEmpty(Desks());
+            UIThingElement[] tables = new UIThingElement[2];
+            for (int i = 0; i < 2; i++)
+            {
+                Palette("GuestDesk");
+                ClickAt(1200 + 100 * i, 450 + 40 * i);
+                tables[i] = FindUIObject.thingElement.GetChild(FindUIObject.thingElement.childCount - 1).GetComponent<UIThingElement>();
+            }
+            Input.SetKey(KeyCode.LeftControl, true);
+            ClickAt(1200, 450);
+            ClickAt(1300, 490);
+            Input.SetKey(KeyCode.LeftControl, false);
+            cf.hAlign.onClick.Invoke();
+            Assert.Equal(tables[0].transform.position.y, tables[1].transform.position.y, 1);
+
+            // saved as a layout
+            Button2D("Save");
+            Save2DHall panel = FindUIObject.save2DHall;
+            Assert.True(EngineHost.RunUntil(() => panel.backGround.activeSelf, 60));
+            panel.hotelNameField.text = "新酒店";
+            panel.hallNameField.text = "两厅";
+            panel.saveButton.onClick.Invoke();
+            Assert.True(EngineHost.RunUntil(() => !FindUIObject.updatingTipPanel.gameObject.activeSelf, 3000), "upload did not end");
+            Assert.False(AsyncThingUpload.Instance.IsFailed(), AsyncThingUpload.Instance.GetErrorInfo());
+            RequestData rd = new RequestData();
+            Tests.Online.Co.Run(rd.RequestHallLayout(1));
+            Assert.NotNull(rd.GetHallList().Find(h => h.name == "两厅"));
         }
     }
 }
