@@ -28,6 +28,12 @@ namespace Tests.Plan
             MultiDoorProperty multi = door.AddComponent<MultiDoorProperty>();
             multi.singleDoor = Child("Single", door.transform).AddComponent<DoorProperty>();
             multi.twoDoor = Child("Two", door.transform).AddComponent<DoorProperty>();
+            // the doors' leaves (hidden where a door opens away from the hall)
+            foreach (DoorProperty leaf in new[] { multi.singleDoor, multi.twoDoor })
+            {
+                leaf.openDoorObj = Child("Open", leaf.transform);
+                leaf.openDoorObj_1 = Child("Open1", leaf.transform);
+            }
             Prefab("norm/Floor/Floor").AddComponent<MeshRenderer>();
         }
 

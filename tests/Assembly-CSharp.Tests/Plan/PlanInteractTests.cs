@@ -58,6 +58,14 @@ namespace Tests.Plan
             PlanEditorTests.ClickAt(800, 400);
             Dropdown wallType = FindUIObject.show2DProperty.transform.Find("BackGround/Property/BackNode/LineNode/WallType/Node/Dropdown").GetComponent<Dropdown>();
             wallType.value = 1;
+            // PLAN-11: its style row opens the style thumbnails; a pick sets the wall's style
+            Transform styleRow = FindUIObject.show2DProperty.transform.Find("BackGround/Property/BackNode/LineNode/Style1");
+            styleRow.Find("Button").GetComponent<Button>().onClick.Invoke();
+            Assert.True(FindUIObject.styleManange.gameObject.activeSelf);
+            Toggle[] styles = FindUIObject.styleManange.GetComponentsInChildren<Toggle>();
+            styles[1].isOn = true;
+            Assert.Equal("Style_2", top.Crline.decoStyle);
+            Assert.False(FindUIObject.styleManange.gameObject.activeSelf);
             PlanEditorTests.ClickAt(800, 500);
             Assert.Equal(1, top.Crline.wallType);
             Assert.Equal(Color.gray, Colour(top));
@@ -65,6 +73,16 @@ namespace Tests.Plan
             Assert.Equal(new Color(0.7607843f, 0.87058824f, 1f), Colour(top));
             UiHost.MoveTo(new Vector2(800, 500));
             Assert.Equal(Color.gray, Colour(top));
+
+            // a corner between two walls can't be deleted: no tip, and a double click leaves it
+            UiHost.MoveTo(new Vector2(700, 400));
+            Assert.False(FindUIObject.tipLable.gameObject.activeSelf);
+            UiHost.Press(true);
+            UiHost.Press(false);
+            UiHost.Press(true);
+            UiHost.Press(false);
+            Assert.Equal(5, FindUIObject.pointAreaRect.GetComponentsInChildren<UIPoint>().Length);
+            Assert.Equal(1, CloseRegionManager.Instance.regionList.Count);
 
             // PLAN-4: hovering the middle point offers its deletion, a double click deletes it and joins the walls
             UiHost.MoveTo(new Vector2(900, 600));

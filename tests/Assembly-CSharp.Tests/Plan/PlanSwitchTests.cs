@@ -63,14 +63,14 @@ namespace Tests.Plan
             PlanEditorTests.DrawRoom();
             Assert.Equal(1, CloseRegionManager.Instance.regionList.Count);
             // PLAN-10: a multi-door on the lower wall; the panel counts its doors (1500 mm each) and sets their number
-            PointLineManage.brushType = PointLineManage.BrushType.None;
             UI2DRange doors = Row(ShowValueType.DoorNum);
-            // (placed through the model, as a loaded plan is)
-            CRThing thing = CloseRegionManager.Instance.AddThingAnchor(CRThingType.MultipDoor, -3000, -7000, 0, Vector2.one, 4500, true, false);
-            UIThingElement door = null;
-            foreach (UIThingElement e in FindUIObject.thingElement.GetComponentsInChildren<UIThingElement>()) if (e.CrThing == thing) door = e;
+            PlanEditorTests.Palette("MultiDoor");
+            UiHost.MoveTo(new Vector2(900, 402));
+            PlanEditorTests.ClickAt(900, 400);
+            UIThingElement door = FindUIObject.thingElement.GetComponentInChildren<UIThingElement>();
+            CRThing thing = door.CrThing;
             Assert.Equal(90f, door.Length, 3);
-            FindUIObject.show2DProperty.ShowAttributPlane(door.transform);
+            PlanEditorTests.ClickAt(900, 400);
             InputField count = doors.transform.Find("Node/InputField").GetComponent<InputField>();
             Assert.Equal("3", count.text);
             count.text = "2";
