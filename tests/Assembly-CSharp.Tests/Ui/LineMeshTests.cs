@@ -5,8 +5,13 @@ using Xunit;
 namespace Tests.Ui
 {
     // PLAN-3 (the line graphics it draws through ScreenShowLine and UIMeshLine) and PLAN-18 (the grid graphic).
-    public class LineMeshTests
+    public class LineMeshTests : IClassFixture<Tests.Online.ServerFixture>
     {
+        public LineMeshTests(Tests.Online.ServerFixture server)
+        {
+            server.Begin();
+        }
+
         static Vector3[] Drawn(Graphic g)
         {
             Canvas.ForceUpdateCanvases();
@@ -40,21 +45,20 @@ namespace Tests.Ui
             Assert.Empty(Drawn(mesh));
         }
 
+        // The plan's grid background (the editor's 2D canvas): a line every 50 px over the screen.
         [Fact]
         public void GridDrawsALineEverySpacing()
         {
-            Transform canvas = UiHost.Canvas();
-            DrawLineMesh grid = UiHost.Add<DrawLineMesh>("Grid", canvas, Vector2.zero, new Vector2(200, 100));
-            grid.segmentSetting = new SegmentSettingBase { HorizontalSpace = 50, VerticalSpace = 50, meshWidth = 1 };
-            grid.SetVerticesDirty();
-            // rows at 0, 50, 100 and columns at 0, 50, ..., 200
-            Assert.Equal((3 + 5) * 4, Drawn(grid).Length);
+            Tests.Plan.PlanEditorTests.Editor();
+            DrawLineMesh grid = FindUIObject.screenNode.Find("GridBack").GetComponent<DrawLineMesh>();
+            // rows at 0, 50, ..., 1050 and columns at 0, 50, ..., 1900
+            Assert.Equal((22 + 39) * 4, Drawn(grid).Length);
 
             grid.Setting.VerticalMeshEnable = false;
-            Assert.Equal(3 * 4, Drawn(grid).Length);
+            Assert.Equal(22 * 4, Drawn(grid).Length);
             grid.Setting.imaginaryLine = true;
-            // 8 px dashes with 2 px gaps: 20 per row
-            Assert.Equal(3 * 20 * 4, Drawn(grid).Length);
+            // 8 px dashes with 2 px gaps: 192 per row
+            Assert.Equal(22 * 192 * 4, Drawn(grid).Length);
         }
     }
 }
