@@ -256,7 +256,7 @@ public static class EditorScene
         // issue 15: the plan's canvas takes the pointer; its palette, property rows, 2D buttons, grid and labels; every element prefab
         "2DDrawHall/UIRoot: Image UIRayCastCollider",
         "2DDrawHall/UIRoot/ScaleParentNode/ScreenNode/GridBack: DrawLineMesh",
-        "2DDrawHall/UIRoot/UIPlaneRoot/ShowUIThing/DrawLine, ~/Stage, ~/TStage, ~/Welcome, ~/Sign, ~/Food, ~/MainDesk, ~/GuestDesk, ~/DoorWay, ~/DoubleDoor, ~/SingDoor, ~/Pillar, ~/MultiDoor, ~/TrussLight: Image Button",
+        "2DDrawHall/UIRoot/UIPlaneRoot/ShowUIThing/DrawLine, ~/Stage, ~/Welcome, ~/Sign, ~/Food, ~/MainDesk, ~/GuestDesk, ~/DoorWay, ~/DoubleDoor, ~/SingDoor, ~/Pillar, ~/MultiDoor, ~/TrussLight: Image Button",
         "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/ElementNode/Length/Node/Slider, ~/Width/Node/Slider, ~/Height/Node/Slider, ~/DoorNum/Node/Slider, ~/TableId/Node/Slider, 2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/Height/Node/Slider: Slider",
         "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/ElementNode/Length/Node/InputField, ~/Width/Node/InputField, ~/Height/Node/InputField, ~/DoorNum/Node/InputField, ~/TableId/Node/InputField, 2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/Height/Node/InputField: InputField",
         "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/ElementNode/Length/Node/Mask, ~/Width/Node/Mask, ~/Height/Node/Mask, ~/DoorNum/Node/Mask, ~/TableId/Node/Mask, 2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/Height/Node/Mask",
@@ -355,9 +355,14 @@ public static class EditorScene
         {
             ((RectTransform)buttons[i].transform).sizeDelta = new Vector2(40f, 40f);
             buttons[i].transform.position = new Vector3(30f, screen.y - 100f - 44f * i, 0f);
-            if (i == 0) buttons[i].onClick.AddListener(palette.OnDrawLineClick);
-            int type = (int)Enum.Parse(typeof(UIThingElement.ElementType), buttons[i].name == "DrawLine" ? "Stage" : buttons[i].name);
-            if (i > 0) buttons[i].onClick.AddListener(() => palette.OnLoadElementClick(type));
+            if (i == 0)
+            {
+                buttons[i].onClick.AddListener(palette.OnDrawLineClick);
+                continue;
+            }
+            // the button's argument: its element type
+            int type = (int)Enum.Parse(typeof(UIThingElement.ElementType), buttons[i].name);
+            buttons[i].onClick.AddListener(() => palette.OnLoadElementClick(type));
         }
         Transform attribute = root.Find("UIPlaneRoot/AttributePlane");
         attribute.position = new Vector3(screen.x - 160f, screen.y * 0.5f, 0f);

@@ -45,7 +45,7 @@ public class DrawClassifManage : MonoBehaviour
         LoadSceneElement(data, null, true);
     }
 
-    //按 UIThingElement.ElementType 顺序
+    //按 UIThingElement.ElementType 顺序（T台随舞台生成）
     static readonly string[] elementNames = { "舞台", "T台", "迎宾", "签到", "甜品", "主桌", "客桌", "门洞", "双开门", "单开门", "立柱", "多开门", "行架" };
     static readonly CRThingType[] elementThingTypes = { CRThingType.Stage, CRThingType.Stage, CRThingType.Welcome, CRThingType.Sign, CRThingType.Food,
         CRThingType.MainTable, CRThingType.GuestTable, CRThingType.DoorOpening, CRThingType.DoubleDoor, CRThingType.SingleDoor,
