@@ -272,6 +272,7 @@ public static class EditorScene
         "2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/LineNode/WallType, 2DDrawHall/UIRoot/UIPlaneRoot/AttributePlane/BackGround/Property/BackNode/AreaNode/AreaType: UI2DDropDown",
         "TopPanel/ControllFuction/2DSceene/Revoke, ~/Recovery, ~/ClearCanvas, ~/Delete, ~/ImportTexture, ~/ExportTexture, ~/Save, ~/HAlign, ~/VAlign: Button",
         "TopPanel/ControllFuction: hAlign=2DSceene/HAlign vAlign=2DSceene/VAlign",
+        "TopPanel/ControllFuction/To3D: on",
         "2DHall/UIPrefabe/ScaleLine|showText, 2DHall/UIPrefabe/UIMeasuring|LengthLine/showText, WidthLine/showText: Image",
         "2DHall/UIPrefabe/Point|Text, 2DHall/UIPrefabe/line|ScaleLine/showText: UILableChange",
         "2DHall/UIPrefabe/StyleShowPanle|BakcGround/ShowArea/ShowStyle/Viewport/Content: ToggleGroup",

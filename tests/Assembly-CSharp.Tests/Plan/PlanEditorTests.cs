@@ -10,7 +10,8 @@ using Xunit;
 namespace Tests.Plan
 {
     // The 2D hall-plan editor: drawing walls (PLAN-3), placing elements (PLAN-7), tables from the stage (PLAN-12),
-    // the drawing scale (PLAN-14), 2D undo/redo/clear/delete (PLAN-15), resize handles (PLAN-9), measuring (PLAN-17).
+    // the drawing scale (PLAN-14), 2D undo/redo/clear/delete (PLAN-15), resize handles (PLAN-9), measuring (PLAN-17);
+    // a whole plan from the palette to a saved layout. All from the editor as the player starts it, through its controls.
     public class PlanEditorTests : IClassFixture<ServerFixture>
     {
         public PlanEditorTests(ServerFixture server)
@@ -167,6 +168,7 @@ namespace Tests.Plan
         public void TheRulerSetsTheDrawingScaleFromTheTypedLength()
         {
             ControllFuction cf = Editor();
+            // an 800 x 600 tracing image on the canvas (its import needs the Windows file dialog)
             FindUIObject.showCopyImageRect.sizeDelta = new Vector2(800, 600);
             // a 200 px ruler = 10000 mm on the canvas; the wall is really 5000 mm: the tracing image halves
             cf.show2DRatoBut.onClick.Invoke();

@@ -102,16 +102,16 @@ namespace Tests.Plan
             ControllFuction cf = Start();
             DrawHall();
             Text tip = FindUIObject.topPanelManage.bubbleTipShow.showText;
-            cf.OnImportTextureClick();
+            PlanEditorTests.Button2D("ImportTexture");
             Assert.StartsWith("无法打开文件窗口", tip.text);
             Assert.False(FindUIObject.IsHallCopyImage);
             tip.text = string.Empty;
-            cf.OnExportTextureClick();
+            PlanEditorTests.Button2D("ExportTexture");
             Assert.StartsWith("无法打开文件窗口", tip.text);
 
             PlanEditorTests.DrawRoom();
             tip.text = string.Empty;
-            cf.OnImportTextureClick();
+            PlanEditorTests.Button2D("ImportTexture");
             Assert.Equal("是否要清理画布", FindUIObject.messageTipShow.contentText.text);
             Assert.Equal(string.Empty, tip.text);
             FindUIObject.messageTipShow.leftButton.onClick.Invoke();
@@ -131,7 +131,7 @@ namespace Tests.Plan
             Assert.Equal(400, FindUIObject.showCopyImageRect.GetComponent<Image>().sprite.texture.width);
             Assert.Equal(new Vector2(200, 150), FindUIObject.showCopyImageRect.sizeDelta);
             Assert.Equal("隐藏临摹", cf.show2DCopyText.text);
-            cf.OnShowCopyTextureClick();
+            cf.show2DCopyImageBut.onClick.Invoke();
             Assert.False(FindUIObject.showCopyImageRect.gameObject.activeSelf || FindUIObject.IsShowCopyImage);
             Assert.Equal("显示临摹", cf.show2DCopyText.text);
         }
