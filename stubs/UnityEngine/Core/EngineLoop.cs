@@ -494,7 +494,7 @@ namespace UnityEngine
                 }
         }
         // OnTriggerEnter2D/Stay2D/Exit2D to the scripts beside two overlapping 2D colliders, one of them a trigger and one
-        // with a Rigidbody2D (as Unity's 2D physics pairs them); sent after FixedUpdate, in the physics step.
+        // with a Rigidbody2D (as Unity's 2D physics pairs them); sent after FixedUpdate, in the physics step, to disabled scripts too.
         static HashSet<KeyValuePair<Collider2D, Collider2D>> s_Touching2D = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
         static void SendTriggers2D()
         {
@@ -532,7 +532,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in BehavioursOf(to.m_GameObject))
             {
                 MethodInfo mi = FindNamed(mb.GetType(), name, true);
-                if (mi == null || !mb.m_Enabled || !mb.m_Awoken) continue;
+                if (mi == null || !mb.m_Awoken) continue;
                 try { mi.Invoke(mb, new object[] { other }); }
                 catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, mb); }
             }
