@@ -14,6 +14,8 @@ namespace Tests.Edit
         // The editor as the player starts it (its scene set-up, then FindUIObject and WeddingManager).
         public static WeddingManager Player()
         {
+            // a fresh start carries nothing (the static outlives the tests before)
+            SelectThing.pickUPType = PickUPType.NoPickUp;
             EngineHost.RegisterScene("main", EditorScene.SetUp);
             UnityEngine.SceneManagement.SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);

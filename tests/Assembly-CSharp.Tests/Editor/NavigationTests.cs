@@ -21,6 +21,7 @@ namespace Tests.Editor
         static WeddingManager Start()
         {
             MySettings.SetUser("demo", true);
+            SelectThing.pickUPType = PickUPType.NoPickUp;
             EngineHost.RegisterScene("main", EditorScene.SetUp);
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);

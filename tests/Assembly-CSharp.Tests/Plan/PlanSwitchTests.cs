@@ -17,53 +17,34 @@ namespace Tests.Plan
             server.Begin();
         }
 
-        // The editor with what the scene holds beyond the start: the 2D canvas's full-screen raycast target, the
-        // draw-2D/to-3D toggle pair and its handlers, the ruler label's back image, the 2D and hall prefabs.
+        // The editor as the player starts it (the 3D hall's style templates are still registered here).
         public static ControllFuction Start()
         {
             MySettings.SetUser("demo", false);
             FindUIObject.isShowCaseHallCloseBut = true;
             Tests.Edit.EditorUi.RowPrefab();
-            PlanEditorTests.Prefabs();
             EngineHost.RegisterScene("main", EditorScene.SetUp);
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
-            foreach (UI2DRange range in FindUIObject.show2DProperty.GetComponentsInChildren<UI2DRange>(true)) range.propertyManage = FindUIObject.show2DProperty;
-            FindUIObject.uiRoot.sizeDelta = new Vector2(1920, 1080);
-            FindUIObject.uiRoot.gameObject.AddComponent<Image>();
-            FindUIObject.uiRoot.gameObject.AddComponent<UIRayCastCollider>();
-            PointLineManage.scaleLine.transform.Find("showText").gameObject.AddComponent<Image>().raycastTarget = false;
-            PointLineManage.scaleLine.transform.Find("showText/Text").GetComponent<Text>().raycastTarget = false;
-            ControllFuction cf = FindUIObject.topPanelManage.controllFuction;
-            ToggleGroup group = cf.draw2DToggle.gameObject.AddComponent<ToggleGroup>();
-            cf.draw2DToggle.group = group;
-            cf.drawTo3DToggle.group = group;
-            cf.draw2DToggle.onValueChanged.AddListener(cf.OnDraw2DChange);
-            cf.drawTo3DToggle.onValueChanged.AddListener(cf.OnDrawTo3DChange);
-            return cf;
+            return FindUIObject.topPanelManage.controllFuction;
         }
 
         public static void DrawHall()
         {
             FindUIObject.showHallManage.transform.Find("BackGround/TopArea/DrawHall").GetComponent<Button>().onClick.Invoke();
-            EngineHost.RunFrames(30);
+            // the 2D canvas shows once the new case and its empty layout are made
+            EngineHost.RunUntil(() => FindUIObject.ui2DRootObj.activeSelf, 600);
+            EngineHost.RunFrames(2);
         }
 
-        // A property row (UI2DRange) under the element node, as the panel holds one.
-        static UI2DRange Row(ShowValueType type, float max)
+        // The property panel's row of the given value type for an element.
+        public static UI2DRange Row(ShowValueType type)
         {
-            Transform node = FindUIObject.show2DProperty.transform.Find("BackGround/Property/BackNode/ElementNode");
-            GameObject go = UiHost.Rect(type.ToString(), node, Vector2.zero, new Vector2(200, 20)).gameObject;
-            go.SetActive(false);
-            UiHost.Add<Slider>("Slider", UiHost.Rect("Node", go.transform, Vector2.zero, Vector2.one), Vector2.zero, Vector2.one);
-            UiHost.Add<InputField>("InputField", go.transform.Find("Node"), Vector2.zero, Vector2.one);
-            UiHost.Rect("Mask", go.transform.Find("Node"), Vector2.zero, Vector2.one);
-            UI2DRange range = go.AddComponent<UI2DRange>();
-            range.propertyManage = FindUIObject.show2DProperty;
-            range.type = type;
-            range.maxValue = max;
-            go.SetActive(true);
-            return range;
+            foreach (UI2DRange range in FindUIObject.show2DProperty.transform.Find("BackGround/Property/BackNode/ElementNode").GetComponentsInChildren<UI2DRange>(true))
+            {
+                if (range.type == type) return range;
+            }
+            return null;
         }
 
         [Fact]
@@ -83,14 +64,14 @@ namespace Tests.Plan
             PlanEditorTests.DrawRoom();
             Assert.Equal(1, CloseRegionManager.Instance.regionList.Count);
             // PLAN-10: a multi-door on the lower wall; the panel counts its doors (1500 mm each) and sets their number
-            PointLineManage.brushType = PointLineManage.BrushType.None;
-            UI2DRange doors = Row(ShowValueType.DoorNum, 10);
-            // (placed through the model, as a loaded plan is)
-            CRThing thing = CloseRegionManager.Instance.AddThingAnchor(CRThingType.MultipDoor, -3000, -7000, 0, Vector2.one, 4500, true, false);
-            UIThingElement door = null;
-            foreach (UIThingElement e in FindUIObject.thingElement.GetComponentsInChildren<UIThingElement>()) if (e.CrThing == thing) door = e;
+            UI2DRange doors = Row(ShowValueType.DoorNum);
+            PlanEditorTests.Palette("MultiDoor");
+            UiHost.MoveTo(new Vector2(900, 402));
+            PlanEditorTests.ClickAt(900, 400);
+            UIThingElement door = FindUIObject.thingElement.GetComponentInChildren<UIThingElement>();
+            CRThing thing = door.CrThing;
             Assert.Equal(90f, door.Length, 3);
-            FindUIObject.show2DProperty.ShowAttributPlane(door.transform);
+            PlanEditorTests.ClickAt(900, 400);
             InputField count = doors.transform.Find("Node/InputField").GetComponent<InputField>();
             Assert.Equal("3", count.text);
             count.text = "2";
@@ -122,16 +103,16 @@ namespace Tests.Plan
             ControllFuction cf = Start();
             DrawHall();
             Text tip = FindUIObject.topPanelManage.bubbleTipShow.showText;
-            cf.OnImportTextureClick();
+            PlanEditorTests.Button2D("ImportTexture");
             Assert.StartsWith("无法打开文件窗口", tip.text);
             Assert.False(FindUIObject.IsHallCopyImage);
             tip.text = string.Empty;
-            cf.OnExportTextureClick();
+            PlanEditorTests.Button2D("ExportTexture");
             Assert.StartsWith("无法打开文件窗口", tip.text);
 
             PlanEditorTests.DrawRoom();
             tip.text = string.Empty;
-            cf.OnImportTextureClick();
+            PlanEditorTests.Button2D("ImportTexture");
             Assert.Equal("是否要清理画布", FindUIObject.messageTipShow.contentText.text);
             Assert.Equal(string.Empty, tip.text);
             FindUIObject.messageTipShow.leftButton.onClick.Invoke();
@@ -151,7 +132,7 @@ namespace Tests.Plan
             Assert.Equal(400, FindUIObject.showCopyImageRect.GetComponent<Image>().sprite.texture.width);
             Assert.Equal(new Vector2(200, 150), FindUIObject.showCopyImageRect.sizeDelta);
             Assert.Equal("隐藏临摹", cf.show2DCopyText.text);
-            cf.OnShowCopyTextureClick();
+            cf.show2DCopyImageBut.onClick.Invoke();
             Assert.False(FindUIObject.showCopyImageRect.gameObject.activeSelf || FindUIObject.IsShowCopyImage);
             Assert.Equal("显示临摹", cf.show2DCopyText.text);
         }
