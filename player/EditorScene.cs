@@ -3,6 +3,7 @@
 // start instantiates with the children it reaches. Then FindUIObject goes on the main Canvas and hands over
 // (its Awake calls WeddingManager.CreateSingleton()).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -423,7 +424,9 @@ public static class EditorScene
         canvas.AddComponent<CaseAniManageTime>();
         canvas.AddComponent<FindUIObject>().isDemoVersion = s_Demo;
         canvas.SetActive(true);
-        canvas.transform.Find("2DDrawHall").gameObject.SetActive(false);
+        // the 2D canvas is hidden at the 3D start once its parts have started (PointLineManage sets the drawing state up in
+        // its Start); "draw hall", a layout hall's load and the 2D toggle show it
+        canvas.GetComponent<FindUIObject>().StartCoroutine(HideAfterStart(canvas.transform.Find("2DDrawHall").gameObject));
     }
 
     // issue 11 (3, 5) and 15 (9): the cookie button, blank cookie textures, an item's selection mark hidden until chosen,
@@ -468,8 +471,7 @@ public static class EditorScene
     // sorption node and the scene picking (SelectThing beside MouseControl).
     static void WireEditing(Transform canvas)
     {
-        // the tracing image, shown only for a hall's painting (ControllFuction); the 2D canvas itself stays active at
-        // load, as its PointLineManage must start before "draw hall" clears it
+        // the tracing image, shown only for a hall's painting (ControllFuction)
         canvas.Find("2DDrawHall/UIRoot/ScaleParentNode/ScreenNode/CopyImage").gameObject.SetActive(false);
         EngineHost.SetLayerName(MyGlobal.Layer_3DAxis, "3DAxis");
         ControllFuction cf = canvas.Find("TopPanel/ControllFuction").GetComponent<ControllFuction>();
@@ -773,6 +775,12 @@ public static class EditorScene
             foreach (Text text in thing.GetComponentsInChildren<Text>(true)) text.raycastTarget = false;
         }
         Resources.Load<GameObject>(dir + "Thing/Stage").transform.Find("TStage").GetComponent<UIThingElement>().elementType = UIThingElement.ElementType.TStage;
+    }
+
+    static IEnumerator HideAfterStart(GameObject node)
+    {
+        yield return null;
+        node.SetActive(false);
     }
 
     static void Build(Transform canvas, string line)

@@ -46,8 +46,9 @@ public static class Player
         if (program == "demo") EngineHost.RegisterScene("main", EditorScene.SetUpDemo);
         StubServer server = NeedServer.Contains(program) ? StartServer(root, run) : null;
         if (program == "viewer") ViewerPrefs();
-        if (program.StartsWith("launcher")) LauncherPrefs(program == "launcher-online");
-        if (program == "editor" && args.Length > 2 && !SignIn(args[2], args.Length > 3 ? args[3] : string.Empty))
+        // the launcher's online build lists the server's cases and hotels (MainPage.offline false, as that build sets it)
+        if (program.StartsWith("launcher")) MainPage.offline = program != "launcher-online";
+        if ((program == "editor" || program.StartsWith("launcher")) && args.Length > 2 && !SignIn(program, args[2], args.Length > 3 ? args[3] : string.Empty))
         {
             server.Stop();
             return 1;
@@ -92,20 +93,10 @@ public static class Player
         SDK.MenuSceneName = "first";
     }
 
-    // The launcher as its sign-in (not in the project) leaves it: the company's name and its hotel right. The online
-    // build lists the server's cases and hotels (MainPage.offline false, as that build sets it).
-    public static void LauncherPrefs(bool online)
-    {
-        PlayerPrefs.SetString("username", "demo");
-        PlayerPrefs.SetString("companyname", "演示公司");
-        PlayerPrefs.SetInt("hotelauth", 1);
-        PlayerPrefs.Save();
-        MainPage.offline = !online;
-    }
-
-    // The editor's sign-in stand-in (the product's sign-in is outside this code): the user name and password sign in
-    // through the server's sign-in route, and the answer goes to MySettings (name, thing editing, tokens). No user: a guest.
-    public static bool SignIn(string user, string password)
+    // The sign-in stand-in (the product's sign-in is outside this code): the user name and password sign in through the
+    // server's sign-in route. The editor hands the answer to MySettings (name, thing editing, tokens); the launcher keeps
+    // what its sign-in scene leaves in PlayerPrefs (the account, its company's name and its hotel right). No user: a guest.
+    public static bool SignIn(string program, string user, string password)
     {
         WWWForm form = new WWWForm();
         form.AddField("account", user);
@@ -121,6 +112,15 @@ public static class Player
             return false;
         }
         LitJson.JsonData data = json["data"];
+        if (program.StartsWith("launcher"))
+        {
+            PlayerPrefs.SetString("username", (string)data["name"]);
+            PlayerPrefs.SetString("companyname", (string)data["nick"]);
+            PlayerPrefs.SetInt("hotelauth", (int)data["hotel"]);
+            PlayerPrefs.Save();
+            Debug.Log("player: signed in as " + (string)data["nick"]);
+            return true;
+        }
         MySettings.SetUser((string)data["nick"], (int)data["public"] == 1);
         MySettings.token = (string)data["token"];
         MySettings.uptoken = (string)data["uptoken"];

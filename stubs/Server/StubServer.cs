@@ -604,6 +604,8 @@ public partial class StubServer
         data["public"] = right;
         data["is_public"] = right;
         data["can_edit"] = right;
+        // the launcher's right to the hotels' cases
+        data["hotel"] = Store.Int(user["hotel"]);
         data["uptoken"] = NewUpToken(user);
         return Ok(data, "登录成功");
     }

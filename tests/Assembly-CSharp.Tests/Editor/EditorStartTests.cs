@@ -63,9 +63,9 @@ namespace Tests.Editor
         {
             MySettings.SetUser(string.Empty, false);
             MySettings.token = string.Empty;
-            Assert.False(Player.SignIn("demo", "wrong"));
+            Assert.False(Player.SignIn("editor", "demo", "wrong"));
             Assert.Equal(string.Empty, MySettings.UserName);
-            Assert.True(Player.SignIn("demo", "demo"));
+            Assert.True(Player.SignIn("editor", "demo", "demo"));
             Assert.Equal("演示账号", MySettings.UserName);
             Assert.Equal(m_Server.Token, MySettings.token);
             Assert.NotEmpty(MySettings.uptoken);

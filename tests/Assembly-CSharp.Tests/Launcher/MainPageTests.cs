@@ -28,7 +28,8 @@ namespace Tests.Launcher
             MainPage.hotelMode = false;
             MainPage.selectedPage = 1;
             MainPage.selectedHallsn = string.Empty;
-            global::Player.LauncherPrefs(online);
+            MainPage.offline = !online;
+            Assert.True(global::Player.SignIn("launcher", "demo", "demo"));
             SceneManager.LoadScene("MainPage");
             EngineHost.RunFrames(1);
             return UnityEngine.Object.FindObjectOfType<MainPage>();
