@@ -257,27 +257,13 @@ public static class EditorScene
         "UIPrefabs/CookieShowPanle|: CookieShowManage",
         "UIPrefabs/CookieShowPanle|BakcGround/ShowArea/TopTip/CloseButton: Button",
         "UIPrefabs/CookieShowPanle|BakcGround/ShowArea/ShowCookie/Viewport/Content: GridLayoutGroup",
-        // issue 11 (3, 5) and 15 (9): the cookie light's button and the cookie items; the house style templates (Hall3D takes
-        // them from the norm bundle, else from Resources), laid out in WireBundles
+        // issue 11 (3, 5): the cookie light's button and the cookie items
         "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/CookieLightNode/Cookie/Button: Image Button",
         "UIPrefabs/CookieShowPanle|BakcGround/ShowArea/ShowCookie/Viewport/Content: ToggleGroup",
         "UIPrefabs/CookieItem|: Toggle",
         "UIPrefabs/CookieItem|Label: Text",
         "UIPrefabs/CookieItem|Background: RawImage",
         "UIPrefabs/CookieItem|SelectImage",
-        "HouseStyle/norm/Wall/Template1|: LayoutDecProperty",
-        "HouseStyle/norm/Wall/Template2|: LayoutDecProperty",
-        "HouseStyle/norm/Wall/Pillar1|: LayoutDecProperty",
-        "HouseStyle/norm/Wall/Pillar2|: LayoutDecProperty",
-        "HouseStyle/norm/Wall/Fill|: LayoutDecProperty",
-        "HouseStyle/norm/Pillar/Pillar|: LayoutDecProperty",
-        "HouseStyle/norm/SkyBoard/Sky|: MultiSkyProperty MainCeilingObj=Main FillObj=Fill",
-        "HouseStyle/norm/SkyBoard/Sky|Main, Edge, Fill: MeshRenderer",
-        "HouseStyle/norm/Door/Door|: MultiDoorProperty singleDoor=SingleDoor twoDoor=DualDoor",
-        "HouseStyle/norm/Door/Door|SingleDoor: DoorProperty doorFrameObj=Frame topObj=Lintel openDoorObj=Leaf",
-        "HouseStyle/norm/Door/Door|DualDoor: DoorProperty doorFrameObj=Frame topObj=Lintel openDoorObj=Leaf openDoorObj_1=Leaf1",
-        "HouseStyle/norm/Door/Door|SingleDoor/Frame, ~/Lintel, ~/Leaf, DualDoor/Frame, ~/Lintel, ~/Leaf, ~/Leaf1: LayoutDecProperty",
-        "HouseStyle/norm/Floor/Floor|: MeshRenderer",
         "UIPrefabs/MousRightShow|: MouseRightShowPanel",
         "UIPrefabs/MousRightShow|Combin_Group, ~/Remove_Group, ~/Storage_Group, ~/Split_Group, ~/Copy, ~/Delete, ~/ReName, ~/AutoGenerat, ~/Replace: Button",
         "UIPrefabs/MouseRightTipMenu|: VerticalLayoutGroup MouseRightMenu",
@@ -373,6 +359,25 @@ public static class EditorScene
         "2DHall/UIPrefabe/Thing/DoorWay|Icon, 2DHall/UIPrefabe/Thing/DoubleDoor|Icon, 2DHall/UIPrefabe/Thing/SingDoor|Icon, 2DHall/UIPrefabe/Thing/MultiDoor|Icon: Image",
     };
 
+    // issue 15 (9), VIEW-8: the house style templates that Hall3D takes from the norm bundle, else from Resources, laid out
+    // in HouseStyle
+    static readonly string[] HouseStyleNodes =
+    {
+        "HouseStyle/norm/Wall/Template1|: LayoutDecProperty",
+        "HouseStyle/norm/Wall/Template2|: LayoutDecProperty",
+        "HouseStyle/norm/Wall/Pillar1|: LayoutDecProperty",
+        "HouseStyle/norm/Wall/Pillar2|: LayoutDecProperty",
+        "HouseStyle/norm/Wall/Fill|: LayoutDecProperty",
+        "HouseStyle/norm/Pillar/Pillar|: LayoutDecProperty",
+        "HouseStyle/norm/SkyBoard/Sky|: MultiSkyProperty MainCeilingObj=Main FillObj=Fill",
+        "HouseStyle/norm/SkyBoard/Sky|Main, Edge, Fill: MeshRenderer",
+        "HouseStyle/norm/Door/Door|: MultiDoorProperty singleDoor=SingleDoor twoDoor=DualDoor",
+        "HouseStyle/norm/Door/Door|SingleDoor: DoorProperty doorFrameObj=Frame topObj=Lintel openDoorObj=Leaf",
+        "HouseStyle/norm/Door/Door|DualDoor: DoorProperty doorFrameObj=Frame topObj=Lintel openDoorObj=Leaf openDoorObj_1=Leaf1",
+        "HouseStyle/norm/Door/Door|SingleDoor/Frame, ~/Lintel, ~/Leaf, DualDoor/Frame, ~/Lintel, ~/Leaf, ~/Leaf1: LayoutDecProperty",
+        "HouseStyle/norm/Floor/Floor|: MeshRenderer",
+    };
+
     static readonly HashSet<string> s_Prefabs = new HashSet<string>();
 
     public static void SetUp()
@@ -417,6 +422,7 @@ public static class EditorScene
             foreach (Toggle toggle in group.GetComponentsInChildren<Toggle>(true)) toggle.group = toggleGroup;
         }
         WireBundles(canvas.transform);
+        HouseStyle();
         WireEditing(canvas.transform);
         WirePanels(canvas.transform);
         WirePlan(canvas.transform);
@@ -426,16 +432,23 @@ public static class EditorScene
         canvas.transform.Find("2DDrawHall").gameObject.SetActive(false);
     }
 
-    // issue 11 (3, 5) and 15 (9): the cookie button, blank cookie textures, an item's selection mark hidden until chosen,
-    // and the style templates' sizes as their prefabs
-    // set them: a wall template 2 m wide; every layout part holds a Middle run (MiddleProperty) whose fill takes its height;
-    // the ceiling's main board and edge board; a door set of a 1 m single and a 2 m double door.
+    // issue 11 (3, 5): the cookie button, blank cookie textures, an item's selection mark hidden until chosen.
     static void WireBundles(Transform canvas)
     {
         Transform cookie = canvas.Find("3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode");
         cookie.Find("CookieLightNode/Cookie/Button").GetComponent<Button>().onClick.AddListener(cookie.GetComponent<EnvironmentalLightManage>().OnShowCookiePanle);
         foreach (string name in new[] { "cookie1", "cookie2" }) EngineHost.RegisterResource("CookieTex/" + name, new Texture2D(16, 16) { name = name });
         Resources.Load<GameObject>("UIPrefabs/CookieItem").transform.Find("SelectImage").gameObject.SetActive(false);
+    }
+
+    // issue 15 (9), VIEW-8: the house style templates (the editor's and the viewer's set-ups), with their sizes as their
+    // prefabs set them: a wall template 2 m wide; every layout part holds a Middle run (MiddleProperty) whose fill takes its
+    // height; the ceiling's main board and edge board; a door set of a 1 m single and a 2 m double door.
+    public static void HouseStyle()
+    {
+        // built afresh for each set-up that calls it (the viewer's has no SetUp before it)
+        foreach (string line in HouseStyleNodes) s_Prefabs.Remove(line.Substring(0, line.IndexOf('|')));
+        foreach (string line in HouseStyleNodes) Build(null, line);
         foreach (string path in new[] { "Wall/Template1", "Wall/Template2", "Wall/Pillar1", "Wall/Pillar2", "Wall/Fill", "Pillar/Pillar", "SkyBoard/Sky", "Door/Door", "Floor/Floor" })
         {
             // the norm bundle's placeholder gives the prefab registered under the asset's name

@@ -164,6 +164,8 @@ public static class Player
         walk.lightOnMusic.loop = walk.lightOffMusic.loop = true;
 
         ViewerLights();
+        // the style templates that Hall3D builds a layout hall from, as the editor's scene holds them
+        EditorScene.HouseStyle();
 
         GameObject host = new GameObject("LoadDiyScene");
         host.SetActive(false);

@@ -13,13 +13,6 @@ namespace Tests.Viewer
         readonly ServerFixture m_Server;
         public DiyViewerTests(ServerFixture server) { m_Server = server; }
 
-        static GameObject Child(GameObject parent, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            return go;
-        }
-
         // The viewer scene as the player builds it (loading canvas, GamePlay with the walk-through, player, camera, maps, music).
         LoadDiyScene Scene(string caseId)
         {
@@ -32,27 +25,6 @@ namespace Tests.Viewer
             PlayerPrefs.SetFloat("movepath_wait", 1f);
             global::Player.ViewerScene();
             return GameObject.Find("LoadDiyScene").GetComponent<LoadDiyScene>();
-        }
-
-        // The "norm" style's templates that Hall3D builds the layout hall from (a wall part is a LayoutDecProperty run).
-        static void Styles()
-        {
-            foreach (string part in new[] { "Wall/Template1", "Wall/Template2", "Wall/Pillar1", "Wall/Pillar2", "Wall/Fill", "Pillar/Pillar" })
-            {
-                GameObject wall = Style(part);
-                wall.AddComponent<LayoutDecProperty>().Width = 2f;
-                foreach (string name in new[] { "Top", "Middle", "Bottom" }) Child(wall, name).AddComponent<MeshRenderer>();
-            }
-            Style("SkyBoard/Sky").AddComponent<MultiSkyProperty>();
-            GameObject door = Style("Door/Door");
-            door.AddComponent<MultiDoorProperty>().singleDoor = Child(door, "Single").AddComponent<DoorProperty>();
-            Style("Floor/Floor").AddComponent<MeshRenderer>();
-        }
-        static GameObject Style(string path)
-        {
-            GameObject go = EngineHost.CreatePrefab("norm/" + path);
-            EngineHost.RegisterResource("HouseStyle/norm/" + path, go);
-            return go;
         }
 
         static void Key(KeyCode key)
@@ -168,10 +140,6 @@ namespace Tests.Viewer
         public void ACaseInALayoutHallShowsTheMiniMapWithThePlayer()
         {
             LoadDiyScene load = Scene("2");
-            // the style's bundle would hold only blank placeholders: its templates come from Resources instead
-            System.IO.File.Delete(System.IO.Path.Combine(m_Server.Store, "houseresources", "3.json"));
-            Co.Run(RequestData.RequestHouseThing(true));
-            Styles();
             System.IO.File.WriteAllText(System.IO.Path.Combine(m_Server.Store, "files", "house_2.xml"), House);
             m_Server.Put("housetypes", 2, "{\"id\":2,\"hall\":\"二号厅\",\"hotel\":\"示例酒店\",\"asset_file\":\"files/house_2.xml\",\"styles\":\"\",\"material_ids\":[]}");
             m_Server.Put("cases", 2, "{\"id\":2,\"name\":\"户型方案\",\"asset_file\":\"files/case_1.xml\",\"hall_type\":1,\"house_id\":2,\"material_ids\":[3]}");
