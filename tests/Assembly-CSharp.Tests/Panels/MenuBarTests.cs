@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests.Panels
 {
     // UI-1 the top menu bar from TextFile/MainMenu, UI-2 its entries by mode, UI-3 the title and user name,
-    // and the Quit entry (DropItemList), in the editor as the player starts it.
+    // the Quit entry (DropItemList) and Help's shortcut panel (UI-8), in the editor as the player starts it.
     public class MenuBarTests : IClassFixture<ServerFixture>
     {
         public MenuBarTests(ServerFixture server)
@@ -155,6 +155,22 @@ namespace Tests.Panels
             Assert.False(EngineHost.QuitRequested);
             Send<IPointerClickHandler>(FindUIObject.messageTipShow.leftButton, ExecuteEvents.pointerClickHandler);
             Assert.True(EngineHost.QuitRequested);
+        }
+
+        [Fact]
+        public void ShortcutPanelStopsThePlanEditorWhileShown()
+        {
+            Start("小王", true);
+            GameObject panel = FindUIObject.shortCutManage.backGround;
+            Assert.False(panel.activeSelf);
+            Open("Help");
+            Send<IPointerClickHandler>(Entry("Help", "ClientShortCut"), ExecuteEvents.pointerClickHandler);
+            Assert.True(panel.activeSelf);
+            Assert.False(FindUIObject.operationControll.enabled);
+            // another top-bar control hides it
+            FindUIObject.topPanelManage.transform.Find("MainMenuShow/SnycIphone").GetComponent<Button>().onClick.Invoke();
+            Assert.False(panel.activeSelf);
+            Assert.True(FindUIObject.operationControll.enabled);
         }
     }
 }

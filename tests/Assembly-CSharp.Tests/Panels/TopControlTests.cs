@@ -1,13 +1,11 @@
 using Tests.Online;
-using Tests.Ui;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Panels
 {
-    // ControllFuction's day and night toggles on the top bar as the editor's set-up wires them (LIGHT-1); the shortcut
-    // panel (UI-8).
+    // ControllFuction's day and night toggles on the top bar as the editor's set-up wires them (LIGHT-1).
     public class TopControlTests : IClassFixture<ServerFixture>
     {
         public TopControlTests(ServerFixture server)
@@ -38,21 +36,5 @@ namespace Tests.Panels
             Assert.NotEqual(Color.white, night.color);
         }
 
-        [Fact]
-        public void ShortcutPanelStopsThePlanEditorWhileShown()
-        {
-            Transform canvas = UiHost.Canvas();
-            ShortCutManage shortCut = UiHost.Rect("ShortCutPanle", canvas, Vector2.zero, new Vector2(10, 10)).gameObject.AddComponent<ShortCutManage>();
-            shortCut.backGround = UiHost.Add<Image>("BackGround", shortCut.transform, Vector2.zero, new Vector2(800, 600)).gameObject;
-            FindUIObject.operationControll = new GameObject("OperationControll").AddComponent<OperationControll>();
-            shortCut.HidePlane();
-            Assert.False(shortCut.backGround.activeSelf);
-            shortCut.ShowShortCutPlane();
-            Assert.True(shortCut.backGround.activeSelf);
-            Assert.False(FindUIObject.operationControll.enabled);
-            shortCut.HidePlane();
-            Assert.True(FindUIObject.operationControll.enabled);
-            Object.DestroyImmediate(FindUIObject.operationControll.gameObject);
-        }
     }
 }
