@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Tests.Online;
 using Tests.Ui;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -114,36 +115,43 @@ namespace Tests.Edit
             Assert.Equal(new List<Transform> { group.transform }, SelectThing.GetCurrSelectList());
         }
 
+        // EDIT-2: the Tool tab's point light follows the mouse, half a metre over a thing that the ray hits, with no
+        // exception logged on the way (the Windows cursor calls aside), until a click drops it.
         [Fact]
         public void ANewLightFollowsTheMouseUntilAClickDropsIt()
         {
-            EditorUi.Start();
-            GameObject floor = new GameObject("floor");
-            floor.AddComponent<BoxCollider>().size = new Vector3(20, 1, 20);
-            floor.transform.position = new Vector3(0, -0.5f, 0);
-            ToolPackeItem tool = UiHost.Add<Image>("PointLight", EditorUi.Canvas, new Vector2(-800, 0), new Vector2(60, 60)).gameObject.AddComponent<ToolPackeItem>();
-            tool.tagSignType = TagSignType.PointLight;
-            GameObject prefab = EngineHost.CreatePrefab("ThingPointLight");
-            prefab.AddComponent<UnityEngine.Light>().type = LightType.Point;
-            EngineHost.RegisterResource("Prefabs/ThingPointLight", prefab);
+            EditorUi.Player();
+            Transform left = FindUIObject.leftPanelFuction.transform, cam = Camera.main.transform;
+            ThingObject box = EditorUi.Add("box", cam.position + cam.forward * 6 + cam.right * 2);
+            left.Find("ViewPort/LeftTotalToggle/ToggleGroup/ToolToggle").GetComponent<Toggle>().isOn = true;
             EngineHost.RunFrames(1);
-
-            UiHost.Click(tool);
-            ThingObject light = SelectThing.GetCurrSelectList()[0].GetComponent<ThingObject>();
-            Assert.True(light.IsLight);
-            Assert.NotNull(EditorUi.Row(light));
-            UiHost.MoveTo(new Vector2(960, 300));
-            Assert.Equal(0.5f, light.transform.position.y, 3);           // half a metre over where the ray hits
-            Vector3 first = light.transform.position;
-            UiHost.MoveTo(new Vector2(1100, 300));
-            Assert.True(light.transform.position.x > first.x);
-            Assert.Equal(light.transform.position, FindUIObject.axisTrans.position);
-            UiHost.Press(true);
-            UiHost.Press(false);
-            Vector3 dropped = light.transform.position;
-            UiHost.MoveTo(new Vector2(700, 300));
-            Assert.Equal(dropped, light.transform.position);
-            Assert.Equal(PickUPType.NoPickUp, SelectThing.pickUPType);
+            List<string> errors = new List<string>();
+            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Exception && !text.Contains("EntryPointNotFound")) errors.Add(text); };
+            Application.logMessageReceived += onLog;
+            try
+            {
+                Component tool = left.Find("ViewPort/ToolPanel/PointLight");
+                ExecuteEvents.Execute(tool.gameObject, new PointerEventData(EventSystem.current) { position = UiHost.Centre(tool) }, ExecuteEvents.pointerClickHandler);
+                ThingObject light = SelectThing.GetCurrSelectList()[0].GetComponent<ThingObject>();
+                Assert.True(light.IsLight);
+                Assert.NotNull(EditorUi.Row(light));
+                UiHost.MoveTo(new Vector2(700, 600));
+                Assert.Equal(new Vector2(700, 600), (Vector2)Camera.main.WorldToScreenPoint(light.transform.position));
+                UiHost.MoveTo(EditorUi.OnScreen(box));
+                Assert.Equal(box.GetComponentInChildren<Collider>().bounds.center.y + 0.5f, light.transform.position.y, 3);
+                Assert.Equal(light.transform.position, FindUIObject.axisTrans.position);
+                UiHost.Press(true);
+                UiHost.Press(false);
+                Vector3 dropped = light.transform.position;
+                UiHost.MoveTo(new Vector2(700, 300));
+                Assert.Equal(dropped, light.transform.position);
+                Assert.Equal(PickUPType.NoPickUp, SelectThing.pickUPType);
+                Assert.Empty(errors);
+            }
+            finally
+            {
+                Application.logMessageReceived -= onLog;
+            }
         }
     }
 }
