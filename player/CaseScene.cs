@@ -49,6 +49,9 @@ public static class CaseScene
         GameObject fps = Player.Child(player, "FPSController");
         fps.AddComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>();
         fps.AddComponent<TriggerEvent>();
+        // its character collider and kinematic body, which meet the trigger zones that ReadTriggerInfo builds
+        fps.AddComponent<CapsuleCollider>();
+        fps.AddComponent<Rigidbody>().isKinematic = true;
         GameObject eye = Player.Child(Player.Child(fps, "FirstPersonCharacter"), "Main Camera");
         eye.tag = "MainCamera";
         eye.AddComponent<Camera>();

@@ -14,6 +14,7 @@
 //   files/<name>                 uploaded and downloadable files; records hold "files/<name>"
 //   log/exception.log, log/sms.log
 //   vrcases/, vrhotels/, vr/<vr_name>/   the PC launcher's lists and scenes (see VrLists.cs)
+//   triggers/, files/music/   the case audio's trigger zones and their audio (see CaseAudio.cs)
 // things and groups share one id space (both are addressed as /material/<id>).
 using System;
 using System.Collections.Generic;

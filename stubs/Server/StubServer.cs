@@ -73,6 +73,7 @@ public partial class StubServer
         // the voice guide (VoiceInfo.getVoiceInfoUrl): "/<id>" (sent with a double slash) or "?cname=<case name>"
         AddRoute(VoiceRoot, "GET", "review", Voices);
         AddRoute(VoiceRoot, "GET", "review//#", Voices);
+        AddRoute(MusicRoot, "GET", "getCaseAudio.php", TriggerZones);
     }
 
     // port 0 picks a free loopback port
@@ -280,6 +281,10 @@ public partial class StubServer
         if (pathKnown)
         {
             return Fail(405, "不支持的请求方法: " + req.Method + " " + req.Path);
+        }
+        if (req.Path.StartsWith(MusicRoot + "/", StringComparison.Ordinal) && req.Method == "GET")
+        {
+            return MusicFile(req.Path.Substring(MusicRoot.Length + 1));
         }
         return Fail(404, "接口不存在: " + req.Method + " " + req.Path);
     }

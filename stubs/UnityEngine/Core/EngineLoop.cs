@@ -463,6 +463,7 @@ namespace UnityEngine
                 RunStarts();
                 RunPhase(0);
                 SendTriggers2D();
+                SendTriggers3D();
                 CoroutineRunner.Resume(1);
                 RunStarts();
                 RunPhase(1);
@@ -530,6 +531,50 @@ namespace UnityEngine
         {
             if (to.m_Destroyed || other.m_Destroyed) return;
             foreach (MonoBehaviour mb in BehavioursOf(to.m_GameObject))
+            {
+                MethodInfo mi = FindNamed(mb.GetType(), name, true);
+                if (mi == null || !mb.m_Awoken) continue;
+                try { mi.Invoke(mb, new object[] { other }); }
+                catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, mb); }
+            }
+        }
+        // OnTriggerEnter/Stay/Exit likewise between two 3D colliders whose bounds overlap, one of them a trigger and one with a
+        // Rigidbody that the other has not; the same pair found from both sides is sent once.
+        static HashSet<KeyValuePair<Collider, Collider>> s_Touching3D = new HashSet<KeyValuePair<Collider, Collider>>();
+        static void SendTriggers3D()
+        {
+            Collider.s_All.RemoveAll(c => c.m_Destroyed);
+            var all = new List<Collider>();
+            var bodies = new List<Collider>();
+            foreach (Collider c in Collider.s_All)
+            {
+                if (!c.enabled || c.m_GameObject == null || c.m_GameObject.m_IsAsset || !c.m_GameObject.activeInHierarchy) continue;
+                all.Add(c);
+                if (c.attachedRigidbody != null) bodies.Add(c);
+            }
+            var now = new HashSet<KeyValuePair<Collider, Collider>>();
+            foreach (Collider a in bodies)
+                foreach (Collider b in all)
+                {
+                    if (!a.isTrigger && !b.isTrigger || a.attachedRigidbody == b.attachedRigidbody || !a.bounds.Intersects(b.bounds)) continue;
+                    var pair = new KeyValuePair<Collider, Collider>(a, b);
+                    if (now.Contains(new KeyValuePair<Collider, Collider>(b, a))) continue;
+                    now.Add(pair);
+                    string name = s_Touching3D.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter";
+                    SendTrigger(a.m_GameObject, b, name);
+                    SendTrigger(b.m_GameObject, a, name);
+                }
+            foreach (KeyValuePair<Collider, Collider> pair in s_Touching3D)
+            {
+                if (now.Contains(pair) || pair.Key.m_Destroyed || pair.Value.m_Destroyed) continue;
+                SendTrigger(pair.Key.m_GameObject, pair.Value, "OnTriggerExit");
+                SendTrigger(pair.Value.m_GameObject, pair.Key, "OnTriggerExit");
+            }
+            s_Touching3D = now;
+        }
+        static void SendTrigger(GameObject to, Collider other, string name)
+        {
+            foreach (MonoBehaviour mb in BehavioursOf(to))
             {
                 MethodInfo mi = FindNamed(mb.GetType(), name, true);
                 if (mi == null || !mb.m_Awoken) continue;

@@ -24,6 +24,7 @@ namespace Tests.Online
             EngineHost.MapHost("diy.meldelix.example", "127.0.0.1:" + Server.Port);
             EngineHost.MapHost("upload.qiniup.com", "127.0.0.1:" + Server.Port);
             EngineHost.MapHost("www.voiceguide.example", "127.0.0.1:" + Server.Port);
+            EngineHost.MapHost("case3d.example", "127.0.0.1:" + Server.Port);
             using (WebClient web = new WebClient())
             {
                 NameValueCollection form = new NameValueCollection { { "account", "demo" }, { "password", "demo" } };
@@ -48,6 +49,7 @@ namespace Tests.Online
             EngineHost.MapHost("diy.meldelix.example", null);
             EngineHost.MapHost("upload.qiniup.com", null);
             EngineHost.MapHost("www.voiceguide.example", null);
+            EngineHost.MapHost("case3d.example", null);
         }
 
         static void Copy(string from, string to)

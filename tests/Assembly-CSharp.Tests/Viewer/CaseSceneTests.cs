@@ -15,11 +15,11 @@ namespace Tests.Viewer
     {
         // The launcher as the player starts it, with two cases downloaded earlier (their folders as the zip unpacks them
         // under Windows/, their rows as the download left them) and the music the product installs.
-        static MainPage Launcher()
+        internal static MainPage Launcher()
         {
             TestHost.Init();
             global::Player.RegisterScenes();
-            MainPage.offline = true;
+            global::Player.LauncherPrefs(false);
             MainPage.manageMode = false;
             MainPage.hotelMode = false;
             MainPage.selectedPage = 1;
@@ -36,11 +36,12 @@ namespace Tests.Viewer
             return GameObject.Find("MainPage").GetComponent<MainPage>();
         }
 
-        static void Downloaded(string sn, string vrName)
+        // in hotel mode's table: a hotel (type 2, no scene), its hall (1) and the hall's case (0), each under its parent's sn
+        static void Downloaded(string sn, string vrName, bool hotelMode = false, int type = 0, string parent = "")
         {
             string to = Path.Combine(Application.persistentDataPath, "Windows", vrName);
             Directory.CreateDirectory(to);
-            foreach (string f in Directory.GetFiles(Path.Combine(TestHost.Root, "stubs", "Server", "store", "vr", vrName)))
+            foreach (string f in vrName.Length == 0 ? new string[0] : Directory.GetFiles(Path.Combine(TestHost.Root, "stubs", "Server", "store", "vr", vrName)))
             {
                 File.Copy(f, Path.Combine(to, Path.GetFileName(f)));
             }
@@ -52,9 +53,11 @@ namespace Tests.Viewer
             model.cover = "";
             model.scenename = vrName;
             model.version = "1.0";
-            model.downstate = 1;
+            model.downstate = vrName.Length == 0 ? 0 : 1;
             model.checksum = (PlayerPrefs.GetString("username") + "|vr|" + MainPage.MyGetDeviceUniqueId()).GetHashCode();
-            db.InsertCase(model, false);
+            model.type = type;
+            model.parent = parent;
+            db.InsertCase(model, hotelMode);
             db.CloseDB();
         }
 
@@ -66,7 +69,7 @@ namespace Tests.Viewer
             EngineHost.RunFrames(1);
         }
 
-        static autoscene Opened(string scene)
+        internal static autoscene Opened(string scene)
         {
             Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == scene && GameObject.Find("GamePlay") != null, 1000));
             EngineHost.RunFrames(2);
@@ -172,28 +175,42 @@ namespace Tests.Viewer
             Assert.True(EngineHost.RunUntil(() => ring.childCount == 2, 300));
         }
 
-        // The loader as a hall's case leaves it (hotel mode): the hotel's scene first, the case's over it; a second visit
-        // opens the bundles again; a hotel folder gone leads back to the menu.
+        // A hall's case from the launcher's hotel tab (hotel mode): the hotel's scene first, the case's over it; from the VR menu
+        // that 进入 left, a gaze pick opens the bundles again; with the hall's folder gone, the pick leads back to the menu.
         [Fact]
         public void AHallsCaseOpensOverItsHotelAgainAndAgainAndAMissingFolderLeadsBackToTheMenu()
         {
-            Launcher();
-            Downloaded("3", "hotel_a");
-            PlayerPrefs.SetString("scenename", "case_a");
-            PlayerPrefs.SetString("docpath", "file:///" + Application.persistentDataPath);
-            PlayerPrefs.SetString("hotelname", "hotel_a");
-            SDK.MenuSceneName = "VRMainPage";
+            MainPage page = Launcher();
+            Downloaded("101", string.Empty, true, 2);
+            Downloaded("111", "hotel_a", true, 1, "101");
+            Downloaded("8", "case_h", true, 0, "111");
+            ExecuteEvents.Execute(page.transform.Find("TabGroup/HotelTab").gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
+            Transform item = page.hotelRightTrans.GetChild(0);
+            Assert.Equal("case_h", item.Find("Title").GetComponent<Text>().text);
+            ExecuteEvents.Execute(item.Find("Button").gameObject, new PointerEventData(null), ExecuteEvents.pointerClickHandler);
             for (int i = 0; i < 2; i++)
             {
-                SceneManager.LoadScene("c0-loader");
-                EngineHost.RunFrames(1);
-                Opened("case_a");
+                Opened("case_h");
                 Assert.Equal(2, SceneManager.sceneCount);
-                Assert.Equal(new Vector3(0, 0, -12), GameObject.FindWithTag("Player").transform.position);
+                Assert.True(SceneManager.GetSceneByName("hotel_a").isLoaded);
+                Assert.Equal(new Vector3(-3, 0, -9), GameObject.FindWithTag("Player").transform.position);
+                if (i == 1) Directory.Delete(Path.Combine(Application.persistentDataPath, "Windows", "hotel_a"), true);
+                Press(KeyCode.Escape);
+                EngineHost.RunFrames(1);
+                Assert.Equal("VRMainPage", SceneManager.GetActiveScene().name);
+                Transform ring = GameObject.Find("VRPageMove").transform.GetChild(0);
+                Assert.True(EngineHost.RunUntil(() => ring.childCount == 1 && VRPageMove.pageMove == VRPageMove.PageMove.Stop, 300));
+                Transform head = GameObject.Find("[CameraRig]").transform.Find("Camera (head)");
+                head.localEulerAngles = new Vector3(0, 0.5f * VRPageMove.ricticalAngle, 0);
+                Input.SetMousePosition(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+                EngineHost.RunFrames(1);
+                Assert.Equal(0, HeadLookSelect.lookCaseIndex);
+                Input.SetMouseButton(0, true);
+                EngineHost.RunFrames(1);
+                Input.SetMouseButton(0, false);
             }
-            Directory.Delete(Path.Combine(Application.persistentDataPath, "Windows", "hotel_a"), true);
-            SceneManager.LoadScene("c0-loader");
             EngineHost.RunFrames(1);
+            Assert.Equal("c0-loader", SceneManager.GetActiveScene().name);
             Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "VRMainPage", 300));
         }
     }
