@@ -153,6 +153,14 @@ public static class EditorScene
         "CaseShowPanel/BackGround/TopShowArea/MyCase/Text, ~/ServerCase/Text: Text",
         "CaseShowPanel/BackGround/TopShowArea/Close: Button",
         "ShortCutPanle: ShortCutManage *",
+        // scene nodes the remaining tests reached: the texture row's parts (UITexture), the moving head's switch (UIBeamLightEnable)
+        "UIPrefabs/UITexture|: UITexture",
+        "UIPrefabs/UITexture|Open: Toggle",
+        "UIPrefabs/UITexture|Node/Name, Node/Button/Text: Text",
+        "UIPrefabs/UITexture|Node/Button: Image Button",
+        "UIPrefabs/UITexture|Node/Button/Image: RawImage",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/BeamLight/Enable: UIBeamLightEnable",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/BeamLight/Enable/Toggle: Image Toggle",
         // issue 9: the editor's 3D side: undo, redo and roam buttons, the gizmo's handles, the context menu's labels,
         // the quick-combine rows and the measuring lines
         "TopPanel/ControllFuction/3DSceene/Revoke, ~/Recovery, ~/Roam: Button",

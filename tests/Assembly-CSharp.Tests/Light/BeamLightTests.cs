@@ -1,5 +1,4 @@
 using System.Xml;
-using Tests.Ui;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -7,8 +6,13 @@ using Xunit;
 namespace Tests.Light
 {
     // PROP-23: beam light on/off; a beam light's angles and colours saved and loaded with the thing; its beam shows only at night.
-    public class BeamLightTests
+    public class BeamLightTests : IClassFixture<Tests.Online.ServerFixture>
     {
+        public BeamLightTests(Tests.Online.ServerFixture server)
+        {
+            server.Begin();
+        }
+
         // A moving-head light as its prefab holds it: holder, tube, beam (particles, ray) and lens flare.
         internal static GameObject Head(string name, Transform parent)
         {
@@ -89,30 +93,34 @@ namespace Tests.Light
             Assert.Equal(new Color(1, 1, 1, 60 / 255f), Flare(groupCopy.transform.Find("light-3")));
         }
 
+        // PROP-23 is a leftover in the code: nothing calls UIBeamLightEnable's InitData or ShowOpenLight, so the test calls
+        // them on the switch that the editor's set-up holds under the property panel's BeamLight rows.
         [Fact]
         public void SwitchesTheBeamAndShowsItOnlyAtNight()
         {
-            Transform canvas = UiHost.Canvas();
+            Tests.Edit.EditorUi.Player();
             ThingObject beam = Thing(Head("beam", null));
-            Transform panel = UiHost.Rect("BeamEnable", canvas, Vector2.zero, new Vector2(200, 30));
-            Toggle toggle = UiHost.Add<Toggle>("Toggle", panel, Vector2.zero, new Vector2(20, 20));
-            UIBeamLightEnable ui = panel.gameObject.AddComponent<UIBeamLightEnable>();
+            WeddingArea area = WeddingManager.Instance.WorkingArea;
+            beam.transform.SetParent(area.transform, false);
+            beam.ParentThing = area;
+            Transform rows = FindUIObject.bottomPanelInputSlider.transform.Find("ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/BeamLight");
+            UIBeamLightEnable ui = rows.Find("Enable").GetComponent<UIBeamLightEnable>();
             ui.InitData();
             ui.ShowOpenLight(beam);
+            Toggle toggle = rows.Find("Enable/Toggle").GetComponent<Toggle>();
             Assert.True(toggle.isOn);
             toggle.isOn = false;
             Assert.False(beam.GetComponent<BeamLightManage>().LightEnable);
             Assert.False(beam.GetComponentInChildren<LensFlare>().enabled);
             Assert.False(beam.GetComponentInChildren<ParticleSystem>().emission.enabled);
 
+            // the top bar's day and night
             Transform beamFx = beam.transform.Find("spotlightHodler/spotlightTube/beam");
-            foreach (bool night in new[] { false, true })
-            {
-                ThingObject.isLightOff = night;
-                beam.ForceResetWithLight();
-                Assert.Equal(night, beamFx.gameObject.activeSelf);
-            }
-            ThingObject.isLightOff = false;
+            ControllFuction cf = FindUIObject.topPanelManage.controllFuction;
+            cf.nightToggle.isOn = true;
+            Assert.True(beamFx.gameObject.activeSelf);
+            cf.dayToggle.isOn = true;
+            Assert.False(beamFx.gameObject.activeSelf);
         }
     }
 }

@@ -1,4 +1,3 @@
-using Tests.Ui;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -12,26 +11,6 @@ namespace Tests.Thing
         public MaterialRowTests(Tests.Online.ServerFixture server)
         {
             server.Begin();
-        }
-
-        static T Row<T>(Transform canvas, string property, bool slider) where T : Component
-        {
-            Transform row = UiHost.Rect(property, canvas, Vector2.zero, new Vector2(300, 30));
-            Transform node = UiHost.Rect("Node", row, Vector2.zero, new Vector2(300, 30));
-            UiHost.Add<Text>("Name", node, new Vector2(-100, 0), new Vector2(80, 30));
-            UiHost.Add<Toggle>("Open", row, new Vector2(-140, 0), new Vector2(20, 20));
-            if (slider)
-            {
-                UiHost.Add<Slider>("Slider", node, Vector2.zero, new Vector2(120, 20));
-                UiHost.Add<InputField>("InputField", node, new Vector2(100, 0), new Vector2(60, 30));
-            }
-            else
-            {
-                Transform button = UiHost.Add<Button>("Button", node, Vector2.zero, new Vector2(120, 30)).transform;
-                UiHost.Add<Text>("Text", button, Vector2.zero, new Vector2(120, 30));
-                UiHost.Add<RawImage>("Image", button, Vector2.zero, new Vector2(30, 30));
-            }
-            return row.gameObject.AddComponent<T>();
         }
 
         // A row of the material tab (UIPrefabs/UIRangle, UIVector as the editor's set-up holds them), for the seed store's
@@ -92,20 +71,23 @@ namespace Tests.Thing
             Assert.Equal(new Vector4(0.25f, 0.75f, 0, 0), Mat(thing, 1).GetVector("_MainTex_ST"));
         }
 
+        // PROP-15 is left unfinished in the code: LoadShaderPropertyItem makes the row from UIPrefabs/UITexture but never
+        // calls SetShowTexture, so the test hands it the texture as that call would.
         [Fact]
         public void TextureRowShowsTheTextureAndOpensTheProperty()
         {
-            Transform canvas = UiHost.Canvas();
-            ShaderPropertyTable.InitShaderProperty();
-            ThingObject thing = ThingObjectTests.Thing("12");
-            UITexture row = Row<UITexture>(canvas, "MainTex", false);
+            ShowMaterialPreview preview = Tests.Props.MaterialPanelTests.Open(true);
+            HaloMaterial material = preview.currentThing.GetMaterial(0);
+            Transform row = PanelRow(preview, "MainTex");
             Texture2D tex = new Texture2D(4, 4) { name = "rose" };
-            row.SetShowTexture(thing.GetMaterial(0), "主贴图", tex);
-            Assert.Equal("rose", row.transform.Find("Node/Button/Text").GetComponent<Text>().text);
-            Assert.Same(tex, row.transform.Find("Node/Button/Image").GetComponent<RawImage>().texture);
-            row.ShowOpenToggle(false, ShaderPropertyOpen.Normal);
-            row.transform.Find("Open").GetComponent<Toggle>().isOn = true;
-            Assert.True(thing.GetMaterial(0).GetPropertyItem("MainTex").IsOpen);
+            row.GetComponent<UITexture>().SetShowTexture(material, "主贴图", tex);
+            Assert.Equal("rose", row.Find("Node/Button/Text").GetComponent<Text>().text);
+            Assert.Same(tex, row.Find("Node/Button/Image").GetComponent<RawImage>().texture);
+            Toggle open = row.Find("Open").GetComponent<Toggle>();
+            open.isOn = false;
+            Assert.False(material.GetPropertyItem("MainTex").IsOpen);
+            open.isOn = true;
+            Assert.True(material.GetPropertyItem("MainTex").IsOpen);
         }
     }
 }
