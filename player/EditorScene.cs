@@ -431,7 +431,15 @@ public static class EditorScene
         canvas.AddComponent<CaseAniManageTime>();
         canvas.AddComponent<FindUIObject>().isDemoVersion = s_Demo;
         canvas.SetActive(true);
-        canvas.transform.Find("2DDrawHall").gameObject.SetActive(false);
+        // hidden at the 3D start once its scripts have started: PointLineManage's Start keeps the drawing cursor that "draw
+        // hall" and a hall's load use (OperationControll.ClearCanvas)
+        canvas.GetComponent<FindUIObject>().StartCoroutine(HideAfterStart(canvas.transform.Find("2DDrawHall").gameObject));
+    }
+
+    static System.Collections.IEnumerator HideAfterStart(GameObject node)
+    {
+        yield return null;
+        node.SetActive(false);
     }
 
     // issue 11 (3, 5) and 15 (9): the cookie button, blank cookie textures, an item's selection mark hidden until chosen,

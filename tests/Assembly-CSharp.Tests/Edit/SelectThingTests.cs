@@ -8,8 +8,13 @@ namespace Tests.Edit
 {
     // EDIT-7/8/9/10/12 and UI-13: the rules of the context-menu commands on the selection (SelectThing),
     // sorption against the selection's bounds, and the replace cursor kept by the splitters.
-    public class SelectThingTests
+    public class SelectThingTests : IClassFixture<Tests.Online.ServerFixture>
     {
+        public SelectThingTests(Tests.Online.ServerFixture server)
+        {
+            server.Begin();
+        }
+
         // A thing in an area: a 1 m box mesh (renderer and collider) scaled by size.
         static ThingObject Thing(string name, ThingObject area, Vector3 pos, Vector3 size, ThingObjectType type = ThingObjectType.Thing, string id = "9")
         {
@@ -165,14 +170,10 @@ namespace Tests.Edit
         [Fact]
         public void ReplacingShowsItsCursorWhichTheSplitterPutsBack()
         {
-            EditorUi.Start();
-            Transform canvas = EditorUi.Canvas;
-            RectTransform up = UiHost.Rect("ShowImage", canvas, new Vector2(0, 300), new Vector2(400, 300));
-            RectTransform down = UiHost.Rect("ObjectList", canvas, new Vector2(0, -300), new Vector2(400, 300));
-            UIMiddleDrag splitter = UiHost.Add<Image>("MiddleDrag", canvas, Vector2.zero, new Vector2(400, 8)).gameObject.AddComponent<UIMiddleDrag>();
-            splitter.upPanelWithDrag = up;
-            splitter.downPanelWithDrag = down;
-            splitter.textureCurose = new Texture2D(16, 16);
+            EditorUi.Player();
+            // the right panel's splitter between the object list (up) and the property panel (down)
+            UIMiddleDrag splitter = FindUIObject.bottomPanelInputSlider.transform.parent.Find("MiddleDrag").GetComponent<UIMiddleDrag>();
+            RectTransform up = splitter.upPanelWithDrag, down = splitter.downPanelWithDrag;
             ThingObject a = EditorUi.Add("a", Vector3.zero), b = EditorUi.Add("b", Vector3.one);
 
             SelectThing.SimpleObjectSelectEffect(a, false);
@@ -184,10 +185,10 @@ namespace Tests.Edit
             Assert.Same(a, SelectThing.replaceThingObj);
             Assert.Same(SelectThing.replaceTexture, Cursor.currentTexture);
 
-            float downTop = down.offsetMax.y;
+            float downTop = down.offsetMax.y, upHeight = up.sizeDelta.y, y = splitter.transform.position.y;
             UiHost.Drag(splitter, new Vector2(0, 100));
-            Assert.Equal(640, splitter.transform.position.y, 3);
-            Assert.Equal(200, up.sizeDelta.y, 3);
+            Assert.Equal(y + 100, splitter.transform.position.y, 3);
+            Assert.Equal(upHeight - 100, up.sizeDelta.y, 3);
             Assert.Equal(downTop + 100, down.offsetMax.y, 3);
             Assert.Same(SelectThing.replaceTexture, Cursor.currentTexture);    // released off the bar
             UiHost.MoveTo(UiHost.Centre(splitter));

@@ -5,8 +5,13 @@ namespace Tests.Scene
 {
     // LIGHT-8: a beam light's icon faces the camera at a fixed world size and fades with distance while it is seen;
     // PLAN-19: a label keeps its size under a zoomed canvas.
-    public class FacingTests
+    public class FacingTests : IClassFixture<Tests.Online.ServerFixture>
     {
+        public FacingTests(Tests.Online.ServerFixture server)
+        {
+            server.Begin();
+        }
+
         [Fact]
         public void IconFacesCameraWithFixedSizeWhileSeen()
         {
@@ -38,35 +43,32 @@ namespace Tests.Scene
             Assert.Equal(alpha, icon.GetComponent<SpriteRenderer>().color.a, 4);
         }
 
+        // PLAN-19: the plan's wall labels (UILableChange in the editor's set-up). Once the save's shot has zoomed the plan
+        // to fit the screen, a new wall's label undoes the zoom, down to half its size; the labels made before keep their
+        // scale (UILableChange.IsChange is set by nothing).
         [Fact]
-        public void LabelUndoesCanvasZoomOnlyWhenAskedAndNotBelowHalf()
+        public void AWallLabelMadeUnderTheZoomedPlanUndoesTheZoomDownToHalf()
         {
-            TestHost.Init();
-            GameObject canvas = new GameObject("Canvas");
-            canvas.transform.localScale = new Vector3(0.5f, 0.5f, 1);
-            GameObject label = new GameObject("Label");
-            label.transform.SetParent(canvas.transform, false);
-            label.AddComponent<UILableChange>();
-            EngineHost.RunFrames(1);
-            Assert.Equal(new Vector3(2, 2, 1), label.transform.localScale);
+            // the editor, 开始 > 新建方案 > My halls > draw hall
+            Tests.Edit.EditorUi.Player();
+            Tests.Thing.PlaceThingTests.HallLibrary(true).transform.Find("BackGround/TopArea/DrawHall").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(EngineHost.RunUntil(() => FindUIObject.ui2DRootObj.activeSelf, 600));
+            Tests.Plan.PlanEditorTests.DrawRoom();
+            Transform first = FindUIObject.lineAreaRect.GetChild(0).Find("ScaleLine/showText");
+            Tests.Plan.PlanEditorTests.Button2D("Save");
+            Save2DHall panel = FindUIObject.save2DHall;
+            Assert.True(EngineHost.RunUntil(() => panel.backGround.activeSelf, 60));
+            panel.canleButton.onClick.Invoke();
+            float zoom = FindUIObject.screenNodeParent.localScale.x;
+            Assert.True(zoom > 2f, "zoom " + zoom);
 
-            canvas.transform.localScale = new Vector3(0.25f, 0.25f, 1);
-            EngineHost.RunFrames(1);
-            Assert.Equal(new Vector3(2, 2, 1), label.transform.localScale);
-            UILableChange.IsChange = true;
-            try
-            {
-                EngineHost.RunFrames(1);
-                Assert.Equal(new Vector3(4, 4, 1), label.transform.localScale);
-
-                canvas.transform.localScale = new Vector3(16, 16, 1);
-                EngineHost.RunFrames(1);
-                Assert.Equal(new Vector3(0.5f, 0.5f, 1), label.transform.localScale);
-            }
-            finally
-            {
-                UILableChange.IsChange = false;
-            }
+            Tests.Plan.PlanEditorTests.Palette("DrawLine");
+            Tests.Plan.PlanEditorTests.ClickAt(1000, 60);                     // below the zoomed room
+            Tests.Plan.PlanEditorTests.ClickAt(1400, 60);
+            Transform last = FindUIObject.lineAreaRect.GetChild(FindUIObject.lineAreaRect.childCount - 1).Find("ScaleLine/showText");
+            Assert.Equal(5, FindUIObject.lineAreaRect.childCount);
+            Assert.Equal(0.5f, last.localScale.x, 4);
+            Assert.Equal(Vector3.one, first.localScale);
         }
     }
 }

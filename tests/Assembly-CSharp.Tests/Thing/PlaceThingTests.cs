@@ -46,7 +46,6 @@ namespace Tests.Thing
         // The thumbnail of the list's first thing, downloaded (THING-8) on the Source or the Original tab.
         ShowImageItem Downloaded(bool source)
         {
-            Start();
             if (source)
             {
                 m_Left.Find("ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle").GetComponent<Toggle>().isOn = true;
@@ -58,6 +57,57 @@ namespace Tests.Thing
             Assert.True(EngineHost.RunUntil(() => item.thingItem.downstate == RDThingState.HasDown, 2000));
             EngineHost.RunFrames(2);
             return item;
+        }
+
+        // 开始 > 新建方案 opens the hall library (the server's halls, or My halls with their layouts).
+        internal static ShowHallManage HallLibrary(bool myHalls)
+        {
+            Transform start = FindUIObject.topPanelManage.transform.Find("MainMenuShow/MainMenuNode/Start");
+            Click(start);
+            start.Find("DropItemList/BackGround/CreateCase").GetComponent<Button>().onClick.Invoke();
+            ShowHallManage halls = FindUIObject.showHallManage;
+            for (int i = 0; i < (myHalls ? 2 : 1); i++)
+            {
+                if (i == 1) halls.transform.Find("BackGround/TopArea/MyHall").GetComponent<Toggle>().isOn = true;
+                EngineHost.RunFrames(2);
+                Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingWait.gameObject.activeSelf, 2000));
+            }
+            return halls;
+        }
+
+        // A new case in the library's first hall: a click downloads it (unless it is there), the next loads it
+        // (LoadingProgress); case editing opens on the hall area.
+        void NewCase(bool myHalls)
+        {
+            ShowHallManage halls = HallLibrary(myHalls);
+            ShowHallItem item = null;
+            Assert.True(EngineHost.RunUntil(() => (item = halls.GetComponentInChildren<ShowHallItem>()) != null && item.rDHallItem.is_layout == myHalls, 2000), "no hall");
+            Text mask = item.transform.Find("ShowImage/MaskImage/Text").GetComponent<Text>();
+            Click(item);
+            Assert.True(EngineHost.RunUntil(() => FindUIObject.loadingProgress.gameObject.activeSelf || mask.text == "下载完成，点击应用", 2000), "not downloaded");
+            if (!FindUIObject.loadingProgress.gameObject.activeSelf) Click(item);
+            Assert.True(EngineHost.RunUntil(() => FindUIObject.loadingProgress.gameObject.activeSelf, 2000), "not loading");
+            Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingProgress.gameObject.activeSelf, 3000), "not loaded");
+            Assert.False(m_Wm.IsEditThingMode);
+            Assert.Equal(WeddingAreaType.Hall, m_Wm.WorkingArea.AreaType);
+        }
+
+        // My hall's layout: a 10 x 6 m room with a stage at (5 m, 5 m).
+        void WritePlan()
+        {
+            CloseRegionManager plan = CloseRegionManager.Instance;
+            plan.ClearAll();
+            plan.StartLine(0, 0, 10000, 0);
+            plan.StartLine(10000, 0, 10000, 6000);
+            plan.StartLine(10000, 6000, 0, 6000);
+            plan.StartLine(0, 6000, 0, 0);
+            plan.AddThingAnchor(CRThingType.Stage, 5000, 5000, 0, Vector2.one, 2000, false, false);
+            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+            System.Xml.XmlElement root = doc.CreateElement("WeddingHall");
+            doc.AppendChild(root);
+            plan.SaveToXml(doc, root);
+            doc.Save(Path.Combine(m_Server.Store, "files", "house_1.xml"));
+            plan.ClearAll();
         }
 
         static string Tip() { return FindUIObject.topPanelManage.bubbleTipShow.showText.text; }
@@ -76,6 +126,7 @@ namespace Tests.Thing
         [Fact]
         public void AnOriginalThingIsPlacedInFrontOfTheCameraAndReplacedByTheNext()
         {
+            Start();
             ShowImageItem item = Downloaded(false);
             Transform cam = Camera.main.transform;
             Click(item);
@@ -99,19 +150,20 @@ namespace Tests.Thing
             Assert.Single(things.ThingList);
         }
 
-        // THING-9 in the case: refused in the Hall area; in another area the library thing (its raw bundle and its
-        // XML) is placed there and the case is marked edited.
+        // THING-9 in a new case: refused in the Hall area; in another area (the top bar's toggle) the library thing (its raw
+        // bundle and its XML) is placed there and the case is marked edited.
         [Fact]
         public void ACaseAreaTakesALibraryThingButTheHallRefusesIt()
         {
+            Start();
+            NewCase(false);
             ShowImageItem item = Downloaded(true);
-            m_Wm.SwitchWorkingArea(WeddingAreaType.Hall);
             Click(item);
             Assert.Equal("宴会厅中不能摆放婚礼素材和灯光，请到婚礼方案区域摆放", Tip());
             Assert.Empty(m_Wm.GetArea(WeddingAreaType.Hall).ThingList);
             Assert.False(m_Wm.NeedSaveCase());
 
-            m_Wm.SwitchWorkingArea(WeddingAreaType.Stage);
+            FindUIObject.topMiddlePanelManage.stageToggle.isOn = true;
             Click(item);
             ThingObject to = m_Wm.GetArea(WeddingAreaType.Stage).ThingList[0];
             Placed(to, "水晶吊灯");
@@ -124,6 +176,7 @@ namespace Tests.Thing
         [Fact]
         public void RightClickEditOpensTheThingForEditing()
         {
+            Start();
             ShowImageItem item = Downloaded(true);
             Assert.True(m_Wm.IsNewThing);
             Click(item, PointerEventData.InputButton.Right);
@@ -138,26 +191,29 @@ namespace Tests.Thing
             Assert.False(menu.gameObject.activeSelf);
         }
 
-        // THING-11: the Tool tab's lights are refused in the Hall and Decorate areas; elsewhere a light is created
-        // 2 m in front of the camera in the working area, with its gizmo and row, and the case is marked edited.
+        // THING-11: in a new case in a layout hall (which has the Decorate area), the Tool tab's lights are refused in the
+        // Hall and Decorate areas; elsewhere a light is created 2 m in front of the camera in the working area, with its
+        // gizmo and row, and the case is marked edited.
         [Fact]
         public void ToolLightsAreRefusedInTheHallAndDecorateAreas()
         {
+            WritePlan();
             Start();
+            NewCase(true);
+            TopMiddlePanelManage top = FindUIObject.topMiddlePanelManage;
             m_Left.Find("ViewPort/LeftTotalToggle/ToggleGroup/ToolToggle").GetComponent<Toggle>().isOn = true;
             EngineHost.RunFrames(1);
             ToolPackeItem spot = m_Left.Find("ViewPort/ToolPanel/SpotLight").GetComponent<ToolPackeItem>();
-            m_Wm.SwitchWorkingArea(WeddingAreaType.Hall);
             Click(spot);
             Assert.Equal("宴会厅中不能摆放婚礼素材和灯光，请到婚礼方案区域摆放", Tip());
-            m_Wm.SwitchWorkingArea(WeddingAreaType.Decorate);
+            top.decorateToggle.isOn = true;
             Click(spot);
             Assert.Equal("宴会物件编辑中不能摆放灯光", Tip());
             Assert.Empty(m_Wm.GetArea(WeddingAreaType.Decorate).ThingList);
 
-            m_Wm.SwitchWorkingArea(WeddingAreaType.Welcome);
+            top.stageToggle.isOn = true;
             Click(spot);
-            ThingObject light = m_Wm.GetArea(WeddingAreaType.Welcome).ThingList[0];
+            ThingObject light = m_Wm.GetArea(WeddingAreaType.Stage).ThingList[0];
             Transform cam = Camera.main.transform;
             Assert.True(cam.position + cam.forward * 2f == light.transform.position);
             Placed(light, "SpotLight");
@@ -177,7 +233,9 @@ namespace Tests.Thing
             CaseItem caseItem = FindUIObject.casePanelManage.GetComponentInChildren<CaseItem>();
             Click(caseItem);
             Assert.True(EngineHost.RunUntil(() => caseItem.rDCaseItem.downstate == RDThingState.HasDown, 600));
-            Co.Run(m_Wm.LoadCaseThings(caseItem.rDCaseItem));
+            Click(caseItem);
+            Assert.True(EngineHost.RunUntil(() => FindUIObject.loadingProgress.gameObject.activeSelf, 2000));
+            Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingProgress.gameObject.activeSelf, 3000));
 
             WeddingArea stage = m_Wm.GetArea(WeddingAreaType.Stage);
             ThingObject chair = Assert.Single(stage.ThingList);
@@ -186,34 +244,15 @@ namespace Tests.Thing
             Assert.True(new Vector3(3, 0, 1) == chair.transform.localPosition);
         }
 
-        // CASE-2 with a layout hall from My halls, then CASE-4 from its plan: the hall's XML fills the plan, Hall3D
+        // CASE-2 with a layout hall from My halls (a new case), then CASE-4 from its plan: the hall's XML fills the plan, Hall3D
         // builds it, and the hall and stage areas are anchored at the plan's room and stage.
         [Fact]
         public void ALayoutHallLoadsItsPlanAndAnchorsTheAreas()
         {
-            CloseRegionManager plan = CloseRegionManager.Instance;
-            plan.ClearAll();
-            plan.StartLine(0, 0, 10000, 0);
-            plan.StartLine(10000, 0, 10000, 6000);
-            plan.StartLine(10000, 6000, 0, 6000);
-            plan.StartLine(0, 6000, 0, 0);
-            plan.AddThingAnchor(CRThingType.Stage, 5000, 5000, 0, Vector2.one, 2000, false, false);
-            System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
-            System.Xml.XmlElement root = doc.CreateElement("WeddingHall");
-            doc.AppendChild(root);
-            plan.SaveToXml(doc, root);
-            doc.Save(Path.Combine(m_Server.Store, "files", "house_1.xml"));
-            plan.ClearAll();
-
+            WritePlan();
             Start();
-            FindUIObject.showHallManage.ShowHallPanel();
-            EngineHost.RunFrames(30);
-            FindUIObject.showHallManage.transform.Find("BackGround/TopArea/MyHall").GetComponent<Toggle>().isOn = true;
-            EngineHost.RunFrames(30);
-            ShowHallItem item = FindUIObject.showHallManage.GetComponentInChildren<ShowHallItem>();
-            Click(item);
-            Assert.True(EngineHost.RunUntil(() => ThingDownload.HallHasDownload(item.rDHallItem), 2000));
-            Co.Run(m_Wm.SwitchHall(item.rDHallItem));
+            NewCase(true);
+            CloseRegionManager plan = CloseRegionManager.Instance;
 
             Assert.True(m_Wm.IsHallLayout && m_Wm.IsHallLoadDone());
             Assert.Single(plan.regionList);
