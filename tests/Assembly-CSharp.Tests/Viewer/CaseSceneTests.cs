@@ -19,7 +19,7 @@ namespace Tests.Viewer
         }
 
         // The launcher as the player starts it, with two cases downloaded earlier (their folders as the zip unpacks them
-        // under Windows/, their rows as the download left them) and the music the product installs.
+        // under Windows/, their rows as the download left them) and the music the product installs (src/Assets/StreamingAssets/audio).
         internal static MainPage Launcher()
         {
             TestHost.Init();
@@ -32,10 +32,6 @@ namespace Tests.Viewer
             LoadScenes.SelectVR = 0;
             Downloaded("1", "case_a");
             Downloaded("2", "case_b");
-            string audio = Path.Combine(Application.streamingAssetsPath, "audio");
-            Directory.CreateDirectory(audio);
-            File.WriteAllBytes(Path.Combine(audio, "Wedding.ogg"), new byte[16]);
-            File.WriteAllBytes(Path.Combine(audio, "Summer.ogg"), new byte[16]);
             PlayerPrefs.SetFloat("movepath_wait", 1f);
             SceneManager.LoadScene("MainPage");
             EngineHost.RunFrames(2);
