@@ -67,12 +67,13 @@ namespace Tests.Editor
         {
             WeddingManager wm = Start();
             BottomMiddlePanelManage bottom = Object.FindObjectOfType<BottomMiddlePanelManage>();
-            Text label = bottom.transform.Find("ViewPort/Content/ViewConversion/Button/Text").GetComponent<Text>();
-            bottom.OnViewChange();
+            Button view = bottom.transform.Find("ViewPort/Content/ViewConversion/Button").GetComponent<Button>();
+            Text label = view.transform.Find("Text").GetComponent<Text>();
+            view.onClick.Invoke();
             Assert.True(Camera.main.orthographic);
             Assert.Equal("沉浸视图", label.text);
             Assert.False(FindUIObject.axisTrans.Find("Position/Y").gameObject.activeSelf);
-            bottom.OnViewChange();
+            view.onClick.Invoke();
             Assert.False(Camera.main.orthographic);
             Assert.Equal("俯视视图", label.text);
             Assert.True(FindUIObject.axisTrans.Find("Position/Y").gameObject.activeSelf);
@@ -86,8 +87,7 @@ namespace Tests.Editor
         {
             WeddingManager wm = Start();
             TopMiddlePanelManage top = Top();
-            top.SetAreaShowHide();
-            top.OnShowEditorScenePlatform();
+            Tests.Library.LibraryUi.NewCase();
             Assert.True(top.hallToggle.isOn);
             Assert.False(wm.IsEditThingMode);
             Assert.Equal(WeddingAreaType.Hall, wm.WorkingArea.AreaType);
@@ -165,7 +165,7 @@ namespace Tests.Editor
         public void RoamingRunsInCaseEditingAndAClickStopsIt()
         {
             WeddingManager wm = Start();
-            Top().OnShowEditorScenePlatform();
+            Tests.Library.LibraryUi.NewCase();
             FindUIObject.topPanelManage.controllFuction.transform.Find("3DSceene/Roam").GetComponent<Button>().onClick.Invoke();
             Assert.True(EngineHost.RunUntil(() => wm.IsMovePathPlaying(), 600));
             EngineHost.RunFrames(100);

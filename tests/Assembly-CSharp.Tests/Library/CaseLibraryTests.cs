@@ -51,7 +51,7 @@ namespace Tests.Library
         public void OpeningListsTheCategoriesAndTheFirstPageOfCases()
         {
             FindUIObject.isShowCaseHallCloseBut = false;
-            m_Panel.ShowCasePanle();
+            UiHost.MenuEntry("Start", "OpenCase");
             WaitLoaded();
             Assert.True(m_Panel.transform.Find("BackGround").gameObject.activeSelf);
             Assert.False(m_Panel.transform.Find("BackGround/TopShowArea/Close").gameObject.activeSelf);
@@ -67,7 +67,7 @@ namespace Tests.Library
         [Fact]
         public void MyCasesACategoryAndThePagingArrowsLoadTheirPage()
         {
-            m_Panel.ShowCasePanle();
+            UiHost.MenuEntry("Start", "OpenCase");
             WaitLoaded();
             m_Panel.transform.Find("BackGround/TopShowArea/MyCase").GetComponent<Toggle>().isOn = true;
             WaitLoaded();
@@ -93,7 +93,7 @@ namespace Tests.Library
         [Fact]
         public void AClickDownloadsTheCaseThenTheNextOpensIt()
         {
-            m_Panel.ShowCasePanle();
+            UiHost.MenuEntry("Start", "OpenCase");
             WaitLoaded();
             CaseItem item = Cases.GetChild(Cases.childCount - 1).GetComponent<CaseItem>();
             Text mask = item.transform.Find("ShowImage/MaskImage/Text").GetComponent<Text>();
@@ -112,9 +112,7 @@ namespace Tests.Library
         public void OpenCaseShowsTheLibraryAndCloseHidesIt()
         {
             FindUIObject.isShowCaseHallCloseBut = true;
-            Transform start = FindUIObject.topPanelManage.transform.Find("MainMenuShow/MainMenuNode/Start");
-            start.GetComponent<Toggle>().isOn = true;
-            start.Find("DropItemList/BackGround/OpenCase").GetComponent<Button>().onClick.Invoke();
+            UiHost.MenuEntry("Start", "OpenCase");
             WaitLoaded();
             Button close = m_Panel.transform.Find("BackGround/TopShowArea/Close").GetComponent<Button>();
             Assert.True(m_Panel.transform.Find("BackGround").gameObject.activeInHierarchy);

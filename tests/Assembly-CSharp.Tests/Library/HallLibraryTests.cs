@@ -40,7 +40,7 @@ namespace Tests.Library
         [Fact]
         public void OpensOnServerHallsAndMyHallsListsTheLayouts()
         {
-            DropItemList.createCase();
+            Tests.Ui.UiHost.MenuEntry("Start", "CreateCase");
             WaitLoaded();
             Assert.True(m_Panel.gameObject.activeSelf);
             Assert.Equal(1, Halls.childCount);
@@ -64,7 +64,7 @@ namespace Tests.Library
         [Fact]
         public void AClickDownloadsALayoutThenTheNextOpensIt()
         {
-            DropItemList.createCase();
+            Tests.Ui.UiHost.MenuEntry("Start", "CreateCase");
             WaitLoaded();
             m_Panel.transform.Find("BackGround/TopArea/MyHall").GetComponent<Toggle>().isOn = true;
             WaitLoaded();

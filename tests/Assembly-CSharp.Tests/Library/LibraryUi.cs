@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Xunit;
 
 namespace Tests.Library
 {
@@ -13,6 +14,26 @@ namespace Tests.Library
             data.button = button;
             ExecuteEvents.Execute(c.gameObject, data, ExecuteEvents.pointerClickHandler);
             EngineHost.RunFrames(1);
+        }
+
+        // A library item clicked to download it, then clicked again to load it behind the progress bar.
+        public static void Choose(Component item, RequestDataItem data)
+        {
+            Click(item);
+            Assert.True(EngineHost.RunUntil(() => data.downstate == RDThingState.HasDown, 2000), "download did not end");
+            EngineHost.RunFrames(2);
+            Click(item);
+            Assert.True(EngineHost.RunUntil(() => FindUIObject.loadingProgress.gameObject.activeSelf, 600), "no progress bar");
+            Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingProgress.gameObject.activeSelf, 3000), "progress bar stayed");
+        }
+
+        // 开始 > 新建方案 and the hall library's first hall: a new case, opened in case editing (LoadingProgress).
+        public static void NewCase()
+        {
+            Tests.Ui.UiHost.MenuEntry("Start", "CreateCase");
+            ShowHallItem hall = null;
+            Assert.True(EngineHost.RunUntil(() => (hall = FindUIObject.showHallManage.GetComponentInChildren<ShowHallItem>()) != null, 2000), "no halls");
+            Choose(hall, hall.rDHallItem);
         }
 
         public static Transform Content(Component paging)

@@ -1,10 +1,11 @@
 using System.IO;
 using FenvoVan;
 using Tests.Online;
+using Tests.Ui;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Tests.Library.LibraryUi;
 
 namespace Tests.Library
 {
@@ -31,11 +32,6 @@ namespace Tests.Library
             return WeddingManager.Instance;
         }
 
-        static void Click(Component c)
-        {
-            ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-        }
-
         // A library thing downloaded and placed in the working area, as a click on its item does.
         static void Place(WeddingManager wm)
         {
@@ -44,17 +40,6 @@ namespace Tests.Library
             RDThingItem raw = rd.GetThingList()[0];
             if (ThingDownload.DownloadThing(raw)) Assert.True(EngineHost.RunUntil(() => !ThingDownload.UpdateThing(raw) && raw.downstate == RDThingState.HasDown, 2000));
             wm.LoadThing(raw);
-        }
-
-        // A library item clicked to download it, then clicked again to load it behind the progress bar.
-        static void Choose(Component item, RequestDataItem data)
-        {
-            Click(item);
-            Assert.True(EngineHost.RunUntil(() => data.downstate == RDThingState.HasDown, 2000), "download did not end");
-            EngineHost.RunFrames(2);
-            Click(item);
-            Assert.True(EngineHost.RunUntil(() => FindUIObject.loadingProgress.gameObject.activeSelf, 600), "no progress bar");
-            Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingProgress.gameObject.activeSelf, 3000), "progress bar stayed");
         }
 
         // CaseAndHall, then ChangeHall and OnlyCase from the menu.
@@ -71,7 +56,7 @@ namespace Tests.Library
             Assert.False(wm.IsNewCase);
             Assert.False(FindUIObject.casePanelManage.transform.Find("BackGround").gameObject.activeSelf);
 
-            DropItemList.changeHall();
+            UiHost.MenuEntry("Manage", "ChangeHall");
             Assert.True(EngineHost.RunUntil(() => FindUIObject.showHallManage.GetComponentsInChildren<ShowHallItem>().Length > 1, 2000), "no halls");
             ShowHallItem hall = null;
             foreach (ShowHallItem one in FindUIObject.showHallManage.GetComponentsInChildren<ShowHallItem>()) if (one.rDHallItem.id == "12") hall = one;
@@ -80,7 +65,7 @@ namespace Tests.Library
             Assert.Equal("白色浪漫", wm.EditCaseName);
             Assert.False(FindUIObject.showHallManage.gameObject.activeSelf);
 
-            DropItemList.changCase();
+            UiHost.MenuEntry("Manage", "ChangeCase");
             Assert.Equal(LoadHallType.OnlyCase, ShowHallManage.loadHallType);
             Assert.True(EngineHost.RunUntil(() => FindUIObject.casePanelManage.GetComponentsInChildren<CaseItem>().Length > 1, 2000), "no cases");
             foreach (CaseItem one in FindUIObject.casePanelManage.GetComponentsInChildren<CaseItem>()) if (one.rDCaseItem.id == "2") caseItem = one;
@@ -98,7 +83,7 @@ namespace Tests.Library
             Place(wm);
             wm.SetEdited();     // as moving it does
             Assert.True(wm.NeedSaveThing());
-            DropItemList.createCase();
+            UiHost.MenuEntry("Start", "CreateCase");
             Assert.Equal("当前原始素材未保存，是否保存", FindUIObject.messageTipShow.contentText.text);
             FindUIObject.messageTipShow.rightButton.onClick.Invoke();
             Assert.Equal(LoadHallType.CreatEmptyHall, ShowHallManage.loadHallType);
@@ -115,12 +100,10 @@ namespace Tests.Library
         public void QuitAsksToSaveTheUnsavedCaseThenQuits()
         {
             WeddingManager wm = Start(true);
-            FindUIObject.topMiddlePanelManage.OnShowEditorScenePlatform();
+            NewCase();
             Place(wm);
             Assert.True(wm.NeedSaveCase());
-            Transform start = FindUIObject.topPanelManage.transform.Find("MainMenuShow/MainMenuNode/Start");
-            Click(start);
-            start.Find("DropItemList/BackGround/Quit").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            UiHost.MenuEntry("Start", "Quit");
             Assert.Equal("当前婚礼方案未保存，是否保存", FindUIObject.messageTipShow.contentText.text);
             FindUIObject.messageTipShow.rightButton.onClick.Invoke();
             Assert.Equal("确定退出客户端", FindUIObject.messageTipShow.contentText.text);

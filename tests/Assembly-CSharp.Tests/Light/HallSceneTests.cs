@@ -1,10 +1,10 @@
 using System.IO;
 using Tests.Online;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.Library.LibraryUi;
 
 namespace Tests.Light
 {
@@ -29,22 +29,6 @@ namespace Tests.Light
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
             return WeddingManager.Instance;
-        }
-
-        static void Click(Component c)
-        {
-            ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-        }
-
-        // A library item clicked to download it, then clicked again to load it behind the progress bar.
-        static void Choose(Component item, RequestDataItem data)
-        {
-            Click(item);
-            Assert.True(EngineHost.RunUntil(() => data.downstate == RDThingState.HasDown, 2000), "download did not end");
-            EngineHost.RunFrames(2);
-            Click(item);
-            Assert.True(EngineHost.RunUntil(() => FindUIObject.loadingProgress.gameObject.activeSelf, 600), "no progress bar");
-            Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingProgress.gameObject.activeSelf, 3000), "progress bar stayed");
         }
 
         // a root object of the hall scene loaded (found also when inactive)
@@ -73,24 +57,21 @@ namespace Tests.Light
             // lights off: the _lmd bundle's lightmaps and the lightoff group; lights on again
             GameObject lightOn = HallRoot("lighton"), lightOff = HallRoot("lightoff");
             Texture2D day = LightmapSettings.lightmaps[0].lightmapColor;
-            FindUIObject.topPanelManage.controllFuction.OnNightChange(true);
+            FindUIObject.topPanelManage.controllFuction.nightToggle.isOn = true;
             Assert.NotSame(day, LightmapSettings.lightmaps[0].lightmapColor);
             Assert.False(lightOn.activeSelf);
             Assert.True(lightOff.activeSelf);
-            FindUIObject.topPanelManage.controllFuction.OnDayChange(true);
+            FindUIObject.topPanelManage.controllFuction.dayToggle.isOn = true;
             Assert.Same(day, LightmapSettings.lightmaps[0].lightmapColor);
             Assert.True(lightOn.activeSelf && !lightOff.activeSelf);
 
-            DropItemList.createCase();
-            Assert.True(EngineHost.RunUntil(() => FindUIObject.showHallManage.GetComponentInChildren<ShowHallItem>() != null, 2000), "no halls");
-            ShowHallItem item = FindUIObject.showHallManage.GetComponentInChildren<ShowHallItem>();
-            Choose(item, item.rDHallItem);
+            NewCase();
             Assert.Equal("示例宴会厅", wm.EditHallName);
             Assert.Equal("hotel_01", hall.SceneName);
             Assert.True(lightOn == null);
             Assert.Equal("hotel_01", GameObject.Find("MakeScene").scene.name);
             Assert.Equal(new Vector3(0, 0, 10), wm.GetArea(WeddingAreaType.Stage).transform.position);
-            FindUIObject.topPanelManage.controllFuction.OnNightChange(true);
+            FindUIObject.topPanelManage.controllFuction.nightToggle.isOn = true;
             Assert.False(GameObject.FindGameObjectWithTag("lighton"));
             Assert.Equal("Lightmap-0_comp_light", LightmapSettings.lightmaps[0].lightmapColor.name);
         }
@@ -122,7 +103,7 @@ namespace Tests.Light
             Assert.Equal(Color.red, HallLight(lightOn, "hall_light").color);
 
             // with lights off, the top-light animation turns the cookie light on in place of the hall's light-off light
-            FindUIObject.topPanelManage.controllFuction.OnNightChange(true);
+            FindUIObject.topPanelManage.controllFuction.nightToggle.isOn = true;
             Assert.False(cookie.enabled);
             Toggle anim = lights.Find("CookieLightNode/ShowHide/ShowText/Toggle").GetComponent<Toggle>();
             anim.isOn = true;

@@ -29,9 +29,10 @@ namespace Tests.Plan
             return FindUIObject.topPanelManage.controllFuction;
         }
 
+        // 开始 > 新建方案, My halls, then the hall library's "draw hall".
         public static void DrawHall()
         {
-            FindUIObject.showHallManage.transform.Find("BackGround/TopArea/DrawHall").GetComponent<Button>().onClick.Invoke();
+            Tests.Thing.PlaceThingTests.HallLibrary(true).transform.Find("BackGround/TopArea/DrawHall").GetComponent<Button>().onClick.Invoke();
             // the 2D canvas shows once the new case and its empty layout are made
             EngineHost.RunUntil(() => FindUIObject.ui2DRootObj.activeSelf, 600);
             EngineHost.RunFrames(2);

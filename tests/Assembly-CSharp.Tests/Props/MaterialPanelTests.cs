@@ -28,7 +28,7 @@ namespace Tests.Props
         }
 
         // The editor as the player starts it; the first thing of the library (the seed store's chandelier: two Halo
-        // materials, the second with colour channels) placed from the Source tab in the stage area, or the first
+        // materials, the second with colour channels) placed from the Source tab in a new case's stage area, or the first
         // original from the Original tab, which opens it for editing (the material tab's major mode).
         internal static ShowMaterialPreview Open(bool major)
         {
@@ -40,6 +40,8 @@ namespace Tests.Props
             Transform left = Object.FindObjectOfType<LeftPanelFuctionManage>().transform;
             if (!major)
             {
+                Tests.Library.LibraryUi.NewCase();
+                FindUIObject.topMiddlePanelManage.stageToggle.isOn = true;
                 left.Find("ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle").GetComponent<Toggle>().isOn = true;
                 EngineHost.RunFrames(2);
                 Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingWait.gameObject.activeSelf, 2000));
@@ -48,7 +50,6 @@ namespace Tests.Props
             Click(item);
             Assert.True(EngineHost.RunUntil(() => item.thingItem.downstate == RDThingState.HasDown, 2000));
             EngineHost.RunFrames(2);
-            if (!major) WeddingManager.Instance.SwitchWorkingArea(WeddingAreaType.Stage);
             Click(item);
             ThingObject thing = WeddingManager.Instance.WorkingArea.ThingList[0];
             FindUIObject.bottomPanelInputSlider.transform.Find("ToggleGroup/RightListToggle").GetComponent<Toggle>().isOn = true;

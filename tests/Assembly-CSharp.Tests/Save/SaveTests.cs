@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
+using Tests.Library;
 using Tests.Online;
+using Tests.Ui;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -55,21 +57,19 @@ namespace Tests.Save
             return placed;
         }
 
-        // The library's case (hall 11 with a group, a thing and a light) opened in case editing, as a click on its item and the progress bar do.
-        static void OpenCase(WeddingManager wm)
+        // The library's case (hall 11 with a group, a thing and a light) opened from 开始 > 打开方案: a click on its item
+        // downloads it, the next loads it in case editing behind the progress bar.
+        static void OpenCase()
         {
-            FindUIObject.topMiddlePanelManage.OnShowEditorScenePlatform();
-            FindUIObject.casePanelManage.ShowCasePanle();
-            EngineHost.RunFrames(30);
+            UiHost.MenuEntry("Start", "OpenCase");
             CaseItem caseItem = null;
-            foreach (CaseItem one in FindUIObject.casePanelManage.GetComponentsInChildren<CaseItem>())
-            {
-                if (one.rDCaseItem.id == "1") caseItem = one;
-            }
-            Click(caseItem);
-            Assert.True(EngineHost.RunUntil(() => caseItem.rDCaseItem.downstate == RDThingState.HasDown, 600), "download did not end");
-            FindUIObject.casePanelManage.HideCasePanle();
-            Co.Run(wm.LoadCase(caseItem.rDCaseItem));
+            Assert.True(EngineHost.RunUntil(() => (caseItem = System.Array.Find(FindUIObject.casePanelManage.GetComponentsInChildren<CaseItem>(), c => c.rDCaseItem.id == "1")) != null, 2000), "no case");
+            LibraryUi.Choose(caseItem, caseItem.rDCaseItem);
+        }
+
+        static void SyncIphone()
+        {
+            Click(FindUIObject.topPanelManage.transform.Find("MainMenuShow/SnycIphone"));
         }
 
         static string Message()
@@ -173,7 +173,7 @@ namespace Tests.Save
         public void SavesACaseThenSavesItAs()
         {
             WeddingManager wm = Start();
-            OpenCase(wm);
+            OpenCase();
             FindUIObject.topMiddlePanelManage.stageToggle.isOn = true;
             Place(false, 2);
             Assert.True(wm.NeedSaveCase());
@@ -226,10 +226,7 @@ namespace Tests.Save
         public void SavesAHallLayoutWithItsPaintingAndCover()
         {
             WeddingManager wm = Start();
-            FindUIObject.topMiddlePanelManage.OnShowEditorScenePlatform();
-            // what TopFuctionPanelManage.Create2DHall runs (its object-list clean-up throws before it in this scene)
-            Co.Run(wm.NewCase());
-            Co.Run(wm.NewHallLayout());
+            Tests.Plan.PlanSwitchTests.DrawHall();
             Assert.True(wm.IsHallLayoutMode);
             // the tracing image as the import button leaves it after its file dialog (a Windows dialog)
             File.WriteAllBytes(AsyncThingUpload.Instance.TempHall2DPaintingFilePath(), new Texture2D(8, 8).EncodeToPNG());
@@ -264,19 +261,19 @@ namespace Tests.Save
         public void SharesASavedCaseToAPhone()
         {
             WeddingManager wm = Start();
-            FindUIObject.topMiddlePanelManage.OnShowEditorScenePlatform();
-            FindUIObject.topPanelManage.OnSyncIphoneClick();
+            LibraryUi.NewCase();
+            SyncIphone();
             Assert.Equal("需要先保存，才能同步到手机", Message());
 
-            OpenCase(wm);
-            wm.SwitchWorkingArea(WeddingAreaType.Stage);
+            OpenCase();
+            FindUIObject.topMiddlePanelManage.stageToggle.isOn = true;
             Place(false, 2);
             FindUIObject.caseSaveUpLoading.ShowSaveCasePanel(UpdataDataType.SaveAsCase);
             FindUIObject.caseSaveUpLoading.nameInputField.text = "新方案";
             FindUIObject.caseSaveUpLoading.saveButton.onClick.Invoke();
             WaitSaved();
             Assert.NotEqual("1", wm.EditCaseItem.id);
-            FindUIObject.topPanelManage.OnSyncIphoneClick();
+            SyncIphone();
             ShareFuctionManage share = FindUIObject.shareFuctionManage;
             Assert.True(share.gameObject.activeSelf);
             Assert.Equal("新方案", share.caseNameText.text);
@@ -301,7 +298,7 @@ namespace Tests.Save
         public void RefusedAndStalledSavesAreReported()
         {
             WeddingManager wm = Start();
-            FindUIObject.topMiddlePanelManage.OnShowEditorScenePlatform();
+            LibraryUi.NewCase();
             File.WriteAllText(Application.persistentDataPath + "/output_log.txt", "NullReferenceException");
             // a group save whose coroutine throws never ends the upload
             FindUIObject.updatingTipPanel.ShowUpdatingThingPanel("正在上传婚礼素材...", "组合", 4, UpdataDataType.SaveThingGroup);

@@ -66,6 +66,15 @@ namespace Tests.Ui
             MoveTo(start + by);
             Press(false);
         }
+        // An entry of the top menu bar (TextFile/MainMenu): a click opens its menu, a click on the entry runs it.
+        public static void MenuEntry(string menu, string entry)
+        {
+            Transform node = FindUIObject.topPanelManage.transform.Find("MainMenuShow/MainMenuNode/" + menu);
+            foreach (Transform t in new[] { node, node.Find("DropItemList/BackGround/" + entry) })
+            {
+                ExecuteEvents.Execute(t.gameObject, new PointerEventData(EventSystem.current) { position = Centre(t) }, ExecuteEvents.pointerClickHandler);
+            }
+        }
         public static void Type(string text)
         {
             Input.SetInputString(text);
