@@ -100,7 +100,7 @@ namespace Tests.Save
         {
             WeddingManager wm = Start();
             ThingObject thing = Place(true, 1)[0];
-            LeftPanelFuctionManage.TipSaveThing();
+            UiHost.MenuEntry("Source", "SaveThing");
             UpLoadCombinObjectPanel panel = FindUIObject.upLoadCombinObjectPanel;
             Assert.True(panel.gameObject.activeSelf);
             Assert.Equal("保存为婚礼素材", panel.TopTitleText.text);
@@ -134,7 +134,7 @@ namespace Tests.Save
             Assert.True(EngineHost.RunUntil(() => !ThingDownload.UpdateThing(saved) && saved.downstate == RDThingState.HasDown, 2000));
             wm.LoadThing(saved, true);
             EngineHost.RunFrames(1);
-            LeftPanelFuctionManage.TipSaveThing();
+            UiHost.MenuEntry("Source", "SaveThing");
             Assert.Equal("保存婚礼素材", panel.TopTitleText.text);
             Assert.Equal("新吊灯", panel.nameInputField.text);
             Assert.Equal("桌椅/椅子", panel.oneMenuDropDown.captionText.text + "/" + panel.secondMenuDropDown.captionText.text);
@@ -152,7 +152,7 @@ namespace Tests.Save
             WeddingManager wm = Start();
             Place(false, 1, 2);
             Assert.True(wm.CanSaveThing());
-            LeftPanelFuctionManage.TipSaveThing();
+            UiHost.MenuEntry("Source", "SaveThing");
             UpLoadCombinObjectPanel panel = FindUIObject.upLoadCombinObjectPanel;
             panel.nameInputField.text = "灯椅组合";
             panel.saveButton.onClick.Invoke();
@@ -178,7 +178,7 @@ namespace Tests.Save
             Place(false, 2);
             Assert.True(wm.NeedSaveCase());
             Camera main = Camera.main;
-            LeftPanelFuctionManage.TipSaveCase();
+            UiHost.MenuEntry("Start", "SaveCase");
             CaseSaveUpLoading panel = FindUIObject.caseSaveUpLoading;
             Assert.Equal("保存设计", panel.topTitleText.text);
             Assert.False(main.enabled);
@@ -209,7 +209,7 @@ namespace Tests.Save
             Assert.Contains("<CL name=\"cookie\" />", xml);
             Assert.Equal(new Vector2(640, 360), PngSize(StoreFile(m_Server.Store, saved.cover)));
 
-            FindUIObject.caseSaveUpLoading.ShowSaveCasePanel(UpdataDataType.SaveAsCase);
+            UiHost.MenuEntry("Start", "SaveNewCase");
             Assert.Equal("另存设计", panel.topTitleText.text);
             Assert.Equal(string.Empty, panel.nameInputField.text);
             panel.nameInputField.text = "另一方案";
@@ -232,7 +232,7 @@ namespace Tests.Save
             File.WriteAllBytes(AsyncThingUpload.Instance.TempHall2DPaintingFilePath(), new Texture2D(8, 8).EncodeToPNG());
             AsyncThingUpload.Instance.importPaintingFile = true;
 
-            FindUIObject.TipSave2DDrawHall();
+            UiHost.MenuEntry("Start", "SaveCase");
             Save2DHall panel = FindUIObject.save2DHall;
             Assert.True(EngineHost.RunUntil(() => panel.backGround.activeSelf, 60));
             Assert.True(FindUIObject.topPanelManage.gameObject.activeSelf);
@@ -268,7 +268,7 @@ namespace Tests.Save
             OpenCase();
             FindUIObject.topMiddlePanelManage.stageToggle.isOn = true;
             Place(false, 2);
-            FindUIObject.caseSaveUpLoading.ShowSaveCasePanel(UpdataDataType.SaveAsCase);
+            UiHost.MenuEntry("Start", "SaveNewCase");
             FindUIObject.caseSaveUpLoading.nameInputField.text = "新方案";
             FindUIObject.caseSaveUpLoading.saveButton.onClick.Invoke();
             WaitSaved();

@@ -62,9 +62,7 @@ namespace Tests.Thing
         // 开始 > 新建方案 opens the hall library (the server's halls, or My halls with their layouts).
         internal static ShowHallManage HallLibrary(bool myHalls)
         {
-            Transform start = FindUIObject.topPanelManage.transform.Find("MainMenuShow/MainMenuNode/Start");
-            Click(start);
-            start.Find("DropItemList/BackGround/CreateCase").GetComponent<Button>().onClick.Invoke();
+            Tests.Ui.UiHost.MenuEntry("Start", "CreateCase");
             ShowHallManage halls = FindUIObject.showHallManage;
             for (int i = 0; i < (myHalls ? 2 : 1); i++)
             {
