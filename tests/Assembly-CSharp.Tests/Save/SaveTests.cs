@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
+using Tests.Library;
 using Tests.Online;
+using Tests.Ui;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -55,21 +57,19 @@ namespace Tests.Save
             return placed;
         }
 
-        // The library's case (hall 11 with a group, a thing and a light) opened in case editing, as a click on its item and the progress bar do.
-        static void OpenCase(WeddingManager wm)
+        // The library's case (hall 11 with a group, a thing and a light) opened from 开始 > 打开方案: a click on its item
+        // downloads it, the next loads it in case editing behind the progress bar.
+        static void OpenCase()
         {
-            FindUIObject.topMiddlePanelManage.OnShowEditorScenePlatform();
-            FindUIObject.casePanelManage.ShowCasePanle();
-            EngineHost.RunFrames(30);
+            UiHost.MenuEntry("Start", "OpenCase");
             CaseItem caseItem = null;
-            foreach (CaseItem one in FindUIObject.casePanelManage.GetComponentsInChildren<CaseItem>())
-            {
-                if (one.rDCaseItem.id == "1") caseItem = one;
-            }
-            Click(caseItem);
-            Assert.True(EngineHost.RunUntil(() => caseItem.rDCaseItem.downstate == RDThingState.HasDown, 600), "download did not end");
-            FindUIObject.casePanelManage.HideCasePanle();
-            Co.Run(wm.LoadCase(caseItem.rDCaseItem));
+            Assert.True(EngineHost.RunUntil(() => (caseItem = System.Array.Find(FindUIObject.casePanelManage.GetComponentsInChildren<CaseItem>(), c => c.rDCaseItem.id == "1")) != null, 2000), "no case");
+            LibraryUi.Choose(caseItem, caseItem.rDCaseItem);
+        }
+
+        static void SyncIphone()
+        {
+            Click(FindUIObject.topPanelManage.transform.Find("MainMenuShow/SnycIphone"));
         }
 
         static string Message()
@@ -100,7 +100,7 @@ namespace Tests.Save
         {
             WeddingManager wm = Start();
             ThingObject thing = Place(true, 1)[0];
-            LeftPanelFuctionManage.TipSaveThing();
+            UiHost.MenuEntry("Source", "SaveThing");
             UpLoadCombinObjectPanel panel = FindUIObject.upLoadCombinObjectPanel;
             Assert.True(panel.gameObject.activeSelf);
             Assert.Equal("保存为婚礼素材", panel.TopTitleText.text);
@@ -134,7 +134,7 @@ namespace Tests.Save
             Assert.True(EngineHost.RunUntil(() => !ThingDownload.UpdateThing(saved) && saved.downstate == RDThingState.HasDown, 2000));
             wm.LoadThing(saved, true);
             EngineHost.RunFrames(1);
-            LeftPanelFuctionManage.TipSaveThing();
+            UiHost.MenuEntry("Source", "SaveThing");
             Assert.Equal("保存婚礼素材", panel.TopTitleText.text);
             Assert.Equal("新吊灯", panel.nameInputField.text);
             Assert.Equal("桌椅/椅子", panel.oneMenuDropDown.captionText.text + "/" + panel.secondMenuDropDown.captionText.text);
@@ -152,7 +152,7 @@ namespace Tests.Save
             WeddingManager wm = Start();
             Place(false, 1, 2);
             Assert.True(wm.CanSaveThing());
-            LeftPanelFuctionManage.TipSaveThing();
+            UiHost.MenuEntry("Source", "SaveThing");
             UpLoadCombinObjectPanel panel = FindUIObject.upLoadCombinObjectPanel;
             panel.nameInputField.text = "灯椅组合";
             panel.saveButton.onClick.Invoke();
@@ -173,12 +173,12 @@ namespace Tests.Save
         public void SavesACaseThenSavesItAs()
         {
             WeddingManager wm = Start();
-            OpenCase(wm);
+            OpenCase();
             FindUIObject.topMiddlePanelManage.stageToggle.isOn = true;
             Place(false, 2);
             Assert.True(wm.NeedSaveCase());
             Camera main = Camera.main;
-            LeftPanelFuctionManage.TipSaveCase();
+            UiHost.MenuEntry("Start", "SaveCase");
             CaseSaveUpLoading panel = FindUIObject.caseSaveUpLoading;
             Assert.Equal("保存设计", panel.topTitleText.text);
             Assert.False(main.enabled);
@@ -209,7 +209,7 @@ namespace Tests.Save
             Assert.Contains("<CL name=\"cookie\" />", xml);
             Assert.Equal(new Vector2(640, 360), PngSize(StoreFile(m_Server.Store, saved.cover)));
 
-            FindUIObject.caseSaveUpLoading.ShowSaveCasePanel(UpdataDataType.SaveAsCase);
+            UiHost.MenuEntry("Start", "SaveNewCase");
             Assert.Equal("另存设计", panel.topTitleText.text);
             Assert.Equal(string.Empty, panel.nameInputField.text);
             panel.nameInputField.text = "另一方案";
@@ -226,16 +226,13 @@ namespace Tests.Save
         public void SavesAHallLayoutWithItsPaintingAndCover()
         {
             WeddingManager wm = Start();
-            FindUIObject.topMiddlePanelManage.OnShowEditorScenePlatform();
-            // what TopFuctionPanelManage.Create2DHall runs (its object-list clean-up throws before it in this scene)
-            Co.Run(wm.NewCase());
-            Co.Run(wm.NewHallLayout());
+            Tests.Plan.PlanSwitchTests.DrawHall();
             Assert.True(wm.IsHallLayoutMode);
             // the tracing image as the import button leaves it after its file dialog (a Windows dialog)
             File.WriteAllBytes(AsyncThingUpload.Instance.TempHall2DPaintingFilePath(), new Texture2D(8, 8).EncodeToPNG());
             AsyncThingUpload.Instance.importPaintingFile = true;
 
-            FindUIObject.TipSave2DDrawHall();
+            UiHost.MenuEntry("Start", "SaveCase");
             Save2DHall panel = FindUIObject.save2DHall;
             Assert.True(EngineHost.RunUntil(() => panel.backGround.activeSelf, 60));
             Assert.True(FindUIObject.topPanelManage.gameObject.activeSelf);
@@ -264,19 +261,19 @@ namespace Tests.Save
         public void SharesASavedCaseToAPhone()
         {
             WeddingManager wm = Start();
-            FindUIObject.topMiddlePanelManage.OnShowEditorScenePlatform();
-            FindUIObject.topPanelManage.OnSyncIphoneClick();
+            LibraryUi.NewCase();
+            SyncIphone();
             Assert.Equal("需要先保存，才能同步到手机", Message());
 
-            OpenCase(wm);
-            wm.SwitchWorkingArea(WeddingAreaType.Stage);
+            OpenCase();
+            FindUIObject.topMiddlePanelManage.stageToggle.isOn = true;
             Place(false, 2);
-            FindUIObject.caseSaveUpLoading.ShowSaveCasePanel(UpdataDataType.SaveAsCase);
+            UiHost.MenuEntry("Start", "SaveNewCase");
             FindUIObject.caseSaveUpLoading.nameInputField.text = "新方案";
             FindUIObject.caseSaveUpLoading.saveButton.onClick.Invoke();
             WaitSaved();
             Assert.NotEqual("1", wm.EditCaseItem.id);
-            FindUIObject.topPanelManage.OnSyncIphoneClick();
+            SyncIphone();
             ShareFuctionManage share = FindUIObject.shareFuctionManage;
             Assert.True(share.gameObject.activeSelf);
             Assert.Equal("新方案", share.caseNameText.text);
@@ -301,7 +298,7 @@ namespace Tests.Save
         public void RefusedAndStalledSavesAreReported()
         {
             WeddingManager wm = Start();
-            FindUIObject.topMiddlePanelManage.OnShowEditorScenePlatform();
+            LibraryUi.NewCase();
             File.WriteAllText(Application.persistentDataPath + "/output_log.txt", "NullReferenceException");
             // a group save whose coroutine throws never ends the upload
             FindUIObject.updatingTipPanel.ShowUpdatingThingPanel("正在上传婚礼素材...", "组合", 4, UpdataDataType.SaveThingGroup);
