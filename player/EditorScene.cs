@@ -153,6 +153,8 @@ public static class EditorScene
         "CaseShowPanel/BackGround/TopShowArea/MyCase, ~/ServerCase: Toggle",
         "CaseShowPanel/BackGround/TopShowArea/MyCase/Text, ~/ServerCase/Text: Text",
         "CaseShowPanel/BackGround/TopShowArea/Close: Button",
+        // r5: the upload dialog's title bar that drags it (DragUpLoadCombinPanel)
+        "UIPrefabs/UpLoadPanel|Title: Image DragUpLoadCombinPanel",
         "ShortCutPanle: ShortCutManage *",
         // scene nodes the remaining tests reached: the texture row's parts (UITexture), the moving head's switch (UIBeamLightEnable)
         "UIPrefabs/UITexture|: UITexture",
@@ -435,6 +437,7 @@ public static class EditorScene
         WireEditing(canvas.transform);
         WirePanels(canvas.transform);
         WirePlan(canvas.transform);
+        WireR5(canvas.transform);
         canvas.AddComponent<CaseAniManageTime>();
         canvas.AddComponent<FindUIObject>().isDemoVersion = s_Demo;
         canvas.SetActive(true);
@@ -796,6 +799,20 @@ public static class EditorScene
             foreach (Text text in thing.GetComponentsInChildren<Text>(true)) text.raycastTarget = false;
         }
         Resources.Load<GameObject>(dir + "Thing/Stage").transform.Find("TStage").GetComponent<UIThingElement>().elementType = UIThingElement.ElementType.TStage;
+    }
+
+    // r5: the help panel's tutorial clips (TextFile/HelpShowData names them), plain clips of their length; the upload
+    // dialog's title bar across its top
+    static void WireR5(Transform canvas)
+    {
+        EngineHost.RegisterResource("VideoClips/CreateCase", new UnityEngine.Video.VideoClip { length = 10, frameCount = 300 });
+        EngineHost.RegisterResource("VideoClips/PlaceThing", new UnityEngine.Video.VideoClip { length = 20, frameCount = 600 });
+        RectTransform title = (RectTransform)Resources.Load<GameObject>("UIPrefabs/UpLoadPanel").transform.Find("Title");
+        title.anchorMin = new Vector2(0, 1);
+        title.anchorMax = Vector2.one;
+        title.sizeDelta = new Vector2(0, 40);
+        title.anchoredPosition = new Vector2(0, -20);
+        title.SetAsLastSibling();
     }
 
     static IEnumerator HideAfterStart(GameObject node)

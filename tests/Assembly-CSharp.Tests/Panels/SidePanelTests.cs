@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityEngine.Video;
 using Xunit;
 
 namespace Tests.Panels
@@ -21,8 +20,6 @@ namespace Tests.Panels
 
         static Transform Start(bool demo)
         {
-            EngineHost.RegisterResource("VideoClips/CreateCase", new VideoClip { length = 10, frameCount = 300 });
-            EngineHost.RegisterResource("VideoClips/PlaceThing", new VideoClip { length = 20, frameCount = 600 });
             EngineHost.RegisterScene("main", demo ? (System.Action)EditorScene.SetUpDemo : EditorScene.SetUp);
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
