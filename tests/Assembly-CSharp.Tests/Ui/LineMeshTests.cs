@@ -1,3 +1,4 @@
+using Tests.Plan;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -18,38 +19,37 @@ namespace Tests.Ui
             return g.GetComponent<CanvasRenderer>().GetMesh().vertices;
         }
 
+        // Drawing a wall, the pointer in line with an earlier corner shows a guide line through the screen: one quad.
         [Fact]
-        public void ScreenLineDrawsOneQuadAndFollowsItsEnds()
+        public void GuideLineDrawsOneQuadThroughTheAlignedCorner()
         {
-            Transform canvas = UiHost.Canvas();
-            UIMeshLine mesh = UiHost.Add<UIMeshLine>("ScreenShowLine", canvas, Vector2.zero, new Vector2(100, 100));
-            ScreenShowLine line = mesh.gameObject.AddComponent<ScreenShowLine>();
-            line.InitData();
-
-            line.SetLine(new Vector2(0, 0), new Vector2(100, 0), 4f);
+            PlanEditorTests.Editor();
+            PlanEditorTests.Palette("DrawLine");
+            PlanEditorTests.ClickAt(700, 600);
+            PlanEditorTests.ClickAt(1100, 600);
+            PlanEditorTests.ClickAt(1100, 400);
+            UiHost.MoveTo(new Vector2(701, 400));
+            UIMeshLine mesh = FindUIObject.screenShowLine.GetComponent<UIMeshLine>();
+            Assert.True(mesh.gameObject.activeSelf);
             Vector3[] v = Drawn(mesh);
             Assert.Equal(4, v.Length);
-            Assert.Equal(new Vector3(0, 2, 0), v[0]);
-            Assert.Equal(new Vector3(100, -2, 0), v[2]);
-
-            line.SetLine(new Vector2(0, 0), new Vector2(0, 50));
-            v = Drawn(mesh);
             Assert.Equal(2, mesh.GetPointCount());
-            Assert.Equal(new Vector2(0, 50), mesh.GetPointInfo(1).point);
-            Assert.Equal(new Vector3(0.5f, 50, 0), v[1]);
+            // x = 701 - 960, 1 px wide, from y -4000 to 4000
+            Assert.Equal(new Vector3(-258.5f, -4000, 0), v[0]);
+            Assert.Equal(new Vector3(-259.5f, 4000, 0), v[2]);
 
+            // 7 px dashes with 2 px gaps along 8000 px
             mesh.BDottedLine = true;
-            // 7 px dashes with 2 px gaps along 50 px
-            Assert.Equal(5 * 4, Drawn(mesh).Length);
-            line.SetLine(new Vector2(5, 5), new Vector2(5, 5));
-            Assert.Empty(Drawn(mesh));
+            Assert.Equal(889 * 4, Drawn(mesh).Length);
+            UiHost.MoveTo(new Vector2(900, 300));
+            Assert.False(mesh.gameObject.activeSelf);
         }
 
         // The plan's grid background (the editor's 2D canvas): a line every 50 px over the screen.
         [Fact]
         public void GridDrawsALineEverySpacing()
         {
-            Tests.Plan.PlanEditorTests.Editor();
+            PlanEditorTests.Editor();
             DrawLineMesh grid = FindUIObject.screenNode.Find("GridBack").GetComponent<DrawLineMesh>();
             // rows at 0, 50, ..., 1050 and columns at 0, 50, ..., 1900
             Assert.Equal((22 + 39) * 4, Drawn(grid).Length);
