@@ -1,63 +1,39 @@
+using Tests.Edit;
+using Tests.Online;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Ui
 {
-    // EDIT-13: the distance (mm) from the measured thing's face to the nearest surface, shown in a label that fits it.
-    public class MeasuringDistanceLineTests
+    // EDIT-13: the selected thing's measuring lines: the distance (mm) from its face to the nearest surface, shown in a
+    // label that fits it; a side with nothing in front hides its line.
+    public class MeasuringDistanceLineTests : IClassFixture<ServerFixture>
     {
-        static MeasuringDistanceLine Measurer(Transform canvas, MeasuringDistanceLine.DirectionType direction)
+        public MeasuringDistanceLineTests(ServerFixture server)
         {
-            RectTransform label = UiHost.Rect("Label" + direction, canvas, Vector2.zero, new Vector2(40, 24));
-            UiHost.Add<Text>("Text", label, Vector2.zero, Vector2.zero);
-            GameObject go = new GameObject(direction.ToString());
-            go.AddComponent<LineRenderer>();
-            GameObject node = new GameObject("node");
-            node.transform.SetParent(go.transform, false);
-            node.AddComponent<Fllow3DObject>().rectBloodPos = label;
-            MeasuringDistanceLine line = go.AddComponent<MeasuringDistanceLine>();
-            line.directionType = direction;
-            return line;
+            server.Begin();
         }
 
         [Fact]
-        public void MeasuresToTheWallInFrontAndHidesWhereNothingIs()
+        public void MeasuresToTheThingInFrontAndHidesWhereNothingIs()
         {
-            Transform canvas = UiHost.Canvas();
-            GameObject cam = new GameObject("Main Camera");
-            cam.tag = "MainCamera";
-            cam.AddComponent<Camera>();
-            cam.transform.position = new Vector3(0, 1, -10);
-            GameObject thing = new GameObject("Thing");
-            Mesh cube = new Mesh();
-            cube.vertices = new[] { new Vector3(-0.5f, -0.5f, -0.5f), new Vector3(0.5f, 0.5f, 0.5f) };
-            thing.AddComponent<MeshFilter>().sharedMesh = cube;
-            thing.AddComponent<MeshRenderer>();
-            GameObject wall = new GameObject("Wall");
-            wall.AddComponent<BoxCollider>().size = new Vector3(10, 10, 1);
-            wall.transform.position = new Vector3(0, 0, 3);
-            MeasuringDistanceLine forward = Measurer(canvas, MeasuringDistanceLine.DirectionType.Forward);
-            MeasuringDistanceLine up = Measurer(canvas, MeasuringDistanceLine.DirectionType.Up);
+            EditorUi.Player();
+            ThingObject a = EditorUi.Add("a", new Vector3(0, 5, 0));
+            EditorUi.Add("b", new Vector3(0, 5, 3));
+            EditorUi.RowButton(a).onClick.Invoke();
+            EngineHost.RunFrames(2);
 
-            MeasuringLineControl.currentTrans = thing.transform;
-            try
-            {
-                EngineHost.RunFrames(2);
-                Text text = canvas.Find("LabelForward/Text").GetComponent<Text>();
-                Assert.Equal("2000mm", text.text);
-                Assert.Equal(6 * 7 + 20, ((RectTransform)text.transform.parent).sizeDelta.x);
-                LineRenderer lr = forward.GetComponent<LineRenderer>();
-                Assert.True(lr.enabled);
-                Assert.Equal(new Vector3(0, 0, 0.5f), lr.GetPosition(0));
-                Assert.Equal(new Vector3(0, 0, 2.5f), lr.GetPosition(1));
-                Assert.False(up.transform.Find("node").gameObject.activeSelf);
-                Assert.False(canvas.Find("LabelUp").gameObject.activeSelf);
-            }
-            finally
-            {
-                MeasuringLineControl.currentTrans = null;
-            }
+            Transform lines = FindUIObject.mesuringDistaneTran;
+            Text text = lines.Find("Forward/node/Label/Text").GetComponent<Text>();
+            Assert.Equal("2000mm", text.text);
+            Assert.Equal(6 * text.fontSize / 2 + 20, ((RectTransform)text.transform.parent).sizeDelta.x);
+            LineRenderer lr = lines.Find("Forward").GetComponent<LineRenderer>();
+            Assert.True(lr.enabled);
+            Assert.Equal(new Vector3(0, 5, 0.5f), lr.GetPosition(0));
+            Assert.Equal(new Vector3(0, 5, 2.5f), lr.GetPosition(1));
+            Assert.False(lines.Find("Up/node").gameObject.activeSelf);
+            Assert.False(lines.Find("Up/node/Label").gameObject.activeSelf);
         }
     }
 }

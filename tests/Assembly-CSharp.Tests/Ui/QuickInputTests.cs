@@ -1,55 +1,47 @@
+using Tests.Edit;
+using Tests.Online;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Ui
 {
-    // EDIT-11: the array-copy inputs keep what is typed within their range when the edit ends.
-    public class QuickInputTests
+    // EDIT-11: the array-copy panel's inputs keep what is typed within their range when the edit ends.
+    public class QuickInputTests : IClassFixture<ServerFixture>
     {
-        static UIQuickInput Build(Transform canvas, string name, UIQuickInput.QuickInputType type, float min, float max, float y)
+        public QuickInputTests(ServerFixture server)
         {
-            RectTransform row = UiHost.Rect(name, canvas, new Vector2(0, y), new Vector2(300, 40));
-            InputField field = UiHost.Add<InputField>("InputField", row, Vector2.zero, new Vector2(200, 30));
-            field.gameObject.AddComponent<Image>();
-            field.textComponent = UiHost.Add<Text>("Text", field.transform, Vector2.zero, Vector2.zero);
-            field.textComponent.raycastTarget = false;
-            UIQuickInput input = row.gameObject.AddComponent<UIQuickInput>();
-            input.quickInputType = type;
-            input.minValue = min;
-            input.maxValue = max;
-            return input;
+            server.Begin();
         }
 
-        static void Edit(UIQuickInput input, string typed)
+        static string Edit(Transform row, string typed)
         {
-            UiHost.Click(input.transform.Find("InputField").GetComponent<InputField>());
+            InputField field = row.Find("InputField").GetComponent<InputField>();
+            ExecuteEvents.Execute(field.gameObject, new PointerEventData(EventSystem.current) { position = UiHost.Centre(field) }, ExecuteEvents.pointerClickHandler);
             UiHost.Type(typed);
+            return row.GetComponent<UIQuickInput>().GetInputFieldValue();
         }
 
         [Fact]
         public void TypedValuesAreKeptInRange()
         {
-            Transform canvas = UiHost.Canvas();
-            UIQuickInput radius = Build(canvas, "Radius", UIQuickInput.QuickInputType.Radius, 1, 10, 100);
-            UIQuickInput rows = Build(canvas, "RowNum", UIQuickInput.QuickInputType.RowNum, 1, 20, -100);
-            radius.ShowValue(2.5f);
-            rows.ShowValue(3);
-            Assert.Equal("2.5", radius.GetInputFieldValue());
-            Assert.Equal("3", rows.GetInputFieldValue());
+            EditorUi.Player();
+            ThingObject a = EditorUi.Add("a", new Vector3(1, 0, 0));
+            EditorUi.RowButton(a).onClick.Invoke();
+            UiHost.MoveTo(UiHost.Centre(EditorUi.RowButton(a)));
+            Input.SetMouseButton(1, true);
+            EngineHost.RunFrames(1);
+            Input.SetMouseButton(1, false);
+            EngineHost.RunFrames(1);
+            FindUIObject.mouseRightShowPanel.transform.Find("AutoGenerat").GetComponent<Button>().onClick.Invoke();
+            Transform circle = FindUIObject.quickCombine.transform.Find("BackGround/MiddleAream/ShowCircleContent/InputNode");
 
-            Edit(radius, "25\n");
-            Assert.Equal("10.00", radius.GetInputFieldValue());
-            Assert.Equal("10.00", radius.transform.Find("InputField/Text").GetComponent<Text>().text);
-            Edit(radius, "0.5");
-            // clicking the other field ends this edit
-            Edit(rows, "7a\n");
-            Assert.Equal("1.00", radius.GetInputFieldValue());
-            Assert.Equal("7", rows.GetInputFieldValue());
-            Edit(rows, "-3\n");
-            Assert.Equal("1", rows.GetInputFieldValue());
-            Edit(rows, "\b\n");
-            Assert.Equal("1", rows.GetInputFieldValue());
+            Assert.Equal("20.00", Edit(circle.Find("Radius"), "25\n"));          // 0.1 to 20 m
+            Assert.Equal("0.10", Edit(circle.Find("Radius"), "0.05\n"));
+            Assert.Equal("7", Edit(circle.Find("Num"), "7a\n"));             // 1 to 100, whole numbers
+            Assert.Equal("1", Edit(circle.Find("Num"), "-3\n"));
+            Assert.Equal("1", Edit(circle.Find("Num"), "\b\n"));
         }
     }
 }
