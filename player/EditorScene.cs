@@ -153,8 +153,10 @@ public static class EditorScene
         "CaseShowPanel/BackGround/TopShowArea/MyCase, ~/ServerCase: Toggle",
         "CaseShowPanel/BackGround/TopShowArea/MyCase/Text, ~/ServerCase/Text: Text",
         "CaseShowPanel/BackGround/TopShowArea/Close: Button",
-        // r5: the upload dialog's title bar that drags it (DragUpLoadCombinPanel)
+        // r5: the upload dialog's title bar that drags it (DragUpLoadCombinPanel); the material's feature switches take the
+        // pointer (their tooltip shows while it is over them)
         "UIPrefabs/UpLoadPanel|Title: Image DragUpLoadCombinPanel",
+        "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/ShowMatProperty/UseShow/Viewport/Content/Item: Image",
         "ShortCutPanle: ShortCutManage *",
         // scene nodes the remaining tests reached: the texture row's parts (UITexture), the moving head's switch (UIBeamLightEnable)
         "UIPrefabs/UITexture|: UITexture",
