@@ -153,9 +153,11 @@ public static class EditorScene
         "CaseShowPanel/BackGround/TopShowArea/MyCase, ~/ServerCase: Toggle",
         "CaseShowPanel/BackGround/TopShowArea/MyCase/Text, ~/ServerCase/Text: Text",
         "CaseShowPanel/BackGround/TopShowArea/Close: Button",
-        // r5: the upload dialog's title bar that drags it (DragUpLoadCombinPanel); the material's feature switches take the
-        // pointer (their tooltip shows while it is over them)
+        // r5: the upload dialog's title bar that drags it (DragUpLoadCombinPanel); the help panel's close icon that grows
+        // under the pointer (IconChange, beside the help panel's scripts); the material's feature switches take the pointer
+        // (their tooltip shows while it is over them)
         "UIPrefabs/UpLoadPanel|Title: Image DragUpLoadCombinPanel",
+        "UIPrefabs/HelpPanel|BackNode/TopNode/Icon: IconChange icon=Image",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/ShowMatProperty/UseShow/Viewport/Content/Item: Image",
         "ShortCutPanle: ShortCutManage *",
         // scene nodes the remaining tests reached: the texture row's parts (UITexture), the moving head's switch (UIBeamLightEnable)
@@ -803,12 +805,13 @@ public static class EditorScene
         Resources.Load<GameObject>(dir + "Thing/Stage").transform.Find("TStage").GetComponent<UIThingElement>().elementType = UIThingElement.ElementType.TStage;
     }
 
-    // r5: the help panel's tutorial clips (TextFile/HelpShowData names them), plain clips of their length; the upload
-    // dialog's title bar across its top
+    // r5: the help panel's tutorial clips (TextFile/HelpShowData names them), plain clips of their length, and its top
+    // row above the video; the upload dialog's title bar across its top
     static void WireR5(Transform canvas)
     {
         EngineHost.RegisterResource("VideoClips/CreateCase", new UnityEngine.Video.VideoClip { length = 10, frameCount = 300 });
         EngineHost.RegisterResource("VideoClips/PlaceThing", new UnityEngine.Video.VideoClip { length = 20, frameCount = 600 });
+        ((RectTransform)Resources.Load<GameObject>("UIPrefabs/HelpPanel").transform.Find("BackNode/TopNode")).anchoredPosition = new Vector2(0, 300);
         RectTransform title = (RectTransform)Resources.Load<GameObject>("UIPrefabs/UpLoadPanel").transform.Find("Title");
         title.anchorMin = new Vector2(0, 1);
         title.anchorMax = Vector2.one;
