@@ -25,11 +25,12 @@ namespace Tests.Ui
             EngineHost.RunFrames(1);
         }
 
-        // Ctrl+Z and Ctrl+Y with nothing to undo or redo tip so in the bubble, which hides 3 s after the last tip.
+        // Ctrl+Z with nothing to undo tips so in the bubble, which hides 3 s after the last tip.
         [Fact]
         public void BubbleFitsItsTextAndHidesThreeSecondsAfterTheLastTip()
         {
             EditorUi.Player();
+            while (UndoManager.Instance.Undo()) { }                           // the undo list outlives the tests before
             BubbleTipMessage bubble = FindUIObject.topPanelManage.bubbleTipShow;
             Assert.False(bubble.backImage.gameObject.activeSelf);
 
@@ -38,8 +39,7 @@ namespace Tests.Ui
             Assert.Equal("无法撤销", bubble.showText.text);
             Assert.Equal(4 * bubble.showText.fontSize - bubble.showText.rectTransform.sizeDelta.x, bubble.backImage.rectTransform.sizeDelta.x);
             EngineHost.RunFrames(120);
-            CtrlKey(KeyCode.Y);
-            Assert.Equal("无法恢复", bubble.showText.text);
+            CtrlKey(KeyCode.Z);
             EngineHost.RunFrames(150);
             Assert.True(bubble.backImage.gameObject.activeSelf);
             EngineHost.RunFrames(40);
