@@ -617,6 +617,8 @@ public static class EditorScene
         {
             if (item.name == "Item" && item.GetComponent<Toggle>() != null) item.gameObject.SetActive(false);
         }
+        // the material's feature-switch template (LoadShaderUseProperty shows its copies)
+        canvas.Find("3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/ShowMatProperty/UseShow/Viewport/Content/Item").gameObject.SetActive(false);
         // the exclusive toggles: My/Server cases and halls, Source/Tool/Original, Thing/MyThing/Collector
         Transform hall = Resources.Load<GameObject>("UIPrefabs/BanquetHall").transform.Find("BackGround/TopArea");
         foreach (Transform group in new[] { canvas.Find("CaseShowPanel/BackGround/TopShowArea"), hall, canvas.Find("3DUIRoot/LeftPanel/ViewPort/LeftTotalToggle/ToggleGroup"), canvas.Find("3DUIRoot/LeftPanel/ViewPort/ThingMangePanel/ThingManage") })
