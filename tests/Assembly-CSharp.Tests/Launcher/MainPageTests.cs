@@ -21,9 +21,7 @@ namespace Tests.Launcher
         {
             if (persistent == null) TestHost.Init();
             else EngineHost.Init(Path.Combine(TestHost.Root, "src", "Assets"), persistent, Path.Combine(persistent, "..", "StreamingAssets"), 1920, 1080);
-            EngineHost.RegisterScene("MainPage", global::Player.LauncherScene);
-            EngineHost.RegisterScene("c0-loader", () => new GameObject("Loader"));
-            EngineHost.RegisterScene("VRMainPage", () => new GameObject("VRMenu"));
+            global::Player.RegisterScenes();
             MainPage.manageMode = false;
             MainPage.hotelMode = false;
             MainPage.selectedPage = 1;

@@ -10,7 +10,7 @@ namespace Tests.Scene
         private static void LoadMenu(string menuScene, bool loadFromPad)
         {
             TestHost.Init();
-            EngineHost.RegisterScene("VRMainPage", () => new GameObject("MenuRoot"));
+            global::Player.RegisterScenes();
             SDK.MenuSceneName = menuScene;
             SDK.LoadFromPad = loadFromPad;
         }
@@ -21,12 +21,12 @@ namespace Tests.Scene
             LoadMenu("VRMainPage", false);
             SDK.ActivateButton0("loaded");
             EngineHost.RunFrames(1);
-            Assert.Null(GameObject.Find("MenuRoot"));
+            Assert.Null(GameObject.Find("VRPageMove"));
 
             SDK.ActivateButton0("back");
             EngineHost.RunFrames(1);
             Assert.Equal("VRMainPage", SceneManager.GetActiveScene().name);
-            Assert.NotNull(GameObject.Find("MenuRoot"));
+            Assert.NotNull(GameObject.Find("VRPageMove"));
         }
 
         [Fact]
@@ -35,19 +35,19 @@ namespace Tests.Scene
             LoadMenu("", false);
             SDK.ActivateButton0("back");
             EngineHost.RunFrames(1);
-            Assert.Null(GameObject.Find("MenuRoot"));
+            Assert.Null(GameObject.Find("VRPageMove"));
 
             LoadMenu("VRMainPage", true);
             SDK.ActivateButton0("back");
             EngineHost.RunFrames(1);
-            Assert.Null(GameObject.Find("MenuRoot"));
+            Assert.Null(GameObject.Find("VRPageMove"));
 
             EngineHost.Platform = RuntimePlatform.Android;
             try
             {
                 SDK.ActivateButton0("back");
                 EngineHost.RunFrames(1);
-                Assert.NotNull(GameObject.Find("MenuRoot"));
+                Assert.NotNull(GameObject.Find("VRPageMove"));
             }
             finally
             {

@@ -17,9 +17,7 @@ namespace Tests.Viewer
         LoadDiyScene Scene(string caseId)
         {
             m_Server.Begin();
-            EngineHost.RegisterScene("first", () => new GameObject("First"));
-            EngineHost.RegisterScene("VRMainPage", () => new GameObject("VRMenu"));
-            HallScene.Register();
+            global::Player.RegisterScenes();
             SDK.MenuSceneName = "VRMainPage";
             PlayerPrefs.SetString("diycaseid", caseId);
             PlayerPrefs.SetFloat("movepath_wait", 1f);

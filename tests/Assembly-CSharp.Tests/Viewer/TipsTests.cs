@@ -14,10 +14,9 @@ namespace Tests.Viewer
         // The viewer scene as the player builds it, on the store's case 1, until the walk-through has started.
         diyScene Start()
         {
-            EngineHost.RegisterScene("first", () => new GameObject("First"));
+            global::Player.RegisterScenes();
             PlayerPrefs.SetString("diycaseid", "1");
-            EngineHost.RegisterScene("c0-loader", global::Player.ViewerScene);
-            SceneManager.LoadScene("c0-loader");
+            SceneManager.LoadScene("diy-loader");
             EngineHost.RunFrames(1);
             diyScene walk = GameObject.Find("LoadDiyScene").GetComponent<LoadDiyScene>().gameplay.GetComponent<diyScene>();
             Assert.True(EngineHost.RunUntil(() => walk.enabled, 3000), "viewer did not start");
