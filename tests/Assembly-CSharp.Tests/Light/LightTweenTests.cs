@@ -3,37 +3,16 @@ using Xunit;
 
 namespace Tests.Light
 {
-    // LIGHT-6/7: SceneInfo puts the light-show on the truss lights of MakeScene; the compose file plays its clips over
-    // every moving-head light (holder turns, each light later by its delay), switches the beam off at intensity 0, and stops.
-    public class LightTweenTests
+    // LIGHT-6/7: in the case scene SceneInfo puts the hotel's light show on the truss lights of MakeScene; lights off plays
+    // its clips over every moving-head light (holder turns, each light later by its delay), switching the beam off at
+    // intensity 0; lights on stops it.
+    public class LightTweenTests : IClassFixture<Tests.Online.ServerFixture>
     {
-        const string Compose = "<LightTween><TweenInfo><name>sweep</name><Trail>Curve</Trail><LoopNum>1</LoopNum></TweenInfo></LightTween>";
+        // the hotel's sweep made short: the holders turn 60 degrees in 1 s, each light later by up to 0.3 s; intensity 0 at 1.5 s
         const string Clips = "<TweenClips>"
             + "<Clips><TweenType>HodlerYRotate</TweenType><RotateAngle>60</RotateAngle><TweenStartTime>0</TweenStartTime><TweenDuration>1</TweenDuration><DelayRange>0.3</DelayRange><EaseType>InOutSine</EaseType></Clips>"
             + "<Clips><TweenType>LightIntensity</TweenType><LightInstensity>0</LightInstensity><TweenStartTime>1.5</TweenStartTime><TweenDuration>0.1</TweenDuration></Clips>"
             + "</TweenClips>";
-
-        // A truss light as the hall prefab holds it (the names LightAnimation finds).
-        static Transform Head(string name, Transform parent)
-        {
-            Transform head = Node(name, parent);
-            Transform tube = Node("spotlightTube", Node("spotlightHodler", head));
-            tube.gameObject.AddComponent<rotate>();
-            Transform spot = Node("spotlight02", tube);
-            Node("flare", spot).gameObject.AddComponent<LensFlare>();
-            Node("ceiling_light02", spot).gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Halo/Lamp"));
-            Transform beam = Node("spotlight", spot);
-            Node("Particle_glow", beam).gameObject.AddComponent<ParticleSystem>();
-            Node("mesh_fx_glow_01_4m", beam).gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("FX/Glow"));
-            return head;
-        }
-
-        static Transform Node(string name, Transform parent)
-        {
-            Transform t = new GameObject(name).transform;
-            t.SetParent(parent);
-            return t;
-        }
 
         static float HolderY(Transform truss, int i)
         {
@@ -42,16 +21,13 @@ namespace Tests.Light
         }
 
         [Fact]
-        public void PlaysTheComposedClipsOverTheTrussLightsAndStops()
+        public void LightsOffPlaysTheHotelsShowOverTheTrussLightsAndLightsOnStopsIt()
         {
-            TestHost.Init();
-            EngineHost.RegisterResource("LightTween/truss", new TextAsset(Compose));
-            EngineHost.RegisterResource("LightTween/sweep", new TextAsset(Clips));
-            Transform truss = Node("beamlight", Node("truss01", Node("lefttrusslightAnchor", Node("MakeScene", null))));
-            Head("p_beamlight_001", truss);
-            Head("p_beamlight_002", truss);
-            new GameObject("Scene").AddComponent<SceneInfo>().trussLightTweenName = "truss";
-            EngineHost.RunFrames(2);
+            MainPage page = Tests.Viewer.CaseSceneTests.Launcher();
+            EngineHost.RegisterResource("LightTween/hotel_01_sweep", new TextAsset(Clips));
+            Tests.Library.LibraryUi.Click(page.listPanelTrans.GetChild(0).Find("Button"));
+            Tests.Viewer.CaseSceneTests.Opened("case_a");
+            Transform truss = GameObject.Find("MakeScene").transform.Find("lefttrusslightAnchor/truss01/beamlight");
 
             LightManger manager = truss.GetComponent<LightManger>();
             Assert.NotNull(manager);
@@ -65,7 +41,7 @@ namespace Tests.Light
             Assert.False(manager.OnIsPlaying());
             Assert.Equal(0f, HolderY(truss, 0), 3);
 
-            manager.OnPlayClick();
+            Tests.Edit.EditorUi.Click(Vector2.zero, 1);   // lights off
             EngineHost.RunFrames(36);   // 0.6 s
             Assert.True(manager.OnIsPlaying());
             Assert.True(HolderY(truss, 0) > HolderY(truss, 1) + 5);
@@ -80,8 +56,8 @@ namespace Tests.Light
             Assert.False(tube.Find("spotlight02/spotlight/Particle_glow").gameObject.activeSelf);
             Assert.Equal(0f, tube.Find("spotlight02/ceiling_light02").GetComponent<MeshRenderer>().material.GetFloat("_Aillum"));
 
-            // 停止：动画暂停，灯回到静止时的角度
-            manager.OnStopClick();
+            // lights on: the show stops, the lights go back to their rest angle
+            Tests.Edit.EditorUi.Click(Vector2.zero, 1);
             EngineHost.RunFrames(70);
             Assert.False(manager.OnIsPlaying());
             Assert.Equal(0f, HolderY(truss, 0), 1);
