@@ -63,7 +63,7 @@ namespace Tests.Viewer
             db.CloseDB();
         }
 
-        static void Press(KeyCode key)
+        internal static void Press(KeyCode key)
         {
             Input.SetKey(key, true);
             EngineHost.RunFrames(1);
