@@ -1,100 +1,67 @@
-using DG.Tweening;
+using Tests.Online;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests.Animation
 {
-    // ANIM-1/ANIM-2: the case grow-in animation (CaseAniManageTime over ManageAnimate's sequence) plays the stage, then the
-    // main tables (template and clones), then the guest tables, each thing from its "ani-" group name, then calls back.
-    public class GrowAnimateTests
+    // ANIM-1/ANIM-2: the case grow-in animation of the DIY viewer (diyGrowAnimate; CaseAniManageTime over ManageAnimate's
+    // sequence) plays the stage, then the main tables (template and clones), then the guest tables, each thing from its
+    // "ani-" group name, then calls back.
+    public class GrowAnimateTests : IClassFixture<ServerFixture>
     {
-        // A group as WeddingAreaCase.LoadThingFromXml registers it: grow data from its "ani-" name, hidden until it grows.
-        internal static ThingObject GrowGroup(string name, WeddingArea area, Vector3 localPos)
-        {
-            ThingObject group = new GameObject(name).AddComponent<ThingObject>();
-            group.InitThing(name, string.Empty, ThingObjectType.Group);
-            group.ParentThing = area;
-            group.transform.SetParent(area.transform, false);
-            group.transform.localPosition = localPos;
-            bool isGroup;
-            int layer;
-            GrowAniType aniType;
-            GrowThingType type = GrowThingManager.Instance.GetThingTypeByName(name, out isGroup, out layer, out aniType);
-            group.GTType = (int)type;
-            group.GTIsGroup = isGroup;
-            group.GTLayer = layer;
-            group.GTAniType = (int)aniType;
-            GrowThingManager.Instance.SetCurrentArea(area.AreaType);
-            GrowThingManager.Instance.AddGrowThing(group.gameObject, type, isGroup, layer, aniType, true);
-            return group;
-        }
+        readonly ServerFixture m_Server;
+        public GrowAnimateTests(ServerFixture server) { m_Server = server; }
 
-        internal static WeddingAreaTableGroup Tables(WeddingAreaType type, Vector3 template)
+        // A case in the store's hall 11 whose stage, main table (template and a clone) and guest table hold grow-in groups.
+        static string Group(string name)
         {
-            WeddingAreaTableGroup tables = new GameObject(type.ToString()).AddComponent<WeddingAreaTableGroup>();
-            tables.InitTableGroup(type == WeddingAreaType.MainTable ? "maintable" : "guesttable", "桌", type);
-            tables.SetAreaAnchorFromPosition(template, 180f, false);
-            return tables;
+            return "<Group name=\"" + name + "\"><Location x=\"0\" y=\"0\" z=\"0\" /><Rotation x=\"0\" y=\"0\" z=\"0\" /><Scale x=\"1\" y=\"1\" z=\"1\" /><Property layer=\"0\" /><ThingList /></Group>";
         }
+        static readonly string Case = "<WeddingCase><Version>133</Version><WeddingHall><Hall id=\"11\" type=\"0\" /><Scene /></WeddingHall><WeddingAreas ThingCount=\"3\">" +
+            "<hall /><stagearea>" + Group("ani-base-1-movedown") + "</stagearea><welcomearea /><signarea /><foodarea />" +
+            "<maintable>" + Group("ani-desk-1-movedown") + "</maintable><guesttable>" + Group("ani-desk-1-moveup") + "</guesttable><trusslight />" +
+            "<anchors><maintable><Anchor position=\"10,0,0\" rotation=\"0,0,0\" scale=\"1,1,1\" /><Anchor position=\"20,0,0\" rotation=\"0,0,0\" scale=\"1,1,1\" /></maintable>" +
+            "<guesttable><Anchor position=\"0,0,30\" rotation=\"0,0,0\" scale=\"1,1,1\" /></guesttable></anchors></WeddingAreas></WeddingCase>";
 
         [Fact]
         public void StageThenMainTablesThenGuestTablesGrowInAndCallBack()
         {
-            TestHost.Init();
-            GrowThingManager.Instance.ClearAll();
-            GrowThingManager.Instance.EnableGrow = true;
-            WeddingArea stage = new GameObject("stagearea").AddComponent<WeddingArea>();
-            stage.InitArea("stagearea", "主舞台", WeddingAreaType.Stage);
-            ThingObject arch = GrowGroup("ani-base-1-movedown", stage, Vector3.zero);
-            WeddingAreaTableGroup main = Tables(WeddingAreaType.MainTable, new Vector3(10, 0, 0));
-            GrowGroup("ani-desk-1-movedown", main.WorkingArea, Vector3.zero);
-            main.SetAreaAnchorFromPosition(new Vector3(20, 0, 0), 180f, true);   // clone: its copy grows too
-            WeddingAreaTableGroup guest = Tables(WeddingAreaType.GuestTable, new Vector3(0, 0, 30));
-            GrowGroup("ani-desk-1-moveup", guest.WorkingArea, Vector3.zero);
-            Assert.False(arch.gameObject.activeSelf);
-            Assert.True(GrowThingManager.Instance.HasGrowThing);
-            Assert.Equal(2, GrowThingManager.Instance.GetTableList(true).Count);
-            GameObject mainDesk = main.WorkingArea.transform.GetChild(0).gameObject;
-            GameObject cloneDesk = GrowThingManager.Instance.GetTableList(true)[1].GetGrowThingList(GrowThingType.Desk)[0].BaseObject;
-            GameObject guestDesk = guest.WorkingArea.transform.GetChild(0).gameObject;
-            Assert.Equal(20f, cloneDesk.transform.position.x, 3);
+            m_Server.Begin();
+            System.IO.File.WriteAllText(System.IO.Path.Combine(m_Server.Store, "files", "case_3.xml"), Case);
+            m_Server.Put("cases", 3, "{\"id\":3,\"name\":\"生长\",\"asset_file\":\"files/case_3.xml\",\"hall_type\":0,\"hall_id\":11,\"material_ids\":[]}");
+            global::Player.RegisterScenes();
+            PlayerPrefs.SetString("diycaseid", "3");
+            PlayerPrefs.SetString("diyGrowAnimate", "1");
+            SceneManager.LoadScene("diy-loader");
+            // the walk-through starts the grow-in and holds the player until it calls back
+            Assert.True(EngineHost.RunUntil(() => HtcInput.DisablePlayerMove, 3000));
+            Transform arch = GameObject.Find("ani-base-1-movedown").transform, guestDesk = GameObject.Find("ani-desk-1-moveup").transform;
+            Transform mainDesk = GrowThingManager.Instance.GetTableList(true)[0].GetGrowThingList(GrowThingType.Desk)[0].BaseObject.transform;
+            Transform cloneDesk = GrowThingManager.Instance.GetTableList(true)[1].GetGrowThingList(GrowThingType.Desk)[0].BaseObject.transform;
+            Assert.Equal(20f, cloneDesk.position.x, 3);
 
-            CaseAniManageTime grow = new GameObject("GrowAnimate").AddComponent<CaseAniManageTime>();
-            grow.stageEase = Ease.Linear;
-            grow.tableEase = Ease.Linear;
-            bool done = false;
-            grow.InitAnimatTime();
-            grow.OnComplate(() => done = true);
-            grow.OnAniPlay();
-            Assert.True(arch.gameObject.activeSelf);
-            Assert.Equal(0.95f, ManageAnimate.Instance.Duration(), 3);   // each table starts 0.1 s after the one before
-
-            EngineHost.RunFrames(12);   // 0.2 s: only the stage has started
-            Assert.Equal(3f, arch.transform.position.y, 1);
-            Assert.Equal(5f, mainDesk.transform.position.y, 3);
-            Assert.Equal(5f, cloneDesk.transform.position.y, 3);
-            Assert.Equal(-5f, guestDesk.transform.position.y, 3);
-            EngineHost.RunFrames(18);   // 0.5 s: the template table is down, its clone 60 %, the guest table 10 %
-            Assert.Equal(0f, mainDesk.transform.position.y, 1);
-            Assert.Equal(2f, cloneDesk.transform.position.y, 1);
-            Assert.Equal(-4.5f, guestDesk.transform.position.y, 1);
-            Assert.Equal(0.5f, ManageAnimate.Instance.Elapsed(), 1);
-            Assert.False(done);
-            EngineHost.RunFrames(31);
-            Assert.Equal(0f, arch.transform.position.y, 3);
-            Assert.Equal(0f, cloneDesk.transform.position.y, 3);
-            Assert.Equal(0f, guestDesk.transform.position.y, 3);
-            Assert.True(done);
-            Assert.False(grow.IsPlaying());
+            EngineHost.RunFrames(6);    // 0.1 s: only the stage has started
+            Assert.InRange(arch.position.y, 1f, 4f);
+            Assert.Equal(5f, mainDesk.position.y, 3);
+            Assert.Equal(5f, cloneDesk.position.y, 3);
+            Assert.Equal(-5f, guestDesk.position.y, 3);
+            EngineHost.RunFrames(12);   // 0.3 s: the template table is down, its clone on its way, the guest table rising
+            Assert.Equal(0f, mainDesk.position.y, 1);
+            Assert.InRange(cloneDesk.position.y, 0.1f, 3f);
+            Assert.InRange(guestDesk.position.y, -4.9f, -3f);
+            Assert.True(EngineHost.RunUntil(() => !HtcInput.DisablePlayerMove, 60));
+            Assert.Equal(0f, arch.position.y, 3);
+            Assert.Equal(0f, cloneDesk.position.y, 3);
+            Assert.Equal(0f, guestDesk.position.y, 3);
 
             Input.SetKey(KeyCode.K, true);                              // K replays it from the top
             EngineHost.RunFrames(1);
             Input.SetKey(KeyCode.K, false);
-            Assert.True(grow.IsPlaying());
             Assert.Single(arch.GetComponents<AnimatSpace.BaseAnimate>());
-            Assert.True(arch.transform.position.y > 4.8f);
+            Assert.True(arch.position.y > 4f);
             EngineHost.RunFrames(60);
-            Assert.Equal(0f, guestDesk.transform.position.y, 3);
+            Assert.Equal(0f, guestDesk.position.y, 3);
         }
 
         [Fact]

@@ -24,6 +24,15 @@ namespace Tests.Thing
             Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
         }
 
+        // a table group of its own (the area a case's tables load into), its template at the given place
+        private static WeddingAreaTableGroup Tables(WeddingAreaType type, Vector3 template)
+        {
+            WeddingAreaTableGroup tables = new GameObject(type.ToString()).AddComponent<WeddingAreaTableGroup>();
+            tables.InitTableGroup(type == WeddingAreaType.MainTable ? "maintable" : "guesttable", "桌", type);
+            tables.SetAreaAnchorFromPosition(template, 180f, false);
+            return tables;
+        }
+
         private static Camera MainCamera()
         {
             GameObject go = new GameObject("Main Camera");
@@ -36,7 +45,7 @@ namespace Tests.Thing
         {
             TestHost.Init();
             GrowThingManager.Instance.EnableGrow = false;
-            WeddingAreaTableGroup tables = Animation.GrowAnimateTests.Tables(WeddingAreaType.GuestTable, new Vector3(2, 0, 3));
+            WeddingAreaTableGroup tables = Tables(WeddingAreaType.GuestTable, new Vector3(2, 0, 3));
             tables.SetAreaAnchorFromPosition(new Vector3(6, 0, 3), 180f, true);
             Group("centerpiece", tables.WorkingArea, new Vector3(0, 0.8f, 0));
             Assert.Equal(2, tables.ChildThings.Count);                     // template first, then the clone table
@@ -57,13 +66,13 @@ namespace Tests.Thing
             Assert.Equal(2, anchorXml.ChildNodes.Count);
 
             // Opened again in its own hall: the saved table anchors come back, with a copy of the template on each.
-            WeddingAreaTableGroup loaded = Animation.GrowAnimateTests.Tables(WeddingAreaType.GuestTable, new Vector3(-9, 0, 0));
+            WeddingAreaTableGroup loaded = Tables(WeddingAreaType.GuestTable, new Vector3(-9, 0, 0));
             Group("centerpiece", loaded.WorkingArea, new Vector3(0, 0.8f, 0));
             loaded.LoadAnchorFromXml(anchorXml, false, false);
             Near(new Vector3(2, 0, 3), loaded.WorkingArea.transform.position);
             Near(new Vector3(6, 0.8f, 3), loaded.ChildThings[1].ChildThings[0].transform.position);
             // In hall-match mode the current hall's anchors stay.
-            WeddingAreaTableGroup matched = Animation.GrowAnimateTests.Tables(WeddingAreaType.GuestTable, new Vector3(-9, 0, 0));
+            WeddingAreaTableGroup matched = Tables(WeddingAreaType.GuestTable, new Vector3(-9, 0, 0));
             matched.LoadAnchorFromXml(anchorXml, false, true);
             Near(new Vector3(-9, 0, 0), matched.WorkingArea.transform.position);
             Assert.Single(matched.ChildThings);
