@@ -1,72 +1,51 @@
-using AnimatSpace;
-using DG.Tweening;
+using Tests.Online;
 using UnityEngine;
 using Xunit;
 
 namespace Tests.Animation
 {
-    // ANIM-3: the step makers' tweens reach their end values after their duration, on their ease; the fade step
-    // shows or hides the children (not *_view) when its step ends. The steps are timed in one sequence as
-    // ManageAnimate (ANIM-2, CaseAniManageTime) times them: inserted at their StartTime.
-    public class AnimateTests
+    // ANIM-3: the step makers that the grow-in (ANIM-2) puts on the things of the DIY viewer's case: the move and scale
+    // tweens reach their end values after their duration, on their ease; the fade step (a group with no grow-in kind)
+    // shows its children (not *_view) when its step ends.
+    public class AnimateTests : IClassFixture<ServerFixture>
     {
-        [Fact]
-        public void MoveRotateAndScaleEndOnTheirValuesAlongTheirEase()
-        {
-            TestHost.Init();
-            TransformAnimate anim = new GameObject("thing").AddComponent<TransformAnimate>();
-            Transform t = anim.transform;
-            AnimateClass move = new AnimateClass(AnimatExcuteType.Move, 1f, new Vector3(0, 4, 0), 0f);
-            anim.AddTweener(move);
-            anim.AddTweener(new AnimateClass(AnimatExcuteType.Rotate, 1f, new Vector3(0, 90, 0), 0f, Ease.Linear));
-            anim.AddTweener(new AnimateClass(AnimatExcuteType.Scale, 1f, new Vector3(2, 2, 2), 0f, Ease.Linear));
-            anim.AddTweener(move);
-            Assert.Equal(3, anim.GetTweener().Count);
+        readonly ServerFixture m_Server;
+        public AnimateTests(ServerFixture server) { m_Server = server; }
 
-            EngineHost.RunFrames(30);
-            Assert.Equal(4f * 0.125f, t.position.y, 2);          // InCubic, AnimateClass's default: 1/8 of the way at half time
-            Assert.Equal(45f, t.localEulerAngles.y, 1);
-            Assert.Equal(1.5f, t.localScale.x, 2);
-            EngineHost.RunFrames(31);
-            Assert.Equal(new Vector3(0, 4, 0), t.position);
-            Assert.Equal(90f, t.localEulerAngles.y, 2);
-            Assert.Equal(new Vector3(2, 2, 2), t.localScale);
-            Assert.False(anim.GetTweener()[move].IsPlaying());
+        [Fact]
+        public void MoveAndScaleEndOnTheirValuesAlongTheirEase()
+        {
+            GrowAnimateTests.Viewer(m_Server, "<stagearea>" + GrowAnimateTests.Group("ani-base-1-movedown") + GrowAnimateTests.Group("ani-prop-1-zoom") +
+                GrowAnimateTests.Group("ani-prop-1-zoomy") + "</stagearea>");
+            Transform arch = GameObject.Find("ani-base-1-movedown").transform, zoom = GameObject.Find("ani-prop-1-zoom").transform;
+            Transform zoomY = GameObject.Find("ani-prop-1-zoomy").transform;
+            Assert.Equal(0.6f, ManageAnimate.Instance.Duration(), 3);   // 0.3 s steps, the props after the base
+
+            EngineHost.RunFrames(9);    // half the base's step: OutSine, the viewer's ease, is sin(45°) of the way
+            Assert.Equal(5f * (1f - Mathf.Sin(Mathf.PI / 4)), arch.position.y, 1);
+            Assert.Equal(Vector3.zero, zoom.localScale);
+            Assert.Equal(new Vector3(1, 0, 1), zoomY.localScale);
+            EngineHost.RunFrames(15);   // the zoom nearly at the thing's own scale; the y zoom, started after it, half way
+            Assert.InRange(zoom.localScale.x, 0.9f, 1f);
+            Assert.InRange(zoomY.localScale.y, 0.3f, 0.7f);
+            Assert.Equal(1f, zoomY.localScale.x);
+            Assert.True(EngineHost.RunUntil(() => !HtcInput.DisablePlayerMove, 30));
+            Assert.Equal(new Vector3(0, 0, 10), arch.position);
+            Assert.Equal(Vector3.one, zoom.localScale);
+            Assert.Equal(Vector3.one, zoomY.localScale);
         }
 
         [Fact]
         public void FadeStepShowsTheChildrenWhenItsStepEnds()
         {
-            TestHost.Init();
-            GameObject thing = new GameObject("table");
-            GameObject cloth = new GameObject("cloth"), view = new GameObject("cloth_view");
-            cloth.transform.SetParent(thing.transform);
-            view.transform.SetParent(thing.transform);
-            cloth.SetActive(false);
-            view.SetActive(false);
-            FadeAnimate fade = thing.AddComponent<FadeAnimate>();
-            TransformAnimate drop = new GameObject("stage").AddComponent<TransformAnimate>();
-            drop.transform.position = new Vector3(0, 5, 0);
-            AnimateClass show = new AnimateClass(AnimatExcuteType.Fade, 0.5f, true, 1f, Ease.Linear);
-            AnimateClass fall = new AnimateClass(AnimatExcuteType.Move, 1f, Vector3.zero, 0f, Ease.Linear);
-            fade.AddTweener(show);
-            drop.AddTweener(fall);
-            Sequence sequence = DOTween.Sequence();
-            sequence.Insert(show.StartTime, fade.GetTweener()[show]);
-            sequence.Insert(fall.StartTime, drop.GetTweener()[fall]);
-            bool done = false;
-            sequence.onComplete += () => done = true;
-            sequence.Restart();
-            Assert.Equal(1.5f, sequence.Duration());
-
-            EngineHost.RunFrames(60);
-            Assert.False(cloth.activeSelf);
-            Assert.Equal(0f, drop.transform.position.y, 3);
-            EngineHost.RunFrames(32);
+            GrowAnimateTests.Viewer(m_Server, "<stagearea>" + GrowAnimateTests.Group("ani-prop-1", GrowAnimateTests.Group("cloth") + GrowAnimateTests.Group("cloth_view")) + "</stagearea>");
+            Transform table = GameObject.Find("ani-prop-1").transform;
+            GameObject cloth = table.Find("cloth").gameObject, view = table.Find("cloth_view").gameObject;
+            EngineHost.RunFrames(15);
+            Assert.False(cloth.activeSelf || view.activeSelf);
+            EngineHost.RunFrames(3);    // 0.3 s: the step ends
             Assert.True(cloth.activeSelf);
             Assert.False(view.activeSelf);
-            Assert.True(done);
-            Assert.False(sequence.IsPlaying());
         }
     }
 }

@@ -13,29 +13,34 @@ namespace Tests.Animation
         readonly ServerFixture m_Server;
         public GrowAnimateTests(ServerFixture server) { m_Server = server; }
 
-        // A case in the store's hall 11 whose stage, main table (template and a clone) and guest table hold grow-in groups.
-        static string Group(string name)
+        // A grow-in group (its things, if any, in its ThingList).
+        internal static string Group(string name, string things = "")
         {
-            return "<Group name=\"" + name + "\"><Location x=\"0\" y=\"0\" z=\"0\" /><Rotation x=\"0\" y=\"0\" z=\"0\" /><Scale x=\"1\" y=\"1\" z=\"1\" /><Property layer=\"0\" /><ThingList /></Group>";
+            return "<Group name=\"" + name + "\"><Location x=\"0\" y=\"0\" z=\"0\" /><Rotation x=\"0\" y=\"0\" z=\"0\" /><Scale x=\"1\" y=\"1\" z=\"1\" /><Property layer=\"0\" /><ThingList>" + things + "</ThingList></Group>";
         }
-        static readonly string Case = "<WeddingCase><Version>133</Version><WeddingHall><Hall id=\"11\" type=\"0\" /><Scene /></WeddingHall><WeddingAreas ThingCount=\"3\">" +
-            "<hall /><stagearea>" + Group("ani-base-1-movedown") + "</stagearea><welcomearea /><signarea /><foodarea />" +
-            "<maintable>" + Group("ani-desk-1-movedown") + "</maintable><guesttable>" + Group("ani-desk-1-moveup") + "</guesttable><trusslight />" +
-            "<anchors><maintable><Anchor position=\"10,0,0\" rotation=\"0,0,0\" scale=\"1,1,1\" /><Anchor position=\"20,0,0\" rotation=\"0,0,0\" scale=\"1,1,1\" /></maintable>" +
-            "<guesttable><Anchor position=\"0,0,30\" rotation=\"0,0,0\" scale=\"1,1,1\" /></guesttable></anchors></WeddingAreas></WeddingCase>";
 
-        [Fact]
-        public void StageThenMainTablesThenGuestTablesGrowInAndCallBack()
+        // The DIY viewer as the player starts it with the grow-in on (diyGrowAnimate), on a store case in hall 11 whose areas
+        // are given, until the walk-through starts the grow-in and holds the player until it calls back.
+        internal static void Viewer(ServerFixture server, string areas)
         {
-            m_Server.Begin();
-            System.IO.File.WriteAllText(System.IO.Path.Combine(m_Server.Store, "files", "case_3.xml"), Case);
-            m_Server.Put("cases", 3, "{\"id\":3,\"name\":\"生长\",\"asset_file\":\"files/case_3.xml\",\"hall_type\":0,\"hall_id\":11,\"material_ids\":[]}");
+            server.Begin();
+            System.IO.File.WriteAllText(System.IO.Path.Combine(server.Store, "files", "case_3.xml"), "<WeddingCase><Version>133</Version><WeddingHall><Hall id=\"11\" type=\"0\" /><Scene /></WeddingHall>" +
+                "<WeddingAreas ThingCount=\"3\">" + areas + "</WeddingAreas></WeddingCase>");
+            server.Put("cases", 3, "{\"id\":3,\"name\":\"生长\",\"asset_file\":\"files/case_3.xml\",\"hall_type\":0,\"hall_id\":11,\"material_ids\":[]}");
             global::Player.RegisterScenes();
             PlayerPrefs.SetString("diycaseid", "3");
             PlayerPrefs.SetString("diyGrowAnimate", "1");
             SceneManager.LoadScene("diy-loader");
-            // the walk-through starts the grow-in and holds the player until it calls back
             Assert.True(EngineHost.RunUntil(() => HtcInput.DisablePlayerMove, 3000));
+        }
+
+        [Fact]
+        public void StageThenMainTablesThenGuestTablesGrowInAndCallBack()
+        {
+            // the stage, a main table (template and a clone) and a guest table
+            Viewer(m_Server, "<stagearea>" + Group("ani-base-1-movedown") + "</stagearea><maintable>" + Group("ani-desk-1-movedown") + "</maintable>" +
+                "<guesttable>" + Group("ani-desk-1-moveup") + "</guesttable><anchors><maintable><Anchor position=\"10,0,0\" rotation=\"0,0,0\" scale=\"1,1,1\" />" +
+                "<Anchor position=\"20,0,0\" rotation=\"0,0,0\" scale=\"1,1,1\" /></maintable><guesttable><Anchor position=\"0,0,30\" rotation=\"0,0,0\" scale=\"1,1,1\" /></guesttable></anchors>");
             Transform arch = GameObject.Find("ani-base-1-movedown").transform, guestDesk = GameObject.Find("ani-desk-1-moveup").transform;
             Transform mainDesk = GrowThingManager.Instance.GetTableList(true)[0].GetGrowThingList(GrowThingType.Desk)[0].BaseObject.transform;
             Transform cloneDesk = GrowThingManager.Instance.GetTableList(true)[1].GetGrowThingList(GrowThingType.Desk)[0].BaseObject.transform;
