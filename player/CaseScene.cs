@@ -22,9 +22,16 @@ public static class CaseScene
     // player with its tour, the music, the trigger audio and the canvas with the first-run tips).
     public static void SetUp()
     {
+        HotelPrefab();
         SceneInfo info = new GameObject("BaseScene").AddComponent<SceneInfo>();
         info.hotelName = "prefab_hotel_01";
         info.trussLightTweenName = "hotel_01_truss";
+        // the case's colours for the hotel's colour lights and the images on its LED screens (no video)
+        info.colorLight1Color = new Color(1f, 0.4f, 0.7f, 1f);
+        info.colorLight2Color = new Color(0.3f, 0.5f, 1f, 1f);
+        info.ledLeftImage = new Material(Shader.Find("Unlit/Texture")) { name = "led_left" };
+        info.ledRightImage = new Material(Shader.Find("Unlit/Texture")) { name = "led_right" };
+        info.ledMovieName = string.Empty;
         GameObject make = new GameObject("MakeScene");
         foreach (string anchor in new[] { "lefttrusslightAnchor", "righttrusslightAnchor" })
         {
@@ -78,6 +85,29 @@ public static class CaseScene
         gameplay.SetActive(true);
     }
 
+    // The hotel SceneInfo puts under BaseScene (Prefabs/hotel/prefab_hotel_01): its anchors hold the colour lights
+    // (particles) and the left and right LED screens, each with its video and its image (shown instead of the video).
+    private static void HotelPrefab()
+    {
+        GameObject hotel = EngineHost.CreatePrefab("prefab_hotel_01");
+        GameObject anchor = Player.Child(hotel, "anchor");
+        GameObject colorLights = Player.Child(anchor, "colorlightAnchors");
+        for (int i = 1; i <= 8; i++)
+        {
+            Player.Child(colorLights, "colorlight0" + i).AddComponent<ParticleSystem>();
+        }
+        GameObject leds = Player.Child(anchor, "ledAnchors");
+        foreach (string name in new[] { "leftledAnchor", "rightledAnchor" })
+        {
+            GameObject screen = Player.Child(Player.Child(Player.Child(leds, name), "prefab_hotel_led_01"), "mesh_hotel_led_01");
+            Player.Child(screen, "VideoManager");
+            GameObject image = Player.Child(screen, "ImageManager");
+            image.AddComponent<MeshRenderer>();
+            image.SetActive(false);
+        }
+        EngineHost.RegisterResource("Prefabs/hotel/prefab_hotel_01", hotel);
+    }
+
     // A moving-head light as LightAnimation finds it: holder, tube, head lamp, beam particles and cone, lens flare.
     private static void BeamLight(GameObject parent, string name)
     {
@@ -91,8 +121,8 @@ public static class CaseScene
         Player.Child(beam, "mesh_fx_glow_01_4m").AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("FX/Glow"));
     }
 
-    // VRMainPage: SteamVR's camera rig (no device: nothing pressed, the controller has no model and so no laser), the
-    // case ring that VRPageMove builds from what MainPage published, picked by head look or by the controller's laser.
+    // VRMainPage: SteamVR's camera rig (the right controller takes a controller the host connected, with its model's
+    // tip for the laser; without one nothing is pressed and there is no laser), the case ring that VRPageMove builds from what MainPage published, picked by head look or by the controller's laser.
     public static void VRMenuScene()
     {
         GameObject rig = new GameObject("[CameraRig]");

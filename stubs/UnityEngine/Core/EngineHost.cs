@@ -10,6 +10,8 @@ namespace UnityEngine
 
         // Raised at the start of every frame, after Time advanced (for other parts of the stand-in, e.g. networking).
         public static event Action FrameStarted;
+        // Raised at the end of Init, for other parts of the stand-in that keep what the host set (e.g. SteamVR's controllers).
+        public static event Action Initialized;
 
         public static void Init(string dataPath, string persistentDataPath, string streamingAssetsPath, int screenWidth, int screenHeight)
         {
@@ -23,6 +25,7 @@ namespace UnityEngine
             Screen.SetSize(screenWidth, screenHeight);
             PlayerPrefs.Reload();
             s_QuitRequested = false;
+            if (Initialized != null) Initialized();
         }
 
         // Networking's host map, like a hosts file: requests to `host` go to `hostAndPort` on this machine (https as plain

@@ -472,7 +472,9 @@ namespace UnityEngine
                 RunPhase(2);
                 Canvas.SendWillRenderCanvases();
                 SendVisibility();
+                GUI.BeginPass();
                 RunPhase(3);
+                GUI.EndPass();
                 CoroutineRunner.Resume(2);
                 ProcessDestroys();
                 Input.EndFrame();
