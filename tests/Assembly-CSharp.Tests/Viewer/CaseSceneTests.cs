@@ -19,8 +19,9 @@ namespace Tests.Viewer
         }
 
         // The launcher as the player starts it, with two cases downloaded earlier (their folders as the zip unpacks them
-        // under Windows/, their rows as the download left them) and the music the product installs (src/Assets/StreamingAssets/audio).
-        internal static MainPage Launcher()
+        // under Windows/, their rows as the download left them) and the music the product installs (src/Assets/StreamingAssets/audio);
+        // more: that many more of the store's cases (case_c on).
+        internal static MainPage Launcher(int more = 0)
         {
             TestHost.Init();
             global::Player.RegisterScenes();
@@ -32,6 +33,7 @@ namespace Tests.Viewer
             LoadScenes.SelectVR = 0;
             Downloaded("1", "case_a");
             Downloaded("2", "case_b");
+            for (int i = 0; i < more; i++) Downloaded((10 + i).ToString(), "case_" + (char)('c' + i % 7));
             PlayerPrefs.SetFloat("movepath_wait", 1f);
             SceneManager.LoadScene("MainPage");
             EngineHost.RunFrames(2);
@@ -45,7 +47,7 @@ namespace Tests.Viewer
             Directory.CreateDirectory(to);
             foreach (string f in vrName.Length == 0 ? new string[0] : Directory.GetFiles(Path.Combine(TestHost.Root, "stubs", "Server", "store", "vr", vrName)))
             {
-                File.Copy(f, Path.Combine(to, Path.GetFileName(f)));
+                File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
             }
             DbModel db = new DbModel();
             db.OpenDB();

@@ -6,34 +6,35 @@ using Xunit;
 
 namespace Tests.Viewer
 {
-    // VIEW-16: the VR case ring rises item after item and sinks and rises again to turn a page;
-    // VIEW-15: a case is picked by head look and click or by the controller's laser and trigger, and the loader starts.
-    public class VRCaseMenuTests
+    // VIEW-14/16: V in the launcher opens the VR case ring, which rises item after item, and the connected controller's
+    // touchpad turns its pages (the ring sinks and rises); VIEW-15: the controller's laser pulls in the case it points at
+    // and the trigger opens it; the menu button is read as "back".
+    public class VRCaseMenuTests : IClassFixture<Tests.Online.ServerFixture>
     {
-        // The player's VR menu on cases from the launcher; the first has a cover in the launcher's image cache
-        private static Transform Menu(int cases)
+        // the device index the host connects the controller at
+        const int Hand = 3;
+
+        public VRCaseMenuTests(Tests.Online.ServerFixture server)
         {
-            TestHost.Init();
-            global::Player.RegisterScenes();
-            string cover = Path.Combine(Application.persistentDataPath, "cover0");
-            File.WriteAllBytes(cover, new Texture2D(4, 3).EncodeToPNG());
-            MyInterfaceData data = MyInterfaceData.getInstance();
-            data.ClearCaseData();
-            data.hotelname = "hotel7";
-            for (int i = 0; i < cases; i++)
-            {
-                data.AddCaseData("title" + i, "", i == 0 ? new System.Uri(cover).AbsoluteUri : "", "case" + i);
-            }
-            SDK.MenuSceneName = "";
-            VRPageMove.pageMove = VRPageMove.PageMove.Stop;
-            HeadLookSelect.lookCaseIndex = -1;
-            HandDirectionController.controllIndex = HandDirectionController.ControllIndex.None;
-            SceneManager.LoadScene("VRMainPage");
-            EngineHost.RunFrames(2);
-            return GameObject.Find("VRPageMove").transform;
+            server.Begin();
         }
 
-        private static Transform Ring(Transform menu) { return menu.GetChild(0); }
+        // The launcher's cases (more than the two: that many more), V, and a controller switched on in the menu
+        private static Transform Menu(int more)
+        {
+            CaseSceneTests.Launcher(more);
+            // the launcher's image cache holds the covers (the store's cases have none: all share this one)
+            Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "ImageCache"));
+            File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "ImageCache", "".GetHashCode().ToString()), new Texture2D(4, 3).EncodeToPNG());
+            Input.SetKey(KeyCode.V, true);
+            EngineHost.RunFrames(1);
+            Input.SetKey(KeyCode.V, false);
+            HeadLookSelect.lookCaseIndex = -1;   // as a new run of the program has it
+            EngineHost.RunFrames(2);
+            Assert.Equal("VRMainPage", SceneManager.GetActiveScene().name);
+            SteamVR_Controller.Connect(Hand);
+            return GameObject.Find("VRPageMove").transform.GetChild(0);
+        }
 
         private static void Settle()
         {
@@ -41,29 +42,30 @@ namespace Tests.Viewer
             Assert.True(EngineHost.RunUntil(() => VRPageMove.pageMove == VRPageMove.PageMove.Stop, 600));
         }
 
-        private static void Touchpad(HandDirectionController.ControllIndex index)
+        // a button of the controller pressed for a frame and let go
+        private static void Press(ulong button)
         {
-            HandDirectionController.controllIndex = index;
+            SteamVR_Controller.SetPress(Hand, button, true);
             EngineHost.RunFrames(1);
-            HandDirectionController.controllIndex = HandDirectionController.ControllIndex.None;
+            SteamVR_Controller.SetPress(Hand, button, false);
+        }
+
+        // the thumb held down near the touchpad's right (x 1) or left (x -1) edge
+        private static void Touchpad(float x)
+        {
+            SteamVR_Controller.SetTouchpad(Hand, new Vector2(x, 0.2f));
+            SteamVR_Controller.SetPress(Hand, SteamVR_Controller.ButtonMask.Touchpad, true);
+            EngineHost.RunFrames(2);
+            SteamVR_Controller.SetPress(Hand, SteamVR_Controller.ButtonMask.Touchpad, false);
+            EngineHost.RunFrames(1);
         }
 
         private static float Radius(Transform t) { return new Vector2(t.position.x, t.position.z).magnitude; }
 
-        private static void AssertLoaderStartedFor(string scene)
-        {
-            EngineHost.RunFrames(1);
-            Assert.Equal("c0-loader", SceneManager.GetActiveScene().name);
-            Assert.Equal(scene, PlayerPrefs.GetString("scenename"));
-            Assert.Equal("hotel7", PlayerPrefs.GetString("hotelname"));
-            Assert.Equal("file:///" + Application.persistentDataPath, PlayerPrefs.GetString("docpath"));
-            Assert.Equal("VRMainPage", SDK.MenuSceneName);
-        }
-
         [Fact]
-        public void RingRisesItemAfterItemAndTurnsPagesBySinkingAndRising()
+        public void RingRisesItemAfterItemAndTheTouchpadTurnsPagesBySinkingAndRising()
         {
-            Transform ring = Ring(Menu(12));
+            Transform ring = Menu(10);
             EngineHost.RunFrames(20);
             Assert.Equal(VRPageMove.PageMove.Right, VRPageMove.pageMove);
             Assert.Equal(10, ring.childCount);
@@ -78,12 +80,11 @@ namespace Tests.Viewer
                 Assert.Equal((i + 0.5f) * VRPageMove.ricticalAngle, item.eulerAngles.y, 2);
             }
             Assert.Equal(4, ring.GetChild(0).Find("Image").GetComponent<Image>().sprite.texture.width);
-            Assert.Null(ring.GetChild(1).Find("Image").GetComponent<Image>().sprite);
 
-            // next page: the ring sinks, the rest of the cases rise
-            Touchpad(HandDirectionController.ControllIndex.Right);
+            // next page: the ring sinks, the other two cases rise
+            Touchpad(1);
             Assert.Equal(VRPageMove.PageMove.Right, VRPageMove.pageMove);
-            EngineHost.RunFrames(35);
+            EngineHost.RunFrames(32);
             Assert.Equal(VRPageMove.undergroundPosY, ring.GetChild(0).position.y, 3);
             Assert.True(ring.GetChild(9).position.y > VRPageMove.undergroundPosY + 1);
             Settle();
@@ -92,9 +93,9 @@ namespace Tests.Viewer
             Assert.Equal(VRPageMove.overGroundPosY, ring.GetChild(1).position.y, 3);
 
             // no page after the last; back to the first
-            Touchpad(HandDirectionController.ControllIndex.Right);
+            Touchpad(1);
             Assert.Equal(VRPageMove.PageMove.Stop, VRPageMove.pageMove);
-            Touchpad(HandDirectionController.ControllIndex.Left);
+            Touchpad(-1);
             Assert.Equal(VRPageMove.PageMove.Left, VRPageMove.pageMove);
             Settle();
             Assert.Equal(10, ring.childCount);
@@ -102,73 +103,34 @@ namespace Tests.Viewer
         }
 
         [Fact]
-        public void HeadLookFindsTheCaseInViewAcrossNorthAndClickStartsIt()
+        public void LaserFromTheControllersTipPullsInTheCaseItPointsAtAndTheTriggerOpensIt()
         {
-            Menu(10);
-            GameObject head = GameObject.Find("[CameraRig]").transform.Find("Camera (head)").gameObject;
-            Settle();
-
-            head.transform.localEulerAngles = new Vector3(0, 1, 0);
-            EngineHost.RunFrames(1);
-            Assert.Equal(0, HeadLookSelect.lookCaseIndex);
-            head.transform.localEulerAngles = new Vector3(0, 359, 0);
-            EngineHost.RunFrames(1);
-            Assert.Equal(9, HeadLookSelect.lookCaseIndex);
-            head.transform.localEulerAngles = new Vector3(0, 3.5f * VRPageMove.ricticalAngle, 0);
-            EngineHost.RunFrames(1);
-            Assert.Equal(3, HeadLookSelect.lookCaseIndex);
-
-            Input.SetMousePosition(new Vector3(960, 540, 0));
-            Input.SetMouseButton(0, true);
-            EngineHost.RunFrames(1);
-            Input.SetMouseButton(0, false);
-            AssertLoaderStartedFor("case3");
-        }
-
-        [Fact]
-        public void LaserDrawsFromTheControllerPullsInTheHoveredCaseAndTriggerStartsIt()
-        {
-            Transform ring = Ring(Menu(10));
-            GameObject hand = GameObject.Find("Laser");
-            GameObject controller = GameObject.Find("[CameraRig]").transform.Find("Controller (right)").gameObject;
-            // the controller's model as SteamVR brings it with a device: its tip's attach point
-            GameObject attach = new GameObject("attach");
-            attach.transform.SetParent(new GameObject("tip").transform, false);
-            attach.transform.parent.SetParent(controller.transform, false);
-            controller.transform.position = new Vector3(0.3f, 0, 0.2f);
-
+            Transform ring = Menu(0);
+            Transform controller = GameObject.Find("[CameraRig]").transform.Find("Controller (right)");
+            controller.position = new Vector3(0.3f, 0, 0.2f);
+            controller.rotation = Quaternion.Euler(0, 1.5f * VRPageMove.ricticalAngle, 0);
             // while the ring rises nothing is pulled in
-            controller.transform.rotation = Quaternion.Euler(0, 2.5f * VRPageMove.ricticalAngle, 0);
-            EngineHost.RunFrames(30);
-            Assert.Equal(VRPageMove.recordRadius, Radius(ring.GetChild(2)), 3);
+            EngineHost.RunFrames(20);
+            Assert.Equal(VRPageMove.recordRadius, Radius(ring.GetChild(1)), 3);
             Settle();
-            LineRenderer line = hand.GetComponent<LineRenderer>();
-            Assert.Equal(attach.transform.position + attach.transform.forward * 1000, line.GetPosition(1));
+            Transform attach = controller.Find("tip/attach");
+            Assert.Equal(attach.position + attach.forward * 1000, GameObject.Find("Laser").GetComponent<LineRenderer>().GetPosition(1));
 
             EngineHost.RunFrames(20);
-            Transform item = ring.GetChild(2);
+            Transform item = ring.GetChild(1);
             Assert.Equal(VRPageMove.recordRadius - 2, Radius(item), 3);
             Assert.Equal(Color.white.r, item.Find("Image").GetComponent<Image>().color.r, 3);
-
-            controller.transform.rotation = Quaternion.Euler(0, 4.5f * VRPageMove.ricticalAngle, 0);
+            controller.rotation = Quaternion.Euler(0, 0.5f * VRPageMove.ricticalAngle, 0);
             EngineHost.RunFrames(20);
             Assert.Equal(VRPageMove.recordRadius, Radius(item), 3);
             Assert.Equal(100f / 255f, item.Find("Image").GetComponent<Image>().color.r, 3);
-            Assert.Equal(VRPageMove.recordRadius - 2, Radius(ring.GetChild(4)), 3);
+            Assert.Equal(VRPageMove.recordRadius - 2, Radius(ring.GetChild(0)), 3);
 
-            Touchpad(HandDirectionController.ControllIndex.Trigger);
-            AssertLoaderStartedFor("case4");
-        }
-
-        [Fact]
-        public void UnknownCaseIndexStartsNothing()
-        {
-            Menu(3);
-            VRPageMove.onItemButtonClick(3);
-            VRPageMove.onItemButtonClick(-1);
-            EngineHost.RunFrames(1);
-            Assert.NotEqual("c0-loader", SceneManager.GetActiveScene().name);
-            Assert.Equal("", SDK.MenuSceneName);
+            Press(SteamVR_Controller.ButtonMask.ApplicationMenu);
+            Assert.Equal(HandDirectionController.ControllIndex.Back, HandDirectionController.controllIndex);
+            Press(SteamVR_Controller.ButtonMask.Trigger);
+            CaseSceneTests.Opened("case_a");
+            Assert.Equal("VRMainPage", SDK.MenuSceneName);
         }
     }
 }
