@@ -24,6 +24,7 @@ namespace Tests.Animation
         internal static void Viewer(ServerFixture server, string areas)
         {
             server.Begin();
+            HtcInput.DisablePlayerMove = false;   // a fresh start: the static outlives a case scene's tour before
             System.IO.File.WriteAllText(System.IO.Path.Combine(server.Store, "files", "case_3.xml"), "<WeddingCase><Version>133</Version><WeddingHall><Hall id=\"11\" type=\"0\" /><Scene /></WeddingHall>" +
                 "<WeddingAreas ThingCount=\"3\">" + areas + "</WeddingAreas></WeddingCase>");
             server.Put("cases", 3, "{\"id\":3,\"name\":\"生长\",\"asset_file\":\"files/case_3.xml\",\"hall_type\":0,\"hall_id\":11,\"material_ids\":[]}");
