@@ -26,6 +26,8 @@ public partial class StubServer
     readonly Store m_Store;
     readonly List<Route> m_Routes = new List<Route>();
     readonly Random m_Random = new Random();
+    // the upload tokens handed out (sign-in and upToken); the upload service takes no other
+    readonly HashSet<string> m_UpTokens = new HashSet<string>();
     Thread m_Thread;
     volatile bool m_Stopping;
 
@@ -620,7 +622,9 @@ public partial class StubServer
         byte[] salt = new byte[8];
         m_Random.NextBytes(salt);
         string owner = user == null ? "guest" : Store.Str(user["name"]);
-        return "up" + Sha1Hex(Encoding.UTF8.GetBytes(owner + ":" + Convert.ToBase64String(salt) + ":" + DateTime.UtcNow.Ticks)).Substring(0, 30);
+        string token = "up" + Sha1Hex(Encoding.UTF8.GetBytes(owner + ":" + Convert.ToBase64String(salt) + ":" + DateTime.UtcNow.Ticks)).Substring(0, 30);
+        m_UpTokens.Add(token);
+        return token;
     }
 
     Reply UpToken(Request req, int id)
@@ -715,6 +719,13 @@ public partial class StubServer
         Reply reply = new Reply();
         JObject root = new JObject();
         reply.Json = root;
+        // the upload service's answer to a missing or unknown token: HTTP 401, which the client takes as a failed upload
+        if (!m_UpTokens.Contains(req.Arg("token")))
+        {
+            reply.Status = 401;
+            root["error"] = "bad token";
+            return reply;
+        }
         if (req.FileData == null)
         {
             reply.Status = 400;
@@ -885,7 +896,7 @@ public partial class StubServer
 
     bool OwnMatches(Request req, JObject rec)
     {
-        return req.IntArg("is_own") != 1 || Store.Str(rec["owner"]) == req.UserName;
+        return req.IntArg("is_own") != 1 || (req.User != null && Store.Str(rec["owner"]) == req.UserName);
     }
 
     Dictionary<int, int> ParentMap(string kind)
@@ -1028,7 +1039,7 @@ public partial class StubServer
 
     List<int> Favourites(Request req)
     {
-        JObject doc = m_Store.ReadDoc("favourites", req.UserName);
+        JObject doc = req.User == null ? null : m_Store.ReadDoc("favourites", req.UserName);
         return doc == null ? new List<int>() : Store.Ids(doc["material_ids"]);
     }
 
@@ -1210,7 +1221,7 @@ public partial class StubServer
         foreach (JObject house in NewestFirst(m_Store.All("housetypes")))
         {
             // the list is the signed-in user's own layouts (the client sends no is_own flag here)
-            if (Store.Str(house["owner"]) == req.UserName && NameMatches(req, house["hall"], house["hotel"]))
+            if (req.User != null && Store.Str(house["owner"]) == req.UserName && NameMatches(req, house["hall"], house["hotel"]))
             {
                 items.Add(house);
             }
@@ -1379,6 +1390,10 @@ public partial class StubServer
     // POST /material (new) and PUT /material/<id>: type=1 a simple thing (record_id = its original), type=2 a group (record_id = child ids)
     Reply SaveMaterial(Request req, int id)
     {
+        if (req.User == null)
+        {
+            return Fail(401, "请先登录");
+        }
         JObject rec;
         int type;
         if (id > 0)
@@ -1491,6 +1506,10 @@ public partial class StubServer
     // POST /v2/program (new) and PUT /v2/program/<id>
     Reply SaveCase(Request req, int id)
     {
+        if (req.User == null)
+        {
+            return Fail(401, "请先登录");
+        }
         JObject rec;
         if (id > 0)
         {
@@ -1563,6 +1582,10 @@ public partial class StubServer
     // POST /v2/house/type (new) and PUT /v2/house/type/<id>
     Reply SaveLayout(Request req, int id)
     {
+        if (req.User == null)
+        {
+            return Fail(401, "请先登录");
+        }
         JObject rec;
         if (id > 0)
         {
@@ -1623,6 +1646,10 @@ public partial class StubServer
     // POST /material/<id>/favorite: adds the thing to the user's favourites, or takes it out when it is in
     Reply ToggleFavourite(Request req, int id)
     {
+        if (req.User == null)
+        {
+            return Fail(401, "请先登录");
+        }
         if (Material(id) == null)
         {
             return Fail(404, "素材不存在");

@@ -176,5 +176,35 @@ namespace Tests.Edit
             Child("ShowRightContent/Viewport/Content/MaterialShaderPanel", panel);
             return panel.gameObject.AddComponent<InputSliderManage>();
         }
+
+        // A library thing placed as the player does: the left panel's search (on its tab, else on the Source tab) lists
+        // its thumbnail, clicks download it, the next click places it under the pointer, and a click at dropAt drops it.
+        public static ThingObject Place(string thingName, Vector2 dropAt)
+        {
+            Transform left = UnityEngine.Object.FindObjectOfType<LeftPanelFuctionManage>().transform;
+            ShowImageItem item = null;
+            for (int tab = 0; item == null && tab < 2; tab++)
+            {
+                if (tab == 1) left.Find("ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle").GetComponent<Toggle>().isOn = true;
+                left.Find("ViewPort/ThingMangePanel/SearchAndFilter/Search/InputField").GetComponent<InputField>().text = thingName;
+                Tests.Library.LibraryUi.Click(left.Find("ViewPort/ThingMangePanel/SearchAndFilter/Search/SearchButton").GetComponent<Button>());
+                Xunit.Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingWait.gameObject.activeSelf, 2000), "library not listed");
+                foreach (ShowImageItem one in left.Find("ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content").GetComponentsInChildren<ShowImageItem>())
+                {
+                    if (one.thingItem.name == thingName) item = one;
+                }
+            }
+            Xunit.Assert.True(item != null, thingName + " not in the library");
+            while (item.thingItem.downstate != RDThingState.HasDown)
+            {
+                Tests.Library.LibraryUi.Click(item);
+                Xunit.Assert.True(EngineHost.RunUntil(() => item.thingItem.downstate == RDThingState.HasDown, 2000), "not downloaded");
+                EngineHost.RunFrames(2);
+            }
+            Tests.Library.LibraryUi.Click(item);
+            ThingObject placed = SelectThing.GetCurrSelectList()[0].GetComponent<ThingObject>();
+            Click(dropAt);
+            return placed;
+        }
     }
 }

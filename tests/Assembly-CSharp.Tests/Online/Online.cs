@@ -33,14 +33,13 @@ namespace Tests.Online
             }
         }
 
-        // A fresh engine (new persistent folder, so an empty download cache), signed in as the store's editor.
+        // A fresh engine (new persistent folder, so an empty download cache), signed in as the store's editor (the player's sign-in).
         public void Begin()
         {
             TestHost.Init();
             // a new run of the program: no upload left busy by an earlier test
             typeof(AsyncThingUpload).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-            MySettings.SetUser("demo", true);
-            MySettings.token = Token;
+            Assert.True(Player.SignIn("editor", "demo", "demo"));
         }
 
         public void Dispose()
