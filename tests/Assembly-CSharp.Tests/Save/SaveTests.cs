@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Tests.Edit;
 using Tests.Library;
 using Tests.Online;
 using Tests.Ui;
@@ -24,9 +27,9 @@ namespace Tests.Save
 
         static WeddingManager Start()
         {
-            MySettings.SetUser("demo", true);
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
-            HallScene.Register();
+            // a fresh start shows the original things (the static outlives the tests before)
+            LeftPanelFuctionManage.classifyType = ClassifyType.ORIGINAL;
+            Player.RegisterScenes();
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
             return WeddingManager.Instance;
@@ -35,26 +38,6 @@ namespace Tests.Save
         static void Click(Component c)
         {
             ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-        }
-
-        // Library things downloaded and placed in the working area as a click on their item does.
-        static List<ThingObject> Place(bool raw, params int[] ids)
-        {
-            RequestData rd = new RequestData();
-            List<ThingObject> placed = new List<ThingObject>();
-            List<string> done = new List<string>();
-            foreach (int cate in new[] { 2, 4 })
-            {
-                Co.Run(raw ? rd.RequestRawThing(cate, 1) : rd.RequestThing(cate, 1));
-                foreach (RDThingItem item in rd.GetThingList())
-                {
-                    if (System.Array.IndexOf(ids, int.Parse(item.id)) < 0 || done.Contains(item.id)) continue;
-                    done.Add(item.id);
-                    if (ThingDownload.DownloadThing(item)) Assert.True(EngineHost.RunUntil(() => !ThingDownload.UpdateThing(item) && item.downstate == RDThingState.HasDown, 2000));
-                    placed.Add(WeddingManager.Instance.LoadThing(item));
-                }
-            }
-            return placed;
         }
 
         // The library's case (hall 11 with a group, a thing and a light) opened from 开始 > 打开方案: a click on its item
@@ -91,6 +74,11 @@ namespace Tests.Save
             return new Vector2(tex.width, tex.height);
         }
 
+        // where the tests drop a placed thing: the middle of the screen
+        static readonly Vector2 Drop = new Vector2(960, 540);
+
+        static Transform Left(string path) { return Object.FindObjectOfType<LeftPanelFuctionManage>().transform.Find(path); }
+
         static Camera Preview() { return GameObject.Find("RTShowThing").GetComponent<Camera>(); }
 
         // SAVE-3/4/7/8: a raw thing is saved as a simple thing from the dialog (preview on its own layer, two-level category),
@@ -99,7 +87,7 @@ namespace Tests.Save
         public void SavesAThingThenSavesItAgainUnderItsId()
         {
             WeddingManager wm = Start();
-            ThingObject thing = Place(true, 1)[0];
+            ThingObject thing = EditorUi.Place("水晶吊灯", Drop);
             UiHost.MenuEntry("Source", "SaveThing");
             UpLoadCombinObjectPanel panel = FindUIObject.upLoadCombinObjectPanel;
             Assert.True(panel.gameObject.activeSelf);
@@ -112,7 +100,7 @@ namespace Tests.Save
             Assert.Equal("椅子", panel.secondMenuDropDown.captionText.text);
             panel.nameInputField.text = "新吊灯";
             Assert.True(panel.saveButton.interactable);
-            panel.saveButton.onClick.Invoke();
+            Click(panel.saveButton);
             Assert.False(panel.gameObject.activeSelf);
             Assert.True(FindUIObject.updatingTipPanel.gameObject.activeSelf);
             WaitSaved();
@@ -129,17 +117,23 @@ namespace Tests.Save
             Assert.Contains("<ThingSimple>", File.ReadAllText(StoreFile(m_Server.Store, saved.xml_file)));
             Assert.Equal(new Vector2(512, 512), PngSize(StoreFile(m_Server.Store, saved.cover)));
 
-            // a saved thing opened for editing is saved again under its id
-            Assert.True(ThingDownload.DownloadThing(saved));
-            Assert.True(EngineHost.RunUntil(() => !ThingDownload.UpdateThing(saved) && saved.downstate == RDThingState.HasDown, 2000));
-            wm.LoadThing(saved, true);
-            EngineHost.RunFrames(1);
+            // the saved thing, opened for editing from my things (found by its name, downloaded, then 编辑 on a right click), is saved again under its id
+            Left("ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle").GetComponent<Toggle>().isOn = true;
+            Left("ViewPort/ThingMangePanel/ThingManage/MyThing").GetComponent<Toggle>().isOn = true;
+            Left("ViewPort/ThingMangePanel/SearchAndFilter/Search/InputField").GetComponent<InputField>().text = "新吊灯";
+            LibraryUi.Click(Left("ViewPort/ThingMangePanel/SearchAndFilter/Search/SearchButton"));
+            Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingWait.gameObject.activeSelf, 2000));
+            ShowImageItem item = System.Array.Find(Left("ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content").GetComponentsInChildren<ShowImageItem>(), i => i.thingItem.id == saved.id);
+            LibraryUi.Click(item);
+            Assert.True(EngineHost.RunUntil(() => item.thingItem.downstate == RDThingState.HasDown, 2000));
+            LibraryUi.Click(item, PointerEventData.InputButton.Right);
+            LibraryUi.Click(FindUIObject.mouseRightMenu.transform.Find("EditorThing").GetComponent<Button>());
             UiHost.MenuEntry("Source", "SaveThing");
             Assert.Equal("保存婚礼素材", panel.TopTitleText.text);
             Assert.Equal("新吊灯", panel.nameInputField.text);
             Assert.Equal("桌椅/椅子", panel.oneMenuDropDown.captionText.text + "/" + panel.secondMenuDropDown.captionText.text);
             panel.nameInputField.text = "改名吊灯";
-            panel.saveButton.onClick.Invoke();
+            Click(panel.saveButton);
             WaitSaved();
             Assert.Equal(saved.id, wm.EditThingId);
             Assert.Contains("改名吊灯", File.ReadAllText(m_Server.Store + "/things/" + saved.id + ".json"));
@@ -150,12 +144,14 @@ namespace Tests.Save
         public void SavesPlacedThingsAsAGroup()
         {
             WeddingManager wm = Start();
-            Place(false, 1, 2);
+            Left("ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle").GetComponent<Toggle>().isOn = true;
+            EditorUi.Place("水晶吊灯", Drop);
+            EditorUi.Place("白色宴会椅", Drop);
             Assert.True(wm.CanSaveThing());
             UiHost.MenuEntry("Source", "SaveThing");
             UpLoadCombinObjectPanel panel = FindUIObject.upLoadCombinObjectPanel;
             panel.nameInputField.text = "灯椅组合";
-            panel.saveButton.onClick.Invoke();
+            Click(panel.saveButton);
             WaitSaved();
             Assert.False(AsyncThingUpload.Instance.IsFailed(), AsyncThingUpload.Instance.GetErrorInfo());
             string json = File.ReadAllText(m_Server.Store + "/groups/" + wm.EditThingId + ".json");
@@ -175,7 +171,7 @@ namespace Tests.Save
             WeddingManager wm = Start();
             OpenCase();
             FindUIObject.topMiddlePanelManage.stageToggle.isOn = true;
-            Place(false, 2);
+            EditorUi.Place("白色宴会椅", Drop);
             Assert.True(wm.NeedSaveCase());
             Camera main = Camera.main;
             UiHost.MenuEntry("Start", "SaveCase");
@@ -189,7 +185,7 @@ namespace Tests.Save
             panel.nameInputField.text = "新方案";
             panel.describeField.text = "  说明 ";
             panel.styleDropDown.value = 1;
-            panel.saveButton.onClick.Invoke();
+            Click(panel.saveButton);
             Assert.True(main.enabled);
             WaitSaved();
             Assert.False(AsyncThingUpload.Instance.IsFailed(), AsyncThingUpload.Instance.GetErrorInfo());
@@ -213,7 +209,7 @@ namespace Tests.Save
             Assert.Equal("另存设计", panel.topTitleText.text);
             Assert.Equal(string.Empty, panel.nameInputField.text);
             panel.nameInputField.text = "另一方案";
-            panel.saveButton.onClick.Invoke();
+            Click(panel.saveButton);
             WaitSaved();
             Assert.NotEqual(saved.id, wm.EditCaseItem.id);
             Co.Run(rd.RequestCase(0, 1, true));
@@ -241,7 +237,7 @@ namespace Tests.Save
             panel.hotelNameField.text = "新酒店";
             panel.hallNameField.text = "二号厅";
             Assert.True(panel.saveButton.interactable);
-            panel.saveButton.onClick.Invoke();
+            Click(panel.saveButton);
             WaitSaved();
             Assert.False(AsyncThingUpload.Instance.IsFailed(), AsyncThingUpload.Instance.GetErrorInfo());
             Assert.False(wm.IsNewHall);
@@ -267,10 +263,10 @@ namespace Tests.Save
 
             OpenCase();
             FindUIObject.topMiddlePanelManage.stageToggle.isOn = true;
-            Place(false, 2);
+            EditorUi.Place("白色宴会椅", Drop);
             UiHost.MenuEntry("Start", "SaveNewCase");
             FindUIObject.caseSaveUpLoading.nameInputField.text = "新方案";
-            FindUIObject.caseSaveUpLoading.saveButton.onClick.Invoke();
+            Click(FindUIObject.caseSaveUpLoading.saveButton);
             WaitSaved();
             Assert.NotEqual("1", wm.EditCaseItem.id);
             SyncIphone();
@@ -287,21 +283,39 @@ namespace Tests.Save
             Assert.False(share.sendBut.interactable);
             share.inputField.text = "13912345678";
             Assert.True(share.sendBut.interactable);
-            share.sendBut.onClick.Invoke();
+            Click(share.sendBut);
             Assert.True(EngineHost.RunUntil(() => !share.gameObject.activeSelf, 600));
             Assert.Contains("13912345678", File.ReadAllText(m_Server.Store + "/cases/" + wm.EditCaseItem.id + ".json"));
         }
 
-        // SAVE-8/11: a save that never ends times out after 60 s, says so and reports the exception with the output log;
-        // a refused save shows the reason.
+        // SAVE-8/11: a refused save (a case with no things) shows the reason; a save that never ends (an upload service
+        // that takes the request and never answers) times out after 60 s, says so and reports the exception with the output log.
         [Fact]
         public void RefusedAndStalledSavesAreReported()
         {
             WeddingManager wm = Start();
             LibraryUi.NewCase();
+            CaseSaveUpLoading panel = FindUIObject.caseSaveUpLoading;
+            UiHost.MenuEntry("Start", "SaveCase");
+            panel.nameInputField.text = "空方案";
+            Click(panel.saveButton);
+            WaitSaved();
+            Assert.True(FindUIObject.messageTipShow.gameObject.activeSelf);
+            Assert.Equal("请增加素材到婚礼方案", Message());
+            Assert.True(wm.IsNewCase);
+
             File.WriteAllText(Application.persistentDataPath + "/output_log.txt", "NullReferenceException");
-            // a group save whose coroutine throws never ends the upload
-            FindUIObject.updatingTipPanel.ShowUpdatingThingPanel("正在上传婚礼素材...", "组合", 4, UpdataDataType.SaveThingGroup);
+            FindUIObject.topMiddlePanelManage.stageToggle.isOn = true;
+            EditorUi.Place("白色宴会椅", Drop);
+            // an upload service that takes the cover's request and never answers
+            TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            EngineHost.MapHost("upload.qiniup.com", "127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port);
+            UiHost.MenuEntry("Start", "SaveCase");
+            Click(panel.saveButton);
+            EngineHost.RunFrames(10);
+            // the exception report's uploads find the service again
+            EngineHost.MapHost("upload.qiniup.com", "127.0.0.1:" + m_Server.Server.Port);
             EngineHost.RunFrames(59 * 60);
             Assert.True(FindUIObject.updatingTipPanel.gameObject.activeSelf);
             EngineHost.RunFrames(2 * 60);
@@ -309,12 +323,41 @@ namespace Tests.Save
             Assert.Equal("请求超时，保存失败", Message());
             Assert.True(EngineHost.RunUntil(() => File.Exists(m_Server.Store + "/log/exception.log"), 600));
             Assert.Contains("version=" + MyGlobal.APP_Version, File.ReadAllText(m_Server.Store + "/log/exception.log"));
+            silent.Stop();
+        }
 
-            FindUIObject.updatingTipPanel.ShowUpdatingCasePanel("正在保存婚礼方案...", "空方案", string.Empty, 1, UpdataDataType.SaveCase);
+        // A guest (the editor started with no user): his case save is refused at the upload of its files with the client's
+        // own message and writes no case; his star on a library thing is refused; My cases lists none, not even an ownerless case.
+        [Fact]
+        public void AGuestsSaveAndFavouriteAreRefusedAndHisCasesAreNone()
+        {
+            // no sign-in (the statics outlive the tests before)
+            MySettings.SetUser(string.Empty, false);
+            MySettings.token = MySettings.uptoken = string.Empty;
+            m_Server.Put("cases", 2, File.ReadAllText(m_Server.Store + "/cases/1.json").Replace("\"id\": 1,", "\"id\": 2,").Replace("\"demo\"", "\"\""));
+            WeddingManager wm = Start();
+            LibraryUi.NewCase();
+            FindUIObject.topMiddlePanelManage.stageToggle.isOn = true;
+            EditorUi.Place("白色宴会椅", Drop);
+            UiHost.MenuEntry("Start", "SaveCase");
+            FindUIObject.caseSaveUpLoading.nameInputField.text = "客人方案";
+            Click(FindUIObject.caseSaveUpLoading.saveButton);
             WaitSaved();
-            Assert.True(FindUIObject.messageTipShow.gameObject.activeSelf);
-            Assert.Equal("请增加素材到婚礼方案", Message());
+            Assert.Equal("网络错误", Message());
             Assert.True(wm.IsNewCase);
+            Assert.Equal(2, Directory.GetFiles(m_Server.Store + "/cases").Length);
+
+            ShowImageItem item = Left("ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content").GetComponentInChildren<ShowImageItem>();
+            LibraryUi.Click(item.transform.Find("ShowImage/CollectButton"));
+            Assert.True(EngineHost.RunUntil(() => FindUIObject.topPanelManage.bubbleTipShow.showText.text == "请先登录", 600));
+            Assert.False(item.thingItem.is_favorite);
+            Assert.False(Directory.Exists(m_Server.Store + "/favourites"));
+
+            UiHost.MenuEntry("Start", "OpenCase");
+            FindUIObject.casePanelManage.transform.Find("BackGround/TopShowArea/MyCase").GetComponent<Toggle>().isOn = true;
+            EngineHost.RunFrames(2);
+            Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingWait.gameObject.activeSelf, 2000));
+            Assert.Empty(FindUIObject.casePanelManage.GetComponentsInChildren<CaseItem>());
         }
     }
 }
