@@ -26,10 +26,6 @@ namespace Tests.Boot
             Assert.True(MySettings.CanEditThing);
             Assert.Equal("tk-1", MySettings.token);
             Assert.Equal("up-1", MySettings.uptoken);
-
-            MySettings.SetUser("guest", false);
-            Assert.Equal("guest", MySettings.UserName);
-            Assert.False(MySettings.CanEditThing);
         }
     }
 }

@@ -24,7 +24,8 @@ namespace Tests.Library
 
         static WeddingManager Start(bool editor)
         {
-            MySettings.SetUser("demo", editor);
+            // the fixture signed in the store's editor; its planner may not edit things
+            if (!editor) Assert.True(Player.SignIn("editor", "planner", "planner"));
             CloseRegionManager.Instance.ClearAll();     // a new run of the program: no hall plan left by an earlier test
             EngineHost.RegisterScene("main", EditorScene.SetUp);
             SceneManager.LoadScene("main");
