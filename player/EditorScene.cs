@@ -685,6 +685,12 @@ public static class EditorScene
         DragChangeValue colourDrag = Resources.Load<GameObject>("UIPrefabs/UIColor").transform.Find("Node/dragImage").GetComponent<DragChangeValue>();
         colourDrag.cursorTexture = new Texture2D(16, 16) { name = "DragCursor" };
         colourDrag.slider = Node(colourDrag.transform, "Slider").AddComponent<Slider>();
+        // issue 20: the colour rows' swatches take the slider that a drag on the row's label moves (their brightness)
+        colourDrag.transform.parent.Find("ShowColor/Color").GetComponent<UIColorComponent>().slider = colourDrag.slider;
+        foreach (UIColorComponent swatch in canvas.GetComponentsInChildren<UIColorComponent>(true))
+        {
+            swatch.slider = swatch.transform.parent.parent.Find("dragIamge").GetComponent<DragChangeValue>().slider;
+        }
         GameObject picker = Resources.Load<GameObject>("UIPrefabs/Picker");
         picker.GetComponentInChildren<ColorImage>(true).colorPicker = picker.GetComponent<ColorPicker>();
         VideoPlayerTeach teach = Resources.Load<GameObject>("UIPrefabs/HelpPanel").GetComponentInChildren<VideoPlayerTeach>(true);

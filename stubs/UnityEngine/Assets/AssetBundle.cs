@@ -2,7 +2,7 @@
 // Reads its file from disk (a missing file gives null); its assets are blank placeholders named after the requested asset.
 // A bundle opened from a file holds one prefab named after the file ("assets/<file name>.prefab", listed by GetAllAssetNames).
 // A placeholder bundle file is text: "placeholder asset bundle: <what it stands for>", then "key: value" lines
-// (see Described; "scene: <path>" names a scene it holds; "renderer:"/"material:" lines describe the prefab, see DescribePrefab).
+// (see Described; "scene: <path>" names a scene it holds; "renderer:"/"material:"/"component:" lines describe the prefab, see DescribePrefab).
 // An asset name that the host registered (EngineHost.RegisterResource) gives that asset.
 using System;
 using System.Collections.Generic;
@@ -57,6 +57,22 @@ namespace UnityEngine
                     renderer = child.AddComponent<MeshRenderer>();
                     materials = new List<Material>();
                 }
+                // "component: <Type> [<child path>]": the component on the prefab or on its child at the path (made as needed);
+                // a MeshRenderer takes the "material:" lines under it
+                if (key == "component")
+                {
+                    string[] typeAndPath = value.Split(' ');
+                    Transform at = prefab.transform;
+                    if (typeAndPath.Length > 1)
+                        foreach (string part in typeAndPath[1].Split('/'))
+                        {
+                            Transform child = at.Find(part);
+                            if (child == null) { child = new GameObject(part).transform; child.SetParent(at, false); }
+                            at = child;
+                        }
+                    renderer = at.gameObject.AddComponent(ComponentType(typeAndPath[0])) as MeshRenderer;
+                    materials = new List<Material>();
+                }
                 if (key != "material" || renderer == null) continue;
                 string[] words = value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 var mat = new Material(Shader.Find(words[0])) { name = renderer.name + "_" + materials.Count };
@@ -69,6 +85,15 @@ namespace UnityEngine
                 materials.Add(mat);
                 renderer.sharedMaterials = materials.ToArray();
             }
+        }
+        static Type ComponentType(string name)
+        {
+            foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type type = assembly.GetType(name) ?? assembly.GetType("UnityEngine." + name);
+                if (type != null) return type;
+            }
+            throw new ArgumentException("no component type " + name);
         }
         static float Num(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
         public static AssetBundle LoadFromFile(string path) { return LoadFromFile(path, 0u, 0ul); }

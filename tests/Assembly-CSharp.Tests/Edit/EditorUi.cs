@@ -176,5 +176,29 @@ namespace Tests.Edit
             Child("ShowRightContent/Viewport/Content/MaterialShaderPanel", panel);
             return panel.gameObject.AddComponent<InputSliderManage>();
         }
+
+        // A thing of the library as the player shows it: the first-level categories listed in turn until the thing's
+        // thumbnail is there; a click downloads it, the next places it (following the mouse), a drop click at dropAt lands it.
+        public static ThingObject Place(string thingName, Vector2 dropAt)
+        {
+            Transform left = FindUIObject.leftPanelFuction.transform, menu = left.Find("ViewPort/MenuAndImagePanel/OneMenu/Viewport/GridGroup");
+            ShowImageItem item = null;
+            for (int i = 0; item == null && i < menu.childCount; i++)
+            {
+                Tests.Library.LibraryUi.Click(menu.GetChild(i).GetComponent<OneMenuItem>());
+                EngineHost.RunFrames(2);
+                Xunit.Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingWait.gameObject.activeSelf, 2000));
+                foreach (ShowImageItem shown in left.Find("ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content").GetComponentsInChildren<ShowImageItem>())
+                    if (shown.thingItem.name == thingName) item = shown;
+            }
+            Xunit.Assert.True(item != null, "no " + thingName + " in the library");
+            Tests.Library.LibraryUi.Click(item);
+            Xunit.Assert.True(EngineHost.RunUntil(() => item.thingItem.downstate == RDThingState.HasDown, 2000), "not downloaded");
+            EngineHost.RunFrames(2);
+            Tests.Library.LibraryUi.Click(item);
+            ThingObject placed = SelectThing.GetCurrSelectList()[0].GetComponent<ThingObject>();
+            Click(dropAt);
+            return placed;
+        }
     }
 }

@@ -49,7 +49,7 @@ namespace Tests.Library
         [Fact]
         public void StartsOnTheOriginalLibraryWithTheFirstCategoryListed()
         {
-            Assert.Equal("灯具,家具", Names(Menu, "Text"));
+            Assert.Equal("灯具,家具,舞台灯", Names(Menu, "Text"));
             Assert.Equal(1, LeftPanelFuctionManage.oneMenuId);
             Assert.Equal("水晶吊灯", Names(Things, "TextShow/Name"));
             Assert.False(Things.GetChild(0).Find("ShowImage/CollectButton").gameObject.activeSelf);
@@ -67,7 +67,7 @@ namespace Tests.Library
             WaitLoaded();
             Assert.Equal(ClassifyType.SOURCE, LeftPanelFuctionManage.classifyType);
             Assert.False(Tab("ViewPort/LeftTotalToggle/ToggleGroup/OriginalToggle").isOn);     // the tabs are exclusive
-            Assert.Equal("灯光,桌椅", Names(Menu, "Text"));
+            Assert.Equal("灯光,桌椅,舞台灯", Names(Menu, "Text"));
             Assert.Equal("水晶吊灯", Names(Things, "TextShow/Name"));
 
             OneMenuItem chairs = Menu.GetChild(1).GetComponent<OneMenuItem>();

@@ -106,8 +106,8 @@ namespace Tests.Online
             m_Server.Put("categories/thing", 9, "{\"id\":9,\"name\":\"测试分类\",\"parent_id\":0,\"sort\":9}");
             Co.Run(ThingCategoryManager.RequestAllCategory(true));
 
-            Assert.Equal(new[] { "灯具", "家具" }, Names(ThingCategoryManager.GetRawCategoryList()));
-            Assert.Equal(new[] { "灯光", "桌椅", "测试分类" }, Names(ThingCategoryManager.GetCategoryList()));
+            Assert.Equal(new[] { "灯具", "家具", "舞台灯" }, Names(ThingCategoryManager.GetRawCategoryList()));
+            Assert.Equal(new[] { "灯光", "桌椅", "舞台灯", "测试分类" }, Names(ThingCategoryManager.GetCategoryList()));
             Assert.Equal(new[] { "西式", "中式" }, Names(ThingCategoryManager.GetCaseCategoryList()));
             Assert.Equal("桌椅 椅子", ThingCategoryManager.GetCategoryItem(4).WholeName);
             Assert.Equal(3, ThingCategoryManager.GetRawCategoryItem(4).Parent.Id);
@@ -115,7 +115,7 @@ namespace Tests.Online
 
             MySettings.SetUser("guest", false);
             Co.Run(ThingCategoryManager.RequestCategory(ThingCategoryType.Thing, true));
-            Assert.Equal(new[] { "灯光", "桌椅" }, Names(ThingCategoryManager.GetCategoryList()));
+            Assert.Equal(new[] { "灯光", "桌椅", "舞台灯" }, Names(ThingCategoryManager.GetCategoryList()));
         }
 
         // Error paths: a record missing a key is skipped and the others kept; with the host not mapped nothing is reached and
