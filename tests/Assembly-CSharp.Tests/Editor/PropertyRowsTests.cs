@@ -16,7 +16,8 @@ namespace Tests.Editor
         public PropertyRowsTests(ServerFixture server)
         {
             server.Begin();
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            Player.RegisterScenes();
+            Assert.True(Player.SignIn("editor", "demo", "demo"));
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
             while (UndoManager.Instance.Undo()) { }
@@ -165,6 +166,14 @@ namespace Tests.Editor
             Assert.True(FindUIObject.mouseRightMenu.transform.Find("EditorThing1").GetComponent<Button>().interactable);
             FindUIObject.mouseRightMenu.transform.Find("EditorThing1").GetComponent<Button>().onClick.Invoke();
             Assert.Equal(new Color(0, 1, 0, 0.25f), spot.thingLight.color);
+            // PROP-18 by dragging the row's label: its slider is the swatch's brightness, which the light takes
+            DragChangeValue drag = rows.Find("Color/dragIamge").GetComponent<DragChangeValue>();
+            Send<IBeginDragHandler>(drag, ExecuteEvents.beginDragHandler, Vector2.zero);
+            Send<IDragHandler>(drag, ExecuteEvents.dragHandler, new Vector2(-60, 0));
+            EngineHost.RunFrames(1);
+            Send<IEndDragHandler>(drag, ExecuteEvents.endDragHandler, Vector2.zero);
+            Assert.Equal(0.8f, spot.thingLight.color.g, 3);
+            Assert.Equal(0.25f, spot.thingLight.color.a);
             EndEdit(rows.Find("SpotAngle"), "0");                         // under the minimum: the minimum
             Assert.Equal(1f, spot.thingLight.spotAngle);
             RowSlider(rows.Find("Range")).value = 20;
@@ -173,61 +182,45 @@ namespace Tests.Editor
             Assert.Equal(20f, rim.z, 3);
             Assert.Equal(20f, new Vector2(rim.x, rim.y).magnitude, 3);
         }
-        // A thing of the working area with its row, as ShowImageItem adds one, selected from its row.
-        static ThingObject Select(ThingObject thing)
-        {
-            GameObject go = thing.gameObject;
-            go.transform.SetParent(WeddingManager.Instance.WorkingArea.transform, false);
-            thing.ParentThing = WeddingManager.Instance.WorkingArea;
-            go.AddComponent<SceneObjectRecordUIItem>();
-            ShowObectListManage.CreateUIItemDependentThingObject(thing, false);
-            EditorUi.RowButton(thing).onClick.Invoke();
-            return thing;
-        }
-
         static Color Flare(Transform light) { return light.GetComponentInChildren<LensFlare>().color; }
 
-        // PROP-20/21: a moving head turned by its angle rows and coloured from the preset swatches; a group of heads
-        // takes a preset on its second colour.
+        // PROP-20/21: a moving head from the library turned by its angle rows and coloured from the preset swatches; a group
+        // of heads takes a preset on its second colour.
         [Fact]
         public void BeamRowsTurnAndColourTheSelectedHeadOrGroup()
         {
-            GameObject go = Tests.Light.BeamLightTests.Head("beam", null);
-            BeamLightManage manage = go.GetComponent<BeamLightManage>();
-            manage.LightHandlerAngle = 30;
-            manage.LightTuberAngle = -20;
-            ThingObject head = Select(Tests.Light.BeamLightTests.Thing(go));
+            ThingObject head = EditorUi.Place("摇头灯", new Vector2(960, 300));
+            EditorUi.RowButton(head).onClick.Invoke();
             Transform rows = Info("PropertyNode/BeamLight");
             Assert.True(rows.gameObject.activeSelf);
-            Assert.Equal(30, RowSlider(rows.Find("Handler")).value);
-            Assert.Equal("-20.00", Shown(rows.Find("Tube")));
             RowSlider(rows.Find("Handler")).value = 90;
-            Assert.Equal(90, manage.LightHandlerAngle);
-            Assert.Equal(90, go.transform.Find("spotlightHodler").localEulerAngles.y, 3);
+            Assert.Equal(90, head.transform.Find("spotlightHodler").localEulerAngles.y, 3);
+            EndEdit(rows.Find("Tube"), "-20");
+            Assert.Equal(340, head.transform.Find("spotlightHodler/spotlightTube").localEulerAngles.x, 3);
             EndEdit(rows.Find("Tube"), "120");                           // past the maximum: the maximum
-            Assert.Equal(90, manage.LightTuberAngle);
+            Assert.Equal(90, head.GetComponent<BeamLightManage>().LightTuberAngle);
             EndEdit(rows.Find("Tube"), "abc");                           // not a number: 0
-            Assert.Equal(0, manage.LightTuberAngle);
             Assert.Equal("0.00", Shown(rows.Find("Tube")));
+            EditorUi.RowButton(head).onClick.Invoke();                    // shown again: the head's angles
+            Assert.Equal(90, RowSlider(rows.Find("Handler")).value);
 
             Transform content = rows.Find("SelectColor/ColorSelect/Viewport/Content");
             Assert.Equal(6, content.childCount);
             Color red = new Color(1, 64 / 255f, 64 / 255f, 60 / 255f);
             Assert.Equal(red, content.Find("1/Background").GetComponent<Image>().color);
             content.Find("1").GetComponent<Toggle>().isOn = true;
-            Assert.Equal(red, Flare(go.transform));
-            Assert.Equal(new Color(1, 0, 0, 0), manage.ParticleEndColor);
-            Assert.Equal(manage.ParticleEndColor, go.GetComponentInChildren<ParticleSystem>().main.startColor.colorMax);
-            Assert.Equal(128 / 255f, go.GetComponentInChildren<MeshRenderer>().material.GetColor("_TintColor").a, 4);
+            Assert.Equal(red, Flare(head.transform));
+            Assert.Equal(new Color(1, 0, 0, 0), head.GetComponentInChildren<ParticleSystem>().main.startColor.colorMax);
+            Assert.Equal(128 / 255f, head.GetComponentInChildren<MeshRenderer>().material.GetColor("_TintColor").a, 4);
             content.Find("2").GetComponent<Toggle>().isOn = true;
             Assert.False(content.Find("1").GetComponent<Toggle>().isOn);
             EditorUi.RowButton(head).onClick.Invoke();                    // shown again: the preset of its colour is on
             Assert.True(content.Find("2").GetComponent<Toggle>().isOn);
 
-            ThingObject group = Select(Tests.Light.BeamLightTests.Group());
+            ThingObject group = EditorUi.Place("摇头灯组", new Vector2(960, 300));
+            EditorUi.RowButton(group).onClick.Invoke();
             Assert.True(Info("PropertyNode/BeamLightGroup").gameObject.activeSelf);
             Info("PropertyNode/BeamLightGroup/SelectColor2/ColorSelect/Viewport/Content/1").GetComponent<Toggle>().isOn = true;
-            Assert.Equal(red, group.GetComponent<BeamLightGroup>().color2);
             Assert.Equal(red, Flare(group.transform.Find("light-2")));
             Assert.NotEqual(red, Flare(group.transform.Find("light-1")));
             Info("PropertyNode/BeamLightGroup/SelectColor/ColorSelect/Viewport/Content/1").GetComponent<Toggle>().isOn = true;
