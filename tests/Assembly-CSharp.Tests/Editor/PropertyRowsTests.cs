@@ -97,7 +97,7 @@ namespace Tests.Editor
             Assert.Equal(-1f, a.transform.localScale.y);
         }
         // A light from the Tool tab, dropped where the mouse is.
-        static ThingObject Place(string tool)
+        internal static ThingObject Place(string tool)
         {
             FindUIObject.leftPanelFuction.transform.Find("ViewPort/LeftTotalToggle/ToggleGroup/ToolToggle").GetComponent<Toggle>().isOn = true;
             EngineHost.RunFrames(1);
@@ -228,7 +228,7 @@ namespace Tests.Editor
         }
 
         // An entry of the culling mask's list, opened first when closed.
-        static void Pick(MulitDropDown drop, string layer)
+        internal static void Pick(MulitDropDown drop, string layer)
         {
             if (!drop.Template.gameObject.activeSelf) Send<IPointerUpHandler>(drop, ExecuteEvents.pointerUpHandler, Vector2.zero);
             Transform item = drop.ByNameToObject(layer).transform;

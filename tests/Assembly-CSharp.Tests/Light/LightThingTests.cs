@@ -1,5 +1,7 @@
 using System.Xml;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Light
@@ -7,19 +9,13 @@ namespace Tests.Light
     // LIGHT-1: a light thing shines only at night (lights off) and when enabled, with its hall twin; things hidden by day;
     // PROP-16/17/19: range, intensity, spot angle, on/off and culling mask of the light (set from the property panel's
     // rows, see PropertyRowsTests), saved and loaded with the thing.
-    public class LightThingTests
+    public class LightThingTests : IClassFixture<Tests.Online.ServerFixture>
     {
-        // A light thing as ToolPackeItem creates it: the Light on the root, its twin on the child LightHall.
-        static ThingObject LightThing(LightType type)
+        public LightThingTests(Tests.Online.ServerFixture server)
         {
-            GameObject go = new GameObject("PointLight");
-            go.AddComponent<UnityEngine.Light>().type = type;
-            GameObject hall = new GameObject("LightHall");
-            hall.transform.SetParent(go.transform);
-            hall.AddComponent<UnityEngine.Light>().type = type;
-            ThingObject thing = go.AddComponent<ThingObject>();
-            thing.InitThing("灯光", string.Empty, ThingObjectType.Light);
-            return thing;
+            server.Begin();
+            global::Player.RegisterScenes();
+            Tests.Edit.EditorUi.Player();
         }
 
         static UnityEngine.Light Twin(ThingObject thing)
@@ -27,11 +23,16 @@ namespace Tests.Light
             return thing.transform.Find("LightHall").GetComponent<UnityEngine.Light>();
         }
 
+        static Transform Rows(string path)
+        {
+            return FindUIObject.bottomPanelInputSlider.transform.Find("ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/" + path);
+        }
+
+        // A point light from the Tool tab, lit by the top bar's night and switched by its row.
         [Fact]
         public void ShinesAtNightWhenEnabledAndHidesDayThings()
         {
-            TestHost.Init();
-            ThingObject thing = LightThing(LightType.Point);
+            ThingObject thing = Tests.Editor.PropertyRowsTests.Place("PointLight");
             UnityEngine.Light light = thing.GetComponent<UnityEngine.Light>();
             ThingObject flower = new GameObject("flower").AddComponent<ThingObject>();
             flower.InitThing("花", "3", ThingObjectType.Thing);
@@ -39,47 +40,50 @@ namespace Tests.Light
             flower.HideLightOn = true;
             Assert.False(flower.gameObject.activeSelf);
 
+            ControllFuction cf = FindUIObject.topPanelManage.controllFuction;
             foreach (bool night in new[] { false, true })
             {
-                LightProperty.enableLight = night;
-                ThingObject.isLightOff = night;
-                thing.ForceResetWithLight();
+                (night ? cf.nightToggle : cf.dayToggle).isOn = true;
                 flower.ForceResetWithLight();
                 Assert.Equal(night, light.enabled);
                 Assert.Equal(night, Twin(thing).enabled);
                 Assert.Equal(night, flower.gameObject.activeSelf);
             }
 
-            // 灯光开关（属性面板的开关行，见 PropertyRowsTests）
-            Assert.True(thing.LightEnable);
-            thing.LightEnable = false;
+            // 灯光开关：属性面板的开关行
+            Toggle enable = Rows("PointLight/Enable/Toggle").GetComponent<Toggle>();
+            Assert.True(enable.isOn);
+            enable.isOn = false;
             Assert.False(light.enabled);
             Assert.False(Twin(thing).enabled);
             Assert.Equal("1", ((XmlElement)thing.SaveToXml(new XmlDocument(), false).SelectSingleNode("Light")).GetAttribute("disable"));
-            thing.LightEnable = true;
+            enable.isOn = true;
             Assert.True(Twin(thing).enabled);
-            LightProperty.enableLight = false;
-            ThingObject.isLightOff = false;
+            cf.dayToggle.isOn = true;
         }
 
+        // A spot light set through its rows (the swatch's picker, sliders, culling mask list, switch), saved and loaded.
         [Fact]
         public void SavesTheLightAndLoadsItIntoAnotherOne()
         {
-            TestHost.Init();
-            ThingObject thing = LightThing(LightType.Spot);
-            thing.thingLight.color = Color.blue;
-            thing.thingLight.range = 6f;
-            thing.thingLight.intensity = 2.5f;
-            thing.thingLight.spotAngle = 45f;
-            thing.SetLightCullingMask(1 << 1);
-            thing.LightEnable = false;
-            thing.transform.localPosition = new Vector3(0, 3, 0);
+            ThingObject thing = Tests.Editor.PropertyRowsTests.Place("SpotLight");
+            ExecuteEvents.Execute(Rows("SpotLight/Color/ShowColor/Color").gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            FindUIObject.colorPicker.CurrentColor = Color.blue;
+            EngineHost.RunFrames(1);
+            Rows("SpotLight/Range/ShowText/Slider").GetComponent<Slider>().value = 6f;
+            Rows("SpotLight/Intensity/ShowText/Slider").GetComponent<Slider>().value = 2.5f;
+            Rows("SpotLight/SpotAngle/ShowText/Slider").GetComponent<Slider>().value = 45f;
+            MulitDropDown mask = Rows("SpotLight/CullingMask/MulitDropDown").GetComponent<MulitDropDown>();
+            Tests.Editor.PropertyRowsTests.Pick(mask, "-2");                 // none, then 物件层2
+            Tests.Editor.PropertyRowsTests.Pick(mask, "1");
+            Rows("SpotLight/Enable/Toggle").GetComponent<Toggle>().isOn = false;
+            Rows("SpotLight").parent.parent.Find("TransShow/Y/ShowText/Slider").GetComponent<Slider>().value = 300;      // cm
 
             XmlElement xml = thing.SaveToXml(new XmlDocument(), false);
             Assert.Equal("Light", xml.Name);
             Assert.Equal("Spot", xml.GetAttribute("type"));
 
-            ThingObject copy = LightThing(LightType.Spot);
+            ThingObject copy = Tests.Editor.PropertyRowsTests.Place("SpotLight");
             copy.LoadFromXml(xml);
             foreach (UnityEngine.Light l in new[] { copy.GetComponent<UnityEngine.Light>(), Twin(copy) })
             {
@@ -90,14 +94,13 @@ namespace Tests.Light
                 Assert.Equal(1 << MyGlobal.Layer_Corrider_Thing2, l.cullingMask);
             }
             Assert.False(copy.LightEnable);
-            Assert.Equal(3f, copy.transform.localPosition.y);
+            Assert.Equal(3f, copy.transform.localPosition.y, 3);
         }
 
         [Fact]
         public void CullingMaskMapsThingLayersInOrOutOfTheHall()
         {
-            TestHost.Init();
-            ThingObject thing = LightThing(LightType.Point);
+            ThingObject thing = Tests.Editor.PropertyRowsTests.Place("PointLight");
             UnityEngine.Light light = thing.GetComponent<UnityEngine.Light>();
             int mask = (1 << 0) | (1 << 4) | (1 << 5);
             thing.SetLightCullingMask(mask);
