@@ -386,11 +386,19 @@ public static class EditorScene
         "HouseStyle/norm/Pillar/Pillar|: LayoutDecProperty",
         "HouseStyle/norm/SkyBoard/Sky|: MultiSkyProperty MainCeilingObj=Main FillObj=Fill",
         "HouseStyle/norm/SkyBoard/Sky|Main, Edge, Fill: MeshRenderer",
-        "HouseStyle/norm/Door/Door|: MultiDoorProperty singleDoor=SingleDoor twoDoor=DualDoor",
         "HouseStyle/norm/Door/Door|SingleDoor: DoorProperty doorFrameObj=Frame topObj=Lintel openDoorObj=Leaf",
         "HouseStyle/norm/Door/Door|DualDoor: DoorProperty doorFrameObj=Frame topObj=Lintel openDoorObj=Leaf openDoorObj_1=Leaf1",
+        "HouseStyle/norm/Door/Door|: MultiDoorProperty singleDoor=SingleDoor twoDoor=DualDoor",
         "HouseStyle/norm/Door/Door|SingleDoor/Frame, ~/Lintel, ~/Leaf, DualDoor/Frame, ~/Lintel, ~/Leaf, ~/Leaf1: LayoutDecProperty",
         "HouseStyle/norm/Floor/Floor|: MeshRenderer",
+    };
+
+    // issue 21: the styles that the style config offers, each with the parts it has templates for (欧式: walls, doors and
+    // the 藻井 ceiling; its pillar and floor are norm's)
+    static readonly string[][] HouseStyles =
+    {
+        new[] { "norm", "Wall/Template1", "Wall/Template2", "Wall/Pillar1", "Wall/Pillar2", "Wall/Fill", "Pillar/Pillar", "SkyBoard/Sky", "Door/Door", "Floor/Floor" },
+        new[] { "europe", "Wall/Template1", "Wall/Template2", "Wall/Pillar1", "Wall/Pillar2", "Wall/Fill", "SkyBoard/Sky", "Door/Door" },
     };
 
     static readonly HashSet<string> s_Prefabs = new HashSet<string>();
@@ -464,34 +472,47 @@ public static class EditorScene
     // height; the ceiling's main board and edge board; a door set of a 1 m single and a 2 m double door.
     public static void HouseStyle()
     {
-        // built afresh for each set-up that calls it (the viewer's has no SetUp before it)
-        foreach (string line in HouseStyleNodes) s_Prefabs.Remove(line.Substring(0, line.IndexOf('|')));
-        foreach (string line in HouseStyleNodes) Build(null, line);
-        foreach (string path in new[] { "Wall/Template1", "Wall/Template2", "Wall/Pillar1", "Wall/Pillar2", "Wall/Fill", "Pillar/Pillar", "SkyBoard/Sky", "Door/Door", "Floor/Floor" })
+        foreach (string[] style in HouseStyles)
         {
-            // the norm bundle's placeholder gives the prefab registered under the asset's name
-            GameObject prefab = Resources.Load<GameObject>("HouseStyle/norm/" + path);
-            EngineHost.RegisterResource("Assets/HouseStyle/norm/" + path + ".prefab", prefab);
-            foreach (LayoutDecProperty part in prefab.GetComponentsInChildren<LayoutDecProperty>(true))
+            // built afresh for each set-up that calls it (the viewer's has no SetUp before it)
+            string root = "HouseStyle/" + style[0] + "/";
+            List<string> lines = new List<string>();
+            foreach (string line in HouseStyleNodes)
             {
-                if (path.StartsWith("Wall/Template")) part.Width = 2f;
-                Node(part.transform, "Top");
-                MiddleProperty run = Node(part.transform, "Middle/Run").AddComponent<MiddleProperty>();
-                Node(part.transform, "Bottom");
-                run.layoutType = MiddleProperty.LayoutType.Fill;
-                MiddleProperty.LayoutStruct fill = run.layoutStruct;
-                fill.fillObj = Node(run.transform, "Fill");
-                fill.fillObj.AddComponent<MeshRenderer>();
-                run.layoutStruct = fill;
+                if (Array.IndexOf(style, line.Substring(16, line.IndexOf('|') - 16), 1) > 0) lines.Add(line.Replace("HouseStyle/norm/", root));
             }
+            foreach (string line in lines) s_Prefabs.Remove(line.Substring(0, line.IndexOf('|')));
+            foreach (string line in lines) Build(null, line);
+            // each style's parts wear a material named after it, as its bundle's prefabs have their own
+            Material material = new Material(Shader.Find("Standard")) { name = style[0] };
+            for (int i = 1; i < style.Length; i++)
+            {
+                // the style's bundle placeholder gives the prefab registered under the asset's name
+                string path = style[i];
+                GameObject prefab = Resources.Load<GameObject>(root + path);
+                EngineHost.RegisterResource("Assets/" + root + path + ".prefab", prefab);
+                foreach (LayoutDecProperty part in prefab.GetComponentsInChildren<LayoutDecProperty>(true))
+                {
+                    if (path.StartsWith("Wall/Template")) part.Width = 2f;
+                    Node(part.transform, "Top");
+                    MiddleProperty run = Node(part.transform, "Middle/Run").AddComponent<MiddleProperty>();
+                    Node(part.transform, "Bottom");
+                    run.layoutType = MiddleProperty.LayoutType.Fill;
+                    MiddleProperty.LayoutStruct fill = run.layoutStruct;
+                    fill.fillObj = Node(run.transform, "Fill");
+                    fill.fillObj.AddComponent<MeshRenderer>();
+                    run.layoutStruct = fill;
+                }
+                foreach (MeshRenderer renderer in prefab.GetComponentsInChildren<MeshRenderer>(true)) renderer.sharedMaterial = material;
+            }
+            MultiSkyProperty sky = Resources.Load<GameObject>(root + "SkyBoard/Sky").GetComponent<MultiSkyProperty>();
+            sky.MainLength = sky.MainWidth = 1f;
+            sky.CeilList.Add(new SecondaryCeil { CeilingObj = sky.transform.Find("Edge").gameObject, CeilLength = 0.5f, CeilWidth = 0.5f });
+            MultiDoorProperty door = Resources.Load<GameObject>(root + "Door/Door").GetComponent<MultiDoorProperty>();
+            door.singleWidth = 1f;
+            door.twoDoorWidth = 2f;
+            door.twoDoor.doorType = DoorProperty.DoorType.DualDoor;
         }
-        MultiSkyProperty sky = Resources.Load<GameObject>("HouseStyle/norm/SkyBoard/Sky").GetComponent<MultiSkyProperty>();
-        sky.MainLength = sky.MainWidth = 1f;
-        sky.CeilList.Add(new SecondaryCeil { CeilingObj = sky.transform.Find("Edge").gameObject, CeilLength = 0.5f, CeilWidth = 0.5f });
-        MultiDoorProperty door = Resources.Load<GameObject>("HouseStyle/norm/Door/Door").GetComponent<MultiDoorProperty>();
-        door.singleWidth = 1f;
-        door.twoDoorWidth = 2f;
-        door.twoDoor.doorType = DoorProperty.DoorType.DualDoor;
     }
 
     // issue 9: the 3D side as the scene has it: the 2D tracing image hidden, the top bar's listeners and groups, the gizmo's

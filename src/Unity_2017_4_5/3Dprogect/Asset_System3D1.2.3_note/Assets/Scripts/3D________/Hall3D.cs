@@ -1159,7 +1159,7 @@ public class Hall3D : MonoBehaviour {
 						{
 							multi.doorHeight = UnitDoorH;
 							multi.doorHeight_1 = UnitDoorH;
-							multi.doorNum = (int)(crThing.size * 0.001f / (Show2DPropertyManage.doorLength * PointLineManage.enlargeConversion * 0.001f));
+							multi.doorNum = (int)(crThing.size / PointLineManage.enlargeConversion / Show2DPropertyManage.doorLength);
 							multi.doorType = MultiDoorProperty.DoorType.MultiDoor;
 							if (crThing.tempNum == 0)
 							{
