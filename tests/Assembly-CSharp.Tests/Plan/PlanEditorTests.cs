@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using FenvoVan;
+using Tests.Library;
 using Tests.Online;
 using Tests.Ui;
 using UnityEngine;
@@ -60,7 +61,7 @@ namespace Tests.Plan
         static List<UIThingElement> Desks()
         {
             List<UIThingElement> desks = new List<UIThingElement>();
-            foreach (UIThingElement e in FindUIObject.thingElement.GetComponentsInChildren<UIThingElement>()) if (e.elementType == UIThingElement.ElementType.GuestDesk) desks.Add(e);
+            foreach (UIThingElement e in FindUIObject.thingElement.GetComponentsInChildren<UIThingElement>()) if (e.elementType == UIThingElement.ElementType.GuestDesk || e.elementType == UIThingElement.ElementType.MainDesk) desks.Add(e);
             return desks;
         }
         static int Count<T>(RectTransform area) where T : Component
@@ -123,7 +124,7 @@ namespace Tests.Plan
         [Fact]
         public void AnElementFollowsTheMouseUntilAClickPlacesItAndDeleteAndUndoFollowTheModel()
         {
-            Editor();
+            ControllFuction cf = Editor();
             DrawRoom();
             Palette("Stage");
             UIThingElement stage = FindUIObject.thingElement.GetComponentInChildren<UIThingElement>();
@@ -137,17 +138,17 @@ namespace Tests.Plan
             Assert.Equal(8000f, thing.size);
             Assert.Equal(1, CloseRegionManager.Instance.regionList[0].hallClass);
 
-            // PLAN-12: the tables are generated left and right of the stage, inside the room, and kept in the model
-            OperationControll.CreateTableByStage();
+            // PLAN-12: once the plan is made 3D, the tables are generated left and right of the stage, inside the room, and
+            // kept in the model; back in 2D they are on the canvas
+            LibraryUi.Click(cf.drawTo3DToggle);
+            LibraryUi.Click(cf.draw2DToggle);
             int tables = CloseRegionManager.Instance.tableList.Count;
             Assert.True(tables > 0);
             foreach (CRThing table in CloseRegionManager.Instance.tableList)
             {
                 Assert.True(CloseRegionManager.Instance.regionList[0].IsInRegion(table.position));
             }
-            // the maximum layout is saved from the canvas as it is
-            OperationControll.SaveTableData(false, true);
-            Assert.Equal(tables, CloseRegionManager.Instance.tableMaxList.Count);
+            Assert.Equal(tables, Desks().Count);
 
             // click the stage to select it, delete it, then undo brings its element back from the model
             ClickAt(900, 540);
