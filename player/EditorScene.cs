@@ -520,8 +520,11 @@ public static class EditorScene
     // sorption node and the scene picking (SelectThing beside MouseControl).
     static void WireEditing(Transform canvas)
     {
-        // the tracing image, shown only for a hall's painting (ControllFuction)
-        canvas.Find("2DDrawHall/UIRoot/ScaleParentNode/ScreenNode/CopyImage").gameObject.SetActive(false);
+        // the tracing image, shown only for a hall's painting (ControllFuction); the plan is drawn over it (issue 21: it takes
+        // no clicks)
+        Transform copyImage = canvas.Find("2DDrawHall/UIRoot/ScaleParentNode/ScreenNode/CopyImage");
+        copyImage.gameObject.SetActive(false);
+        copyImage.GetComponent<Image>().raycastTarget = false;
         EngineHost.SetLayerName(MyGlobal.Layer_3DAxis, "3DAxis");
         ControllFuction cf = canvas.Find("TopPanel/ControllFuction").GetComponent<ControllFuction>();
         cf.dayToggle.group = cf.nightToggle.group = cf.transform.Find("LightGroup").GetComponent<ToggleGroup>();

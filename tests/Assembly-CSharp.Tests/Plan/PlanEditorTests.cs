@@ -15,8 +15,11 @@ namespace Tests.Plan
     // a whole plan from the palette to a saved layout. All from the editor as the player starts it, through its controls.
     public class PlanEditorTests : IClassFixture<ServerFixture>
     {
+        readonly ServerFixture m_Server;
+
         public PlanEditorTests(ServerFixture server)
         {
+            m_Server = server;
             server.Begin();
         }
 
@@ -168,9 +171,11 @@ namespace Tests.Plan
         [Fact]
         public void TheRulerSetsTheDrawingScaleFromTheTypedLength()
         {
-            ControllFuction cf = Editor();
-            // an 800 x 600 tracing image on the canvas (its import needs the Windows file dialog)
-            FindUIObject.showCopyImageRect.sizeDelta = new Vector2(800, 600);
+            // a layout hall with an 800 x 600 tracing image (its import needs the Windows file dialog), shown at its size in 2D
+            ControllFuction cf = PlanSwitchTests.Start();
+            System.IO.File.WriteAllBytes(m_Server.Store + "/files/cover.png", new Texture2D(800, 600).EncodeToPNG());
+            PlanSwitchTests.LayoutHallIn2D();
+            Assert.Equal(new Vector2(800, 600), FindUIObject.showCopyImageRect.sizeDelta);
             // a 200 px ruler = 10000 mm on the canvas; the wall is really 5000 mm: the tracing image halves
             cf.show2DRatoBut.onClick.Invoke();
             ClickAt(800, 500);

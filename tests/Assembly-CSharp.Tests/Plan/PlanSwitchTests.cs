@@ -1,4 +1,5 @@
 using FenvoVan;
+using Tests.Library;
 using Tests.Online;
 using Tests.Ui;
 using UnityEngine;
@@ -12,8 +13,11 @@ namespace Tests.Plan
     // of the property panel (PLAN-10) as the 3D hall reads it, the tracing image (PLAN-13).
     public class PlanSwitchTests : IClassFixture<ServerFixture>
     {
+        readonly ServerFixture m_Server;
+
         public PlanSwitchTests(ServerFixture server)
         {
+            m_Server = server;
             server.Begin();
         }
 
@@ -34,6 +38,18 @@ namespace Tests.Plan
             // the 2D canvas shows once the new case and its empty layout are made
             EngineHost.RunUntil(() => FindUIObject.ui2DRootObj.activeSelf, 600);
             EngineHost.RunFrames(2);
+        }
+
+        // 开始 > 新建方案, My halls, the store's layout hall (its tracing image is the store's files/cover.png) downloaded and
+        // opened, then shown in 2D.
+        public static void LayoutHallIn2D()
+        {
+            ShowHallManage halls = Tests.Thing.PlaceThingTests.HallLibrary(true);
+            ShowHallItem item = null;
+            Assert.True(EngineHost.RunUntil(() => (item = System.Array.Find(halls.GetComponentsInChildren<ShowHallItem>(), h => h.rDHallItem.is_layout && h.rDHallItem.id == "1")) != null, 2000), "no hall");
+            LibraryUi.Choose(item, item.rDHallItem);
+            LibraryUi.Click(FindUIObject.topPanelManage.controllFuction.draw2DToggle);
+            EngineHost.RunFrames(10);
         }
 
         // The property panel's row of the given value type for an element.
@@ -119,14 +135,11 @@ namespace Tests.Plan
             Assert.True(OperationControll.IsNoneLineAndElement());
             Assert.StartsWith("无法打开文件窗口", tip.text);
 
-            // an image of the layout (a 400 x 300 png) shows again, at the plan's painting size, and hides on request
-            string png = System.IO.Path.Combine(Application.persistentDataPath, "copy.png");
-            System.IO.File.WriteAllBytes(png, new Texture2D(400, 300).EncodeToPNG());
-            CloseRegionManager.Instance.paintingImageSize = new Vector2(200, 150);
-            cf.copyUrl = "file://" + png;
-            cf.drawTo3DToggle.isOn = true;
-            cf.draw2DToggle.isOn = true;
-            EngineHost.RunFrames(10);
+            // a layout hall's image (a 400 x 300 png) shows again when its plan opens in 2D, at the plan's painting size, and
+            // hides on request
+            System.IO.File.WriteAllBytes(m_Server.Store + "/files/cover.png", new Texture2D(400, 300).EncodeToPNG());
+            System.IO.File.WriteAllText(m_Server.Store + "/files/house_1.xml", "<WeddingHall><Painting x=\"200\" y=\"150\" /></WeddingHall>");
+            LayoutHallIn2D();
             Assert.True(FindUIObject.showCopyImageRect.gameObject.activeSelf && FindUIObject.IsHallCopyImage);
             Assert.Equal(400, FindUIObject.showCopyImageRect.GetComponent<Image>().sprite.texture.width);
             Assert.Equal(new Vector2(200, 150), FindUIObject.showCopyImageRect.sizeDelta);
