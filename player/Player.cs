@@ -238,31 +238,57 @@ public static class Player
         new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         GameObject canvas = new GameObject("MainPage");
         canvas.SetActive(false);
+        // the top bar (the tabs at its left, the buttons at its right) above the case list, the arrows beside it, the
+        // page dots under it
         canvas.AddComponent<Canvas>();
         MainPage page = canvas.AddComponent<MainPage>();
-        GameObject top = Child(canvas, "Top");
-        Child(Button(top, "FullScreen", page.SwitchFullScreen), "Text").AddComponent<UnityEngine.UI.Text>();
-        Child(Button(top, "Logout", page.Logout), "Text").AddComponent<UnityEngine.UI.Text>();
-        Button(top, "Manage", page.SwitchManage);
+        GameObject top = Place(Rect(canvas, "Top", Vector2.zero), new Vector2(0, 1), Vector2.one, new Vector2(0, -30), new Vector2(0, 60));
+        Child(Place(Button(top, "FullScreen", page.SwitchFullScreen), new Vector2(1, 0.5f), new Vector2(1, 0.5f), new Vector2(-70, 0), new Vector2(120, 50)), "Text").AddComponent<UnityEngine.UI.Text>();
+        Child(Place(Button(top, "Logout", page.Logout), new Vector2(1, 0.5f), new Vector2(1, 0.5f), new Vector2(-200, 0), new Vector2(120, 50)), "Text").AddComponent<UnityEngine.UI.Text>();
+        Place(Button(top, "Manage", page.SwitchManage), new Vector2(1, 0.5f), new Vector2(1, 0.5f), new Vector2(-330, 0), new Vector2(120, 50));
         Child(top, "OnlineMode");
         Child(top, "UserName").AddComponent<UnityEngine.UI.Text>();
-        GameObject tabs = Child(canvas, "TabGroup");
-        Child(Button(tabs, "CaseTab", () => page.SwitchToHotel(false)), "Background");
-        Child(Button(tabs, "HotelTab", () => page.SwitchToHotel(true)), "Background");
+        GameObject tabs = Place(Rect(canvas, "TabGroup", Vector2.zero), new Vector2(0, 1), new Vector2(0, 1), new Vector2(150, -30), new Vector2(280, 50));
+        Child(Place(Button(tabs, "CaseTab", () => page.SwitchToHotel(false)), new Vector2(0, 0.5f), new Vector2(0, 0.5f), new Vector2(70, 0), new Vector2(130, 44)), "Background");
+        Child(Place(Button(tabs, "HotelTab", () => page.SwitchToHotel(true)), new Vector2(0, 0.5f), new Vector2(0, 0.5f), new Vector2(210, 0), new Vector2(130, 44)), "Background");
         Child(canvas, "Loading");
         Child(Child(canvas, "Bottom"), "Dropdown").AddComponent<UnityEngine.UI.Dropdown>().options.AddRange(new[]
             { new UnityEngine.UI.Dropdown.OptionData("HTC Vive"), new UnityEngine.UI.Dropdown.OptionData("Oculus"), new UnityEngine.UI.Dropdown.OptionData("无") });
-        Button(canvas, "Arrow-L", page.PagePrevious);
-        Button(canvas, "Arrow-R", page.PageNext);
+        Place(Button(canvas, "Arrow-L", page.PagePrevious), new Vector2(0, 0.5f), new Vector2(0, 0.5f), new Vector2(50, 0), new Vector2(80, 160));
+        Place(Button(canvas, "Arrow-R", page.PageNext), new Vector2(1, 0.5f), new Vector2(1, 0.5f), new Vector2(-50, 0), new Vector2(80, 160));
         GameObject content = Child(canvas, "Content");
         Child(content, "ErrorInfo").AddComponent<UnityEngine.UI.Text>();
-        page.listViewTrans = Rect(content, "ListView", new Vector2(2100, 1000));
+        page.listViewTrans = Rect(content, "ListView", new Vector2(1720, 960));
+        // the pages over the whole list view; a hotel's halls on the left, its cases on the right in two columns
         page.listPanelTrans = Rect(page.listViewTrans.gameObject, "ListPanel", Vector2.zero);
+        Place(page.listPanelTrans.gameObject, Vector2.zero, Vector2.one, Vector2.zero, Vector2.zero);
         page.pagePanelTrans = Rect(canvas, "PagePanel", Vector2.zero);
-        page.hotelPanelTrans = Rect(content, "HotelPanel", Vector2.zero);
-        page.hotelLeftTrans = Rect(Child(Child(page.hotelPanelTrans.gameObject, "Left"), "Viewport"), "Content", Vector2.zero);
-        page.hotelRightTrans = Rect(Child(Child(page.hotelPanelTrans.gameObject, "Right"), "Viewport"), "Content", Vector2.zero);
+        Place(page.pagePanelTrans.gameObject, new Vector2(0.5f, 0), new Vector2(0.5f, 0), new Vector2(0, 30), new Vector2(400, 30));
+        page.hotelPanelTrans = Rect(content, "HotelPanel", new Vector2(1720, 960));
+        GameObject left = Place(Rect(page.hotelPanelTrans.gameObject, "Left", Vector2.zero), Vector2.zero, new Vector2(0, 1), new Vector2(180, 0), new Vector2(360, 0));
+        GameObject right = Place(Rect(page.hotelPanelTrans.gameObject, "Right", Vector2.zero), new Vector2(1, 0), Vector2.one, new Vector2(-680, 0), new Vector2(1360, 0));
+        page.hotelLeftTrans = Rect(Place(Rect(left, "Viewport", Vector2.zero), Vector2.zero, Vector2.one, Vector2.zero, Vector2.zero), "Content", Vector2.zero);
+        page.hotelRightTrans = Rect(Place(Rect(right, "Viewport", Vector2.zero), Vector2.zero, Vector2.one, Vector2.zero, Vector2.zero), "Content", Vector2.zero);
+        foreach (RectTransform scroll in new[] { page.hotelLeftTrans, page.hotelRightTrans })
+        {
+            Place(scroll.gameObject, new Vector2(0, 1), Vector2.one, Vector2.zero, Vector2.zero).GetComponent<RectTransform>().pivot = new Vector2(0.5f, 1);
+        }
         canvas.SetActive(true);
+    }
+
+    // a node between the anchors min and max of its parent, at pos from them, of size
+    private static GameObject Place(Component node, Vector2 min, Vector2 max, Vector2 pos, Vector2 size)
+    {
+        return Place(node.gameObject, min, max, pos, size);
+    }
+    private static GameObject Place(GameObject node, Vector2 min, Vector2 max, Vector2 pos, Vector2 size)
+    {
+        RectTransform rt = node.GetComponent<RectTransform>();
+        rt.anchorMin = min;
+        rt.anchorMax = max;
+        rt.anchoredPosition = pos;
+        rt.sizeDelta = size;
+        return node;
     }
 
     private static GameObject Button(GameObject parent, string name, UnityEngine.Events.UnityAction click)
@@ -277,18 +303,20 @@ public static class Player
     private static void RegisterLauncherPrefabs()
     {
         GameObject dot = EngineHost.CreatePrefab("DotItem");
-        dot.AddComponent<UnityEngine.UI.RawImage>();
+        dot.AddComponent<UnityEngine.UI.RawImage>().rectTransform.sizeDelta = new Vector2(16, 16);
         EngineHost.RegisterResource("DotItem", dot);
         GameObject item = EngineHost.CreatePrefab("CaseItem");
         item.AddComponent<RectTransform>();
         Child(item, "Title").AddComponent<UnityEngine.UI.Text>();
         Child(item, "SubTitle").AddComponent<UnityEngine.UI.Text>();
         Child(item, "RawImage").AddComponent<UnityEngine.UI.RawImage>();
+        // 下载/进入 in the lower middle of the item, Hide in its top right corner
         GameObject button = Child(item, "Button");
-        button.AddComponent<UnityEngine.UI.Image>();
+        Place(button.AddComponent<UnityEngine.UI.Image>(), new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.5f), new Vector2(0, -100), new Vector2(240, 80));
         button.AddComponent<UnityEngine.UI.Button>();
         Child(button, "Text").AddComponent<UnityEngine.UI.Text>();
         GameObject hide = Child(item, "Hide");
+        Place(hide.AddComponent<UnityEngine.UI.Image>(), Vector2.one, Vector2.one, new Vector2(-50, -50), new Vector2(80, 80));
         hide.AddComponent<UnityEngine.UI.Button>();
         Child(hide, "open");
         Child(hide, "close");
@@ -302,7 +330,9 @@ public static class Player
         bar.AddComponent<RectTransform>().sizeDelta = new Vector2(0, 80);
         EngineHost.RegisterResource("HotelBar", bar);
         GameObject box = EngineHost.CreatePrefab("SelectBox");
-        box.AddComponent<RectTransform>().sizeDelta = new Vector2(0, 300);
+        // the box across the hotel's column (the list places it down the column)
+        Place(box.AddComponent<RectTransform>(), new Vector2(0, 1), Vector2.one, Vector2.zero, new Vector2(0, 300)).GetComponent<RectTransform>().pivot = new Vector2(0.5f, 1);
+        box.AddComponent<UnityEngine.UI.Image>();
         box.AddComponent<UnityEngine.UI.Button>();
         Child(box, "Background").SetActive(false);
         EngineHost.RegisterResource("SelectBox", box);

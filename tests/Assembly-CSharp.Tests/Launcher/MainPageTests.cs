@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Tests.Online;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -35,9 +34,10 @@ namespace Tests.Launcher
             return UnityEngine.Object.FindObjectOfType<MainPage>();
         }
 
+        // a mouse click on the control's place
         static void Click(Transform t)
         {
-            ExecuteEvents.Execute(t.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            Tests.Ui.UiHost.Click(t);
         }
         static void Click(MainPage page, string path) { Click(page.transform.Find(path)); }
 
@@ -83,7 +83,7 @@ namespace Tests.Launcher
             Assert.Equal(2, page.pagePanelTrans.childCount);
             Click(page, "Arrow-R");
             Wait(() => MainPage.selectedPage == 2);
-            Assert.Equal(-2100f, list.anchoredPosition.x);
+            Assert.Equal(-page.listViewTrans.rect.width, list.anchoredPosition.x);   // one page to the left
             Click(page, "Arrow-L");
             Wait(() => MainPage.selectedPage == 1);
 
