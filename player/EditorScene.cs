@@ -654,6 +654,28 @@ public static class EditorScene
         Resources.Load<GameObject>("UIPrefabs/DropListLine").GetComponent<RectTransform>().sizeDelta = new Vector2(120f, 2f);
         CaseFuctionManage cases = canvas.Find("CaseShowPanel").GetComponent<CaseFuctionManage>();
         canvas.Find("CaseShowPanel/BackGround/TopShowArea/Close").GetComponent<Button>().onClick.AddListener(cases.HideCasePanle);
+        // the 3D view's frame over the screen, the top bar across its top (the middle panel between the splitters), the
+        // left panel at the screen's left edge
+        foreach (string path in new[] { "3DUIRoot", "TopPanel", "TopPanel/ControllFuction", "TopPanel/ControllFuction/3DSceene", "TopPanel/ControllFuction/3DSceene/TopMiddlePanel" })
+        {
+            RectTransform frame = (RectTransform)canvas.Find(path);
+            frame.anchorMin = path == "TopPanel" ? new Vector2(0f, 1f) : Vector2.zero;
+            frame.anchorMax = Vector2.one;
+            frame.pivot = path == "TopPanel" ? new Vector2(0.5f, 1f) : frame.pivot;
+            frame.sizeDelta = path == "TopPanel" ? new Vector2(0f, 90f) : Vector2.zero;
+        }
+        ((RectTransform)canvas.Find("TopPanel/ControllFuction/3DSceene/TopMiddlePanel")).offsetMin = new Vector2(300f + 6f - 1f, 0f);
+        ((RectTransform)canvas.Find("TopPanel/ControllFuction/3DSceene/TopMiddlePanel")).offsetMax = new Vector2(-320f, 0f);
+        // the tip bubble's text and the material tooltips' texts stretched in their backgrounds, with their padding
+        BubbleTipMessage bubble = canvas.Find("TopPanel/BubbleTipShow").GetComponent<BubbleTipMessage>();
+        bubble.showText.transform.SetParent(bubble.backImage.transform, false);
+        Stretch(bubble.showText.transform, 10f);
+        Transform tip = canvas.Find("3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/ShowMatProperty/UseShow/Viewport/Content/Item/Tip");
+        Stretch(tip.Find("backGround"), 0f);
+        Stretch(tip.Find("backGround/Text"), 10f);
+        RectTransform leftPanel = (RectTransform)canvas.Find("3DUIRoot/LeftPanel");
+        leftPanel.anchorMin = leftPanel.anchorMax = leftPanel.pivot = new Vector2(0f, 0.5f);
+        Size(leftPanel, 0f, 0f, 300f, 900f);
         // the right panel at the screen's right edge, the bottom bar beside it; the quick operations are the demo build's
         RectTransform right = (RectTransform)canvas.Find("3DUIRoot/RightPanel");
         right.anchorMin = right.anchorMax = right.pivot = new Vector2(1f, 0.5f);
@@ -661,7 +683,7 @@ public static class EditorScene
         RectTransform bottom = (RectTransform)canvas.Find("3DUIRoot/BottomMiddlePanel");
         bottom.anchorMin = Vector2.zero;
         bottom.anchorMax = new Vector2(1f, 0f);
-        bottom.offsetMin = Vector2.zero;
+        bottom.offsetMin = new Vector2(300f + 6f - 1f, 0f);
         bottom.offsetMax = new Vector2(-320f, 60f);
         right.Find("QuickOperator").gameObject.SetActive(s_Demo);
         Slider height = bottom.Find("ViewPort/Content/HeghtNode/ShowBackGround/Slider").GetComponent<Slider>();
@@ -674,7 +696,9 @@ public static class EditorScene
         {
             edge.isReverseMove = edge.name == "RightEdgeDrag";
             edge.ShowImageRect = (RectTransform)canvas.Find(edge.isReverseMove ? "3DUIRoot/RightPanel" : "3DUIRoot/LeftPanel");
-            Size(edge.transform, 0f, 0f, 6f, 900f);
+            // on its panel's inner edge
+            ((RectTransform)edge.transform).anchorMin = ((RectTransform)edge.transform).anchorMax = ((RectTransform)edge.transform).pivot = new Vector2(edge.isReverseMove ? 1f : 0f, 0.5f);
+            Size(edge.transform, edge.isReverseMove ? -320f : 300f, 0f, 6f, 900f);
             edge.topMiddelRect = (RectTransform)canvas.Find("TopPanel/ControllFuction/3DSceene/TopMiddlePanel");
             edge.bottomMiddelRect = bottom;
         }
@@ -691,6 +715,14 @@ public static class EditorScene
         teach.vPlayer = teach.gameObject.AddComponent<UnityEngine.Video.VideoPlayer>();
         teach.playSprite = Sprite.Create(new Texture2D(16, 16), new Rect(0f, 0f, 16f, 16f), Vector2.zero);
         teach.pauseSprite = Sprite.Create(new Texture2D(16, 16), new Rect(0f, 0f, 16f, 16f), Vector2.zero);
+    }
+
+    static void Stretch(Transform node, float padding)
+    {
+        ((RectTransform)node).anchorMin = Vector2.zero;
+        ((RectTransform)node).anchorMax = Vector2.one;
+        ((RectTransform)node).offsetMin = new Vector2(padding, 0f);
+        ((RectTransform)node).offsetMax = new Vector2(-padding, 0f);
     }
 
     static void Size(Transform node, float x, float y, float width, float height)
