@@ -32,15 +32,6 @@ namespace Tests.Panels
             ExecuteEvents.Execute(c.gameObject, data, ExecuteEvents.pointerClickHandler);
         }
 
-        static void Drag(Component c, Vector2 by)
-        {
-            PointerEventData data = new PointerEventData(EventSystem.current) { position = UiHost.Centre(c) };
-            ExecuteEvents.Execute(c.gameObject, data, ExecuteEvents.beginDragHandler);
-            data.position += by;
-            ExecuteEvents.Execute(c.gameObject, data, ExecuteEvents.dragHandler);
-            ExecuteEvents.Execute(c.gameObject, data, ExecuteEvents.endDragHandler);
-        }
-
         [Fact]
         public void RightPanelSlidesOutAndBackWithTheBottomBarAndOpensQuickOperationsAndHelp()
         {
@@ -84,7 +75,7 @@ namespace Tests.Panels
             Assert.Equal("新建方案", help.gridList[0].transform.Find("Text").GetComponent<Text>().text);
             Assert.Equal("如何新建婚礼方案", teach.showTitleText.text);
             Assert.Same(help.gridList[0], help.selectItem);
-            help.ShowPanel();
+            Click(FindUIObject.uI3DRootObj.transform.Find("RightPanel/QuickOperator/HelpNode"));
             EngineHost.RunFrames(10);
             Assert.Equal("00:10", teach.totalTimeText.text);
             Assert.False(teach.vPlayer.isPlaying);
@@ -167,26 +158,32 @@ namespace Tests.Panels
             Assert.False(collider.enabled);
         }
 
-        // UI-13: the side panels' edges widen them and narrow the bottom bar (the cursor shows the splitter); the right
-        // panel's middle moves the border between the object list and the property panel.
+        // UI-13: the side panels' edges, dragged with the mouse, widen them and narrow the bottom bar (the cursor shows the
+        // splitter), and stop them 50 from the screen's edge; the right panel's middle moves the border between the object
+        // list and the property panel.
         [Fact]
         public void SplittersResizeThePanels()
         {
             Transform root = Start(false);
-            RectTransform right = (RectTransform)root.Find("RightPanel"), bottom = (RectTransform)root.Find("BottomMiddlePanel");
-            UIEdgeDrag left = root.Find("LeftEdgeDrag").GetComponent<UIEdgeDrag>();
-            ExecuteEvents.Execute(left.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerEnterHandler);
-            Assert.Same(left.textureCurose, Cursor.currentTexture);
-            float width = ((RectTransform)root.Find("LeftPanel")).rect.width;
-            Drag(left, new Vector2(100, 0));
-            Assert.Equal(width + 100, ((RectTransform)root.Find("LeftPanel")).sizeDelta.x, 1);
+            RectTransform left = (RectTransform)root.Find("LeftPanel"), right = (RectTransform)root.Find("RightPanel"), bottom = (RectTransform)root.Find("BottomMiddlePanel");
+            UIEdgeDrag leftEdge = root.Find("LeftEdgeDrag").GetComponent<UIEdgeDrag>(), rightEdge = root.Find("RightEdgeDrag").GetComponent<UIEdgeDrag>();
+            UiHost.MoveTo(UiHost.Centre(leftEdge));
+            Assert.Same(leftEdge.textureCurose, Cursor.currentTexture);
+            float width = left.rect.width;
+            UiHost.Drag(leftEdge, new Vector2(100, 0));
+            Assert.Equal(width + 100, left.sizeDelta.x, 1);
             Assert.Equal(width + 100 + 6 - 1, bottom.offsetMin.x, 1);
-            Drag(root.Find("RightEdgeDrag"), new Vector2(-100, 0));
+            UiHost.Drag(rightEdge, new Vector2(-100, 0));
             Assert.Equal(420, right.sizeDelta.x, 1);
             Assert.Equal(-(420 + 6 - 1), bottom.offsetMax.x, 1);
+            // halfway 60 from the screen's edge, then past it
+            UiHost.Drag(leftEdge, new Vector2(-2 * (UiHost.Centre(leftEdge).x + 1 - 12 - 60), 0));
+            Assert.InRange(left.sizeDelta.x, 50f, 70f);
+            UiHost.Drag(rightEdge, new Vector2(2 * (Screen.width - 60 - UiHost.Centre(rightEdge).x - 1 - 12), 0));
+            Assert.InRange(right.sizeDelta.x, 50f, 70f);
             RectTransform list = (RectTransform)right.Find("ViewPort/TopPanel"), property = (RectTransform)right.Find("ViewPort/BottomPanel");
             float listHeight = list.rect.height, propertyTop = property.offsetMax.y;
-            Drag(right.Find("ViewPort/MiddleDrag"), new Vector2(0, -50));
+            UiHost.Drag(right.Find("ViewPort/MiddleDrag"), new Vector2(0, -50));
             Assert.Equal(listHeight + 50, list.sizeDelta.y, 1);
             Assert.Equal(propertyTop - 50, property.offsetMax.y, 1);
         }
