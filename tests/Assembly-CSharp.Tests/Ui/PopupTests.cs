@@ -29,6 +29,7 @@ namespace Tests.Ui
             Assert.NotEqual("", text.text);
             // the name's characters at the font size, the text's left offset and 10
             Assert.Equal(text.text.Length * text.fontSize + text.rectTransform.offsetMin.x + 10, tip.sizeDelta.x);
+            Assert.Equal(text.text.Length * text.fontSize, text.rectTransform.rect.width);   // the text fits in the tooltip
 
             Vector2 over = UiHost.Centre(item);
             UiHost.MoveTo(new Vector2(900, 900));

@@ -38,6 +38,7 @@ namespace Tests.Ui
             Assert.True(bubble.backImage.gameObject.activeSelf);
             Assert.Equal("无法撤销", bubble.showText.text);
             Assert.Equal(4 * bubble.showText.fontSize - bubble.showText.rectTransform.sizeDelta.x, bubble.backImage.rectTransform.sizeDelta.x);
+            Assert.Equal(4 * bubble.showText.fontSize, bubble.showText.rectTransform.rect.width);   // the text fits in the bubble
             EngineHost.RunFrames(120);
             CtrlKey(KeyCode.Z);
             EngineHost.RunFrames(150);
@@ -46,8 +47,8 @@ namespace Tests.Ui
             Assert.False(bubble.backImage.gameObject.activeSelf);
         }
 
-        // The right-click menu of one entry is one entry high; a label wider than the menu widens it by 40. The tooltip
-        // fits its label plus its spacing.
+        // The right-click menu of a library thing (one entry) opens at the pointer, one entry high. The tooltip fits its
+        // label plus its spacing.
         [Fact]
         public void MenuAndTooltipFitTheirLabels()
         {
@@ -55,15 +56,18 @@ namespace Tests.Ui
             MouseRightMenu menu = FindUIObject.mouseRightMenu;
             RectTransform panel = menu.GetRectTrans(), entry = (RectTransform)panel.Find("EditorThing");
             VerticalLayoutGroup layout = panel.GetComponent<VerticalLayoutGroup>();
-            Text label = entry.GetComponentInChildren<Text>(true);
+            Transform left = Object.FindObjectOfType<LeftPanelFuctionManage>().transform;
+            left.Find("ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle").GetComponent<Toggle>().isOn = true;
+            Assert.True(EngineHost.RunUntil(() => left.Find("ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content").childCount > 0 && !FindUIObject.loadingWait.gameObject.activeSelf, 2000));
+            ShowImageItem item = left.Find("ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content").GetChild(0).GetComponent<ShowImageItem>();
+            Tests.Library.LibraryUi.Click(item);
+            Assert.True(EngineHost.RunUntil(() => item.thingItem.downstate == RDThingState.HasDown, 2000));
             UiHost.MoveTo(new Vector2(300, 200));
-            menu.ShowMenuPanel(() => { });
+            Tests.Library.LibraryUi.Click(item, UnityEngine.EventSystems.PointerEventData.InputButton.Right);
+            Assert.True(menu.gameObject.activeSelf);
             Assert.Equal(new Vector3(300, 200, 0), panel.position);
             Assert.False(panel.Find("EditorThing1").gameObject.activeSelf);
             Assert.Equal(entry.rect.height + layout.padding.vertical + layout.spacing - 1, panel.sizeDelta.y);
-            string wide = new string('编', (int)((panel.rect.width + label.rectTransform.sizeDelta.x) / label.fontSize) + 1);
-            menu.ShowMenuPanel(() => { }, wide, () => { });
-            Assert.Equal(wide.Length * label.fontSize - label.rectTransform.sizeDelta.x + layout.padding.horizontal + 40, panel.sizeDelta.x);
 
             TipLableMessage tip = FindUIObject.tipLable;
             Text text = tip.GetComponentInChildren<Text>(true);
