@@ -12,16 +12,19 @@ namespace Tests.Panels
     // the Quit entry (DropItemList) and Help's shortcut panel (UI-8), in the editor as the player starts it.
     public class MenuBarTests : IClassFixture<ServerFixture>
     {
+        readonly ServerFixture m_Server;
         public MenuBarTests(ServerFixture server)
         {
+            m_Server = server;
             server.Begin();
         }
 
-        static WeddingManager Start(string user, bool editor)
+        // the editor as the player starts it for the user (password as the name)
+        static WeddingManager Start(string user)
         {
-            MySettings.SetUser(user, editor);
+            Player.RegisterScenes();
+            Assert.True(Player.SignIn("editor", user, user));
             FindUIObject.isShowCaseHallCloseBut = true;
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
             return WeddingManager.Instance;
@@ -54,7 +57,7 @@ namespace Tests.Panels
         [Fact]
         public void MenusComeFromTheXmlOpenOnClickFollowTheHoverAndCloseOnAPressOutside()
         {
-            Start("小王", true);
+            Start("demo");
             Transform node = Menu("Start").parent;
             Assert.Equal(5, node.childCount);
             Assert.Equal("Start", node.GetChild(0).name);
@@ -66,7 +69,7 @@ namespace Tests.Panels
             // list: widest entry (5 x 14 + 20 + padding 20), five entries of 30, two lines of 2, padding 10 and 5 more
             Assert.Equal(new Vector2(110, 5 * 30 + 2 * 2 + 10 + 5), ((RectTransform)List("Start").transform).sizeDelta);
             Assert.Equal(10 + 5 * 64, ((RectTransform)node).sizeDelta.x);
-            Assert.Equal("用户名：小王", FindUIObject.topPanelManage.transform.Find("MainMenuShow/UserInfo/Text").GetComponent<Text>().text);
+            Assert.Equal("用户名：演示账号", FindUIObject.topPanelManage.transform.Find("MainMenuShow/UserInfo/Text").GetComponent<Text>().text);
             Assert.False(List("Start").activeSelf);
 
             Open("Start");
@@ -91,7 +94,7 @@ namespace Tests.Panels
         [Fact]
         public void EntriesAreEnabledByModeWhenTheirMenuOpens()
         {
-            WeddingManager wm = Start("小王", true);
+            WeddingManager wm = Start("demo");
             SelectThing.GetCurrSelectList().Clear();
             foreach (string menu in new[] { "Start", "Source", "Editor", "Manage", "Help" })
             {
@@ -116,17 +119,17 @@ namespace Tests.Panels
         [Fact]
         public void WithoutTheThingRightTheSourceMenuAndTheTitleAreLeftOut()
         {
-            Start("访客", false);
+            m_Server.Put("users", 2, "{\"id\":2,\"name\":\"guest\",\"password\":\"guest\",\"nick\":\"访客\",\"phone\":\"\",\"public\":0}");
+            Start("guest");
             Assert.Equal(4, Menu("Start").parent.childCount);
             Assert.Null(Menu("Source"));
             Assert.False(FindUIObject.topPanelManage.transform.Find("MainMenuShow/SceneShowText").gameObject.activeSelf);
-            MySettings.SetUser("小王", true);
         }
 
         [Fact]
         public void TitleNamesTheThingCaseOrHallBeingEdited()
         {
-            WeddingManager wm = Start("小王", true);
+            WeddingManager wm = Start("demo");
             TopFuctionPanelManage top = FindUIObject.topPanelManage;
             Text title = top.transform.Find("MainMenuShow/SceneShowText/Label").GetComponent<Text>();
             top.SetCaseOrThingName();
@@ -145,14 +148,19 @@ namespace Tests.Panels
             FindUIObject.isShowCaseHallCloseBut = true;
         }
 
+        // UI-4: the message dialog with two buttons, the right one hiding it
         [Fact]
         public void QuitAsksAndQuitsOnConfirm()
         {
-            Start("小王", true);
+            Start("demo");
             Open("Start");
             Send<IPointerClickHandler>(Entry("Start", "Quit"), ExecuteEvents.pointerClickHandler);
             Assert.Equal("确定退出客户端", FindUIObject.messageTipShow.contentText.text);
+            Assert.Equal(new Vector2(-65, 0), FindUIObject.messageTipShow.leftButton.GetComponent<RectTransform>().anchoredPosition);
+            Send<IPointerClickHandler>(FindUIObject.messageTipShow.rightButton, ExecuteEvents.pointerClickHandler);   // 取消 hides it (UI-4)
+            Assert.False(FindUIObject.messageTipShow.gameObject.activeSelf);
             Assert.False(EngineHost.QuitRequested);
+            Send<IPointerClickHandler>(Entry("Start", "Quit"), ExecuteEvents.pointerClickHandler);
             Send<IPointerClickHandler>(FindUIObject.messageTipShow.leftButton, ExecuteEvents.pointerClickHandler);
             Assert.True(EngineHost.QuitRequested);
         }
@@ -160,7 +168,7 @@ namespace Tests.Panels
         [Fact]
         public void ShortcutPanelStopsThePlanEditorWhileShown()
         {
-            Start("小王", true);
+            Start("demo");
             GameObject panel = FindUIObject.shortCutManage.backGround;
             Assert.False(panel.activeSelf);
             Open("Help");
