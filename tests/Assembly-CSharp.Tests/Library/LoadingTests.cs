@@ -112,26 +112,30 @@ namespace Tests.Library
             Assert.True(EngineHost.QuitRequested);
         }
 
-        // UI-6: the spinner turns its middle or its left image; left showing for 60 s it hides, says so and reports the exception log.
+        // UI-6: the spinner turns its middle image while the library's request is out (the left one has no caller); left
+        // showing for 60 s (the server holds its answers) it hides, says so in a one-button dialog and reports the
+        // exception log.
         [Fact]
         public void TheSpinnerTurnsAndTimesOutAfterAMinute()
         {
             Start(true);
             LoadingWait wait = FindUIObject.loadingWait;
             Transform middle = wait.transform.Find("RotateImage"), left = wait.transform.Find("Node/RotateImage_Left");
-            wait.ShowLoadingPanel(false);
-            EngineHost.RunFrames(10);
-            Assert.True(left.gameObject.activeSelf && !middle.gameObject.activeSelf);
-            Assert.NotEqual(Quaternion.identity, left.localRotation);
-            wait.HideLoadingPanel();
+            System.Net.Sockets.TcpListener hold = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            hold.Start();
+            EngineHost.MapHost("diy.meldelix.example", "127.0.0.1:" + ((System.Net.IPEndPoint)hold.LocalEndpoint).Port);
             File.WriteAllText(Application.persistentDataPath + "/output_log.txt", "NullReferenceException");
-            wait.ShowLoadingPanel(true);
+            Object.FindObjectOfType<LeftPanelFuctionManage>().transform.Find("ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
             EngineHost.RunFrames(59 * 60);
-            Assert.True(wait.gameObject.activeSelf && middle.gameObject.activeSelf);
+            Assert.True(wait.gameObject.activeSelf && middle.gameObject.activeSelf && !left.gameObject.activeSelf);
             Assert.NotEqual(Quaternion.identity, middle.localRotation);
+            EngineHost.MapHost("diy.meldelix.example", "127.0.0.1:" + m_Server.Server.Port);
             EngineHost.RunFrames(2 * 60);
+            hold.Stop();
             Assert.False(wait.gameObject.activeSelf);
             Assert.Equal("请求超时，加载失败", FindUIObject.messageTipShow.contentText.text);
+            Assert.Equal(Vector2.zero, FindUIObject.messageTipShow.leftButton.GetComponent<RectTransform>().anchoredPosition);
+            Assert.False(FindUIObject.messageTipShow.rightButton.gameObject.activeSelf);
             Assert.True(EngineHost.RunUntil(() => File.Exists(m_Server.Store + "/log/exception.log"), 600));
         }
     }
