@@ -32,12 +32,18 @@ namespace Tests.Props
         // original from the Original tab, which opens it for editing (the material tab's major mode).
         internal static ShowMaterialPreview Open(bool major)
         {
-            MySettings.SetUser("demo", true);
-            LeftPanelFuctionManage.classifyType = ClassifyType.ORIGINAL;
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            Player.RegisterScenes();
+            Assert.True(Player.SignIn("editor", "demo", "demo"));
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
             Transform left = Object.FindObjectOfType<LeftPanelFuctionManage>().transform;
+            if (major)
+            {
+                // the Source tab, then the Original tab (the library keeps the tab of an earlier start)
+                left.Find("ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle").GetComponent<Toggle>().isOn = true;
+                left.Find("ViewPort/LeftTotalToggle/ToggleGroup/OriginalToggle").GetComponent<Toggle>().isOn = true;
+                Assert.True(EngineHost.RunUntil(() => LeftPanelFuctionManage.classifyType == ClassifyType.ORIGINAL && !FindUIObject.loadingWait.gameObject.activeSelf, 2000));
+            }
             if (!major)
             {
                 Tests.Library.LibraryUi.NewCase();
