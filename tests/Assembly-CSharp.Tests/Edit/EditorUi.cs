@@ -1,7 +1,9 @@
 using System;
 using Tests.Ui;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Xunit;
 
 namespace Tests.Edit
 {
@@ -16,7 +18,8 @@ namespace Tests.Edit
         {
             // a fresh start carries nothing (the static outlives the tests before)
             SelectThing.pickUPType = PickUPType.NoPickUp;
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            global::Player.RegisterScenes();
+            Assert.True(global::Player.SignIn("editor", "demo", "demo"));
             UnityEngine.SceneManagement.SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
             return WeddingManager.Instance;
@@ -175,6 +178,40 @@ namespace Tests.Edit
             Child("PropertyNode/SampleThing", info);
             Child("ShowRightContent/Viewport/Content/MaterialShaderPanel", panel);
             return panel.gameObject.AddComponent<InputSliderManage>();
+        }
+
+        // A library thing placed as the player does: searched by name on the library's Source tab, its thumbnail clicked
+        // until it is downloaded, then clicked to place it (it follows the mouse), and a click at dropAt drops it.
+        public static ThingObject Place(string thingName, Vector2 dropAt)
+        {
+            Transform left = FindUIObject.leftPanelFuction.transform;
+            Toggle source = left.Find("ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle").GetComponent<Toggle>();
+            if (!source.isOn) ExecuteEvents.Execute(source.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            EngineHost.RunFrames(2);
+            LeftPanelFuctionManage.searchInputField.text = thingName;
+            Component search = left.Find("ViewPort/ThingMangePanel/SearchAndFilter/Search/SearchButton");
+            ExecuteEvents.Execute(search.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            ShowImageItem item = null;
+            Assert.True(EngineHost.RunUntil(() =>
+            {
+                foreach (ShowImageItem one in left.Find("ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content").GetComponentsInChildren<ShowImageItem>())
+                {
+                    if (one.thingItem.name == thingName) item = one;
+                }
+                return item != null;
+            }, 2000), "no " + thingName);
+            PointerEventData click = new PointerEventData(EventSystem.current) { position = UiHost.Centre(item) };
+            if (item.thingItem.downstate != RDThingState.HasDown)
+            {
+                ExecuteEvents.Execute(item.gameObject, click, ExecuteEvents.pointerClickHandler);
+                Assert.True(EngineHost.RunUntil(() => item.thingItem.downstate == RDThingState.HasDown, 2000), "not downloaded");
+                EngineHost.RunFrames(2);
+            }
+            ExecuteEvents.Execute(item.gameObject, click, ExecuteEvents.pointerClickHandler);
+            ThingObject placed = SelectThing.GetCurrSelectList()[0].GetComponent<ThingObject>();
+            EngineHost.RunFrames(1);
+            Click(dropAt);
+            return placed;
         }
     }
 }
