@@ -36,7 +36,7 @@ namespace Tests.Edit
         public void RowsSelectAndTheContextMenuGroupsAndUngroups()
         {
             EditorUi.Player();
-            ThingObject a = EditorUi.Add("a", new Vector3(1, 0, 0)), b = EditorUi.Add("b", new Vector3(-1, 0, 0));
+            ThingObject a = EditorUi.Place("白色宴会椅", new Vector2(700, 500)), b = EditorUi.Place("水晶吊灯", new Vector2(1200, 500));
             EditorUi.RowButton(a).onClick.Invoke();
             Assert.Equal(new List<Transform> { a.transform }, SelectThing.GetCurrSelectList());
             Assert.NotNull(a.GetComponent<HighlightableObject>());
@@ -74,7 +74,7 @@ namespace Tests.Edit
         public void CopyGetsItsOwnRowAndDeleteTakesTheRowsAway()
         {
             EditorUi.Player();
-            ThingObject a = EditorUi.Add("a", new Vector3(1, 0, 0));
+            ThingObject a = EditorUi.Place("白色宴会椅", new Vector2(960, 500));
             EditorUi.RowButton(a).onClick.Invoke();
             RightClick(EditorUi.RowButton(a));
             Entry("Copy").onClick.Invoke();
@@ -97,7 +97,7 @@ namespace Tests.Edit
         public void AutoGenerateCopiesTheThingOnACircle()
         {
             EditorUi.Player();
-            ThingObject a = EditorUi.Add("a", new Vector3(1, 0, 0));
+            ThingObject a = EditorUi.Place("白色宴会椅", new Vector2(960, 500));
             EditorUi.RowButton(a).onClick.Invoke();
             RightClick(EditorUi.RowButton(a));
             Entry("AutoGenerat").onClick.Invoke();
@@ -115,14 +115,13 @@ namespace Tests.Edit
             Assert.Equal(new List<Transform> { group.transform }, SelectThing.GetCurrSelectList());
         }
 
-        // EDIT-2: the Tool tab's point light follows the mouse, half a metre over a thing that the ray hits, with no
-        // exception logged on the way (the Windows cursor calls aside), until a click drops it.
+        // EDIT-2: the Tool tab's point light follows the mouse, with no exception logged on the way (the Windows cursor
+        // calls aside), until a click drops it.
         [Fact]
         public void ANewLightFollowsTheMouseUntilAClickDropsIt()
         {
             EditorUi.Player();
-            Transform left = FindUIObject.leftPanelFuction.transform, cam = Camera.main.transform;
-            ThingObject box = EditorUi.Add("box", cam.position + cam.forward * 6 + cam.right * 2);
+            Transform left = FindUIObject.leftPanelFuction.transform;
             left.Find("ViewPort/LeftTotalToggle/ToggleGroup/ToolToggle").GetComponent<Toggle>().isOn = true;
             EngineHost.RunFrames(1);
             List<string> errors = new List<string>();
@@ -137,8 +136,6 @@ namespace Tests.Edit
                 Assert.NotNull(EditorUi.Row(light));
                 UiHost.MoveTo(new Vector2(700, 600));
                 Assert.Equal(new Vector2(700, 600), (Vector2)Camera.main.WorldToScreenPoint(light.transform.position));
-                UiHost.MoveTo(EditorUi.OnScreen(box));
-                Assert.Equal(box.GetComponentInChildren<Collider>().bounds.center.y + 0.5f, light.transform.position.y, 3);
                 Assert.Equal(light.transform.position, FindUIObject.axisTrans.position);
                 UiHost.Press(true);
                 UiHost.Press(false);

@@ -1,7 +1,6 @@
 using System;
 using Tests.Ui;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -180,36 +179,32 @@ namespace Tests.Edit
             return panel.gameObject.AddComponent<InputSliderManage>();
         }
 
-        // A library thing placed as the player does: searched by name on the library's Source tab, its thumbnail clicked
-        // until it is downloaded, then clicked to place it (it follows the mouse), and a click at dropAt drops it.
+        // A library thing placed as the player does: the left panel's search (on its tab, else on the Source tab) lists
+        // its thumbnail, clicks download it, the next click places it under the pointer, and a click at dropAt drops it.
         public static ThingObject Place(string thingName, Vector2 dropAt)
         {
-            Transform left = FindUIObject.leftPanelFuction.transform;
-            Toggle source = left.Find("ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle").GetComponent<Toggle>();
-            if (!source.isOn) ExecuteEvents.Execute(source.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-            EngineHost.RunFrames(2);
-            LeftPanelFuctionManage.searchInputField.text = thingName;
-            Component search = left.Find("ViewPort/ThingMangePanel/SearchAndFilter/Search/SearchButton");
-            ExecuteEvents.Execute(search.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            Transform left = UnityEngine.Object.FindObjectOfType<LeftPanelFuctionManage>().transform;
             ShowImageItem item = null;
-            Assert.True(EngineHost.RunUntil(() =>
+            for (int tab = 0; item == null && tab < 2; tab++)
             {
+                if (tab == 1) left.Find("ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle").GetComponent<Toggle>().isOn = true;
+                left.Find("ViewPort/ThingMangePanel/SearchAndFilter/Search/InputField").GetComponent<InputField>().text = thingName;
+                Tests.Library.LibraryUi.Click(left.Find("ViewPort/ThingMangePanel/SearchAndFilter/Search/SearchButton").GetComponent<Button>());
+                Xunit.Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingWait.gameObject.activeSelf, 2000), "library not listed");
                 foreach (ShowImageItem one in left.Find("ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content").GetComponentsInChildren<ShowImageItem>())
                 {
                     if (one.thingItem.name == thingName) item = one;
                 }
-                return item != null;
-            }, 2000), "no " + thingName);
-            PointerEventData click = new PointerEventData(EventSystem.current) { position = UiHost.Centre(item) };
-            if (item.thingItem.downstate != RDThingState.HasDown)
+            }
+            Xunit.Assert.True(item != null, thingName + " not in the library");
+            while (item.thingItem.downstate != RDThingState.HasDown)
             {
-                ExecuteEvents.Execute(item.gameObject, click, ExecuteEvents.pointerClickHandler);
-                Assert.True(EngineHost.RunUntil(() => item.thingItem.downstate == RDThingState.HasDown, 2000), "not downloaded");
+                Tests.Library.LibraryUi.Click(item);
+                Xunit.Assert.True(EngineHost.RunUntil(() => item.thingItem.downstate == RDThingState.HasDown, 2000), "not downloaded");
                 EngineHost.RunFrames(2);
             }
-            ExecuteEvents.Execute(item.gameObject, click, ExecuteEvents.pointerClickHandler);
+            Tests.Library.LibraryUi.Click(item);
             ThingObject placed = SelectThing.GetCurrSelectList()[0].GetComponent<ThingObject>();
-            EngineHost.RunFrames(1);
             Click(dropAt);
             return placed;
         }
