@@ -16,7 +16,8 @@ namespace Tests.Editor
         public PropertyRowsTests(ServerFixture server)
         {
             server.Begin();
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            Player.RegisterScenes();
+            Assert.True(Player.SignIn("editor", "demo", "demo"));
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
             while (UndoManager.Instance.Undo()) { }
@@ -46,11 +47,14 @@ namespace Tests.Editor
         [Fact]
         public void RowsMoveTurnAndMirrorTheSelectionWithUndo()
         {
-            ThingObject a = EditorUi.Add("a", new Vector3(1, 0, 0)), b = EditorUi.Add("b", new Vector3(-1, 0, 2));
+            ThingObject a = EditorUi.Place("白色宴会椅", new Vector2(700, 500)), b = EditorUi.Place("水晶吊灯", new Vector2(1200, 500));
+            float ax = a.transform.localPosition.x, bx = b.transform.localPosition.x;
             EditorUi.RowButton(a).onClick.Invoke();
-            SelectThing.MultipleSelectObject(b, true);
+            Input.SetKey(KeyCode.LeftControl, true);
+            EditorUi.RowButton(b).onClick.Invoke();
+            Input.SetKey(KeyCode.LeftControl, false);
             Transform x = Info("TransShow/X");
-            Assert.Equal("100.0", Shown(x));
+            Assert.Equal(ax * 100, float.Parse(Shown(x)), 1);
 
             // PROP-2: a press on the row records the selection; the typed value moves both, undo puts them back
             Send<IPointerDownHandler>(x, ExecuteEvents.pointerDownHandler, Vector2.zero);
@@ -58,8 +62,8 @@ namespace Tests.Editor
             Assert.Equal(2.5f, a.transform.localPosition.x, 3);
             Assert.Equal(2.5f, b.transform.localPosition.x, 3);
             Assert.True(UndoManager.Instance.Undo());
-            Assert.Equal(1, a.transform.localPosition.x, 3);
-            Assert.Equal(-1, b.transform.localPosition.x, 3);
+            Assert.Equal(ax, a.transform.localPosition.x, 3);
+            Assert.Equal(bx, b.transform.localPosition.x, 3);
             EndEdit(x, "9000");                                           // past the row's maximum: the maximum
             Assert.Equal(50f, a.transform.localPosition.x, 3);
             Assert.Equal("5000.0", Shown(x));
