@@ -17,13 +17,12 @@ namespace Tests.Plan
             server.Begin();
         }
 
-        // The editor as the player starts it (the 3D hall's style templates are still registered here).
+        // The editor as the player starts it, signed in.
         public static ControllFuction Start()
         {
-            MySettings.SetUser("demo", false);
             FindUIObject.isShowCaseHallCloseBut = true;
-            Tests.Edit.EditorUi.RowPrefab();
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            Player.RegisterScenes();
+            Assert.True(Player.SignIn("editor", "demo", "demo"));
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
             return FindUIObject.topPanelManage.controllFuction;
