@@ -24,22 +24,16 @@ namespace Tests.Library
 
         static WeddingManager Start(bool editor)
         {
-            MySettings.SetUser("demo", editor);
-            CloseRegionManager.Instance.ClearAll();     // a new run of the program: no hall plan left by an earlier test
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            // the store's editor signs in as the player does; the store has no other user, so anyone else is set by hand
+            if (editor) Assert.True(Player.SignIn("editor", "demo", "demo"));
+            else MySettings.SetUser("demo", false);
+            // a new run of the program: no hall plan left by an earlier test, the library on its first tab
+            CloseRegionManager.Instance.ClearAll();
+            LeftPanelFuctionManage.classifyType = ClassifyType.ORIGINAL;
+            Player.RegisterScenes();
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
             return WeddingManager.Instance;
-        }
-
-        // A library thing downloaded and placed in the working area, as a click on its item does.
-        static void Place(WeddingManager wm)
-        {
-            RequestData rd = new RequestData();
-            Co.Run(rd.RequestRawThing(2, 1));
-            RDThingItem raw = rd.GetThingList()[0];
-            if (ThingDownload.DownloadThing(raw)) Assert.True(EngineHost.RunUntil(() => !ThingDownload.UpdateThing(raw) && raw.downstate == RDThingState.HasDown, 2000));
-            wm.LoadThing(raw);
         }
 
         // CaseAndHall, then ChangeHall and OnlyCase from the menu.
@@ -80,7 +74,7 @@ namespace Tests.Library
         public void ANewCaseAsksToSaveThenLoadsTheChosenHall()
         {
             WeddingManager wm = Start(true);
-            Place(wm);
+            Tests.Edit.EditorUi.Place("水晶吊灯", new Vector2(960, 500));
             wm.SetEdited();     // as moving it does
             Assert.True(wm.NeedSaveThing());
             UiHost.MenuEntry("Start", "CreateCase");
@@ -101,7 +95,8 @@ namespace Tests.Library
         {
             WeddingManager wm = Start(true);
             NewCase();
-            Place(wm);
+            Click(FindUIObject.topMiddlePanelManage.stageToggle);
+            Tests.Edit.EditorUi.Place("水晶吊灯", new Vector2(960, 500));
             Assert.True(wm.NeedSaveCase());
             UiHost.MenuEntry("Start", "Quit");
             Assert.Equal("当前婚礼方案未保存，是否保存", FindUIObject.messageTipShow.contentText.text);
