@@ -20,9 +20,9 @@ namespace Tests.Editor
 
         static WeddingManager Start()
         {
-            MySettings.SetUser("demo", true);
             SelectThing.pickUPType = PickUPType.NoPickUp;
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            Player.RegisterScenes();
+            Assert.True(Player.SignIn("editor", "demo", "demo"));
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
             return WeddingManager.Instance;
@@ -53,7 +53,7 @@ namespace Tests.Editor
             Press(KeyCode.E, 10);
             Assert.True(cam.position.y > from.y + 0.1f);
 
-            ThingObject box = EditorUi.Add("box", new Vector3(4, 0, 6));
+            ThingObject box = EditorUi.Place("白色宴会椅", new Vector2(1300, 400));
             EditorUi.RowButton(box).onClick.Invoke();
             Press(KeyCode.F);
             Vector3 centre = box.GetComponentInChildren<Renderer>().bounds.center;
@@ -104,7 +104,7 @@ namespace Tests.Editor
             Assert.True(wm.IsEditThingMode);
             Assert.Equal(WeddingAreaType.Thing, wm.WorkingArea.AreaType);
             // the menu's "Create thing" clears the thing area when nothing needs saving
-            EditorUi.Add("box", new Vector3(1, 0, 2));
+            EditorUi.Place("白色宴会椅", new Vector2(960, 500));
             FindUIObject.topPanelManage.transform.Find("MainMenuShow/MainMenuNode/Source/DropItemList/BackGround/CreateThing").GetComponent<Button>().onClick.Invoke();
             EngineHost.RunFrames(2);
             Assert.Empty(wm.WorkingArea.ThingList);
@@ -115,10 +115,10 @@ namespace Tests.Editor
         public void ThePanelShowsTheSelectionAndQuickButtonsTurnAndMirrorIt()
         {
             Start();
-            ThingObject box = EditorUi.Add("box", new Vector3(1, 0, 2));
+            ThingObject box = EditorUi.Place("白色宴会椅", new Vector2(700, 500));
             EditorUi.RowButton(box).onClick.Invoke();
             InputSliderManage ism = FindUIObject.bottomPanelInputSlider;
-            Assert.Equal(100f, ism.Xpos);
+            Assert.Equal(box.transform.localPosition.x * 100, ism.Xpos, 2);
             Assert.Equal(100f, ism.Length, 2);
             Transform property = ism.transform.Find("ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode");
             Assert.True(property.Find("SampleThing").gameObject.activeSelf);
@@ -138,7 +138,7 @@ namespace Tests.Editor
         public void TheLightTogglesShowAThingAndSwitchTheLightAnimation()
         {
             WeddingManager wm = Start();
-            ThingObject box = EditorUi.Add("box", new Vector3(1, 0, 2));
+            ThingObject box = EditorUi.Place("白色宴会椅", new Vector2(960, 500));
             box.HideLightOn = true;
             Assert.False(box.gameObject.activeSelf);
             EditorUi.RowButton(box).onClick.Invoke();
