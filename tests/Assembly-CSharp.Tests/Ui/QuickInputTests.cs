@@ -27,7 +27,7 @@ namespace Tests.Ui
         public void TypedValuesAreKeptInRange()
         {
             EditorUi.Player();
-            ThingObject a = EditorUi.Add("a", new Vector3(1, 0, 0));
+            ThingObject a = EditorUi.Place("白色宴会椅", new Vector2(960, 500));
             EditorUi.RowButton(a).onClick.Invoke();
             UiHost.MoveTo(UiHost.Centre(EditorUi.RowButton(a)));
             Input.SetMouseButton(1, true);
