@@ -2,6 +2,7 @@ using System;
 using Tests.Ui;
 using UnityEngine;
 using UnityEngine.UI;
+using Xunit;
 
 namespace Tests.Edit
 {
@@ -16,7 +17,8 @@ namespace Tests.Edit
         {
             // a fresh start carries nothing (the static outlives the tests before)
             SelectThing.pickUPType = PickUPType.NoPickUp;
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            global::Player.RegisterScenes();
+            Assert.True(global::Player.SignIn("editor", "demo", "demo"));
             UnityEngine.SceneManagement.SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
             return WeddingManager.Instance;

@@ -24,6 +24,7 @@ namespace Tests.Plan
         // The editor as the player starts it, signed in as the store's user.
         public static ControllFuction Start()
         {
+            FenvoVan.CloseRegionManager.Instance.paintingImageSize = Vector2.zero;   // a fresh start: no tracing image size left by an earlier test
             global::Player.RegisterScenes();
             Assert.True(global::Player.SignIn("editor", "demo", "demo"));
             SceneManager.LoadScene("main");
