@@ -182,6 +182,7 @@ public static class EditorScene
         "UIPrefabs/QuickCombineManage|BackGround/MiddleAream/ShowCircleContent/InputNode/Num, ~/Radius, ~/Angle, BackGround/MiddleAream/ShowRactangleContent/InputNode/RowNum, ~/ColNum, ~/RowSpace, ~/ColSpace: UIQuickInput",
         "UIPrefabs/QuickCombineManage|BackGround/MiddleAream/ShowCircleContent/InputNode/Num/InputField, ~/Radius/InputField, ~/Angle/InputField, BackGround/MiddleAream/ShowRactangleContent/InputNode/RowNum/InputField, ~/ColNum/InputField, ~/RowSpace/InputField, ~/ColSpace/InputField: InputField",
         "UIPrefabs/MeasuringLine|: MeasuringLineControl",
+        "UIPrefabs/MeasuringLine|Canvas: Canvas",
         "UIPrefabs/MeasuringLine|Forward, Back, Left, Right, Up, Down: LineRenderer MeasuringDistanceLine",
         "UIPrefabs/MeasuringLine|Forward/node, Back/node, Left/node, Right/node, Up/node, Down/node: Fllow3DObject rectBloodPos=Label",
         "UIPrefabs/MeasuringLine|Forward/node/Label/Text, Back/node/Label/Text, Left/node/Label/Text, Right/node/Label/Text, Up/node/Label/Text, Down/node/Label/Text: Text",
@@ -300,6 +301,7 @@ public static class EditorScene
         "UIPrefabs/SaveCasePanel|styleDropDown: captionText=Label",
         "UIPrefabs/QuickCombineManage|: QuickCombineManage",
         "UIPrefabs/QuickCombineManage|BackGround/TopArea/Close, BackGround/ButtonArea/MakeSure, ~/Cancle: Button",
+        "UIPrefabs/QuickCombineManage|BackGround/MiddleAream/ToggleGroup: ToggleGroup",
         "UIPrefabs/QuickCombineManage|BackGround/MiddleAream/ToggleGroup/Circle, ~/Ractangle: Toggle",
         "UIPrefabs/QuickCombineManage|BackGround/MiddleAream/ShowCircleContent/InputNode/ButtonGroup/Chair, ~/Table: Button",
         "UIPrefabs/QuickCombineManage|BackGround/MiddleAream/ShowRactangleContent",
@@ -496,7 +498,8 @@ public static class EditorScene
 
     // issue 9: the 3D side as the scene has it: the 2D tracing image hidden, the top bar's listeners and groups, the gizmo's
     // handles (layer 3DAxis, sizes), the quick-combine rows' kinds and ranges, the measuring lines' directions, the
-    // sorption node and the scene picking (SelectThing beside MouseControl).
+    // sorption node and the scene picking (SelectThing beside MouseControl). Issue 18: the array copy's shape toggles in
+    // their group, the measuring labels on the measuring line's own canvas.
     static void WireEditing(Transform canvas)
     {
         // the tracing image, shown only for a hall's painting (ControllFuction)
@@ -549,9 +552,18 @@ public static class EditorScene
             // as WeddingManager's array copies limit them: 360 degrees, 100 on a circle, 20 rows or columns
             input.maxValue = input.quickInputType == UIQuickInput.QuickInputType.Angle ? 360 : input.name.Length == 6 ? 20 : 100;
         }
-        foreach (MeasuringDistanceLine line in Resources.Load<GameObject>("UIPrefabs/MeasuringLine").GetComponentsInChildren<MeasuringDistanceLine>(true))
+        // the array copy's shapes: one of the circle and the grid
+        ToggleGroup shapes = Resources.Load<GameObject>("UIPrefabs/QuickCombineManage").transform.Find("BackGround/MiddleAream/ToggleGroup").GetComponent<ToggleGroup>();
+        foreach (Toggle toggle in shapes.GetComponentsInChildren<Toggle>(true)) toggle.group = shapes;
+        Transform measuring = Resources.Load<GameObject>("UIPrefabs/MeasuringLine").transform;
+        foreach (MeasuringDistanceLine line in measuring.GetComponentsInChildren<MeasuringDistanceLine>(true))
         {
             line.directionType = (MeasuringDistanceLine.DirectionType)Enum.Parse(typeof(MeasuringDistanceLine.DirectionType), line.name);
+            // its label on the prefab's screen canvas, where Fllow3DObject puts it at the node's screen point; a click
+            // goes through it to the scene
+            RectTransform label = line.transform.Find("node").GetComponent<Fllow3DObject>().rectBloodPos;
+            label.SetParent(measuring.Find("Canvas"), false);
+            label.Find("Text").GetComponent<Text>().raycastTarget = false;
         }
         GameObject.Find("Environmental/SorptionNode").AddComponent<ThingSorption>();
         Camera.main.gameObject.AddComponent<SelectThing>();

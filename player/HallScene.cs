@@ -2,7 +2,9 @@
 // what the code finds in a hall scene by name or tag, in plain form with no art. The area anchors under
 // MakeScene (WeddingAreaCase/WeddingAreaThing.SetAreaAnchorFromNode), the lighton and lightoff groups with
 // their hall_light and corrider_light, the cooklight, the hall roof and the printbox (SceneObject.InitData),
-// and the scene's own (lights-on) lightmaps that LightmapSet swaps for the _lmd bundle's.
+// and the scene's own (lights-on) lightmaps that LightmapSet swaps for the _lmd bundle's. The hall's floor, walls and
+// roof (its ceiling) carry box colliders on the hall layer (as Hall3D's parts inside a hall), which a thing's drop,
+// the sorption and the measuring lines hit.
 using UnityEngine;
 
 public static class HallScene
@@ -21,6 +23,17 @@ public static class HallScene
         "welcomeareaAnchor 0 -12 0",
         "signareaAnchor 4 -12 0",
         "foodareaAnchor -4 -12 0",
+    };
+
+    // the hall's shell, 20 m wide, 30 m long and 6 m high around the anchors: name, centre, size (m)
+    static readonly string[] Shell =
+    {
+        "floor 0 -0.5 -1 20 1 30",
+        "wall_left -10.5 3 -1 1 6 30",
+        "wall_right 10.5 3 -1 1 6 30",
+        "wall_front 0 3 14.5 20 6 1",
+        "wall_back 0 3 -16.5 20 6 1",
+        "roof 0 6.5 -1 20 1 30",
     };
 
     public static void Register()
@@ -43,7 +56,15 @@ public static class HallScene
             anchor.position = new Vector3(float.Parse(w[1]), 0f, float.Parse(w[2]));
             anchor.rotation = Quaternion.Euler(0f, float.Parse(w[3]), 0f);
         }
-        new GameObject("roof").tag = "hallroof";
+        foreach (string line in Shell)
+        {
+            string[] w = line.Split(' ');
+            GameObject part = new GameObject(w[0]);
+            part.layer = MyGlobal.Layer_Hall;
+            part.transform.position = new Vector3(float.Parse(w[1]), float.Parse(w[2]), float.Parse(w[3]));
+            part.AddComponent<BoxCollider>().size = new Vector3(float.Parse(w[4]), float.Parse(w[5]), float.Parse(w[6]));
+            if (w[0] == "roof") part.tag = "hallroof";
+        }
         new GameObject("printbox");
         Lights();
     }

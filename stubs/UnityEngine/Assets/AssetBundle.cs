@@ -3,6 +3,7 @@
 // A bundle opened from a file holds one prefab named after the file ("assets/<file name>.prefab", listed by GetAllAssetNames).
 // A placeholder bundle file is text: "placeholder asset bundle: <what it stands for>", then "key: value" lines
 // (see Described; "scene: <path>" names a scene it holds; "renderer:"/"material:" lines describe the prefab, see DescribePrefab).
+// The prefab's root carries the collider that a thing's prefab has there: a MeshCollider, whose mesh is the box around the renderers.
 // An asset name that the host registered (EngineHost.RegisterResource) gives that asset.
 using System;
 using System.Collections.Generic;
@@ -54,6 +55,8 @@ namespace UnityEngine
                 {
                     var child = new GameObject(value);
                     child.transform.SetParent(prefab.transform, false);
+                    // a thing's model stands on its pivot (a placeholder mesh is a 1 m cube about its centre)
+                    child.transform.localPosition = new Vector3(0f, 0.5f, 0f);
                     renderer = child.AddComponent<MeshRenderer>();
                     materials = new List<Material>();
                 }
@@ -69,6 +72,11 @@ namespace UnityEngine
                 materials.Add(mat);
                 renderer.sharedMaterials = materials.ToArray();
             }
+            if (renderer == null) return;
+            Bounds around = renderer.bounds;
+            foreach (Renderer r in prefab.GetComponentsInChildren<Renderer>(true)) around.Encapsulate(r.bounds);
+            around.center = prefab.transform.InverseTransformPoint(around.center);
+            prefab.AddComponent<MeshCollider>().sharedMesh = new Mesh { name = prefab.name + "_collider", bounds = around };
         }
         static float Num(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
         public static AssetBundle LoadFromFile(string path) { return LoadFromFile(path, 0u, 0ul); }

@@ -176,5 +176,34 @@ namespace Tests.Edit
             Child("ShowRightContent/Viewport/Content/MaterialShaderPanel", panel);
             return panel.gameObject.AddComponent<InputSliderManage>();
         }
+
+        // A thing of the library placed as a person does: the Source tab, its search for the name, the named thing's thumbnail
+        // clicked until it is downloaded, clicked to place it (it follows the mouse), then a drop click at dropAt.
+        public static ThingObject Place(string thingName, Vector2 dropAt)
+        {
+            Transform left = FindUIObject.leftPanelFuction.transform;
+            Tests.Library.LibraryUi.Click(left.Find("ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle").GetComponent<Toggle>());
+            Tests.Library.LibraryUi.Click(LeftPanelFuctionManage.searchInputField);
+            UiHost.Type(thingName + "\n");
+            Tests.Library.LibraryUi.Click(left.Find("ViewPort/ThingMangePanel/SearchAndFilter/Search/SearchButton").GetComponent<Button>());
+            Transform content = left.Find("ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content");
+            ShowImageItem item = null;
+            EngineHost.RunUntil(() =>
+            {
+                foreach (ShowImageItem one in content.GetComponentsInChildren<ShowImageItem>())
+                    if (one.thingItem.name == thingName) item = one;
+                return item != null;
+            }, 2000);
+            while (item.thingItem.downstate != RDThingState.HasDown)
+            {
+                Tests.Library.LibraryUi.Click(item);
+                EngineHost.RunUntil(() => item.thingItem.downstate == RDThingState.HasDown, 2000);
+            }
+            EngineHost.RunFrames(2);
+            Tests.Library.LibraryUi.Click(item);
+            ThingObject placed = SelectThing.GetCurrSelectList()[0].GetComponent<ThingObject>();
+            Click(dropAt);
+            return placed;
+        }
     }
 }

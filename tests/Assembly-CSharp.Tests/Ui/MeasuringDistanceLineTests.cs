@@ -25,7 +25,7 @@ namespace Tests.Ui
             EngineHost.RunFrames(2);
 
             Transform lines = FindUIObject.mesuringDistaneTran;
-            Text text = lines.Find("Forward/node/Label/Text").GetComponent<Text>();
+            Text text = lines.Find("Forward/node").GetComponent<Fllow3DObject>().rectBloodPos.Find("Text").GetComponent<Text>();
             Assert.Equal("2000mm", text.text);
             Assert.Equal(6 * text.fontSize / 2 + 20, ((RectTransform)text.transform.parent).sizeDelta.x);
             LineRenderer lr = lines.Find("Forward").GetComponent<LineRenderer>();
@@ -33,7 +33,7 @@ namespace Tests.Ui
             Assert.Equal(new Vector3(0, 5, 0.5f), lr.GetPosition(0));
             Assert.Equal(new Vector3(0, 5, 2.5f), lr.GetPosition(1));
             Assert.False(lines.Find("Up/node").gameObject.activeSelf);
-            Assert.False(lines.Find("Up/node/Label").gameObject.activeSelf);
+            Assert.False(lines.Find("Up/node").GetComponent<Fllow3DObject>().rectBloodPos.gameObject.activeSelf);
         }
     }
 }
