@@ -447,6 +447,10 @@ public static class EditorScene
         canvas.AddComponent<CaseAniManageTime>();
         canvas.AddComponent<FindUIObject>().isDemoVersion = s_Demo;
         canvas.SetActive(true);
+        // the array copy's shapes, one of the circle and the grid: in their group on the panel that the start made (its
+        // Awake turns the circle on before the toggles are enabled, when they are in no group yet)
+        ToggleGroup shapes = FindUIObject.quickCombine.transform.Find("BackGround/MiddleAream/ToggleGroup").GetComponent<ToggleGroup>();
+        foreach (Toggle toggle in shapes.GetComponentsInChildren<Toggle>(true)) toggle.group = shapes;
         // the 2D canvas is hidden at the 3D start once its parts have started (PointLineManage sets the drawing state up in
         // its Start); "draw hall", a layout hall's load and the 2D toggle show it
         canvas.GetComponent<FindUIObject>().StartCoroutine(HideAfterStart(canvas.transform.Find("2DDrawHall").gameObject));
@@ -498,8 +502,8 @@ public static class EditorScene
 
     // issue 9: the 3D side as the scene has it: the 2D tracing image hidden, the top bar's listeners and groups, the gizmo's
     // handles (layer 3DAxis, sizes), the quick-combine rows' kinds and ranges, the measuring lines' directions, the
-    // sorption node and the scene picking (SelectThing beside MouseControl). Issue 18: the array copy's shape toggles in
-    // their group, the measuring labels on the measuring line's own canvas.
+    // sorption node and the scene picking (SelectThing beside MouseControl). Issue 18: the measuring labels on the
+    // measuring line's own canvas.
     static void WireEditing(Transform canvas)
     {
         // the tracing image, shown only for a hall's painting (ControllFuction)
@@ -552,9 +556,6 @@ public static class EditorScene
             // as WeddingManager's array copies limit them: 360 degrees, 100 on a circle, 20 rows or columns
             input.maxValue = input.quickInputType == UIQuickInput.QuickInputType.Angle ? 360 : input.name.Length == 6 ? 20 : 100;
         }
-        // the array copy's shapes: one of the circle and the grid
-        ToggleGroup shapes = Resources.Load<GameObject>("UIPrefabs/QuickCombineManage").transform.Find("BackGround/MiddleAream/ToggleGroup").GetComponent<ToggleGroup>();
-        foreach (Toggle toggle in shapes.GetComponentsInChildren<Toggle>(true)) toggle.group = shapes;
         Transform measuring = Resources.Load<GameObject>("UIPrefabs/MeasuringLine").transform;
         foreach (MeasuringDistanceLine line in measuring.GetComponentsInChildren<MeasuringDistanceLine>(true))
         {

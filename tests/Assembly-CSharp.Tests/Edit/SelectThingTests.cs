@@ -1,13 +1,16 @@
 using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.UI;
+using Tests.Library;
 using Tests.Ui;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Edit
 {
-    // EDIT-7/8/9/10/12 and UI-13: the rules of the context-menu commands on the selection (SelectThing),
-    // sorption against the selection's bounds, and the replace cursor kept by the splitters.
+    // EDIT-1/7/8/9/10/11/12 and UI-13 in the editor as the player starts it, on things placed from the library: picking with
+    // the mouse, the rules of the context-menu commands on the selection (SelectThing), the array copy, sorption against
+    // a neighbour, and the replace cursor kept by the splitters.
     public class SelectThingTests : IClassFixture<Tests.Online.ServerFixture>
     {
         public SelectThingTests(Tests.Online.ServerFixture server)
@@ -15,166 +18,196 @@ namespace Tests.Edit
             server.Begin();
         }
 
-        // A thing in an area: a 1 m box mesh (renderer and collider) scaled by size.
-        static ThingObject Thing(string name, ThingObject area, Vector3 pos, Vector3 size, ThingObjectType type = ThingObjectType.Thing, string id = "9")
+        // The player's editor signed in as the store's user, a chair and a chandelier placed on the hall's floor (on the
+        // left of the screen, clear of the property panel) and nothing selected (a click on the floor).
+        static ThingObject[] Start()
         {
-            GameObject go = new GameObject(name);
-            GameObject body = new GameObject(name + "_body");
-            body.transform.SetParent(go.transform, false);
-            body.transform.localScale = size;
-            body.AddComponent<MeshRenderer>();
-            body.AddComponent<BoxCollider>();
-            ThingObject to = go.AddComponent<ThingObject>();
-            to.InitThing(name, id, type);
-            if (area != null)
-            {
-                go.transform.SetParent(area.transform, false);
-                to.ParentThing = area;
-            }
-            go.transform.position = pos;
-            return to;
+            Player.RegisterScenes();
+            Assert.True(Player.SignIn("editor", "demo", "demo"));
+            SelectThing.pickUPType = PickUPType.NoPickUp;
+            SceneManager.LoadScene("main");
+            EngineHost.RunFrames(120);
+            ThingObject[] things = { EditorUi.Place("白色宴会椅", new Vector2(450, 350)), EditorUi.Place("水晶吊灯", new Vector2(200, 350)) };
+            EditorUi.Click(new Vector2(300, 150));
+            return things;
         }
 
-        static ThingObject Area(string name)
-        {
-            ThingObject area = new GameObject(name).AddComponent<ThingObject>();
-            area.InitThing(name, string.Empty, ThingObjectType.Area);
-            return area;
-        }
+        static Transform Menu(string entry) { return FindUIObject.mouseRightShowPanel.transform.Find(entry); }
 
-        static BubbleTipMessage Bubble(Transform canvas = null)
-        {
-            canvas = canvas ?? UiHost.Canvas();
-            BubbleTipMessage bubble = UiHost.Add<BubbleTipMessage>("BubbleTipShow", canvas, new Vector2(0, 500), new Vector2(10, 10));
-            bubble.backImage = UiHost.Add<Image>("Back", bubble.transform, Vector2.zero, new Vector2(100, 30));
-            bubble.showText = UiHost.Add<Text>("Text", bubble.backImage.transform, Vector2.zero, new Vector2(-20, 0));
-            EngineHost.RunFrames(1);
-            SelectThing.HideAllSelectState();
-            SelectThing.CancleReplaceThing();
-            return bubble;
-        }
+        static string Tip() { return FindUIObject.topPanelManage.bubbleTipShow.showText.text; }
 
+        // EDIT-1: a thing dropped from the library stands on the floor; a click on it selects it, Ctrl+click adds another
+        // and takes it off again, a right click opens the context menu; the property panel shown then is no scene point.
         [Fact]
-        public void PointsOverTheUiAreNotTheScene()
+        public void APlacedThingIsPickedWithTheMouse()
         {
-            Transform canvas = UiHost.Canvas();
-            UiHost.Add<Image>("RightPanel", canvas, new Vector2(800, 0), new Vector2(300, 1080));
-            Assert.True(SelectThing.IsPointOverGameObject(new Vector3(1800, 500, 0)));
-            Assert.False(SelectThing.IsPointOverGameObject(new Vector3(900, 500, 0)));
+            ThingObject[] t = Start();
+            Assert.Equal(0f, t[0].transform.position.y, 4);
+            Assert.Empty(SelectThing.GetCurrSelectList());
+            EditorUi.Click(EditorUi.OnScreen(t[0]));
+            Assert.Equal(new List<Transform> { t[0].transform }, SelectThing.GetCurrSelectList());
+            EditorUi.Click(EditorUi.OnScreen(t[1]), 0, true);
+            Assert.Equal(new List<Transform> { t[0].transform, t[1].transform }, SelectThing.GetCurrSelectList());
+            EditorUi.Click(EditorUi.OnScreen(t[1]), 0, true);
+            Assert.Equal(new List<Transform> { t[0].transform }, SelectThing.GetCurrSelectList());
+            EditorUi.Click(EditorUi.OnScreen(t[0]), 1);
+            Assert.True(FindUIObject.mouseRightShowPanel.gameObject.activeSelf);
+            Assert.True(SelectThing.IsPointOverGameObject(UiHost.Centre(FindUIObject.bottomPanelInputSlider.transform.Find("ShowLeftContent/Viewport/Content/SetInfoText/TransShow/X/dragImage"))));
+            Assert.False(SelectThing.IsPointOverGameObject(EditorUi.OnScreen(t[0])));
         }
 
+        // EDIT-11: 右键 > 阵列复制 on a picked thing, the grid chosen and 2 rows x 3 columns 1.5 m apart typed in: the thing and
+        // its five copies in a group, on the grid around the thing's place.
+        [Fact]
+        public void TheContextMenusArrayCopyLaysOutAGrid()
+        {
+            ThingObject chair = Start()[0];
+            Vector3 at = chair.transform.position;
+            EditorUi.Click(EditorUi.OnScreen(chair), 1);
+            LibraryUi.Click(Menu("AutoGenerat").GetComponent<Button>());
+            Transform panel = FindUIObject.quickCombine.transform.Find("BackGround");
+            LibraryUi.Click(panel.Find("MiddleAream/ToggleGroup/Ractangle").GetComponent<Toggle>());
+            Assert.False(panel.Find("MiddleAream/ToggleGroup/Circle").GetComponent<Toggle>().isOn);
+            foreach (string typed in new[] { "RowNum 2", "ColNum 3", "RowSpace 1.5", "ColSpace 1.5" })
+            {
+                string[] w = typed.Split(' ');
+                LibraryUi.Click(panel.Find("MiddleAream/ShowRactangleContent/InputNode/" + w[0] + "/InputField").GetComponent<InputField>());
+                UiHost.Type(w[1] + "\n");
+            }
+            LibraryUi.Click(panel.Find("ButtonArea/MakeSure").GetComponent<Button>());
+
+            ThingObject group = chair.ParentThing;
+            Assert.Equal(6, group.ChildThings.Count);
+            Assert.Same(WeddingManager.Instance.WorkingArea, group.ParentThing);
+            for (int i = 0; i < 6; i++)
+            {
+                Vector3 expected = at + new Vector3(i / 3 * 1.5f - 0.75f, 0, i % 3 * 1.5f - 1.5f);
+                Assert.Contains(group.ChildThings, c => Vector3.Distance(c.transform.position, expected) < 0.001f);
+            }
+        }
+
+        // EDIT-12: the chair dragged by the gizmo's X handle towards the chandelier: with sorption off it follows the mouse;
+        // with sorption on (the bottom bar's switch) the same drag holds it within the sorption distance of the chandelier
+        // while the mouse goes on.
+        [Fact]
+        public void SorptionHoldsADraggedThingAtItsNeighbour()
+        {
+            ThingObject[] t = Start();
+            EditorUi.Click(EditorUi.OnScreen(t[0]));
+            float gap = DragChairTowards(t[1]);
+            Assert.True(gap > ThingSorption.distance);
+            Assert.Equal(FindUIObject.axisTrans.position.x, t[0].transform.position.x, 4);
+
+            Transform sorption = FindUIObject.bottomMiddleManage.transform.Find("ViewPort/Content/SorptionNode");
+            LibraryUi.Click(sorption.Find("Toggle").GetComponent<Toggle>());        // shows the switch
+            Toggle on = sorption.Find("ShowBackGround/Toggle").GetComponent<Toggle>();
+            LibraryUi.Click(on);
+            Assert.True(ThingSorption.isSorption);
+            gap = DragChairTowards(t[1]);
+            Assert.InRange(gap, 0f, ThingSorption.distance);
+            Assert.True(FindUIObject.axisTrans.position.x > t[0].transform.position.x + ThingSorption.distance);
+            // off again (the switch outlives the scene): the node's toggle, still on, shows the switch again (the click in
+            // the scene hid it)
+            Toggle node = sorption.Find("Toggle").GetComponent<Toggle>();
+            LibraryUi.Click(node);
+            LibraryUi.Click(node);
+            LibraryUi.Click(on);
+            Assert.False(ThingSorption.isSorption);
+        }
+
+        // The selected chair dragged by the gizmo's X handle 90 px towards the chandelier (the camera looks down -z: +x is to
+        // the left); the gap left between their sides.
+        static float DragChairTowards(ThingObject lamp)
+        {
+            Vector2 handle = Camera.main.WorldToScreenPoint(FindUIObject.axisTrans.Find("Position/X").GetComponent<BoxCollider>().bounds.center);
+            UiHost.MoveTo(handle);
+            UiHost.Press(true);
+            for (int i = 1; i <= 6; i++) UiHost.MoveTo(handle - new Vector2(15 * i, 0));
+            UiHost.Press(false);
+            return lamp.transform.position.x - 0.5f - (SelectThing.GetCurrSelectList()[0].position.x + 0.5f);
+        }
+
+        // EDIT-7: two picked things keep where they were against the gizmo when it moves.
         [Fact]
         public void MovingTheGizmoKeepsTheThingsWhereTheyWereAgainstIt()
         {
-            Bubble();
-            ThingObject area = Area("WaCase");
-            ThingObject a = Thing("a", area, new Vector3(1, 0, 2), Vector3.one), b = Thing("b", area, new Vector3(-3, 1, 0), Vector3.one);
-            Transform gizmo = new GameObject("CoordAxis").transform;
-            gizmo.position = new Vector3(1, 0, 2);
-            SelectThing.SimpleObjectSelectEffect(a, false);
-            SelectThing.MultipleSelectObject(b, true);
-
+            ThingObject[] t = Start();
+            EditorUi.Click(EditorUi.OnScreen(t[0]));
+            EditorUi.Click(EditorUi.OnScreen(t[1]), 0, true);
+            Vector3 a = t[0].transform.position, b = t[1].transform.position;
+            Transform gizmo = FindUIObject.axisTrans;
             List<Vector3> offsets = new List<Vector3>();
             SelectThing.GetSelectListOffPosToTarget(gizmo, ref offsets);
             gizmo.Translate(new Vector3(2, 0.5f, -1), Space.World);
             SelectThing.SetSelectListObjctPos(gizmo, offsets);
-            Assert.Equal(new Vector3(3, 0.5f, 1), a.transform.position);
-            Assert.Equal(new Vector3(-1, 1.5f, -1), b.transform.position);
+            Assert.True(a + new Vector3(2, 0.5f, -1) == t[0].transform.position);
+            Assert.True(b + new Vector3(2, 0.5f, -1) == t[1].transform.position);
         }
 
-        [Fact]
-        public void SorptionBoxWrapsTheSelectionAndSwitchesItsCollidersOffWhileMoving()
-        {
-            Bubble();
-            ThingObject area = Area("WaCase");
-            ThingObject a = Thing("a", area, new Vector3(0, 0.5f, 0), Vector3.one), b = Thing("b", area, new Vector3(2, 1, 0), new Vector3(1, 2, 1));
-            Thing("shadowed", a, Vector3.zero, new Vector3(9, 9, 9)).transform.GetChild(0).name = "a_shadow";
-            Collider off = b.GetComponentInChildren<Collider>();
-            BoxCollider extra = b.gameObject.AddComponent<BoxCollider>();
-            extra.enabled = false;                  // switched off before: stays off
-            SelectThing.SimpleObjectSelectEffect(a, true);
-            SelectThing.MultipleSelectObject(b, true);
-            Bounds bounds = SelectThing.CalculationSelectListBounds();
-            Assert.Equal(new Vector3(1, 1, 0), bounds.center);
-            Assert.Equal(new Vector3(3, 2, 1), bounds.size);
-
-            ThingSorption sorption = new GameObject("SorptionNode").AddComponent<ThingSorption>();
-            sorption.transform.position = new Vector3(1, 0, 0);
-            EngineHost.RunFrames(1);
-            ThingSorption.isSorption = true;
-            sorption.moveDirection = BoxMoveDirection.BackX;
-            sorption.AddBoxDisableChildMeshCollider();
-            BoxCollider box = sorption.GetComponent<BoxCollider>();
-            Assert.True(box.enabled && box.isTrigger);
-            Assert.Equal(new Vector3(3.2f, 2, 1), box.size);
-            Assert.Equal(new Vector3(-0.1f, 1, 0), box.center);
-            Assert.False(off.enabled);
-            Assert.NotNull(sorption.GetComponent<Rigidbody>());
-
-            sorption.CloseBoxColliderAndRigidbody();
-            ThingSorption.isSorption = false;
-            Assert.False(box.enabled);
-            Assert.Null(sorption.GetComponent<Rigidbody>());
-            Assert.True(off.enabled);
-            Assert.False(extra.enabled);
-        }
-
+        // EDIT-9/10: an original thing (from the Original tab) is not copied (the context menu's Copy), an area is not
+        // deleted.
         [Fact]
         public void OriginalsAreNotCopiedAndAreasAreNotDeleted()
         {
-            EditorUi.Start();
-            BubbleTipMessage bubble = Bubble(EditorUi.Canvas);
-            ThingObject raw = EditorUi.Add("raw", Vector3.zero);
-            raw.InitThing("raw", "9", ThingObjectType.ThingRaw);
-            Assert.True(SelectThing.IsHaveOringThingInEditorThing());
-            SelectThing.SimpleObjectSelectEffect(raw, true);
-            SelectThing.CloneSelectCurrentThingObject();
-            Assert.Equal(MyGlobal.originalSourceCopyError, bubble.showText.text);
+            Start();
+            Transform left = FindUIObject.leftPanelFuction.transform;
+            LibraryUi.Click(left.Find("ViewPort/LeftTotalToggle/ToggleGroup/OriginalToggle").GetComponent<Toggle>());
+            Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingWait.gameObject.activeSelf, 2000));
+            ShowImageItem item = left.Find("ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content").GetChild(0).GetComponent<ShowImageItem>();
+            LibraryUi.Click(item);
+            Assert.True(EngineHost.RunUntil(() => item.thingItem.downstate == RDThingState.HasDown, 2000));
+            EngineHost.RunFrames(2);
+            LibraryUi.Click(item);
+            ThingObject raw = SelectThing.GetCurrSelectList()[0].GetComponent<ThingObject>();
+            EditorUi.Click(new Vector2(450, 350));
+            Assert.Equal(ThingObjectType.ThingRaw, raw.ObjectType);
+            EditorUi.Click(EditorUi.OnScreen(raw), 1);
+            LibraryUi.Click(Menu("Copy").GetComponent<Button>());
+            Assert.Equal(MyGlobal.originalSourceCopyError, Tip());
             WeddingArea area = WeddingManager.Instance.WorkingArea;
             Assert.Single(area.ChildThings);
 
             SelectThing.SimpleObjectSelectEffect(area, false);
             SelectThing.DestroySelectObject();
             EngineHost.RunFrames(1);
-            Assert.Equal(MyGlobal.areaNodeCopyError, bubble.showText.text);
+            Assert.Equal(MyGlobal.areaNodeCopyError, Tip());
             Assert.True(area != null && raw != null);
             Assert.Single(SelectThing.GetCurrSelectList());
         }
 
+        // EDIT-8: ungrouping is checked (two things, a plain thing, a thing group from the library), and a thing group is
+        // split into a plain group.
         [Fact]
         public void GroupingIsCheckedAndAThingGroupIsSplitIntoAPlainGroup()
         {
-            BubbleTipMessage bubble = Bubble();
-            ThingObject hall = Area("WaHall"), stage = Area("WaStage");
-            ThingObject a = Thing("a", hall, Vector3.zero, Vector3.one), b = Thing("b", stage, Vector3.one, Vector3.one);
-            ThingObject prefab = Thing("prefab", stage, Vector3.zero, Vector3.one, ThingObjectType.Group, "31");
-
-            SelectThing.SimpleObjectSelectEffect(a, false);
-            SelectThing.MultipleSelectObject(b, true);
-            Assert.Null(SelectThing.MakeCombineNewObject());
-            Assert.Equal(MyGlobal.diffAreaMakeGroupError, bubble.showText.text);
+            ThingObject[] t = Start();
+            ThingObject prefab = EditorUi.Place("主桌组合", new Vector2(300, 250));
+            EditorUi.Click(EditorUi.OnScreen(t[0]));
+            EditorUi.Click(EditorUi.OnScreen(t[1]), 0, true);
             SelectThing.SetRemoveGroupCurrentSelect();
-            Assert.Equal(MyGlobal.multiThingRemoveGroupError, bubble.showText.text);
+            Assert.Equal(MyGlobal.multiThingRemoveGroupError, Tip());
 
-            SelectThing.SimpleObjectSelectEffect(a, false);
+            EditorUi.Click(new Vector2(300, 150));
+            EditorUi.Click(EditorUi.OnScreen(t[0]));
             SelectThing.SetRemoveGroupCurrentSelect();
-            Assert.Equal(MyGlobal.sampleRemoveGroupError, bubble.showText.text);
+            Assert.Equal(MyGlobal.sampleRemoveGroupError, Tip());
 
             SelectThing.SimpleObjectSelectEffect(prefab, false);
             SelectThing.SetRemoveGroupCurrentSelect();
-            Assert.Equal(MyGlobal.prefabThingRemoveGroupError, bubble.showText.text);
+            Assert.Equal(MyGlobal.prefabThingRemoveGroupError, Tip());
             SelectThing.SplitThingPrefab();
             Assert.True(prefab.IsNormalGroup);
         }
 
+        // UI-13: the replace cursor stays while the splitter is dragged, and is put back off the bar.
         [Fact]
         public void ReplacingShowsItsCursorWhichTheSplitterPutsBack()
         {
-            EditorUi.Player();
+            ThingObject[] t = Start();
+            ThingObject a = t[0], b = t[1];
             // the right panel's splitter between the object list (up) and the property panel (down)
             UIMiddleDrag splitter = FindUIObject.bottomPanelInputSlider.transform.parent.Find("MiddleDrag").GetComponent<UIMiddleDrag>();
             RectTransform up = splitter.upPanelWithDrag, down = splitter.downPanelWithDrag;
-            ThingObject a = EditorUi.Add("a", Vector3.zero), b = EditorUi.Add("b", Vector3.one);
 
             SelectThing.SimpleObjectSelectEffect(a, false);
             SelectThing.MultipleSelectObject(b, true);

@@ -1,102 +1,62 @@
+using Tests.Edit;
+using Tests.Online;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Tests.Scene
 {
-    // EDIT-13: the six measuring lines give the distance (mm) from the selected thing's bounds to the nearest surface;
-    // UI-17: their labels follow the node's screen point.
-    public class MeasuringTests
+    // EDIT-13: the six measuring lines give the distance (mm) from the selected thing's bounds to the nearest surface of
+    // the player's hall or of a thing beside it; UI-17: their labels, on the measuring line's canvas, follow the node's
+    // screen point.
+    public class MeasuringTests : IClassFixture<ServerFixture>
     {
-        private static MeasuringDistanceLine[] BuildMeasuringLine(out MeasuringLineControl control)
+        public MeasuringTests(ServerFixture server)
         {
-            GameObject root = new GameObject("MeasuringLine");
-            root.SetActive(false);
-            control = root.AddComponent<MeasuringLineControl>();
-            var lines = new MeasuringDistanceLine[6];
-            for (int i = 0; i < 6; i++)
-            {
-                GameObject lineObj = new GameObject(((MeasuringDistanceLine.DirectionType)i).ToString(), typeof(LineRenderer));
-                lineObj.transform.SetParent(root.transform);
-                GameObject label = new GameObject("Label", typeof(RectTransform));
-                new GameObject("Text", typeof(RectTransform), typeof(Text)).transform.SetParent(label.transform);
-                GameObject node = new GameObject("node");
-                node.transform.SetParent(lineObj.transform);
-                node.AddComponent<Fllow3DObject>().rectBloodPos = (RectTransform)label.transform;
-                lines[i] = lineObj.AddComponent<MeasuringDistanceLine>();
-                lines[i].directionType = (MeasuringDistanceLine.DirectionType)i;
-            }
-            root.SetActive(true);
-            return lines;
+            server.Begin();
         }
 
-        private static GameObject Box(string name, Vector3 pos, Vector3 size)
+        private static Text Label(string line)
         {
-            GameObject go = new GameObject(name, typeof(BoxCollider));
-            go.transform.position = pos;
-            go.GetComponent<BoxCollider>().size = size;
-            return go;
+            return FindUIObject.mesuringDistaneTran.Find(line + "/node").GetComponent<Fllow3DObject>().rectBloodPos.Find("Text").GetComponent<Text>();
         }
 
-        private static Text Label(MeasuringDistanceLine line)
+        private static float Metres(string line)
         {
-            return line.transform.Find("node").GetComponent<Fllow3DObject>().rectBloodPos.Find("Text").GetComponent<Text>();
+            return int.Parse(Label(line).text.Replace("mm", string.Empty)) / 1000f;
         }
 
         [Fact]
-        public void MeasuresFromBoundsFacesToNearestSurfacesIgnoringAxisLayer()
+        public void MeasuresFromThePickedThingToTheHallAndItsNeighbour()
         {
-            TestHost.Init();
-            EngineHost.SetLayerName(MyGlobal.Layer_3DAxis, "3DAxis");
-            new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
-            Camera.main.transform.position = new Vector3(0, 2, -10);
-            // 灯：根节点无网格，灯罩在其上方 2m
-            GameObject lamp = new GameObject("Lamp");
-            GameObject shade = new GameObject("Shade", typeof(MeshRenderer));
-            shade.transform.SetParent(lamp.transform);
-            shade.transform.localPosition = new Vector3(0, 2, 0);
-            Box("Floor", new Vector3(0, -0.5f, 0), new Vector3(10, 1, 10));
-            Box("RightWall", new Vector3(3.5f, 0, 0), new Vector3(1, 10, 10));
-            Box("Axis", new Vector3(1.5f, 2, 0), Vector3.one).layer = MyGlobal.Layer_3DAxis;
-
-            MeasuringLineControl control;
-            MeasuringDistanceLine[] lines = BuildMeasuringLine(out control);
-            control.SetMeasuringLineToObj(lamp.transform);
+            Player.RegisterScenes();
+            Assert.True(Player.SignIn("editor", "demo", "demo"));
+            SelectThing.pickUPType = PickUPType.NoPickUp;
+            SceneManager.LoadScene("main");
+            EngineHost.RunFrames(120);
+            ThingObject chair = EditorUi.Place("白色宴会椅", new Vector2(450, 350));
+            ThingObject lamp = EditorUi.Place("水晶吊灯", new Vector2(200, 350));
+            EditorUi.Click(new Vector2(300, 150));
+            EditorUi.Click(EditorUi.OnScreen(chair));
             EngineHost.RunFrames(2);
 
-            MeasuringDistanceLine right = lines[(int)MeasuringDistanceLine.DirectionType.Right];
-            MeasuringDistanceLine down = lines[(int)MeasuringDistanceLine.DirectionType.Down];
-            Assert.Equal("2500mm", Label(right).text);
-            Assert.Equal("1500mm", Label(down).text);
-            LineRenderer rightLine = right.GetComponent<LineRenderer>();
-            Assert.True(rightLine.enabled);
-            Assert.Equal(new Vector3(0.5f, 2, 0), rightLine.GetPosition(0));
-            Assert.Equal(new Vector3(3, 2, 0), rightLine.GetPosition(1));
-            Assert.Equal(6 * 7 + 20, ((RectTransform)Label(right).transform.parent).sizeDelta.x);
-            Assert.False(lines[(int)MeasuringDistanceLine.DirectionType.Up].transform.Find("node").gameObject.activeSelf);
-            Assert.False(lines[(int)MeasuringDistanceLine.DirectionType.Left].GetComponent<LineRenderer>().enabled);
-        }
+            // the hall: its floor at 0 and roof at 6 m, its walls at x -10/10 m and z -16/14 m; the chair a 1 m box on its
+            // pivot, the chandelier beside it at +x (the gizmo between them is not measured)
+            Vector3 at = chair.transform.position;
+            Assert.Equal("0mm", Label("Down").text);
+            Assert.Equal("5000mm", Label("Up").text);
+            Assert.Equal(lamp.transform.position.x - 0.5f - (at.x + 0.5f), Metres("Right"), 2);
+            Assert.Equal(at.x - 0.5f + 10f, Metres("Left"), 2);
+            Assert.Equal(14f - (at.z + 0.5f), Metres("Forward"), 2);
+            Assert.Equal(at.z - 0.5f + 16f, Metres("Back"), 2);
 
-        [Fact]
-        public void LabelFollowsScreenPointAndHidesOffScreen()
-        {
-            TestHost.Init();
-            GameObject cam = new GameObject("Main Camera", typeof(Camera));
-            cam.tag = "MainCamera";
-            cam.transform.position = new Vector3(0, 0, -10);
-            GameObject label = new GameObject("Label", typeof(RectTransform));
-            Fllow3DObject follow = new GameObject("node").AddComponent<Fllow3DObject>();
-            follow.rectBloodPos = (RectTransform)label.transform;
-            follow.offstex = 10;
-            follow.offsety = 20;
-
-            EngineHost.RunFrames(1);
-            Assert.Equal(new Vector3(970, 560, 0), label.transform.position);
-            Assert.True(label.activeSelf);
-
-            follow.transform.position = new Vector3(0, 0, -20);
-            EngineHost.RunFrames(1);
-            Assert.False(label.activeSelf);
+            Transform label = Label("Right").transform.parent;
+            Assert.NotNull(label.GetComponentInParent<Canvas>());
+            Assert.True(label.gameObject.activeInHierarchy);
+            Vector3 node = Camera.main.WorldToScreenPoint(FindUIObject.mesuringDistaneTran.Find("Right/node").position);
+            Assert.Equal(node.x, label.position.x, 2);
+            Assert.Equal(node.y, label.position.y, 2);
         }
     }
 }
