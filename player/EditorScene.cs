@@ -388,11 +388,19 @@ public static class EditorScene
         "HouseStyle/norm/Pillar/Pillar|: LayoutDecProperty",
         "HouseStyle/norm/SkyBoard/Sky|: MultiSkyProperty MainCeilingObj=Main FillObj=Fill",
         "HouseStyle/norm/SkyBoard/Sky|Main, Edge, Fill: MeshRenderer",
-        "HouseStyle/norm/Door/Door|: MultiDoorProperty singleDoor=SingleDoor twoDoor=DualDoor",
         "HouseStyle/norm/Door/Door|SingleDoor: DoorProperty doorFrameObj=Frame topObj=Lintel openDoorObj=Leaf",
         "HouseStyle/norm/Door/Door|DualDoor: DoorProperty doorFrameObj=Frame topObj=Lintel openDoorObj=Leaf openDoorObj_1=Leaf1",
+        "HouseStyle/norm/Door/Door|: MultiDoorProperty singleDoor=SingleDoor twoDoor=DualDoor",
         "HouseStyle/norm/Door/Door|SingleDoor/Frame, ~/Lintel, ~/Leaf, DualDoor/Frame, ~/Lintel, ~/Leaf, ~/Leaf1: LayoutDecProperty",
         "HouseStyle/norm/Floor/Floor|: MeshRenderer",
+    };
+
+    // issue 21: the styles that the style config offers, each with the parts it has templates for (欧式: walls, doors and
+    // the 藻井 ceiling; its pillar and floor are norm's)
+    static readonly string[][] HouseStyles =
+    {
+        new[] { "norm", "Wall/Template1", "Wall/Template2", "Wall/Pillar1", "Wall/Pillar2", "Wall/Fill", "Pillar/Pillar", "SkyBoard/Sky", "Door/Door", "Floor/Floor" },
+        new[] { "europe", "Wall/Template1", "Wall/Template2", "Wall/Pillar1", "Wall/Pillar2", "Wall/Fill", "SkyBoard/Sky", "Door/Door" },
     };
 
     static readonly HashSet<string> s_Prefabs = new HashSet<string>();
@@ -470,34 +478,47 @@ public static class EditorScene
     // height; the ceiling's main board and edge board; a door set of a 1 m single and a 2 m double door.
     public static void HouseStyle()
     {
-        // built afresh for each set-up that calls it (the viewer's has no SetUp before it)
-        foreach (string line in HouseStyleNodes) s_Prefabs.Remove(line.Substring(0, line.IndexOf('|')));
-        foreach (string line in HouseStyleNodes) Build(null, line);
-        foreach (string path in new[] { "Wall/Template1", "Wall/Template2", "Wall/Pillar1", "Wall/Pillar2", "Wall/Fill", "Pillar/Pillar", "SkyBoard/Sky", "Door/Door", "Floor/Floor" })
+        foreach (string[] style in HouseStyles)
         {
-            // the norm bundle's placeholder gives the prefab registered under the asset's name
-            GameObject prefab = Resources.Load<GameObject>("HouseStyle/norm/" + path);
-            EngineHost.RegisterResource("Assets/HouseStyle/norm/" + path + ".prefab", prefab);
-            foreach (LayoutDecProperty part in prefab.GetComponentsInChildren<LayoutDecProperty>(true))
+            // built afresh for each set-up that calls it (the viewer's has no SetUp before it)
+            string root = "HouseStyle/" + style[0] + "/";
+            List<string> lines = new List<string>();
+            foreach (string line in HouseStyleNodes)
             {
-                if (path.StartsWith("Wall/Template")) part.Width = 2f;
-                Node(part.transform, "Top");
-                MiddleProperty run = Node(part.transform, "Middle/Run").AddComponent<MiddleProperty>();
-                Node(part.transform, "Bottom");
-                run.layoutType = MiddleProperty.LayoutType.Fill;
-                MiddleProperty.LayoutStruct fill = run.layoutStruct;
-                fill.fillObj = Node(run.transform, "Fill");
-                fill.fillObj.AddComponent<MeshRenderer>();
-                run.layoutStruct = fill;
+                if (Array.IndexOf(style, line.Substring(16, line.IndexOf('|') - 16), 1) > 0) lines.Add(line.Replace("HouseStyle/norm/", root));
             }
+            foreach (string line in lines) s_Prefabs.Remove(line.Substring(0, line.IndexOf('|')));
+            foreach (string line in lines) Build(null, line);
+            // each style's parts wear a material named after it, as its bundle's prefabs have their own
+            Material material = new Material(Shader.Find("Standard")) { name = style[0] };
+            for (int i = 1; i < style.Length; i++)
+            {
+                // the style's bundle placeholder gives the prefab registered under the asset's name
+                string path = style[i];
+                GameObject prefab = Resources.Load<GameObject>(root + path);
+                EngineHost.RegisterResource("Assets/" + root + path + ".prefab", prefab);
+                foreach (LayoutDecProperty part in prefab.GetComponentsInChildren<LayoutDecProperty>(true))
+                {
+                    if (path.StartsWith("Wall/Template")) part.Width = 2f;
+                    Node(part.transform, "Top");
+                    MiddleProperty run = Node(part.transform, "Middle/Run").AddComponent<MiddleProperty>();
+                    Node(part.transform, "Bottom");
+                    run.layoutType = MiddleProperty.LayoutType.Fill;
+                    MiddleProperty.LayoutStruct fill = run.layoutStruct;
+                    fill.fillObj = Node(run.transform, "Fill");
+                    fill.fillObj.AddComponent<MeshRenderer>();
+                    run.layoutStruct = fill;
+                }
+                foreach (MeshRenderer renderer in prefab.GetComponentsInChildren<MeshRenderer>(true)) renderer.sharedMaterial = material;
+            }
+            MultiSkyProperty sky = Resources.Load<GameObject>(root + "SkyBoard/Sky").GetComponent<MultiSkyProperty>();
+            sky.MainLength = sky.MainWidth = 1f;
+            sky.CeilList.Add(new SecondaryCeil { CeilingObj = sky.transform.Find("Edge").gameObject, CeilLength = 0.5f, CeilWidth = 0.5f });
+            MultiDoorProperty door = Resources.Load<GameObject>(root + "Door/Door").GetComponent<MultiDoorProperty>();
+            door.singleWidth = 1f;
+            door.twoDoorWidth = 2f;
+            door.twoDoor.doorType = DoorProperty.DoorType.DualDoor;
         }
-        MultiSkyProperty sky = Resources.Load<GameObject>("HouseStyle/norm/SkyBoard/Sky").GetComponent<MultiSkyProperty>();
-        sky.MainLength = sky.MainWidth = 1f;
-        sky.CeilList.Add(new SecondaryCeil { CeilingObj = sky.transform.Find("Edge").gameObject, CeilLength = 0.5f, CeilWidth = 0.5f });
-        MultiDoorProperty door = Resources.Load<GameObject>("HouseStyle/norm/Door/Door").GetComponent<MultiDoorProperty>();
-        door.singleWidth = 1f;
-        door.twoDoorWidth = 2f;
-        door.twoDoor.doorType = DoorProperty.DoorType.DualDoor;
     }
 
     // issue 9: the 3D side as the scene has it: the 2D tracing image hidden, the top bar's listeners and groups, the gizmo's
@@ -506,8 +527,11 @@ public static class EditorScene
     // measuring line's own canvas.
     static void WireEditing(Transform canvas)
     {
-        // the tracing image, shown only for a hall's painting (ControllFuction)
-        canvas.Find("2DDrawHall/UIRoot/ScaleParentNode/ScreenNode/CopyImage").gameObject.SetActive(false);
+        // the tracing image, shown only for a hall's painting (ControllFuction); the plan is drawn over it (issue 21: it takes
+        // no clicks)
+        Transform copyImage = canvas.Find("2DDrawHall/UIRoot/ScaleParentNode/ScreenNode/CopyImage");
+        copyImage.gameObject.SetActive(false);
+        copyImage.GetComponent<Image>().raycastTarget = false;
         EngineHost.SetLayerName(MyGlobal.Layer_3DAxis, "3DAxis");
         ControllFuction cf = canvas.Find("TopPanel/ControllFuction").GetComponent<ControllFuction>();
         cf.dayToggle.group = cf.nightToggle.group = cf.transform.Find("LightGroup").GetComponent<ToggleGroup>();
@@ -667,6 +691,28 @@ public static class EditorScene
         Resources.Load<GameObject>("UIPrefabs/DropListLine").GetComponent<RectTransform>().sizeDelta = new Vector2(120f, 2f);
         CaseFuctionManage cases = canvas.Find("CaseShowPanel").GetComponent<CaseFuctionManage>();
         canvas.Find("CaseShowPanel/BackGround/TopShowArea/Close").GetComponent<Button>().onClick.AddListener(cases.HideCasePanle);
+        // the 3D view's frame over the screen, the top bar across its top (the middle panel between the splitters), the
+        // left panel at the screen's left edge
+        foreach (string path in new[] { "3DUIRoot", "TopPanel", "TopPanel/ControllFuction", "TopPanel/ControllFuction/3DSceene", "TopPanel/ControllFuction/3DSceene/TopMiddlePanel" })
+        {
+            RectTransform frame = (RectTransform)canvas.Find(path);
+            frame.anchorMin = path == "TopPanel" ? new Vector2(0f, 1f) : Vector2.zero;
+            frame.anchorMax = Vector2.one;
+            frame.pivot = path == "TopPanel" ? new Vector2(0.5f, 1f) : frame.pivot;
+            frame.sizeDelta = path == "TopPanel" ? new Vector2(0f, 90f) : Vector2.zero;
+        }
+        ((RectTransform)canvas.Find("TopPanel/ControllFuction/3DSceene/TopMiddlePanel")).offsetMin = new Vector2(300f + 6f - 1f, 0f);
+        ((RectTransform)canvas.Find("TopPanel/ControllFuction/3DSceene/TopMiddlePanel")).offsetMax = new Vector2(-320f, 0f);
+        // the tip bubble's text and the material tooltips' texts stretched in their backgrounds, with their padding
+        BubbleTipMessage bubble = canvas.Find("TopPanel/BubbleTipShow").GetComponent<BubbleTipMessage>();
+        bubble.showText.transform.SetParent(bubble.backImage.transform, false);
+        Stretch(bubble.showText.transform, 10f);
+        Transform tip = canvas.Find("3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/ShowMatProperty/UseShow/Viewport/Content/Item/Tip");
+        Stretch(tip.Find("backGround"), 0f);
+        Stretch(tip.Find("backGround/Text"), 10f);
+        RectTransform leftPanel = (RectTransform)canvas.Find("3DUIRoot/LeftPanel");
+        leftPanel.anchorMin = leftPanel.anchorMax = leftPanel.pivot = new Vector2(0f, 0.5f);
+        Size(leftPanel, 0f, 0f, 300f, 900f);
         // the right panel at the screen's right edge, the bottom bar beside it; the quick operations are the demo build's
         RectTransform right = (RectTransform)canvas.Find("3DUIRoot/RightPanel");
         right.anchorMin = right.anchorMax = right.pivot = new Vector2(1f, 0.5f);
@@ -674,7 +720,7 @@ public static class EditorScene
         RectTransform bottom = (RectTransform)canvas.Find("3DUIRoot/BottomMiddlePanel");
         bottom.anchorMin = Vector2.zero;
         bottom.anchorMax = new Vector2(1f, 0f);
-        bottom.offsetMin = Vector2.zero;
+        bottom.offsetMin = new Vector2(300f + 6f - 1f, 0f);
         bottom.offsetMax = new Vector2(-320f, 60f);
         right.Find("QuickOperator").gameObject.SetActive(s_Demo);
         Slider height = bottom.Find("ViewPort/Content/HeghtNode/ShowBackGround/Slider").GetComponent<Slider>();
@@ -687,7 +733,9 @@ public static class EditorScene
         {
             edge.isReverseMove = edge.name == "RightEdgeDrag";
             edge.ShowImageRect = (RectTransform)canvas.Find(edge.isReverseMove ? "3DUIRoot/RightPanel" : "3DUIRoot/LeftPanel");
-            Size(edge.transform, 0f, 0f, 6f, 900f);
+            // on its panel's inner edge
+            ((RectTransform)edge.transform).anchorMin = ((RectTransform)edge.transform).anchorMax = ((RectTransform)edge.transform).pivot = new Vector2(edge.isReverseMove ? 1f : 0f, 0.5f);
+            Size(edge.transform, edge.isReverseMove ? -320f : 300f, 0f, 6f, 900f);
             edge.topMiddelRect = (RectTransform)canvas.Find("TopPanel/ControllFuction/3DSceene/TopMiddlePanel");
             edge.bottomMiddelRect = bottom;
         }
@@ -698,12 +746,26 @@ public static class EditorScene
         DragChangeValue colourDrag = Resources.Load<GameObject>("UIPrefabs/UIColor").transform.Find("Node/dragImage").GetComponent<DragChangeValue>();
         colourDrag.cursorTexture = new Texture2D(16, 16) { name = "DragCursor" };
         colourDrag.slider = Node(colourDrag.transform, "Slider").AddComponent<Slider>();
+        // issue 20: the colour rows' swatches take the slider that a drag on the row's label moves (their brightness)
+        colourDrag.transform.parent.Find("ShowColor/Color").GetComponent<UIColorComponent>().slider = colourDrag.slider;
+        foreach (UIColorComponent swatch in canvas.GetComponentsInChildren<UIColorComponent>(true))
+        {
+            swatch.slider = swatch.transform.parent.parent.Find("dragIamge").GetComponent<DragChangeValue>().slider;
+        }
         GameObject picker = Resources.Load<GameObject>("UIPrefabs/Picker");
         picker.GetComponentInChildren<ColorImage>(true).colorPicker = picker.GetComponent<ColorPicker>();
         VideoPlayerTeach teach = Resources.Load<GameObject>("UIPrefabs/HelpPanel").GetComponentInChildren<VideoPlayerTeach>(true);
         teach.vPlayer = teach.gameObject.AddComponent<UnityEngine.Video.VideoPlayer>();
         teach.playSprite = Sprite.Create(new Texture2D(16, 16), new Rect(0f, 0f, 16f, 16f), Vector2.zero);
         teach.pauseSprite = Sprite.Create(new Texture2D(16, 16), new Rect(0f, 0f, 16f, 16f), Vector2.zero);
+    }
+
+    static void Stretch(Transform node, float padding)
+    {
+        ((RectTransform)node).anchorMin = Vector2.zero;
+        ((RectTransform)node).anchorMax = Vector2.one;
+        ((RectTransform)node).offsetMin = new Vector2(padding, 0f);
+        ((RectTransform)node).offsetMax = new Vector2(-padding, 0f);
     }
 
     static void Size(Transform node, float x, float y, float width, float height)

@@ -177,29 +177,30 @@ namespace Tests.Edit
             return panel.gameObject.AddComponent<InputSliderManage>();
         }
 
-        // A thing of the library placed as a person does: the Source tab, its search for the name, the named thing's thumbnail
-        // clicked until it is downloaded, clicked to place it (it follows the mouse), then a drop click at dropAt.
+        // A library thing placed as the player does: the left panel's search (on its tab, else on the Source tab) lists
+        // its thumbnail, clicks download it, the next click places it under the pointer, and a click at dropAt drops it.
         public static ThingObject Place(string thingName, Vector2 dropAt)
         {
-            Transform left = FindUIObject.leftPanelFuction.transform;
-            Tests.Library.LibraryUi.Click(left.Find("ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle").GetComponent<Toggle>());
-            Tests.Library.LibraryUi.Click(LeftPanelFuctionManage.searchInputField);
-            UiHost.Type(thingName + "\n");
-            Tests.Library.LibraryUi.Click(left.Find("ViewPort/ThingMangePanel/SearchAndFilter/Search/SearchButton").GetComponent<Button>());
-            Transform content = left.Find("ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content");
+            Transform left = UnityEngine.Object.FindObjectOfType<LeftPanelFuctionManage>().transform;
             ShowImageItem item = null;
-            EngineHost.RunUntil(() =>
+            for (int tab = 0; item == null && tab < 2; tab++)
             {
-                foreach (ShowImageItem one in content.GetComponentsInChildren<ShowImageItem>())
+                if (tab == 1) left.Find("ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle").GetComponent<Toggle>().isOn = true;
+                left.Find("ViewPort/ThingMangePanel/SearchAndFilter/Search/InputField").GetComponent<InputField>().text = thingName;
+                Tests.Library.LibraryUi.Click(left.Find("ViewPort/ThingMangePanel/SearchAndFilter/Search/SearchButton").GetComponent<Button>());
+                Xunit.Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingWait.gameObject.activeSelf, 2000), "library not listed");
+                foreach (ShowImageItem one in left.Find("ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content").GetComponentsInChildren<ShowImageItem>())
+                {
                     if (one.thingItem.name == thingName) item = one;
-                return item != null;
-            }, 2000);
+                }
+            }
+            Xunit.Assert.True(item != null, thingName + " not in the library");
             while (item.thingItem.downstate != RDThingState.HasDown)
             {
                 Tests.Library.LibraryUi.Click(item);
-                EngineHost.RunUntil(() => item.thingItem.downstate == RDThingState.HasDown, 2000);
+                Xunit.Assert.True(EngineHost.RunUntil(() => item.thingItem.downstate == RDThingState.HasDown, 2000), "not downloaded");
+                EngineHost.RunFrames(2);
             }
-            EngineHost.RunFrames(2);
             Tests.Library.LibraryUi.Click(item);
             ThingObject placed = SelectThing.GetCurrSelectList()[0].GetComponent<ThingObject>();
             Click(dropAt);

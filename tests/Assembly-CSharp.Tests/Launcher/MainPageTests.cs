@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Tests.Online;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -21,9 +20,7 @@ namespace Tests.Launcher
         {
             if (persistent == null) TestHost.Init();
             else EngineHost.Init(Path.Combine(TestHost.Root, "src", "Assets"), persistent, Path.Combine(persistent, "..", "StreamingAssets"), 1920, 1080);
-            EngineHost.RegisterScene("MainPage", global::Player.LauncherScene);
-            EngineHost.RegisterScene("c0-loader", () => new GameObject("Loader"));
-            EngineHost.RegisterScene("VRMainPage", () => new GameObject("VRMenu"));
+            global::Player.RegisterScenes();
             MainPage.manageMode = false;
             MainPage.hotelMode = false;
             MainPage.selectedPage = 1;
@@ -35,9 +32,10 @@ namespace Tests.Launcher
             return UnityEngine.Object.FindObjectOfType<MainPage>();
         }
 
+        // a mouse click on the control's place
         static void Click(Transform t)
         {
-            ExecuteEvents.Execute(t.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+            Tests.Ui.UiHost.Click(t);
         }
         static void Click(MainPage page, string path) { Click(page.transform.Find(path)); }
 
@@ -83,7 +81,7 @@ namespace Tests.Launcher
             Assert.Equal(2, page.pagePanelTrans.childCount);
             Click(page, "Arrow-R");
             Wait(() => MainPage.selectedPage == 2);
-            Assert.Equal(-2100f, list.anchoredPosition.x);
+            Assert.Equal(-page.listViewTrans.rect.width, list.anchoredPosition.x);   // one page to the left
             Click(page, "Arrow-L");
             Wait(() => MainPage.selectedPage == 1);
 
