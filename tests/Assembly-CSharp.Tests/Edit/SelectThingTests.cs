@@ -18,8 +18,8 @@ namespace Tests.Edit
             server.Begin();
         }
 
-        // The player's editor signed in as the store's user, a chair and a chandelier placed on the hall's floor (on the
-        // left of the screen, clear of the property panel) and nothing selected (a click on the floor).
+        // The player's editor signed in as the store's user, a chair and a chandelier placed on the hall's floor (in the 3D
+        // view between the left panel and the property panel) and nothing selected (a click on the floor).
         static ThingObject[] Start()
         {
             Player.RegisterScenes();
@@ -27,8 +27,8 @@ namespace Tests.Edit
             SelectThing.pickUPType = PickUPType.NoPickUp;
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
-            ThingObject[] things = { EditorUi.Place("白色宴会椅", new Vector2(450, 350)), EditorUi.Place("水晶吊灯", new Vector2(200, 350)) };
-            EditorUi.Click(new Vector2(300, 150));
+            ThingObject[] things = { EditorUi.Place("白色宴会椅", new Vector2(950, 350)), EditorUi.Place("水晶吊灯", new Vector2(700, 350)) };
+            EditorUi.Click(new Vector2(800, 150));
             return things;
         }
 
@@ -159,7 +159,7 @@ namespace Tests.Edit
             EngineHost.RunFrames(2);
             LibraryUi.Click(item);
             ThingObject raw = SelectThing.GetCurrSelectList()[0].GetComponent<ThingObject>();
-            EditorUi.Click(new Vector2(450, 350));
+            EditorUi.Click(new Vector2(950, 350));
             Assert.Equal(ThingObjectType.ThingRaw, raw.ObjectType);
             EditorUi.Click(EditorUi.OnScreen(raw), 1);
             LibraryUi.Click(Menu("Copy").GetComponent<Button>());
@@ -181,13 +181,13 @@ namespace Tests.Edit
         public void GroupingIsCheckedAndAThingGroupIsSplitIntoAPlainGroup()
         {
             ThingObject[] t = Start();
-            ThingObject prefab = EditorUi.Place("主桌组合", new Vector2(300, 250));
+            ThingObject prefab = EditorUi.Place("主桌组合", new Vector2(1300, 250));     // nearer, clear of the two on screen
             EditorUi.Click(EditorUi.OnScreen(t[0]));
             EditorUi.Click(EditorUi.OnScreen(t[1]), 0, true);
             SelectThing.SetRemoveGroupCurrentSelect();
             Assert.Equal(MyGlobal.multiThingRemoveGroupError, Tip());
 
-            EditorUi.Click(new Vector2(300, 150));
+            EditorUi.Click(new Vector2(800, 150));
             EditorUi.Click(EditorUi.OnScreen(t[0]));
             SelectThing.SetRemoveGroupCurrentSelect();
             Assert.Equal(MyGlobal.sampleRemoveGroupError, Tip());

@@ -35,9 +35,9 @@ namespace Tests.Scene
             SelectThing.pickUPType = PickUPType.NoPickUp;
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
-            ThingObject chair = EditorUi.Place("白色宴会椅", new Vector2(450, 350));
-            ThingObject lamp = EditorUi.Place("水晶吊灯", new Vector2(200, 350));
-            EditorUi.Click(new Vector2(300, 150));
+            ThingObject chair = EditorUi.Place("白色宴会椅", new Vector2(950, 350));
+            ThingObject lamp = EditorUi.Place("水晶吊灯", new Vector2(700, 350));
+            EditorUi.Click(new Vector2(800, 150));
             EditorUi.Click(EditorUi.OnScreen(chair));
             EngineHost.RunFrames(2);
 
