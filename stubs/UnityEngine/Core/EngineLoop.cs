@@ -540,9 +540,14 @@ namespace UnityEngine
                 catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e, mb); }
             }
         }
-        // OnTriggerEnter/Stay/Exit likewise between two 3D colliders whose bounds overlap, one of them a trigger and one with a
+        // OnTriggerEnter/Stay/Exit likewise between two 3D colliders whose bounds share a volume, one of them a trigger and one with a
         // Rigidbody that the other has not; the same pair found from both sides is sent once.
         static HashSet<KeyValuePair<Collider, Collider>> s_Touching3D = new HashSet<KeyValuePair<Collider, Collider>>();
+        // bounds that share a volume: a thing standing on the floor only touches it
+        static bool Overlap(Bounds a, Bounds b)
+        {
+            return a.min.x < b.max.x && a.max.x > b.min.x && a.min.y < b.max.y && a.max.y > b.min.y && a.min.z < b.max.z && a.max.z > b.min.z;
+        }
         static void SendTriggers3D()
         {
             Collider.s_All.RemoveAll(c => c.m_Destroyed);
@@ -558,7 +563,7 @@ namespace UnityEngine
             foreach (Collider a in bodies)
                 foreach (Collider b in all)
                 {
-                    if (!a.isTrigger && !b.isTrigger || a.attachedRigidbody == b.attachedRigidbody || !a.bounds.Intersects(b.bounds)) continue;
+                    if (!a.isTrigger && !b.isTrigger || a.attachedRigidbody == b.attachedRigidbody || !Overlap(a.bounds, b.bounds)) continue;
                     var pair = new KeyValuePair<Collider, Collider>(a, b);
                     if (now.Contains(new KeyValuePair<Collider, Collider>(b, a))) continue;
                     now.Add(pair);
