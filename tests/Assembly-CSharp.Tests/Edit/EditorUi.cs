@@ -177,7 +177,7 @@ namespace Tests.Edit
             return panel.gameObject.AddComponent<InputSliderManage>();
         }
 
-        // A library thing placed as the player does: the left panel's search (on its tab, else on the Source tab) lists
+        // A library thing placed as the player does: its name typed into the left panel's search (on its tab, else on the Source tab) lists
         // its thumbnail, clicks download it, the next click places it under the pointer, and a click at dropAt drops it.
         public static ThingObject Place(string thingName, Vector2 dropAt)
         {
@@ -186,7 +186,8 @@ namespace Tests.Edit
             for (int tab = 0; item == null && tab < 2; tab++)
             {
                 if (tab == 1) left.Find("ViewPort/LeftTotalToggle/ToggleGroup/SourceToggle").GetComponent<Toggle>().isOn = true;
-                left.Find("ViewPort/ThingMangePanel/SearchAndFilter/Search/InputField").GetComponent<InputField>().text = thingName;
+                Tests.Library.LibraryUi.Click(left.Find("ViewPort/ThingMangePanel/SearchAndFilter/Search/InputField").GetComponent<InputField>());
+                UiHost.Type(thingName + "\n");     // typed and ended: the field gives the mouse back to the scene
                 Tests.Library.LibraryUi.Click(left.Find("ViewPort/ThingMangePanel/SearchAndFilter/Search/SearchButton").GetComponent<Button>());
                 Xunit.Assert.True(EngineHost.RunUntil(() => !FindUIObject.loadingWait.gameObject.activeSelf, 2000), "library not listed");
                 foreach (ShowImageItem one in left.Find("ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content").GetComponentsInChildren<ShowImageItem>())
