@@ -3,6 +3,7 @@
 // A bundle opened from a file holds one prefab named after the file ("assets/<file name>.prefab", listed by GetAllAssetNames).
 // A placeholder bundle file is text: "placeholder asset bundle: <what it stands for>", then "key: value" lines
 // (see Described; "scene: <path>" names a scene it holds; "renderer:"/"material:"/"component:" lines describe the prefab, see DescribePrefab).
+// The prefab's root carries the collider that a thing's prefab has there: a MeshCollider, whose mesh is the box around the renderers.
 // An asset name that the host registered (EngineHost.RegisterResource) gives that asset.
 using System;
 using System.Collections.Generic;
@@ -54,6 +55,8 @@ namespace UnityEngine
                 {
                     var child = new GameObject(value);
                     child.transform.SetParent(prefab.transform, false);
+                    // a thing's model stands on its pivot (a placeholder mesh is a 1 m cube about its centre)
+                    child.transform.localPosition = new Vector3(0f, 0.5f, 0f);
                     renderer = child.AddComponent<MeshRenderer>();
                     materials = new List<Material>();
                 }
@@ -85,6 +88,12 @@ namespace UnityEngine
                 materials.Add(mat);
                 renderer.sharedMaterials = materials.ToArray();
             }
+            Renderer[] all = prefab.GetComponentsInChildren<Renderer>(true);
+            if (all.Length == 0) return;
+            Bounds around = all[0].bounds;
+            foreach (Renderer r in all) around.Encapsulate(r.bounds);
+            around.center = prefab.transform.InverseTransformPoint(around.center);
+            prefab.AddComponent<MeshCollider>().sharedMesh = new Mesh { name = prefab.name + "_collider", bounds = around };
         }
         static Type ComponentType(string name)
         {
