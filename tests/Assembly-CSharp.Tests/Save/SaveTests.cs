@@ -29,6 +29,7 @@ namespace Tests.Save
         {
             // a fresh start shows the original things (the static outlives the tests before)
             LeftPanelFuctionManage.classifyType = ClassifyType.ORIGINAL;
+            FenvoVan.CloseRegionManager.Instance.ClearAll();     // and no hall plan
             Player.RegisterScenes();
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
@@ -349,7 +350,7 @@ namespace Tests.Save
 
             ShowImageItem item = Left("ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content").GetComponentInChildren<ShowImageItem>();
             LibraryUi.Click(item.transform.Find("ShowImage/CollectButton"));
-            Assert.True(EngineHost.RunUntil(() => FindUIObject.topPanelManage.bubbleTipShow.showText.text == "请先登录", 600));
+            Assert.True(EngineHost.RunUntil(() => FindUIObject.topPanelManage.bubbleTipShow.showText.text == "请先登录", 600), "DBG " + FindUIObject.topPanelManage.bubbleTipShow.showText.text + " | " + item.thingItem.name + " | " + LeftPanelFuctionManage.classifyType + " | " + MySettings.UserName + "|" + MySettings.token);
             Assert.False(item.thingItem.is_favorite);
             Assert.False(Directory.Exists(m_Server.Store + "/favourites"));
 
