@@ -350,7 +350,7 @@ namespace Tests.Save
 
             ShowImageItem item = Left("ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content").GetComponentInChildren<ShowImageItem>();
             LibraryUi.Click(item.transform.Find("ShowImage/CollectButton"));
-            Assert.True(EngineHost.RunUntil(() => FindUIObject.topPanelManage.bubbleTipShow.showText.text == "请先登录", 600), "DBG " + FindUIObject.topPanelManage.bubbleTipShow.showText.text + " | " + item.thingItem.name + " | " + LeftPanelFuctionManage.classifyType + " | " + MySettings.UserName + "|" + MySettings.token);
+            Assert.True(EngineHost.RunUntil(() => FindUIObject.topPanelManage.bubbleTipShow.showText.text == "请先登录", 600));
             Assert.False(item.thingItem.is_favorite);
             Assert.False(Directory.Exists(m_Server.Store + "/favourites"));
 
