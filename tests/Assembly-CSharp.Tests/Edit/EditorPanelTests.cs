@@ -115,12 +115,13 @@ namespace Tests.Edit
             Assert.Equal(new List<Transform> { group.transform }, SelectThing.GetCurrSelectList());
         }
 
-        // EDIT-2: the Tool tab's point light follows the mouse, with no exception logged on the way (the Windows cursor
-        // calls aside), until a click drops it.
+        // EDIT-2: the Tool tab's point light follows the mouse, half a metre over the hall's floor or a thing that the ray
+        // hits, with no exception logged on the way (the Windows cursor calls aside), until a click drops it.
         [Fact]
         public void ANewLightFollowsTheMouseUntilAClickDropsIt()
         {
             EditorUi.Player();
+            ThingObject chair = EditorUi.Place("白色宴会椅", new Vector2(1150, 350));
             Transform left = FindUIObject.leftPanelFuction.transform;
             left.Find("ViewPort/LeftTotalToggle/ToggleGroup/ToolToggle").GetComponent<Toggle>().isOn = true;
             EngineHost.RunFrames(1);
@@ -134,8 +135,12 @@ namespace Tests.Edit
                 ThingObject light = SelectThing.GetCurrSelectList()[0].GetComponent<ThingObject>();
                 Assert.True(light.IsLight);
                 Assert.NotNull(EditorUi.Row(light));
-                UiHost.MoveTo(new Vector2(700, 600));
-                Assert.Equal(new Vector2(700, 600), (Vector2)Camera.main.WorldToScreenPoint(light.transform.position));
+                UiHost.MoveTo(new Vector2(700, 300));
+                Assert.Equal(0.5f, light.transform.position.y, 3);
+                Bounds box = chair.GetComponentInChildren<Collider>().bounds;
+                Vector3 top = new Vector3(box.center.x, box.max.y, box.center.z);
+                UiHost.MoveTo(Camera.main.WorldToScreenPoint(top));
+                Assert.Equal(0, Vector3.Distance(top + Vector3.up * 0.5f, light.transform.position), 3);
                 Assert.Equal(light.transform.position, FindUIObject.axisTrans.position);
                 UiHost.Press(true);
                 UiHost.Press(false);

@@ -17,14 +17,13 @@ namespace Tests.Edit
             server.Begin();
         }
 
-        // The editor as the player starts it, a thing 6 m ahead and 2 m right of the camera (off the labels that the set-up
-        // leaves at the centre), picked by a click in 3D.
+        // The editor as the player starts it, a chair placed from the library on the hall's floor right of the 3D view's
+        // centre (off the labels that the set-up leaves there), picked by a click in 3D.
         static ThingObject Start()
         {
             EditorUi.Player();
             while (UndoManager.Instance.Undo()) { }
-            Transform cam = Camera.main.transform;
-            ThingObject a = EditorUi.Add("a", cam.position + cam.forward * 6 + cam.right * 2);
+            ThingObject a = EditorUi.Place("白色宴会椅", new Vector2(1150, 350));
             EditorUi.Click(EditorUi.OnScreen(a));
             return a;
         }
@@ -57,8 +56,8 @@ namespace Tests.Edit
             Assert.Same(a.transform, MeasuringLineControl.currentTrans);
             Assert.NotNull(FindUIObject.mesuringDistaneTran.Find("Down/node").GetComponent<Fllow3DObject>().rectBloodPos.Find("Text").GetComponent<Text>());
 
-            Transform cam = Camera.main.transform;
-            ThingObject b = EditorUi.Add("b", cam.position + cam.forward * 6 - cam.right * 2);
+            ThingObject b = EditorUi.Place("水晶吊灯", new Vector2(750, 350));
+            EditorUi.Click(EditorUi.OnScreen(a));
             EditorUi.Click(EditorUi.OnScreen(b), 0, true);
             Assert.Equal(new List<Transform> { a.transform, b.transform }, SelectThing.GetCurrSelectList());
             EditorUi.Click(EditorUi.OnScreen(a), 0, true);
@@ -100,7 +99,7 @@ namespace Tests.Edit
             Assert.Equal(new List<Transform> { a.transform }, SelectThing.GetCurrSelectList());
             // the sorption box is closed and the thing's own collider back on
             Assert.False(FindUIObject.sorptionNode.GetComponent<BoxCollider>().enabled);
-            Assert.True(a.GetComponentInChildren<BoxCollider>().enabled);
+            Assert.True(a.GetComponentInChildren<Collider>().enabled);
             sorption.isOn = false;
             TopButton("Revoke").onClick.Invoke();
             Assert.Equal(at, a.transform.position);
