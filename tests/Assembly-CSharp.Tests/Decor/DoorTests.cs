@@ -19,7 +19,7 @@ namespace Tests.Decor
         // double door, each with frame, lintel and leaves whose Middle run is one fill stretched to their Height.
         private static MultiDoorProperty DoorSet()
         {
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            Player.RegisterScenes();
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(1);
             return Object.Instantiate(Resources.Load<GameObject>("HouseStyle/norm/Door/Door")).GetComponent<MultiDoorProperty>();

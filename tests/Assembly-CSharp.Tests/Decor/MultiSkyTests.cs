@@ -19,7 +19,7 @@ namespace Tests.Decor
         // a 0.5 m edge board and the fill, children of the ceiling.
         private static MultiSkyProperty Ceiling(float length, float width, MultiSkyProperty.CeilingSortTyle sort)
         {
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            Player.RegisterScenes();
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(1);
             MultiSkyProperty sky = Object.Instantiate(Resources.Load<GameObject>("HouseStyle/norm/SkyBoard/Sky")).GetComponent<MultiSkyProperty>();

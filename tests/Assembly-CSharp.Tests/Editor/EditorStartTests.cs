@@ -22,9 +22,10 @@ namespace Tests.Editor
 
         static WeddingManager Start(bool editor)
         {
-            MySettings.SetUser("demo", editor);
+            // the fixture signed in the store's editor; its planner may not edit things
+            if (!editor) Assert.True(Player.SignIn("editor", "planner", "planner"));
             FindUIObject.isShowCaseHallCloseBut = true;
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            Player.RegisterScenes();
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
             return WeddingManager.Instance;
@@ -61,15 +62,16 @@ namespace Tests.Editor
         [Fact]
         public void ThePlayerSignsInTheStoresUserAndRefusesAWrongPassword()
         {
+            // no sign-in (the fixture signed in the store's editor)
             MySettings.SetUser(string.Empty, false);
-            MySettings.token = string.Empty;
+            MySettings.token = MySettings.uptoken = string.Empty;
             Assert.False(Player.SignIn("editor", "demo", "wrong"));
             Assert.Equal(string.Empty, MySettings.UserName);
             Assert.True(Player.SignIn("editor", "demo", "demo"));
             Assert.Equal("演示账号", MySettings.UserName);
             Assert.Equal(m_Server.Token, MySettings.token);
             Assert.NotEmpty(MySettings.uptoken);
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            Player.RegisterScenes();
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
             Assert.True(WeddingManager.Instance.IsEditThingMode);

@@ -24,7 +24,7 @@ namespace Tests.Library
                 server.Put("cases", id, "{\"id\":" + id + ",\"name\":\"方案" + id + "\",\"description\":\"\",\"category_id\":2,\"cover\":\"files/cover.png\",\"asset_file\":\"files/case_1.xml\",\"hall_type\":0,\"hall_id\":11,\"house_id\":0,\"material_ids\":[],\"owner\":\"demo\"}");
             }
             server.Begin();
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            Player.RegisterScenes();
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
             m_Panel = FindUIObject.casePanelManage;

@@ -17,9 +17,8 @@ namespace Tests.Library
             server.Begin();
             // another user's layout, which My halls leaves out
             server.Put("housetypes", 2, "{\"id\":2,\"hall\":\"别人的厅\",\"hotel\":\"别家酒店\",\"asset_file\":\"files/house_1.xml\",\"owner\":\"other\"}");
-            MySettings.SetUser("demo", true);
             FenvoVan.CloseRegionManager.Instance.ClearAll();
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            Player.RegisterScenes();
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
             m_Panel = FindUIObject.showHallManage;

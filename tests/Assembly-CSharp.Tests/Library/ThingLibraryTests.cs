@@ -20,7 +20,7 @@ namespace Tests.Library
             m_Server = server;
             server.Begin();
             LeftPanelFuctionManage.classifyType = ClassifyType.ORIGINAL;        // a new run of the program
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            Player.RegisterScenes();
             SceneManager.LoadScene("main");
             WaitLoaded();
             m_Left = FindUIObject.leftPanelFuction.transform;

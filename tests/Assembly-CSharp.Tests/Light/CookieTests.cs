@@ -18,7 +18,7 @@ namespace Tests.Light
         [Fact]
         public void CookieButtonOpensThePanelWithTheCookieTextures()
         {
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            Player.RegisterScenes();
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
             Transform list = Object.FindObjectOfType<ShowObectListManage>().transform;

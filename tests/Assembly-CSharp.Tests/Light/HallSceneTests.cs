@@ -23,9 +23,9 @@ namespace Tests.Light
 
         static WeddingManager Start(bool editor)
         {
-            MySettings.SetUser("demo", editor);
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
-            HallScene.Register();
+            // the fixture signed in the store's editor; its planner may not edit things
+            if (!editor) Assert.True(Player.SignIn("editor", "planner", "planner"));
+            Player.RegisterScenes();
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
             return WeddingManager.Instance;

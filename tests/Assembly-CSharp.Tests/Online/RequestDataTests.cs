@@ -113,7 +113,8 @@ namespace Tests.Online
             Assert.Equal(3, ThingCategoryManager.GetRawCategoryItem(4).Parent.Id);
             Assert.Contains("测试分类", File.ReadAllText(UnityEngine.Application.persistentDataPath + "/category_Thing.json"));
 
-            MySettings.SetUser("guest", false);
+            // the store's planner may not edit things
+            Assert.True(Player.SignIn("editor", "planner", "planner"));
             Co.Run(ThingCategoryManager.RequestCategory(ThingCategoryType.Thing, true));
             Assert.Equal(new[] { "灯光", "桌椅", "舞台灯" }, Names(ThingCategoryManager.GetCategoryList()));
         }

@@ -26,9 +26,10 @@ namespace Tests.Thing
         // The editor as the player starts it, for an editor (thing editing) or anyone else (the case library).
         void Start(bool editor = true)
         {
-            MySettings.SetUser("demo", editor);
+            // the fixture signed in the store's editor; its planner may not edit things
+            if (!editor) Assert.True(Player.SignIn("editor", "planner", "planner"));
             LeftPanelFuctionManage.classifyType = ClassifyType.ORIGINAL;
-            EngineHost.RegisterScene("main", EditorScene.SetUp);
+            Player.RegisterScenes();
             SceneManager.LoadScene("main");
             EngineHost.RunFrames(120);
             m_Wm = WeddingManager.Instance;
