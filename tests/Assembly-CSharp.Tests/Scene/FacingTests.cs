@@ -12,35 +12,40 @@ namespace Tests.Scene
             server.Begin();
         }
 
-        [Fact]
-        public void IconFacesCameraWithFixedSizeWhileSeen()
+        // the icon at 0.2 m, turned as the camera, its alpha growing with its distance (wide screen, orthographic size 4)
+        static void Faces(Transform icon)
         {
-            TestHost.Init();
-            GameObject cam = new GameObject("Main Camera", typeof(Camera));
-            cam.tag = "MainCamera";
-            cam.transform.position = new Vector3(0, 0, -8);
-            cam.transform.rotation = Quaternion.Euler(10, 30, 0);
-            GameObject light = new GameObject("BeamLight");
-            light.transform.localScale = new Vector3(2, 2, 2);
-            GameObject icon = new GameObject("Icon", typeof(SpriteRenderer));
-            icon.transform.SetParent(light.transform, false);
-            icon.AddComponent<LookAtCamera>();
-
-            EngineHost.RunFrames(2);
-            Assert.Equal(0.2f, icon.transform.lossyScale.x, 4);
-            Assert.True(Quaternion.Angle(cam.transform.rotation, icon.transform.rotation) < 0.01f);
-            float alpha = 1920f / 1080f * (8f / 4f) * 0.2f;
+            Transform cam = Camera.main.transform;
+            Assert.Equal(0.2f, icon.lossyScale.x, 4);
+            Assert.True(Quaternion.Angle(cam.rotation, icon.rotation) < 0.01f);
+            float alpha = 1920f / 1080f * Vector3.Distance(icon.position, cam.position) / 4f * 0.2f;
             Assert.Equal(alpha, icon.GetComponent<SpriteRenderer>().color.a, 4);
+        }
 
-            light.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+        // a moving head placed from the library; the wheel zooms the camera in, the right button orbits it
+        [Fact]
+        public void AMovingHeadsIconFacesTheCameraAtItsSizeAndFadesWithDistance()
+        {
+            Tests.Edit.EditorUi.Player();
+            Transform icon = Tests.Edit.EditorUi.Place("摇头灯", new Vector2(960, 350)).transform.Find("Icon");
+            Transform cam = Camera.main.transform;
             EngineHost.RunFrames(1);
-            Assert.Equal(0.2f, icon.transform.lossyScale.x, 4);
-
-            icon.GetComponent<SpriteRenderer>().enabled = false;
-            EngineHost.RunFrames(1);
-            cam.transform.position = new Vector3(0, 0, -4);
+            Faces(icon);
+            float far = Vector3.Distance(icon.position, cam.position);
+            Tests.Ui.UiHost.MoveTo(new Vector2(960, 540));
+            Input.SetMouseScroll(1);
             EngineHost.RunFrames(2);
-            Assert.Equal(alpha, icon.GetComponent<SpriteRenderer>().color.a, 4);
+            Assert.True(Vector3.Distance(icon.position, cam.position) < far - 0.1f);
+            Faces(icon);
+
+            Quaternion turned = cam.rotation;
+            Input.SetMouseButton(1, true);
+            EngineHost.RunFrames(1);
+            Tests.Ui.UiHost.MoveTo(new Vector2(1160, 540));
+            Input.SetMouseButton(1, false);
+            EngineHost.RunFrames(2);
+            Assert.True(Quaternion.Angle(turned, cam.rotation) > 1f);
+            Faces(icon);
         }
 
         // PLAN-19: the plan's wall labels (UILableChange in the editor's set-up). Once the save's shot has zoomed the plan
