@@ -1,51 +1,41 @@
 using System.Collections.Generic;
+using Tests.Online;
 using UnityEngine;
 using Xunit;
 
 namespace Tests.Edit
 {
-    // EDIT-6: moves, scalings and rotations of the selection recorded by the gizmos and sliders, undone and redone.
-    public class UndoTests
+    // EDIT-6's rules that the gizmo and row tests (GizmoTests, PropertyRowsTests) do not reach: undos last first, each
+    // putting back only its own value; an end without a start, or an action that changed nothing, records nothing; a new
+    // action leaves nothing to redo; a thing deleted after its move is skipped.
+    public class UndoTests : IClassFixture<ServerFixture>
     {
-        // The undo list is one for the program: what earlier tests left is undone first.
-        static UndoManager Fresh(out ThingObject a, out ThingObject b)
+        public UndoTests(ServerFixture server)
         {
-            TestHost.Init();
-            a = new GameObject("a").AddComponent<ThingObject>();
-            b = new GameObject("b").AddComponent<ThingObject>();
-            while (UndoManager.Instance.Undo()) { }
-            return UndoManager.Instance;
+            server.Begin();
         }
 
-        [Fact]
-        public void UndoesAndRedoesAMoveOfTheSelection()
+        // The editor as the player starts it, two things placed from the library. The undo list is one for the
+        // program: what earlier tests left is undone first.
+        static UndoManager Start(out ThingObject a, out ThingObject b)
         {
-            ThingObject a, b;
-            UndoManager undo = Fresh(out a, out b);
-            Assert.False(undo.Undo());
-
-            undo.StartAction(new List<ThingObject> { a, b }, UndoManager.ActionType.Move);
-            a.transform.position = new Vector3(1, 0, 0);
-            b.transform.position = new Vector3(0, 0, 2);
-            undo.EndAction();
-            undo.EndAction();                       // an end without a start records nothing
-            Assert.True(undo.Undo());
-            Assert.Equal(Vector3.zero, a.transform.position);
-            Assert.Equal(Vector3.zero, b.transform.position);
-            Assert.False(undo.Undo());
-            Assert.True(undo.Redo());
-            Assert.Equal(new Vector3(0, 0, 2), b.transform.position);
-            Assert.False(undo.Redo());
+            EditorUi.Player();
+            while (UndoManager.Instance.Undo()) { }
+            a = EditorUi.Place("白色宴会椅", new Vector2(800, 350));
+            b = EditorUi.Place("水晶吊灯", new Vector2(1200, 350));
+            Assert.False(UndoManager.Instance.Undo());
+            return UndoManager.Instance;
         }
 
         [Fact]
         public void EachActionPutsBackItsOwnValueLastFirst()
         {
             ThingObject a, b;
-            UndoManager undo = Fresh(out a, out b);
-            a.transform.position = new Vector3(5, 0, 0);
+            UndoManager undo = Start(out a, out b);
+            Quaternion turn = a.transform.rotation;
+            Vector3 size = a.transform.localScale;
             undo.StartAction(new List<ThingObject> { a }, UndoManager.ActionType.Scale);
-            a.transform.localScale = new Vector3(2, 2, 2);
+            a.transform.localScale = size * 2;
             undo.EndAction();
             undo.StartAction(new List<ThingObject> { a }, UndoManager.ActionType.Rotate);
             a.transform.RotateAround(a.transform.position, Vector3.up, 90);
@@ -53,10 +43,10 @@ namespace Tests.Edit
             a.transform.position = Vector3.zero;   // not recorded: no undo puts it back
 
             Assert.True(undo.Undo());
-            Assert.Equal(Quaternion.identity, a.transform.rotation);
-            Assert.Equal(new Vector3(2, 2, 2), a.transform.localScale);
+            Assert.True(Quaternion.Angle(turn, a.transform.rotation) < 0.01f);
+            Assert.Equal(size * 2, a.transform.localScale);
             Assert.True(undo.Undo());
-            Assert.Equal(Vector3.one, a.transform.localScale);
+            Assert.Equal(size, a.transform.localScale);
             Assert.Equal(Vector3.zero, a.transform.position);
         }
 
@@ -64,7 +54,8 @@ namespace Tests.Edit
         public void NothingChangedOrANewActionLeavesNothingToRedoAndDeletedThingsAreSkipped()
         {
             ThingObject a, b;
-            UndoManager undo = Fresh(out a, out b);
+            UndoManager undo = Start(out a, out b);
+            Vector3 at = a.transform.position;
             undo.StartAction(new List<ThingObject> { a }, UndoManager.ActionType.Move);
             undo.EndAction();                       // a click on the gizmo without a drag
             Assert.False(undo.Undo());
@@ -73,7 +64,10 @@ namespace Tests.Edit
             a.transform.position = Vector3.one;
             b.transform.position = Vector3.one;
             undo.EndAction();
+            undo.EndAction();                       // an end without a start records nothing
             Assert.True(undo.Undo());
+            Assert.False(undo.Undo());
+            Assert.Equal(at, a.transform.position);
             undo.StartAction(new List<ThingObject> { a }, UndoManager.ActionType.Move);
             a.transform.position = Vector3.right;
             undo.EndAction();

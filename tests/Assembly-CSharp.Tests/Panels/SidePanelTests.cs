@@ -113,10 +113,10 @@ namespace Tests.Panels
         {
             Transform content = Start(false).Find("BottomMiddlePanel/ViewPort/Content");
             Assert.False(content.parent.parent.parent.Find("RightPanel/QuickOperator").gameObject.activeSelf);   // not in the editor
-            GameObject lamp = new GameObject("Lamp");
-            lamp.tag = "Light";
-            SphereCollider collider = lamp.AddComponent<SphereCollider>();
-            new GameObject("LightIcon").transform.SetParent(lamp.transform);
+            GameObject lamp = Tests.Editor.PropertyRowsTests.Place("PointLight").gameObject;   // a light from the Tool tab
+            SphereCollider collider = lamp.GetComponent<SphereCollider>();
+            Assert.Equal("Light", lamp.tag);
+            Assert.NotNull(collider);
             Text height = content.Find("HeghtNode/ShowBackGround/Text").GetComponent<Text>();
             Assert.Equal("160厘米", height.text);
             Assert.Equal("200厘米/秒", content.Find("SpeedNode/ShowBackGround/Text").GetComponent<Text>().text);
@@ -149,13 +149,14 @@ namespace Tests.Panels
             Assert.Equal("隐藏灯光", content.Find("ShowLightIcon/Button/Text").GetComponent<Text>().text);
             Assert.True(lamp.transform.Find("LightIcon").gameObject.activeSelf);
             Assert.True(collider.enabled);
-            GameObject loaded = Object.Instantiate(lamp);                         // a light loaded later takes the state
-            loaded.transform.Find("LightIcon").gameObject.SetActive(false);
-            BottomMiddlePanelManage.GetIconShowState();
-            Assert.True(loaded.transform.Find("LightIcon").gameObject.activeSelf);
             Click(content.Find("ShowLightIcon/Button"));
             Assert.False(lamp.transform.Find("LightIcon").gameObject.activeSelf);
             Assert.False(collider.enabled);
+            GameObject later = Tests.Editor.PropertyRowsTests.Place("SpotLight").gameObject;   // placed with its icon shown
+            Assert.True(later.transform.Find("LightIcon").gameObject.activeSelf);
+            BottomMiddlePanelManage.GetIconShowState();                          // as a case's loading ends: the state is taken
+            Assert.False(later.transform.Find("LightIcon").gameObject.activeSelf);
+            Assert.False(later.GetComponent<SphereCollider>().enabled);
         }
 
         // UI-13: the side panels' edges, dragged with the mouse, widen them and narrow the bottom bar (the cursor shows the
