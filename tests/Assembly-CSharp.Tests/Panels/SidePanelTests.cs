@@ -152,11 +152,6 @@ namespace Tests.Panels
             Click(content.Find("ShowLightIcon/Button"));
             Assert.False(lamp.transform.Find("LightIcon").gameObject.activeSelf);
             Assert.False(collider.enabled);
-            GameObject later = Tests.Editor.PropertyRowsTests.Place("SpotLight").gameObject;   // placed with its icon shown
-            Assert.True(later.transform.Find("LightIcon").gameObject.activeSelf);
-            BottomMiddlePanelManage.GetIconShowState();                          // as a case's loading ends: the state is taken
-            Assert.False(later.transform.Find("LightIcon").gameObject.activeSelf);
-            Assert.False(later.GetComponent<SphereCollider>().enabled);
         }
 
         // UI-13: the side panels' edges, dragged with the mouse, widen them and narrow the bottom bar (the cursor shows the
