@@ -689,6 +689,15 @@ public static class EditorScene
         Size(entry.Find("Text"), 0f, 0f, 0f, 0f);
         entry.Find("Text").GetComponent<Text>().color = Color.black;
         Resources.Load<GameObject>("UIPrefabs/DropListLine").GetComponent<RectTransform>().sizeDelta = new Vector2(120f, 2f);
+        // the context menu: its entries one under another, their texts over them (a click on a text is its entry's)
+        Transform context = Resources.Load<GameObject>("UIPrefabs/MousRightShow").transform;
+        Size(context, 0f, 0f, 160f, 30f * context.childCount);
+        for (int i = 0; i < context.childCount; i++)
+        {
+            Size(context.GetChild(i), 0f, 15f * (context.childCount - 1) - 30f * i, 160f, 30f);
+            Stretch(context.GetChild(i).Find("Name"), 0f);
+            Stretch(context.GetChild(i).Find("ShortCut"), 0f);
+        }
         CaseFuctionManage cases = canvas.Find("CaseShowPanel").GetComponent<CaseFuctionManage>();
         canvas.Find("CaseShowPanel/BackGround/TopShowArea/Close").GetComponent<Button>().onClick.AddListener(cases.HideCasePanle);
         // the 3D view's frame over the screen, the top bar across its top (the middle panel between the splitters), the

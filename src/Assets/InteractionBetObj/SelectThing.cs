@@ -474,7 +474,7 @@ public class SelectThing : MonoBehaviour
                 item.DisableChangeNameInput(true);
                 item.SetThingTypeName(string.Empty);
             }
-            ShowObectListManage.CreateUIItemDependentThingObject(thingList[0], false);
+            ShowObectListManage.CreateUIItemDependentThingObject(thingList[0], true);
         }
     }
 
@@ -515,7 +515,7 @@ public class SelectThing : MonoBehaviour
             }
             if (records.Length > 0)
             {
-                ShowObectListManage.CreateUIItemDependentThingObject(cloneObj, false);
+                ShowObectListManage.CreateUIItemDependentThingObject(cloneObj, true);
             }
         }
 

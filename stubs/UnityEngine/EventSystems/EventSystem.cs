@@ -14,7 +14,7 @@ namespace UnityEngine.EventSystems
         GameObject m_CurrentSelected;
         bool m_SelectionGuard;
         public int pixelDragThreshold = 10;
-        PointerEventData m_Mouse;
+        PointerEventData[] m_Mouse;
         Vector2 m_LastMouse;
 
         public static EventSystem current
@@ -113,29 +113,38 @@ namespace UnityEngine.EventSystems
             for (int i = 0; i < t.childCount; i++) Collect(t.GetChild(i), root, cam, pos, results, ref depth);
         }
 
-        // ---- the mouse, as Unity's StandaloneInputModule delivers it ----
+        // ---- the mouse, as Unity's StandaloneInputModule delivers it: each button (left, right, middle) its own
+        // press, release, click and drag, with eventData.button set; enter/exit and scroll go with the left ----
         protected virtual void Update()
         {
             if (current != this) return;
             Vector2 pos = Input.mousePosition;
-            if (m_Mouse == null) { m_Mouse = new PointerEventData(this); m_LastMouse = pos; }
-            PointerEventData p = m_Mouse;
-            p.Reset();
-            p.button = PointerEventData.InputButton.Left;
-            p.delta = pos - m_LastMouse;
+            if (m_Mouse == null)
+            {
+                m_Mouse = new PointerEventData[3];
+                for (int i = 0; i < 3; i++) m_Mouse[i] = new PointerEventData(this) { pointerId = -1 - i, button = (PointerEventData.InputButton)i };
+                m_LastMouse = pos;
+            }
+            Vector2 delta = pos - m_LastMouse;
             m_LastMouse = pos;
-            p.position = pos;
-            p.scrollDelta = Input.mouseScrollDelta;
             var hits = new List<RaycastResult>();
-            RaycastAll(p, hits);
-            p.pointerCurrentRaycast = hits.Count > 0 ? hits[0] : new RaycastResult();
-            GameObject over = p.pointerCurrentRaycast.gameObject;
+            for (int i = 0; i < 3; i++)
+            {
+                PointerEventData p = m_Mouse[i];
+                p.Reset();
+                p.delta = delta;
+                p.position = pos;
+                p.scrollDelta = i == 0 ? Input.mouseScrollDelta : Vector2.zero;
+                if (i == 0) RaycastAll(p, hits);
+                p.pointerCurrentRaycast = hits.Count > 0 ? hits[0] : new RaycastResult();
+                GameObject over = p.pointerCurrentRaycast.gameObject;
 
-            if (Input.GetMouseButtonDown(0)) Press(p, over);
-            if (Input.GetMouseButtonUp(0)) Release(p, over);
-            HandleEnterExit(p, over);
-            Drag(p);
-            if (p.scrollDelta.sqrMagnitude > 0f) ExecuteEvents.ExecuteHierarchy(over, p, ExecuteEvents.scrollHandler);
+                if (Input.GetMouseButtonDown(i)) Press(p, over);
+                if (Input.GetMouseButtonUp(i)) Release(p, over);
+                if (i == 0) HandleEnterExit(p, over);
+                Drag(p);
+                if (p.scrollDelta.sqrMagnitude > 0f) ExecuteEvents.ExecuteHierarchy(over, p, ExecuteEvents.scrollHandler);
+            }
         }
 
         void Press(PointerEventData p, GameObject over)

@@ -51,7 +51,7 @@ namespace Tests.Edit
             Assert.True(FindUIObject.mouseRightShowPanel.gameObject.activeSelf);
             Assert.True(Entry("Combin_Group").interactable);
             Assert.False(Entry("Split_Group").interactable);
-            Entry("Combin_Group").onClick.Invoke();
+            EditorUi.Click(UiHost.Centre(Entry("Combin_Group")));
             ThingObject group = a.ParentThing;
             Assert.True(group.IsNormalGroup);
             Assert.Same(group, b.ParentThing);
@@ -62,7 +62,7 @@ namespace Tests.Edit
             RightClick(EditorUi.RowButton(group));
             Assert.False(Entry("Combin_Group").interactable);
             Assert.True(Entry("Remove_Group").interactable);
-            Entry("Remove_Group").onClick.Invoke();
+            EditorUi.Click(UiHost.Centre(Entry("Remove_Group")));
             EngineHost.RunFrames(1);
             Assert.True(group == null);
             Assert.Same(WeddingManager.Instance.WorkingArea, a.ParentThing);
@@ -77,14 +77,14 @@ namespace Tests.Edit
             ThingObject a = EditorUi.Place("白色宴会椅", new Vector2(960, 500));
             EditorUi.RowButton(a).onClick.Invoke();
             RightClick(EditorUi.RowButton(a));
-            Entry("Copy").onClick.Invoke();
+            EditorUi.Click(UiHost.Centre(Entry("Copy")));
             ThingObject copy = SelectThing.GetCurrSelectList()[0].GetComponent<ThingObject>();
             Assert.NotSame(a, copy);
             Assert.NotSame(EditorUi.Row(a), EditorUi.Row(copy));
             Assert.Same(copy, EditorUi.Row(copy).GetThingObject());
 
             RightClick(EditorUi.RowButton(copy));
-            Entry("Delete").onClick.Invoke();
+            EditorUi.Click(UiHost.Centre(Entry("Delete")));
             EngineHost.RunFrames(1);
             Assert.True(copy == null);
             Assert.Empty(SelectThing.GetCurrSelectList());
@@ -100,7 +100,7 @@ namespace Tests.Edit
             ThingObject a = EditorUi.Place("白色宴会椅", new Vector2(960, 500));
             EditorUi.RowButton(a).onClick.Invoke();
             RightClick(EditorUi.RowButton(a));
-            Entry("AutoGenerat").onClick.Invoke();
+            EditorUi.Click(UiHost.Centre(Entry("AutoGenerat")));
             Transform panel = FindUIObject.quickCombine.transform;
             Assert.True(panel.gameObject.activeSelf);
             Transform circle = panel.Find("BackGround/MiddleAream/ShowCircleContent/InputNode");

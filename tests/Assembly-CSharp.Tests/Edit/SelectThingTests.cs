@@ -64,7 +64,7 @@ namespace Tests.Edit
             ThingObject chair = Start()[0];
             Vector3 at = chair.transform.position;
             EditorUi.Click(EditorUi.OnScreen(chair), 1);
-            LibraryUi.Click(Menu("AutoGenerat").GetComponent<Button>());
+            EditorUi.Click(UiHost.Centre(Menu("AutoGenerat")));
             Transform panel = FindUIObject.quickCombine.transform.Find("BackGround");
             LibraryUi.Click(panel.Find("MiddleAream/ToggleGroup/Ractangle").GetComponent<Toggle>());
             Assert.False(panel.Find("MiddleAream/ToggleGroup/Circle").GetComponent<Toggle>().isOn);
@@ -127,6 +127,33 @@ namespace Tests.Edit
             return lamp.transform.position.x - 0.5f - (SelectThing.GetCurrSelectList()[0].position.x + 0.5f);
         }
 
+        // EDIT-9: a copy (Ctrl+C, then 右键 > 复制 on it) is selected; moved by the gizmo, each is picked by a click on it.
+        [Fact]
+        public void ACopyIsPickedWhereItStands()
+        {
+            ThingObject[] t = Start();
+            EditorUi.Click(EditorUi.OnScreen(t[0]));
+            Input.SetKey(KeyCode.LeftControl, true);
+            Input.SetKey(KeyCode.C, true);
+            EngineHost.RunFrames(1);
+            Input.SetKey(KeyCode.C, false);
+            Input.SetKey(KeyCode.LeftControl, false);
+            ThingObject copy = SelectThing.GetCurrSelectList()[0].GetComponent<ThingObject>();
+            Assert.NotSame(t[0], copy);
+            DragChairTowards(t[1]);
+            EditorUi.Click(EditorUi.OnScreen(copy), 1);
+            EditorUi.Click(UiHost.Centre(Menu("Copy")));
+            ThingObject second = SelectThing.GetCurrSelectList()[0].GetComponent<ThingObject>();
+            Assert.NotSame(copy, second);
+            DragChairTowards(t[1]);
+            foreach (ThingObject one in new[] { copy, second })
+            {
+                EditorUi.Click(new Vector2(800, 150));
+                EditorUi.Click(EditorUi.OnScreen(one));
+                Assert.Equal(new List<Transform> { one.transform }, SelectThing.GetCurrSelectList());
+            }
+        }
+
         // EDIT-7: two picked things keep where they were against the gizmo when it moves.
         [Fact]
         public void MovingTheGizmoKeepsTheThingsWhereTheyWereAgainstIt()
@@ -162,7 +189,7 @@ namespace Tests.Edit
             EditorUi.Click(new Vector2(950, 350));
             Assert.Equal(ThingObjectType.ThingRaw, raw.ObjectType);
             EditorUi.Click(EditorUi.OnScreen(raw), 1);
-            LibraryUi.Click(Menu("Copy").GetComponent<Button>());
+            EditorUi.Click(UiHost.Centre(Menu("Copy")));
             Assert.Equal(MyGlobal.originalSourceCopyError, Tip());
             WeddingArea area = WeddingManager.Instance.WorkingArea;
             Assert.Single(area.ChildThings);
@@ -195,8 +222,13 @@ namespace Tests.Edit
             SelectThing.SimpleObjectSelectEffect(prefab, false);
             SelectThing.SetRemoveGroupCurrentSelect();
             Assert.Equal(MyGlobal.prefabThingRemoveGroupError, Tip());
-            SelectThing.SplitThingPrefab();
+            EditorUi.Click(EditorUi.OnScreen(prefab), 1);
+            EditorUi.Click(UiHost.Centre(Menu("Split_Group")));
             Assert.True(prefab.IsNormalGroup);
+            EditorUi.Click(new Vector2(800, 150));
+            // a click on a part picks it where it stands (the pick goes to the plain group it is in)
+            EditorUi.Click(EditorUi.OnScreen(prefab.ChildThings[0]));
+            Assert.Equal(new List<Transform> { prefab.transform }, SelectThing.GetCurrSelectList());
         }
 
         // UI-13: the replace cursor stays while the splitter is dragged, and is put back off the bar.

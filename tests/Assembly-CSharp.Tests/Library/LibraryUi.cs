@@ -8,11 +8,9 @@ namespace Tests.Library
     public static class LibraryUi
     {
         // The click the EventSystem sends (the stand-in does no layout, so list items overlap on screen).
-        public static void Click(Component c, PointerEventData.InputButton button = PointerEventData.InputButton.Left)
+        public static void Click(Component c)
         {
-            PointerEventData data = new PointerEventData(EventSystem.current);
-            data.button = button;
-            ExecuteEvents.Execute(c.gameObject, data, ExecuteEvents.pointerClickHandler);
+            ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
             EngineHost.RunFrames(1);
         }
 

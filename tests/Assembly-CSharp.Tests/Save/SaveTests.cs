@@ -127,7 +127,7 @@ namespace Tests.Save
             ShowImageItem item = System.Array.Find(Left("ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content").GetComponentsInChildren<ShowImageItem>(), i => i.thingItem.id == saved.id);
             LibraryUi.Click(item);
             Assert.True(EngineHost.RunUntil(() => item.thingItem.downstate == RDThingState.HasDown, 2000));
-            LibraryUi.Click(item, PointerEventData.InputButton.Right);
+            EditorUi.Click(UiHost.Centre(item), 1);
             LibraryUi.Click(FindUIObject.mouseRightMenu.transform.Find("EditorThing").GetComponent<Button>());
             UiHost.MenuEntry("Source", "SaveThing");
             Assert.Equal("保存婚礼素材", panel.TopTitleText.text);

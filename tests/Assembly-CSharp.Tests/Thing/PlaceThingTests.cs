@@ -36,10 +36,9 @@ namespace Tests.Thing
             m_Left = Object.FindObjectOfType<LeftPanelFuctionManage>().transform;
         }
 
-        static void Click(Component c, PointerEventData.InputButton button = PointerEventData.InputButton.Left)
+        static void Click(Component c)
         {
             PointerEventData data = new PointerEventData(EventSystem.current);
-            data.button = button;
             data.position = Tests.Ui.UiHost.Centre(c);
             ExecuteEvents.Execute(c.gameObject, data, ExecuteEvents.pointerClickHandler);
         }
@@ -178,11 +177,11 @@ namespace Tests.Thing
             Start();
             ShowImageItem item = Downloaded(true);
             Assert.True(m_Wm.IsNewThing);
-            Click(item, PointerEventData.InputButton.Right);
+            Tests.Edit.EditorUi.Click(Tests.Ui.UiHost.Centre(item), 1);             // the mouse's right button
             Transform menu = FindUIObject.mouseRightMenu.transform;
             Assert.True(menu.gameObject.activeSelf);
             Assert.Equal("编辑", menu.Find("EditorThing/Text").GetComponent<Text>().text);
-            menu.Find("EditorThing").GetComponent<Button>().onClick.Invoke();
+            Tests.Edit.EditorUi.Click(Tests.Ui.UiHost.Centre(menu.Find("EditorThing")));
             ThingObject to = m_Wm.GetArea(WeddingAreaType.Thing).ThingList[0];
             Placed(to, "水晶吊灯");
             Assert.Same(to, LeftPanelFuctionManage.rightEditorThingObj);

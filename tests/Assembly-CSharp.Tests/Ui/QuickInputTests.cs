@@ -34,7 +34,7 @@ namespace Tests.Ui
             EngineHost.RunFrames(1);
             Input.SetMouseButton(1, false);
             EngineHost.RunFrames(1);
-            FindUIObject.mouseRightShowPanel.transform.Find("AutoGenerat").GetComponent<Button>().onClick.Invoke();
+            EditorUi.Click(UiHost.Centre(FindUIObject.mouseRightShowPanel.transform.Find("AutoGenerat")));
             Transform circle = FindUIObject.quickCombine.transform.Find("BackGround/MiddleAream/ShowCircleContent/InputNode");
 
             Assert.Equal("20.00", Edit(circle.Find("Radius"), "25\n"));          // 0.1 to 20 m

@@ -62,10 +62,9 @@ namespace Tests.Ui
             ShowImageItem item = left.Find("ViewPort/MenuAndImagePanel/ShowImagePanel/Viewport/Content").GetChild(0).GetComponent<ShowImageItem>();
             Tests.Library.LibraryUi.Click(item);
             Assert.True(EngineHost.RunUntil(() => item.thingItem.downstate == RDThingState.HasDown, 2000));
-            UiHost.MoveTo(new Vector2(300, 200));
-            Tests.Library.LibraryUi.Click(item, UnityEngine.EventSystems.PointerEventData.InputButton.Right);
+            EditorUi.Click(UiHost.Centre(item), 1);
             Assert.True(menu.gameObject.activeSelf);
-            Assert.Equal(new Vector3(300, 200, 0), panel.position);
+            Assert.Equal((Vector3)UiHost.Centre(item), panel.position);
             Assert.False(panel.Find("EditorThing1").gameObject.activeSelf);
             Assert.Equal(entry.rect.height + layout.padding.vertical + layout.spacing - 1, panel.sizeDelta.y);
 
