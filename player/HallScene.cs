@@ -5,6 +5,7 @@
 // and the scene's own (lights-on) lightmaps that LightmapSet swaps for the _lmd bundle's. The hall's floor, walls and
 // roof (its ceiling) carry box colliders on the hall layer (as Hall3D's parts inside a hall), which a thing's drop,
 // the sorption and the measuring lines hit.
+using System.Globalization;
 using UnityEngine;
 
 public static class HallScene
@@ -61,7 +62,7 @@ public static class HallScene
             string[] w = line.Split(' ');
             GameObject part = new GameObject(w[0]);
             part.layer = MyGlobal.Layer_Hall;
-            part.transform.position = new Vector3(float.Parse(w[1]), float.Parse(w[2]), float.Parse(w[3]));
+            part.transform.position = new Vector3(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture), float.Parse(w[3], CultureInfo.InvariantCulture));
             part.AddComponent<BoxCollider>().size = new Vector3(float.Parse(w[4]), float.Parse(w[5]), float.Parse(w[6]));
             if (w[0] == "roof") part.tag = "hallroof";
         }
