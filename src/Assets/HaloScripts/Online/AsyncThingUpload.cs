@@ -825,6 +825,11 @@ public class AsyncThingUpload
             catch (Exception e)
             {
                 HBLog.Error(e.Message);
+                if (2 == step)
+                {
+                    isFailed = true;
+                    retInfo = "验证码错误";
+                }
             }
         }
 
