@@ -124,7 +124,22 @@ public class ThingSorption : MonoBehaviour
         }
         else
         {
-            CloseBoxColliderAndRigidbody();
+            BoxCollider bc = transform.GetComponent<BoxCollider>();
+            if (bc)
+            {
+                bc.enabled = false;
+                bc.size = Vector3.zero;
+            }
+            Rigidbody rBody = transform.GetComponent<Rigidbody>();
+            if (rBody)
+            {
+                DestroyImmediate(rBody);
+            }
+            foreach (Collider c in colldierList)
+            {
+                c.enabled = true;
+            }
+            colldierList.Clear();
         }
         
 
