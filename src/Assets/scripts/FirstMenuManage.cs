@@ -77,6 +77,7 @@ public class FirstMenuManage : MonoBehaviour {
                     LeftPanelFuctionManage.currSelectItem = menuItem;
                     LeftPanelFuctionManage.preSelectItem = menuItem;
                     LeftPanelFuctionManage.oneMenuId = menuItem.thingCategoryItem.Id;
+                    LeftPanelFuctionManage.secondMenuId = -1;
                     LeftPanelFuctionManage.showImageManage.LoadThingDataAndShowImageItem(menuItem.thingCategoryItem.Id, 1, string.Empty);
                     menuItem.ShowHightLight();
                 }

@@ -362,7 +362,7 @@ public class LeftPanelFuctionManage : MonoBehaviour
                     {
                         if (classifyType != ClassifyType.COLLECTSOURCE)
                         {
-                            showImageManage.LoadThingDataAndShowImageItem(secondMenuId, pagNum, string.Empty);
+                            showImageManage.LoadThingDataAndShowImageItem(oneMenuId, pagNum, string.Empty);
                         }
                         else
                         {
@@ -510,7 +510,7 @@ public class LeftPanelFuctionManage : MonoBehaviour
     {
         if (oneMenuId != -1 || secondMenuId != -1)
         {
-            if (oneMenuId != -1)
+            if (secondMenuId == -1)
             {
                 showImageManage.LoadThingDataAndShowImageItem(oneMenuId, defaultPagNum, string.Empty);
             }
