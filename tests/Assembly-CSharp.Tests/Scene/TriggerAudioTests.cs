@@ -18,8 +18,7 @@ namespace Tests.Scene
         public TriggerAudioTests(ServerFixture server)
         {
             m_Server = server;
-            // a new run of the program: no zones read yet
-            ReadTriggerInfo.triggerTransInfoList.Clear();
+            // a new run of the program: no zone's audio yet
             ReadTriggerInfo.updataClip = null;
         }
 
@@ -42,6 +41,8 @@ namespace Tests.Scene
         [Fact]
         public void TheTourWalksIntoZonesThatOfferTheirAudioOnThePlayButton()
         {
+            // the case entered a second time from the launcher reads its zones anew
+            EnterCase();
             Transform root = EnterCase();
             Assert.Equal(5, root.childCount);
             Transform welcome = root.GetChild(0);

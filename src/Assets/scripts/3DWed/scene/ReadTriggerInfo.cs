@@ -121,6 +121,7 @@ public class ReadTriggerInfo : MonoBehaviour {
             StringReader stringReader = new StringReader(www.text);
             stringReader.Read();
             xmlDoc.LoadXml(stringReader.ReadToEnd());
+            triggerTransInfoList.Clear();
 
             XmlNodeList transformTable = xmlDoc.SelectSingleNode("TriggerInfo").ChildNodes;
             foreach (XmlElement element in transformTable)
