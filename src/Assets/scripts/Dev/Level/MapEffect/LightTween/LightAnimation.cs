@@ -2,6 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 
 public class LightAnimation : MonoBehaviour {
 
@@ -69,6 +70,8 @@ public class LightAnimation : MonoBehaviour {
 
     LensFlare LampLenFlare; //镜头光晕控制
 
+    float LampLenFlareBrightness;
+
     Material RayOfLampMaterial; //出射光圆锥控制
 
     void Awake()
@@ -82,6 +85,7 @@ public class LightAnimation : MonoBehaviour {
         lightParticle = transform.Find("spotlightHodler/spotlightTube/spotlight02/spotlight/Particle_glow").GetComponent<ParticleSystem>();
 
         LampLenFlare = transform.Find("spotlightHodler/spotlightTube/spotlight02/flare").GetComponent<LensFlare>();
+        LampLenFlareBrightness = LampLenFlare.brightness;
         if (isEnableColor)
         {
             LampLenFlare.color = LampLenFlareColor;
@@ -194,6 +198,7 @@ public class LightAnimation : MonoBehaviour {
 			LampLenFlare.brightness = instensity;
             } else
             {
+			LampLenFlare.brightness = LampLenFlareBrightness;
 			if (!lampTubeTrans.GetComponent<rotate>().enabled)
 			{
 				lampTubeTrans.GetComponent<rotate>().enabled = true;
@@ -267,16 +272,16 @@ public class LightAnimation : MonoBehaviour {
                                 switch (colorNode.Name)
                                 {
                                     case "r":
-                                        r = float.Parse(colorNode.InnerText);
+                                        r = float.Parse(colorNode.InnerText, CultureInfo.InvariantCulture);
                                         break;
                                     case "g":
-                                        g = float.Parse(colorNode.InnerText);
+                                        g = float.Parse(colorNode.InnerText, CultureInfo.InvariantCulture);
                                         break;
                                     case "b":
-                                        b = float.Parse(colorNode.InnerText);
+                                        b = float.Parse(colorNode.InnerText, CultureInfo.InvariantCulture);
                                         break;
                                     case "a":
-                                        a = float.Parse(colorNode.InnerText);
+                                        a = float.Parse(colorNode.InnerText, CultureInfo.InvariantCulture);
                                         break;
                                 }
                             }
@@ -284,21 +289,21 @@ public class LightAnimation : MonoBehaviour {
                         }
                         else if (tweenItemNode.Name == "RotateAngle")
                         {
-                            newLightTween.RotateAngle = float.Parse(tweenItemNode.InnerText);
+                            newLightTween.RotateAngle = float.Parse(tweenItemNode.InnerText, CultureInfo.InvariantCulture);
                         }
                         else if (tweenItemNode.Name == "LightInstensity")
                         {
-                            newLightTween.LightInstensity = float.Parse(tweenItemNode.InnerText);
+                            newLightTween.LightInstensity = float.Parse(tweenItemNode.InnerText, CultureInfo.InvariantCulture);
                         }
                         //tweenStartTime
                         else if (tweenItemNode.Name == "TweenStartTime")
                         {
-                            newLightTween.TweenStartTime = float.Parse(tweenItemNode.InnerText);
+                            newLightTween.TweenStartTime = float.Parse(tweenItemNode.InnerText, CultureInfo.InvariantCulture);
                         }
                         //tweenDuration
                         else if (tweenItemNode.Name == "TweenDuration")
                         {
-                            newLightTween.TweenDuration = float.Parse(tweenItemNode.InnerText);
+                            newLightTween.TweenDuration = float.Parse(tweenItemNode.InnerText, CultureInfo.InvariantCulture);
                         }
                         //easeType
                         else if (tweenItemNode.Name == "EaseType")
@@ -311,7 +316,7 @@ public class LightAnimation : MonoBehaviour {
                         }
                         else if(tweenItemNode.Name == "DelayRange")
                         {
-                            newLightTween.DelayRange = float.Parse(tweenItemNode.InnerText);
+                            newLightTween.DelayRange = float.Parse(tweenItemNode.InnerText, CultureInfo.InvariantCulture);
                         }
                     }
                     tmpLightTweenList.Add(newLightTween);
