@@ -70,6 +70,21 @@ namespace FenvoVan
 		{
 			if(!IsRectangleOverlap(p1,p2,p3,p4))
 				return false;
+
+			if(LineParallel(p1, p2, p3, p4))
+				return true;
+
+			//跨立实验
+			float t1 = PointEPSINON*(p2-p1).magnitude;
+			float t2 = PointEPSINON*(p4-p3).magnitude;
+			float d1 = Cross2D(p1, p2, p1, p3);
+			float d2 = Cross2D(p1, p2, p1, p4);
+			float d3 = Cross2D(p3, p4, p3, p1);
+			float d4 = Cross2D(p3, p4, p3, p2);
+			if((d1 > t1 && d2 > t1) || (d1 < -t1 && d2 < -t1))
+				return false;
+			if((d3 > t2 && d4 > t2) || (d3 < -t2 && d4 < -t2))
+				return false;
 			
 			return true;
 		}
