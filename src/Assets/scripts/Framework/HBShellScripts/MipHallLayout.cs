@@ -496,7 +496,7 @@ public class MipHallLayout : MonoBehaviour
         img3.SetParent(areaRoot.transform);
         img3.anchoredPosition = new Vector2(0, -temph);
 
-        line.gameObject.SetActive(false);
+        line.gameObject.SetActive(true);
         return areaRoot;
     }
 
@@ -557,7 +557,7 @@ public class MipHallLayout : MonoBehaviour
         img7.SetParent(stageRoot.transform);
         img7.sizeDelta = new Vector2(tstage_w * scaleNum, lineWidth);
         img7.anchoredPosition = new Vector2(0, -lineWidth * 0.5f - temph - tstage_h * scaleNum);
-        line.SetActive(false);
+        line.SetActive(true);
         return stageRoot;
     }
 }
