@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 using DG.Tweening;
@@ -409,18 +410,18 @@ public class MovePath : MonoBehaviour
                             {
                                 partData.type = PathAniType.LOOKAT;
                             }
-                            partData.to.x = float.Parse(xe1.GetAttribute("x"));
-                            partData.to.y = float.Parse(xe1.GetAttribute("y"));
-                            partData.to.z = float.Parse(xe1.GetAttribute("z"));
+                            partData.to.x = float.Parse(xe1.GetAttribute("x"), CultureInfo.InvariantCulture);
+                            partData.to.y = float.Parse(xe1.GetAttribute("y"), CultureInfo.InvariantCulture);
+                            partData.to.z = float.Parse(xe1.GetAttribute("z"), CultureInfo.InvariantCulture);
                         }
                         else if (xe1.Name == "path")
                         {
                             partData.type = PathAniType.PATH;
                             if (xe1.HasAttribute("x"))
                             {
-                                partData.to.x = float.Parse(xe1.GetAttribute("x"));
-                                partData.to.y = float.Parse(xe1.GetAttribute("y"));
-                                partData.to.z = float.Parse(xe1.GetAttribute("z"));
+                                partData.to.x = float.Parse(xe1.GetAttribute("x"), CultureInfo.InvariantCulture);
+                                partData.to.y = float.Parse(xe1.GetAttribute("y"), CultureInfo.InvariantCulture);
+                                partData.to.z = float.Parse(xe1.GetAttribute("z"), CultureInfo.InvariantCulture);
                                 partData.bLookat = true;
                             }
                             else
@@ -436,9 +437,9 @@ public class MovePath : MonoBehaviour
                                 {
                                     if (xe2.Name == "point")
                                     {
-                                        partData.points[pointId].x = float.Parse(xe2.GetAttribute("x"));
-                                        partData.points[pointId].y = float.Parse(xe2.GetAttribute("y"));
-                                        partData.points[pointId].z = float.Parse(xe2.GetAttribute("z"));
+                                        partData.points[pointId].x = float.Parse(xe2.GetAttribute("x"), CultureInfo.InvariantCulture);
+                                        partData.points[pointId].y = float.Parse(xe2.GetAttribute("y"), CultureInfo.InvariantCulture);
+                                        partData.points[pointId].z = float.Parse(xe2.GetAttribute("z"), CultureInfo.InvariantCulture);
                                         pointId++;
                                     }
                                 }
@@ -449,10 +450,10 @@ public class MovePath : MonoBehaviour
                             Debug.Log("warning -- invalid type: " + xe1.Name);
                         }
 
-                        partData.duration = float.Parse(xe1.GetAttribute("d"));
+                        partData.duration = float.Parse(xe1.GetAttribute("d"), CultureInfo.InvariantCulture);
                         if (xe1.HasAttribute("t"))
                         {
-                            partData.atTime = float.Parse(xe1.GetAttribute("t"));
+                            partData.atTime = float.Parse(xe1.GetAttribute("t"), CultureInfo.InvariantCulture);
                         }
 
                         clipData.parts.Add(partData);
