@@ -106,11 +106,9 @@ namespace Tests.Edit
             gap = DragChairTowards(t[1]);
             Assert.InRange(gap, 0f, ThingSorption.distance);
             Assert.True(FindUIObject.axisTrans.position.x > t[0].transform.position.x + ThingSorption.distance);
-            // off again (the switch outlives the scene): the node's toggle, still on, shows the switch again (the click in
-            // the scene hid it)
-            Toggle node = sorption.Find("Toggle").GetComponent<Toggle>();
-            LibraryUi.Click(node);
-            LibraryUi.Click(node);
+            // off again (the switch outlives the scene): the click in the scene hid the switch and turned the node's toggle
+            // off, so one click shows the switch again
+            LibraryUi.Click(sorption.Find("Toggle").GetComponent<Toggle>());
             LibraryUi.Click(on);
             Assert.False(ThingSorption.isSorption);
         }

@@ -39,6 +39,7 @@ public class BottomFuctionShowAndHide : MonoBehaviour
                 else if (!RectTransformUtility.RectangleContainsScreenPoint(showBackObj.GetComponent<RectTransform>(), Input.mousePosition))
                 {
                     showBackObj.SetActive(false);
+                    showToggle.isOn = false;
                 }
             }
         }
