@@ -41,7 +41,8 @@ public class PreviewThingObject : MonoBehaviour
         if (selectedObject && m_RTCameraRoot && m_RTCamera)
         {
             m_ThingObject = selectedObject;
-            m_ThingObject.layer = 17;
+            foreach (Transform child in m_ThingObject.GetComponentsInChildren<Transform>(true))
+                child.gameObject.layer = 17;
             // 计算 待渲染物体的 可渲染子对象的中心位置
             Vector3 center = Vector3.zero;
             Renderer[] renderers = selectedObject.GetComponentsInChildren<Renderer>();
