@@ -39,6 +39,7 @@ namespace Tests.Ui
 
             Assert.Equal("20.00", Edit(circle.Find("Radius"), "25\n"));          // 0.1 to 20 m
             Assert.Equal("0.10", Edit(circle.Find("Radius"), "0.05\n"));
+            Assert.Equal("0.10", Edit(circle.Find("Radius"), "\b\b\b\b\n"));      // emptied
             Assert.Equal("7", Edit(circle.Find("Num"), "7a\n"));             // 1 to 100, whole numbers
             Assert.Equal("1", Edit(circle.Find("Num"), "-3\n"));
             Assert.Equal("1", Edit(circle.Find("Num"), "\b\n"));

@@ -77,17 +77,15 @@ public class UIQuickInput : MonoBehaviour
             if (quickInputType == QuickInputType.Radius || quickInputType == QuickInputType.Angle || quickInputType == QuickInputType.RowSpace || quickInputType == QuickInputType.ColSpace)
             {
                 float inputFloat = 0;
-                if (float.TryParse(inputField.text, out inputFloat))
+                float.TryParse(inputField.text, out inputFloat);
+                //浮点数值检测
+                if (inputFloat <= minValue)
                 {
-                    //浮点数值检测
-                    if (inputFloat <= minValue)
-                    {
-                        inputFloat = minValue;
-                    }
-                    else if (inputFloat >= maxValue)
-                    {
-                        inputFloat = maxValue;
-                    }
+                    inputFloat = minValue;
+                }
+                else if (inputFloat >= maxValue)
+                {
+                    inputFloat = maxValue;
                 }
                 inputField.text = inputFloat.ToString("f2");
             }
