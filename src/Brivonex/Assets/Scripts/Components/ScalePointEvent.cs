@@ -146,6 +146,10 @@ public partial class ScalePointEvent : MonoBehaviour, IBeginDragHandler, IDragHa
                     {
                         offPos = new Vector2(offPos.y, -offPos.x);
                     }
+                    else
+                    {
+                        offPos = new Vector2(offPos.y, offPos.x);
+                    }
                 }
             }
         }
