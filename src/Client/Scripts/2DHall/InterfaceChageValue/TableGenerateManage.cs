@@ -138,7 +138,7 @@ public class TableGenerateManage : MonoBehaviour
 
     public bool IsCurrentCase1()
     {
-        return caseToggle2.isOn;
+        return caseToggle1.isOn;
     }
 
     public void OnButtonClick()
