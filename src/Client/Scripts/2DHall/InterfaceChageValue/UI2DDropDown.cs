@@ -76,6 +76,7 @@ public class UI2DDropDown : MonoBehaviour
                             }
                         }
                         areaType.value = selectValue;
+                        areaType.RefreshShownValue();
                     }
                 }
                 else if(trans.GetComponent<UILine>())
@@ -100,6 +101,7 @@ public class UI2DDropDown : MonoBehaviour
                             }
                         }
                         areaType.value = selectValue;
+                        areaType.RefreshShownValue();
                     }
                 }
                 break;
