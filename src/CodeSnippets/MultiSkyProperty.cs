@@ -981,7 +981,7 @@ public class MultiSkyProperty : MonoBehaviour
         #endregion
         //初始位置为多板左下角位置
         Vector3 tran = copyRoot.transform.localPosition;
-        tran.z -= toatalWd * 0.5f + y_space;
+        tran.z -= width * 0.5f + y_space;
         for (int i = 0; i < issueRow; i++)
         {
             tran.x = length * 0.5f + x_space;
@@ -1001,19 +1001,19 @@ public class MultiSkyProperty : MonoBehaviour
                         if (copyFill_3)
                         {
                             copyFill_3.transform.SetParent(copyRoot.transform);
-                            copyFill_3.transform.localPosition = tran + new Vector3(0, 0, -(toatalWd + fixSpace) * 0.5f);
+                            copyFill_3.transform.localPosition = tran + new Vector3(0, 0, -(width + fixSpace) * 0.5f);
                         }
                         //装饰拼接行
                         if (j < issueCol - 1)
                         {
                             GameObject ed = GameObject.Instantiate(eb);
                             ed.transform.SetParent(copyRoot.transform);
-                            ed.transform.localPosition = tran + new Vector3((length + fixSpace) * 0.5f, 0, -(toatalWd + fixSpace) * 0.5f);
+                            ed.transform.localPosition = tran + new Vector3((length + fixSpace) * 0.5f, 0, -(width + fixSpace) * 0.5f);
                         }
                     }
                     if (j < issueCol - 1)
                     {
-                        var styleFill = SplicingStyleTemplate(st, eb, fillObj, toatalWd, fixSpace);
+                        var styleFill = SplicingStyleTemplate(st, eb, fillObj, width, fixSpace);
                         if (styleFill)
                         {
                             styleFill.transform.SetParent(copyRoot.transform);
