@@ -199,10 +199,16 @@ public class UpLoadCombinObjectPanel : MonoBehaviour
             secondMenuDropDown.value = 0;
         }
 
-        secondMenuDropDown.captionText.text = secondMenuDropDown.options[secondMenuDropDown.value].text;
+        if (secondMenuDropDown.options.Count > 0)
+        {
+            secondMenuDropDown.captionText.text = secondMenuDropDown.options[secondMenuDropDown.value].text;
+        }
 
         LeftPanelFuctionManage.thingOneMenuId = ThingCategoryManager.GetCategoryList()[oneMenuDropDown.value].Id;
-        LeftPanelFuctionManage.thingSecondMenuId = ThingCategoryManager.GetCategoryList()[oneMenuDropDown.value].Childs[secondMenuDropDown.value].Id;
+        if (secondMenuDropDown.options.Count > 0)
+        {
+            LeftPanelFuctionManage.thingSecondMenuId = ThingCategoryManager.GetCategoryList()[oneMenuDropDown.value].Childs[secondMenuDropDown.value].Id;
+        }
         isListen = true;
     }
 
