@@ -20,7 +20,7 @@ public class UtilityAglorithmScript
         {
             center += r.bounds.center;
         }
-        center /= trans.GetComponentsInChildren<Transform>().Length; //center is average center of children
+        if (rs.Length > 0) center /= rs.Length; //center is average center of children
         Bounds bounds = new Bounds(center, Vector3.zero);
         foreach (Renderer r in rs)
         {
