@@ -143,7 +143,7 @@ public class LightManger : MonoBehaviour {
 					{
 						TrailTween(i,ref seqPlayAllTween,startTime,lti.loopNum);
 					}
-					startTime += seqPlayAllTween.Duration();
+					startTime = seqPlayAllTween.Duration();
 					break;
 				case "Across": // 穿插（图形交叉）
 					if(startTime == 0)
@@ -153,7 +153,7 @@ public class LightManger : MonoBehaviour {
 					{
 						AcrossTween(i,ref seqPlayAllTween,startTime,lti.loopNum);
 					}
-					startTime += seqPlayAllTween.Duration();
+					startTime = seqPlayAllTween.Duration();
 					break;
 				case "DualLightAcross": // 双灯效果
 					if(startTime == 0)
@@ -163,7 +163,7 @@ public class LightManger : MonoBehaviour {
 					{
 						DualLightAcrossTween(i,ref seqPlayAllTween,startTime,lti.loopNum);
 					}
-					startTime += seqPlayAllTween.Duration();
+					startTime = seqPlayAllTween.Duration();
 					break;
 				case "FourLightTween": // 四灯效果
 					if(startTime == 0)
@@ -173,7 +173,7 @@ public class LightManger : MonoBehaviour {
 					{
 						FourLightTween(i,ref seqPlayAllTween,startTime,lti.loopNum);
 					} 
-					startTime += seqPlayAllTween.Duration();
+					startTime = seqPlayAllTween.Duration();
 					break;
 				default:
 					break;
