@@ -80,7 +80,7 @@ public class DownloadFileQueue
         {
             if (item.request == null)
                 continue;
-            if (item.request.isDone)
+            if (item.isFinished || item.request.isDone)
             {
                 if (!item.isFinished)
                     FinishFile(item);
@@ -125,7 +125,7 @@ public class DownloadFileQueue
         m_IsCanceled = true;
         foreach (DownloadFileItem item in m_FileList)
         {
-            if (item.request != null && !item.request.isDone)
+            if (item.request != null && !item.isFinished && !item.request.isDone)
                 item.request.Abort();
         }
     }
