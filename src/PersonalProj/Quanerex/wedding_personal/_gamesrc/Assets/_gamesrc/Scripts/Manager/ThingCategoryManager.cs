@@ -97,9 +97,7 @@ public class ThingCategoryManager
         List<ThingCategoryItem> categoryList = GetCategoryList(type);
         if (categoryList.Count > 0)
         {
-            if (bForce)
-                categoryList.Clear();
-            else
+            if (!bForce)
                 yield break;
         }
 
