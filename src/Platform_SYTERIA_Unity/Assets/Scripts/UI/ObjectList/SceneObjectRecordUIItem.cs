@@ -115,12 +115,12 @@ public class SceneObjectRecordUIItem : MonoBehaviour
             screenPos = Camera.main.WorldToScreenPoint(transform.position);
             IntPtr handle = GetForegroundWindow();
             point.X = (int)screenPos.x;
-            point.Y = (int)screenPos.y;
+            point.Y = Screen.height - (int)screenPos.y;
             ClientToScreen(handle, out point);
             SetCursorPos(point.X, point.Y);//最准确
             GetCursorPos(out point);//可以不用
             ScreenToClient(handle, out point);
-            offPos = transform.position - Camera.main.ScreenToWorldPoint(new Vector3(point.X, point.Y, screenPos.z));
+            offPos = transform.position - Camera.main.ScreenToWorldPoint(new Vector3(point.X, Screen.height - point.Y, screenPos.z));
             objectState = ObjectState.Landing;
             FindUIObject.axisTrans.gameObject.SetActive(true);
         }
