@@ -441,7 +441,8 @@ public class SceneObject : MonoBehaviour
 						string[] rgba = cs.Split(sp);
 						if (rgba.Length == 4)
 						{
-							Color color = new Color(float.Parse(rgba[0]), float.Parse(rgba[1]), float.Parse(rgba[2]), float.Parse(rgba[3]));
+							System.Globalization.CultureInfo ci = System.Globalization.CultureInfo.InvariantCulture;
+							Color color = new Color(float.Parse(rgba[0], ci), float.Parse(rgba[1], ci), float.Parse(rgba[2], ci), float.Parse(rgba[3], ci));
 							if (typenode.Name == "DLOnIn")
                             {
 								SetLightColor(color, true, true);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -1016,7 +1017,7 @@ public class ThingObject : MonoBehaviour
                             string[] valueSplit = valueStr.Split(spSplit);
                             if (valueSplit.Length == 4)
                             {
-                                Color value = new Color(float.Parse(valueSplit[0]), float.Parse(valueSplit[1]), float.Parse(valueSplit[2]), float.Parse(valueSplit[3]));
+                                Color value = new Color(float.Parse(valueSplit[0], CultureInfo.InvariantCulture), float.Parse(valueSplit[1], CultureInfo.InvariantCulture), float.Parse(valueSplit[2], CultureInfo.InvariantCulture), float.Parse(valueSplit[3], CultureInfo.InvariantCulture));
                                 if (attribute.Name == "bl_flareColor")
                                 {
                                     beamLightManage.LenFareColor = value;
@@ -1041,7 +1042,7 @@ public class ThingObject : MonoBehaviour
                             string[] valueSplit = valueStr.Split(spSplit);
                             if (valueSplit.Length == 4)
                             {
-                                Color value = new Color(float.Parse(valueSplit[0]), float.Parse(valueSplit[1]), float.Parse(valueSplit[2]), float.Parse(valueSplit[3]));
+                                Color value = new Color(float.Parse(valueSplit[0], CultureInfo.InvariantCulture), float.Parse(valueSplit[1], CultureInfo.InvariantCulture), float.Parse(valueSplit[2], CultureInfo.InvariantCulture), float.Parse(valueSplit[3], CultureInfo.InvariantCulture));
                                 if (value.a > 0.9f)
                                 {
                                     value.a = (float)60 / (float)255f;
@@ -1120,7 +1121,7 @@ public class ThingObject : MonoBehaviour
                                             if (valueSplit.Length == 4)
                                             {
 
-                                                Color value = new Color(float.Parse(valueSplit[0]), float.Parse(valueSplit[1]), float.Parse(valueSplit[2]), float.Parse(valueSplit[3]));
+                                                Color value = new Color(float.Parse(valueSplit[0], CultureInfo.InvariantCulture), float.Parse(valueSplit[1], CultureInfo.InvariantCulture), float.Parse(valueSplit[2], CultureInfo.InvariantCulture), float.Parse(valueSplit[3], CultureInfo.InvariantCulture));
                                                 m_MaterialList[matIndex].SetProperty(matAttribute.Name, value, isThingSimple, true);
                                             }
                                         }
@@ -1130,7 +1131,7 @@ public class ThingObject : MonoBehaviour
                                             string[] valueSplit = valueStr.Split(spSplit);
                                             if (valueSplit.Length == 4)
                                             {
-                                                Vector4 value = new Vector4(float.Parse(valueSplit[0]), float.Parse(valueSplit[1]), float.Parse(valueSplit[2]), float.Parse(valueSplit[3]));
+                                                Vector4 value = new Vector4(float.Parse(valueSplit[0], CultureInfo.InvariantCulture), float.Parse(valueSplit[1], CultureInfo.InvariantCulture), float.Parse(valueSplit[2], CultureInfo.InvariantCulture), float.Parse(valueSplit[3], CultureInfo.InvariantCulture));
                                                 m_MaterialList[matIndex].SetProperty(matAttribute.Name, value, isThingSimple, true);
                                             }
                                         }
@@ -1161,7 +1162,7 @@ public class ThingObject : MonoBehaviour
                         string[] valueSplit = valueStr.Split(spSplit);
                         if (valueSplit.Length == 4)
                         {
-                            Color value = new Color(float.Parse(valueSplit[0]), float.Parse(valueSplit[1]), float.Parse(valueSplit[2]), float.Parse(valueSplit[3]));
+                            Color value = new Color(float.Parse(valueSplit[0], CultureInfo.InvariantCulture), float.Parse(valueSplit[1], CultureInfo.InvariantCulture), float.Parse(valueSplit[2], CultureInfo.InvariantCulture), float.Parse(valueSplit[3], CultureInfo.InvariantCulture));
                             thingLight.color = value;
                         }
                     }
