@@ -58,9 +58,9 @@ public class HeadLookSelect : MonoBehaviour {
         List<float> anglesY = rootRound.GetComponent<VRCaseParentAnim>().GetChildEulerAnglesY();
         for (int i=0,length= anglesY.Count;i< length; i++)
         {
-            if (anglesY[i]>= Mathf.Abs(camerTran.localEulerAngles.y - VRPageMove.ricticalAngle/2 + 0.2f))
+            if (Mathf.DeltaAngle(camerTran.localEulerAngles.y, anglesY[i]) >= -VRPageMove.ricticalAngle/2 + 0.2f)
             {
-                if (anglesY[i] <= Mathf.Abs(camerTran.localEulerAngles.y + VRPageMove.ricticalAngle/2))
+                if (Mathf.DeltaAngle(camerTran.localEulerAngles.y, anglesY[i]) <= VRPageMove.ricticalAngle/2)
                 {
                     index = i;
                 }
