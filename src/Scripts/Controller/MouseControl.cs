@@ -175,7 +175,6 @@ public class MouseControl : MonoBehaviour
         {
             if (!SelectThing.IsPointOverGameObject(Input.mousePosition))
             {
-                CameraTransform();
                 ControllOthograhicMove();
                 OthrographicScrollWheelZoom();
             }
@@ -432,6 +431,7 @@ public class MouseControl : MonoBehaviour
                     {
                         forwardVector3 = (selTransList[selTransList.Count - 1].position);
                         mainCamera.orthographicSize = 3f;
+                        mainCamera.transform.position = new Vector3(forwardVector3.x, mainCamera.transform.position.y, forwardVector3.z);
                     }
                     else
                     {
