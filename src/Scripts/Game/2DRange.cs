@@ -176,6 +176,7 @@ public class UI2DRange : MonoBehaviour {
                 }
             } else {
                 value = slider.value;
+                inputField.text = value.ToString("f2");
                 float slide_value = value * PointLineManage.narrowConversion;
                 propertyManage.AssignmentValue(type, (float)slide_value);
             }
@@ -189,12 +190,11 @@ public class UI2DRange : MonoBehaviour {
         if (isListen) {
             if (type == ShowValueType.Length || type == ShowValueType.Width || type == ShowValueType.Height) {
                 float temp = 0;
-                if (float.TryParse(inputField.text, out temp)) {
-                    if (temp <= slider.minValue) {
-                        temp = slider.minValue;
-                    } else if (temp >= slider.maxValue) {
-                        temp = slider.maxValue;
-                    }
+                float.TryParse(inputField.text, out temp);
+                if (temp <= slider.minValue) {
+                    temp = slider.minValue;
+                } else if (temp >= slider.maxValue) {
+                    temp = slider.maxValue;
                 }
                 inputField.text = temp.ToString("f2");
                 float input_value = float.Parse(inputField.text) * PointLineManage.narrowConversion;
