@@ -1256,7 +1256,7 @@ public class ThingObject : MonoBehaviour
 
     private void RefactorFromThing(ThingObject cloneThing)
     {
-        if (ObjectType == ThingObjectType.Thing)
+        if (ObjectType == ThingObjectType.Thing || ObjectType == ThingObjectType.ThingRaw)
         {
             InitMaterialBase();
             CloneMaterialFromThing(cloneThing);
