@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -176,7 +177,7 @@ public class WeddingArea : ThingObject
 
     private static string VectorToString(Vector3 v)
     {
-        return v.x.ToString("0.###") + "," + v.y.ToString("0.###") + "," + v.z.ToString("0.###");
+        return v.x.ToString("0.###", CultureInfo.InvariantCulture) + "," + v.y.ToString("0.###", CultureInfo.InvariantCulture) + "," + v.z.ToString("0.###", CultureInfo.InvariantCulture);
     }
 
     private static Vector3 VectorFromString(string value, Vector3 defaultValue)
@@ -186,7 +187,7 @@ public class WeddingArea : ThingObject
         {
             return defaultValue;
         }
-        return new Vector3(float.Parse(values[0]), float.Parse(values[1]), float.Parse(values[2]));
+        return new Vector3(float.Parse(values[0], CultureInfo.InvariantCulture), float.Parse(values[1], CultureInfo.InvariantCulture), float.Parse(values[2], CultureInfo.InvariantCulture));
     }
     #endregion
 }
