@@ -353,6 +353,13 @@ namespace Tests.Save
             Assert.True(EngineHost.RunUntil(() => FindUIObject.topPanelManage.bubbleTipShow.showText.text == "请先登录", 600));
             Assert.False(item.thingItem.is_favorite);
             Assert.False(Directory.Exists(m_Server.Store + "/favourites"));
+            // the refused star takes the next click: the server refuses it again
+            int refusals = 0;
+            Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Warning && text.Contains("请先登录")) refusals++; };
+            Application.logMessageReceived += onLog;
+            LibraryUi.Click(item.transform.Find("ShowImage/CollectButton"));
+            Assert.True(EngineHost.RunUntil(() => refusals == 1, 600));
+            Application.logMessageReceived -= onLog;
 
             UiHost.MenuEntry("Start", "OpenCase");
             FindUIObject.casePanelManage.transform.Find("BackGround/TopShowArea/MyCase").GetComponent<Toggle>().isOn = true;

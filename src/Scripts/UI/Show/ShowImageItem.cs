@@ -194,12 +194,19 @@ public class ShowImageItem : MonoBehaviour, IPointerEnterHandler, IPointerClickH
                     thingItem.is_favorite = false;
                 }
             }
+            else
+            {
+                isCoLlect = collectState;
+                collectBtnImage.sprite = collectState == CollectState.Collect ? collectSprite : disCollectSprite;
+            }
             FindUIObject.topPanelManage.bubbleTipShow.SetLableAndState(AsyncThingUpload.Instance.GetErrorInfo());
         }
         else
         {
             HBLog.Error("AsyncThingUpload.Instance is null.");
             yield return null;
+            isCoLlect = collectState;
+            collectBtnImage.sprite = collectState == CollectState.Collect ? collectSprite : disCollectSprite;
         }
     }
 
