@@ -498,7 +498,7 @@ public class UIThingElement : MonoBehaviour, IPointerClickHandler, IDragHandler,
             }
             else
             {
-                Vector2 p1 = (Vector2)(this.transform.position + transform.up * rect.rect.height * 0.5f); //此处除以2时材质不能按照引块的宽度缩小
+                Vector2 p1 = (Vector2)(this.transform.position + transform.up * rect.rect.height * 0.5f*FindUIObject.pointAreaRect.lossyScale.x); //此处除以2时材质不能按照引块的宽度缩小
                 p = PointLineManage.PointToLinePoint(p1);
             }
             //14根据真实尺寸
@@ -758,6 +758,7 @@ public class UIThingElement : MonoBehaviour, IPointerClickHandler, IDragHandler,
                         if (isFirstPut)
                         {
                             line.RemoveDoorList(rect);
+                            CloseRegionManager.Instance.DeleteThing(CrThing, true);
                             Destroy(this.gameObject);
                         }
                     }
