@@ -271,7 +271,7 @@ public class PositonScaleControl : MonoBehaviour
                         {
                             for (int i = 0; i < SelectThing.GetCurrSelectList().Count; i++)
                             {
-                                Vector3 dirAxis = SelectThing.GetCurrSelectList()[i].rotation * axis;
+                                Vector3 dirAxis = ExtensionsVector3.Abs(Quaternion.Inverse(SelectThing.GetCurrSelectList()[i].rotation) * axis);
 
                                 SelectThing.GetCurrSelectList()[i].localScale += dirAxis * magnitude;
                             }
