@@ -87,9 +87,11 @@ public class Hall3D : MonoBehaviour {
 	public void ClearHall3D()
 	{
 		hall3DRoot.position = Vector3.zero;
-		for (int i = 0; i < hall3DRoot.childCount; i++)
+		for (int i = hall3DRoot.childCount - 1; i >= 0; i--)
 		{
-			Destroy(hall3DRoot.GetChild(i).gameObject);
+			GameObject child = hall3DRoot.GetChild(i).gameObject;
+			child.transform.SetParent(null);
+			Destroy(child);
 		}
 
 		if (outViewRoot != null)
@@ -117,7 +119,7 @@ public class Hall3D : MonoBehaviour {
 
 		bounds_3D = bounds;
 		StyleHallTyple styleTyple = UtilityStruct.Instance.GetHallTyple(HallElementType.Outside);
-		if (styleTyple.multiStyles.Count > 0)
+		if (styleTyple != null && styleTyple.multiStyles.Count > 0)
 		{
 			GameObject prefab = LoadNewPrefab(styleTyple.multiStyles[0].template1Path);
 			if (prefab)
@@ -913,8 +915,9 @@ public class Hall3D : MonoBehaviour {
 		}
 		Bounds bounds = new Bounds(new Vector3(0, 0, 0), new Vector3(1, 1, 1));
 		Renderer[] rs = go.transform.GetComponentsInChildren<Renderer>();
-		if (rs != null)
+		if (rs != null && rs.Length > 0)
 		{
+			bounds = rs[0].bounds;
 			foreach (Renderer tempR in rs)
 			{
 				bounds.Encapsulate(tempR.bounds);
@@ -1431,7 +1434,7 @@ public class Hall3D : MonoBehaviour {
 						float halfTempRd = (residue + width1) * 0.5f;
 						int tmpNum1 = num / 2;
 						int tmpNum2 = num - tmpNum1;
-						if (tmpNum1 > 1)
+						if (tmpNum1 > 1 && pillarTemplatePrefab2 != null)
 						{
 							pillarObj2 = ComputeLayoutProperty(pillarTemplatePrefab2, parent, rot, height, isHall);
 						}
@@ -1554,7 +1557,7 @@ public class Hall3D : MonoBehaviour {
 					}
 					else
 					{
-						if (num > 1)
+						if (num > 1 && pillarTemplatePrefab2 != null)
 						{
 							pillarObj2 = ComputeLayoutProperty(pillarTemplatePrefab2, parent, rot, height, isHall);
 						}
