@@ -303,7 +303,7 @@ public class MainPage : MonoBehaviour
                 else
                 {
                     // 正在下载
-                    Transform trans = item.obj.transform.Find("Slider");
+                    Transform trans = (item.obj != null) ? item.obj.transform.Find("Slider") : null;
                     if (trans != null)
                     {
                         Slider slider = (Slider)trans.GetComponent<Slider>();
@@ -602,7 +602,7 @@ public class MainPage : MonoBehaviour
                     ShowErrorInfo(true, (string)jd["info"]);
                 }
             }
-            catch (JsonException ex)
+            catch (System.Exception ex)
             {
                 Debug.Log(ex.Message);
                 ShowErrorInfo(true, "数据错误");
@@ -1258,7 +1258,7 @@ public class MainPage : MonoBehaviour
         if (idx >= 0 && idx < caseList.Count)
         {
             CaseItem item = (CaseItem)caseList[idx];
-            Transform butTrans = item.obj.transform.Find("Button");
+            Transform butTrans = (item.obj != null) ? item.obj.transform.Find("Button") : null;
             if (butTrans != null)
             {
                 string butText = "下载";
@@ -1412,7 +1412,7 @@ public class MainPage : MonoBehaviour
         if (idx >= 0 && idx < caseList.Count)
         {
             CaseItem item = (CaseItem)caseList[idx];
-            Transform hit = item.obj.transform.Find("Hide");
+            Transform hit = (item.obj != null) ? item.obj.transform.Find("Hide") : null;
             if (hit != null && item.state == CaseStateMode.HasDown)
             {
                 hit.gameObject.SetActive(true);
