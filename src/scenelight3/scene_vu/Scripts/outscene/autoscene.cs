@@ -6,6 +6,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
+using System.Globalization;
 using UnityStandardAssets.CrossPlatformInput;
 
 using Wed3D;
@@ -1137,22 +1138,22 @@ public class autoscene : MonoBehaviour
             Debug.Log("-- to parse file: " + myFilePath);
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.LoadXml(xmlTextAsset.text);
-            XmlNodeList nodes = xmlDoc.SelectSingleNode("wed3d").ChildNodes;
+            XmlNodeList nodes = xmlDoc.SelectSingleNode("wed3d").SelectNodes("*");
             // type node begin
             foreach(XmlElement groupElement in nodes)
             {
                 if (groupElement.Name == "player")
                 {
                     // item node begin
-                    foreach(XmlElement itemElement in groupElement)
+                    foreach(XmlElement itemElement in groupElement.SelectNodes("*"))
                     {
                         if (itemElement.Name == "pos")
                         {
                             try
                             {
-                                theConfig.playerProperty.pos.x = float.Parse(itemElement.GetAttribute("x"));
-                                theConfig.playerProperty.pos.z = float.Parse(itemElement.GetAttribute("z"));
-                                theConfig.playerProperty.pos.y = float.Parse(itemElement.GetAttribute("y"));
+                                theConfig.playerProperty.pos.x = float.Parse(itemElement.GetAttribute("x"), CultureInfo.InvariantCulture);
+                                theConfig.playerProperty.pos.z = float.Parse(itemElement.GetAttribute("z"), CultureInfo.InvariantCulture);
+                                theConfig.playerProperty.pos.y = float.Parse(itemElement.GetAttribute("y"), CultureInfo.InvariantCulture);
                             }
                             catch (System.Exception e)
                             {
@@ -1161,7 +1162,7 @@ public class autoscene : MonoBehaviour
                         }
                         else if (itemElement.Name == "rot")
                         {
-                            theConfig.playerProperty.rot.y = float.Parse(itemElement.GetAttribute("y"));
+                            theConfig.playerProperty.rot.y = float.Parse(itemElement.GetAttribute("y"), CultureInfo.InvariantCulture);
                             theConfig.playerProperty.rot.x = 0.0f;
                             theConfig.playerProperty.rot.z = 0.0f;
                         }
@@ -1171,39 +1172,39 @@ public class autoscene : MonoBehaviour
                 else if (groupElement.Name == "render")
                 {
                     // item node begin
-                    foreach(XmlElement itemElement in groupElement)
+                    foreach(XmlElement itemElement in groupElement.SelectNodes("*"))
                     {
                         if (itemElement.Name == "AmbientSkyColor")
                         {
-                            theConfig.renderProperty.ambientSkyColor.color_on.r = float.Parse(itemElement.GetAttribute("r_on")) / 255f;
-                            theConfig.renderProperty.ambientSkyColor.color_on.g = float.Parse(itemElement.GetAttribute("g_on")) / 255f;
-                            theConfig.renderProperty.ambientSkyColor.color_on.b = float.Parse(itemElement.GetAttribute("b_on")) / 255f;
+                            theConfig.renderProperty.ambientSkyColor.color_on.r = float.Parse(itemElement.GetAttribute("r_on"), CultureInfo.InvariantCulture) / 255f;
+                            theConfig.renderProperty.ambientSkyColor.color_on.g = float.Parse(itemElement.GetAttribute("g_on"), CultureInfo.InvariantCulture) / 255f;
+                            theConfig.renderProperty.ambientSkyColor.color_on.b = float.Parse(itemElement.GetAttribute("b_on"), CultureInfo.InvariantCulture) / 255f;
                             theConfig.renderProperty.ambientSkyColor.color_on.a = 1.0f;
-                            theConfig.renderProperty.ambientSkyColor.color_off.r = float.Parse(itemElement.GetAttribute("r_off")) / 255f;
-                            theConfig.renderProperty.ambientSkyColor.color_off.g = float.Parse(itemElement.GetAttribute("g_off")) / 255f;
-                            theConfig.renderProperty.ambientSkyColor.color_off.b = float.Parse(itemElement.GetAttribute("b_off")) / 255f;
+                            theConfig.renderProperty.ambientSkyColor.color_off.r = float.Parse(itemElement.GetAttribute("r_off"), CultureInfo.InvariantCulture) / 255f;
+                            theConfig.renderProperty.ambientSkyColor.color_off.g = float.Parse(itemElement.GetAttribute("g_off"), CultureInfo.InvariantCulture) / 255f;
+                            theConfig.renderProperty.ambientSkyColor.color_off.b = float.Parse(itemElement.GetAttribute("b_off"), CultureInfo.InvariantCulture) / 255f;
                             theConfig.renderProperty.ambientSkyColor.color_off.a = 1.0f;
                         }
                         else if (itemElement.Name == "AmbientEquatorColor")
                         {
-                            theConfig.renderProperty.ambientEquatorColor.color_on.r = float.Parse(itemElement.GetAttribute("r_on")) / 255f;
-                            theConfig.renderProperty.ambientEquatorColor.color_on.g = float.Parse(itemElement.GetAttribute("g_on")) / 255f;
-                            theConfig.renderProperty.ambientEquatorColor.color_on.b = float.Parse(itemElement.GetAttribute("b_on")) / 255f;
+                            theConfig.renderProperty.ambientEquatorColor.color_on.r = float.Parse(itemElement.GetAttribute("r_on"), CultureInfo.InvariantCulture) / 255f;
+                            theConfig.renderProperty.ambientEquatorColor.color_on.g = float.Parse(itemElement.GetAttribute("g_on"), CultureInfo.InvariantCulture) / 255f;
+                            theConfig.renderProperty.ambientEquatorColor.color_on.b = float.Parse(itemElement.GetAttribute("b_on"), CultureInfo.InvariantCulture) / 255f;
                             theConfig.renderProperty.ambientEquatorColor.color_on.a = 1.0f;
-                            theConfig.renderProperty.ambientEquatorColor.color_off.r = float.Parse(itemElement.GetAttribute("r_off")) / 255f;
-                            theConfig.renderProperty.ambientEquatorColor.color_off.g = float.Parse(itemElement.GetAttribute("g_off")) / 255f;
-                            theConfig.renderProperty.ambientEquatorColor.color_off.b = float.Parse(itemElement.GetAttribute("b_off")) / 255f;
+                            theConfig.renderProperty.ambientEquatorColor.color_off.r = float.Parse(itemElement.GetAttribute("r_off"), CultureInfo.InvariantCulture) / 255f;
+                            theConfig.renderProperty.ambientEquatorColor.color_off.g = float.Parse(itemElement.GetAttribute("g_off"), CultureInfo.InvariantCulture) / 255f;
+                            theConfig.renderProperty.ambientEquatorColor.color_off.b = float.Parse(itemElement.GetAttribute("b_off"), CultureInfo.InvariantCulture) / 255f;
                             theConfig.renderProperty.ambientEquatorColor.color_off.a = 1.0f;
                         }
                         else if (itemElement.Name == "AmbientGroundColor")
                         {
-                            theConfig.renderProperty.ambientGroundColor.color_on.r = float.Parse(itemElement.GetAttribute("r_on")) / 255f;
-                            theConfig.renderProperty.ambientGroundColor.color_on.g = float.Parse(itemElement.GetAttribute("g_on")) / 255f;
-                            theConfig.renderProperty.ambientGroundColor.color_on.b = float.Parse(itemElement.GetAttribute("b_on")) / 255f;
+                            theConfig.renderProperty.ambientGroundColor.color_on.r = float.Parse(itemElement.GetAttribute("r_on"), CultureInfo.InvariantCulture) / 255f;
+                            theConfig.renderProperty.ambientGroundColor.color_on.g = float.Parse(itemElement.GetAttribute("g_on"), CultureInfo.InvariantCulture) / 255f;
+                            theConfig.renderProperty.ambientGroundColor.color_on.b = float.Parse(itemElement.GetAttribute("b_on"), CultureInfo.InvariantCulture) / 255f;
                             theConfig.renderProperty.ambientGroundColor.color_on.a = 1.0f;
-                            theConfig.renderProperty.ambientGroundColor.color_off.r = float.Parse(itemElement.GetAttribute("r_off")) / 255f;
-                            theConfig.renderProperty.ambientGroundColor.color_off.g = float.Parse(itemElement.GetAttribute("g_off")) / 255f;
-                            theConfig.renderProperty.ambientGroundColor.color_off.b = float.Parse(itemElement.GetAttribute("b_off")) / 255f;
+                            theConfig.renderProperty.ambientGroundColor.color_off.r = float.Parse(itemElement.GetAttribute("r_off"), CultureInfo.InvariantCulture) / 255f;
+                            theConfig.renderProperty.ambientGroundColor.color_off.g = float.Parse(itemElement.GetAttribute("g_off"), CultureInfo.InvariantCulture) / 255f;
+                            theConfig.renderProperty.ambientGroundColor.color_off.b = float.Parse(itemElement.GetAttribute("b_off"), CultureInfo.InvariantCulture) / 255f;
                             theConfig.renderProperty.ambientGroundColor.color_off.a = 1.0f;
                         }
                         else if (itemElement.Name == "fog")
@@ -1211,12 +1212,12 @@ public class autoscene : MonoBehaviour
                             try
                             {
                                 theConfig.fogProperty.enable = bool.Parse(itemElement.GetAttribute("enable"));
-                                theConfig.fogProperty.fogColor.r = float.Parse(itemElement.GetAttribute("c_r")) / 255f;
-                                theConfig.fogProperty.fogColor.g = float.Parse(itemElement.GetAttribute("c_g")) / 255f;
-                                theConfig.fogProperty.fogColor.b = float.Parse(itemElement.GetAttribute("c_b")) / 255f;
+                                theConfig.fogProperty.fogColor.r = float.Parse(itemElement.GetAttribute("c_r"), CultureInfo.InvariantCulture) / 255f;
+                                theConfig.fogProperty.fogColor.g = float.Parse(itemElement.GetAttribute("c_g"), CultureInfo.InvariantCulture) / 255f;
+                                theConfig.fogProperty.fogColor.b = float.Parse(itemElement.GetAttribute("c_b"), CultureInfo.InvariantCulture) / 255f;
                                 theConfig.fogProperty.fogColor.a = 1.0f;
                                 theConfig.fogProperty.fogMode = itemElement.GetAttribute("mode");
-                                theConfig.fogProperty.fogDensity = float.Parse(itemElement.GetAttribute("density"));
+                                theConfig.fogProperty.fogDensity = float.Parse(itemElement.GetAttribute("density"), CultureInfo.InvariantCulture);
                                 theConfig.fogProperty.fogStart = int.Parse(itemElement.GetAttribute("start"));
                                 theConfig.fogProperty.fogEnd= int.Parse(itemElement.GetAttribute("end"));
                             }
@@ -1231,18 +1232,18 @@ public class autoscene : MonoBehaviour
                 else if (groupElement.Name == "light")
                 {
                     // item node begin
-                    foreach(XmlElement itemElement in groupElement)
+                    foreach(XmlElement itemElement in groupElement.SelectNodes("*"))
                     {
                         if (itemElement.Name == "rotate")
                         {
                             try
                             {
-                                theConfig.lightProperty.rotateIntensityMin = float.Parse(itemElement.GetAttribute("int_min"));
-                                theConfig.lightProperty.rotateIntensityMax = float.Parse(itemElement.GetAttribute("int_max"));
-                                theConfig.lightProperty.rotateSpeed = float.Parse(itemElement.GetAttribute("speed"));
-                                theConfig.lightProperty.color_max.r = float.Parse(itemElement.GetAttribute("r_max"));
-                                theConfig.lightProperty.color_max.g = float.Parse(itemElement.GetAttribute("g_max"));
-                                theConfig.lightProperty.color_max.b = float.Parse(itemElement.GetAttribute("b_max"));
+                                theConfig.lightProperty.rotateIntensityMin = float.Parse(itemElement.GetAttribute("int_min"), CultureInfo.InvariantCulture);
+                                theConfig.lightProperty.rotateIntensityMax = float.Parse(itemElement.GetAttribute("int_max"), CultureInfo.InvariantCulture);
+                                theConfig.lightProperty.rotateSpeed = float.Parse(itemElement.GetAttribute("speed"), CultureInfo.InvariantCulture);
+                                theConfig.lightProperty.color_max.r = float.Parse(itemElement.GetAttribute("r_max"), CultureInfo.InvariantCulture);
+                                theConfig.lightProperty.color_max.g = float.Parse(itemElement.GetAttribute("g_max"), CultureInfo.InvariantCulture);
+                                theConfig.lightProperty.color_max.b = float.Parse(itemElement.GetAttribute("b_max"), CultureInfo.InvariantCulture);
                                 theConfig.lightProperty.color_max.a = 1.0f;
                             }
                             catch (System.Exception e)
@@ -1256,7 +1257,7 @@ public class autoscene : MonoBehaviour
                 else if (groupElement.Name == "music")
                 {
                     // item node begin
-                    foreach (XmlElement itemElement in groupElement)
+                    foreach (XmlElement itemElement in groupElement.SelectNodes("*"))
                     {
                         if (itemElement.Name == "lighton")
                         {
@@ -1288,7 +1289,7 @@ public class autoscene : MonoBehaviour
                 else if (groupElement.Name == "camerafx")
                 {
                     // item node begin
-                    foreach (XmlElement itemElement in groupElement)
+                    foreach (XmlElement itemElement in groupElement.SelectNodes("*"))
                     {
                         // BloomOptimized
                         if (itemElement.Name == "BloomOptimized")
@@ -1296,9 +1297,9 @@ public class autoscene : MonoBehaviour
                             try
                             {
                                 theConfig.fxBloomOpt.enable = bool.Parse(itemElement.GetAttribute("enable"));
-                                theConfig.fxBloomOpt.threshold = float.Parse(itemElement.GetAttribute("threshold"));
-                                theConfig.fxBloomOpt.intensity = float.Parse(itemElement.GetAttribute("intensity"));
-                                theConfig.fxBloomOpt.blurSize = float.Parse(itemElement.GetAttribute("blurSize"));
+                                theConfig.fxBloomOpt.threshold = float.Parse(itemElement.GetAttribute("threshold"), CultureInfo.InvariantCulture);
+                                theConfig.fxBloomOpt.intensity = float.Parse(itemElement.GetAttribute("intensity"), CultureInfo.InvariantCulture);
+                                theConfig.fxBloomOpt.blurSize = float.Parse(itemElement.GetAttribute("blurSize"), CultureInfo.InvariantCulture);
                                 theConfig.fxBloomOpt.blurIterations = int.Parse(itemElement.GetAttribute("blurIterations"));
                             }
                             catch (System.Exception e)
@@ -1336,7 +1337,7 @@ public class autoscene : MonoBehaviour
             Debug.Log("-- to parse file: " + myFilePath);
             XmlDocument xmlDoc = new XmlDocument ();
             xmlDoc.LoadXml (xmlTextAsset.text);
-            XmlNodeList nodes = xmlDoc.SelectSingleNode("wed3d").ChildNodes;
+            XmlNodeList nodes = xmlDoc.SelectSingleNode("wed3d").SelectNodes("*");
             // type node begin
             foreach(XmlElement groupElement in nodes)
             {
@@ -1345,7 +1346,7 @@ public class autoscene : MonoBehaviour
                     MatProperty tmpMatProperty = new MatProperty();
                     tmpMatProperty.name = groupElement.GetAttribute("name");
                     // item node begin
-                    foreach (XmlElement itemElement in groupElement)
+                    foreach (XmlElement itemElement in groupElement.SelectNodes("*"))
                     {
                         if (itemElement.Name == "item")
                         {
@@ -1354,22 +1355,22 @@ public class autoscene : MonoBehaviour
                             {
                                 ColorProperty tmpColorProp = new ColorProperty();
                                 tmpColorProp.name = itemElement.GetAttribute("name");
-                                tmpColorProp.color_on.r = float.Parse(itemElement.GetAttribute("r_on")) / 255f;
-                                tmpColorProp.color_on.g = float.Parse(itemElement.GetAttribute("g_on")) / 255f;
-                                tmpColorProp.color_on.b = float.Parse(itemElement.GetAttribute("b_on")) / 255f;
-                                tmpColorProp.color_on.a = float.Parse(itemElement.GetAttribute("a_on")) / 255f;
-                                tmpColorProp.color_off.r = float.Parse(itemElement.GetAttribute("r_off")) / 255f;
-                                tmpColorProp.color_off.g = float.Parse(itemElement.GetAttribute("g_off")) / 255f;
-                                tmpColorProp.color_off.b = float.Parse(itemElement.GetAttribute("b_off")) / 255f;
-                                tmpColorProp.color_off.a = float.Parse(itemElement.GetAttribute("a_off")) / 255f;
+                                tmpColorProp.color_on.r = float.Parse(itemElement.GetAttribute("r_on"), CultureInfo.InvariantCulture) / 255f;
+                                tmpColorProp.color_on.g = float.Parse(itemElement.GetAttribute("g_on"), CultureInfo.InvariantCulture) / 255f;
+                                tmpColorProp.color_on.b = float.Parse(itemElement.GetAttribute("b_on"), CultureInfo.InvariantCulture) / 255f;
+                                tmpColorProp.color_on.a = float.Parse(itemElement.GetAttribute("a_on"), CultureInfo.InvariantCulture) / 255f;
+                                tmpColorProp.color_off.r = float.Parse(itemElement.GetAttribute("r_off"), CultureInfo.InvariantCulture) / 255f;
+                                tmpColorProp.color_off.g = float.Parse(itemElement.GetAttribute("g_off"), CultureInfo.InvariantCulture) / 255f;
+                                tmpColorProp.color_off.b = float.Parse(itemElement.GetAttribute("b_off"), CultureInfo.InvariantCulture) / 255f;
+                                tmpColorProp.color_off.a = float.Parse(itemElement.GetAttribute("a_off"), CultureInfo.InvariantCulture) / 255f;
                                 tmpMatProperty.colorList.Add(tmpColorProp);
                             }
                             else if ("float" == tagType)
                             {
                                 FloatProperty tmpFloatProp = new FloatProperty();
                                 tmpFloatProp.name = itemElement.GetAttribute("name");
-                                tmpFloatProp.value_on = float.Parse(itemElement.GetAttribute("v_on"));
-                                tmpFloatProp.value_off = float.Parse(itemElement.GetAttribute("v_off"));
+                                tmpFloatProp.value_on = float.Parse(itemElement.GetAttribute("v_on"), CultureInfo.InvariantCulture);
+                                tmpFloatProp.value_off = float.Parse(itemElement.GetAttribute("v_off"), CultureInfo.InvariantCulture);
                                 tmpMatProperty.floatList.Add(tmpFloatProp);
                             }
                         }
