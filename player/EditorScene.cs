@@ -97,7 +97,7 @@ public static class EditorScene
         "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/NightOutside/dragIamge: DragChangeValue",
         "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/CookieLightNode/Cookie/Button/Text: Text",
         "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/CookieLightNode/Cookie/Button/Image: RawImage",
-        // issue 10: the property panel's transform and light rows, the library's sub-menus, the menu bar, the side and bottom panels, the demo build
+        // the property panel's transform and light rows, the library's sub-menus, the menu bar, the side and bottom panels, the demo build
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/TransShow/X, ~/Y, ~/Z, ~/XAngle, ~/YAngle, ~/ZAngle, ~/XScale, ~/YScale, ~/ZScale, ~/Length, ~/Width, ~/height: Image InputInteractiveSlider",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/TransShow/X/ShowText/InputField, ~/Y/ShowText/InputField, ~/Z/ShowText/InputField, ~/XAngle/ShowText/InputField, ~/YAngle/ShowText/InputField, ~/ZAngle/ShowText/InputField, ~/XScale/ShowText/InputField, ~/YScale/ShowText/InputField, ~/ZScale/ShowText/InputField, ~/Length/ShowText/InputField, ~/Width/ShowText/InputField, ~/height/ShowText/InputField: Image InputField",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/TransShow/X/ShowText/Slider, ~/Y/ShowText/Slider, ~/Z/ShowText/Slider, ~/XAngle/ShowText/Slider, ~/YAngle/ShowText/Slider, ~/ZAngle/ShowText/Slider, ~/XScale/ShowText/Slider, ~/YScale/ShowText/Slider, ~/ZScale/ShowText/Slider, ~/Length/ShowText/Slider, ~/Width/ShowText/Slider, ~/height/ShowText/Slider: Image Slider",
@@ -168,7 +168,7 @@ public static class EditorScene
         "UIPrefabs/UITexture|Node/Button/Image: RawImage",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/BeamLight/Enable: UIBeamLightEnable",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowLeftContent/Viewport/Content/SetInfoText/PropertyNode/BeamLight/Enable/Toggle: Image Toggle",
-        // issue 9: the editor's 3D side: undo, redo and roam buttons, the gizmo's handles, the context menu's labels,
+        // the editor's 3D side: undo, redo and roam buttons, the gizmo's handles, the context menu's labels,
         // the quick-combine rows and the measuring lines
         "TopPanel/ControllFuction/3DSceene/Revoke, ~/Recovery, ~/Roam: Button",
         "TopPanel/ControllFuction/LightGroup, ~/AxisGroup: ToggleGroup",
@@ -273,7 +273,7 @@ public static class EditorScene
         "UIPrefabs/CookieShowPanle|: CookieShowManage",
         "UIPrefabs/CookieShowPanle|BakcGround/ShowArea/TopTip/CloseButton: Button",
         "UIPrefabs/CookieShowPanle|BakcGround/ShowArea/ShowCookie/Viewport/Content: GridLayoutGroup",
-        // issue 11 (3, 5): the cookie light's button and the cookie items
+        // the cookie light's button and the cookie items
         "3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode/CookieLightNode/Cookie/Button: Image Button",
         "UIPrefabs/CookieShowPanle|BakcGround/ShowArea/ShowCookie/Viewport/Content: ToggleGroup",
         "UIPrefabs/CookieItem|: Toggle",
@@ -343,7 +343,7 @@ public static class EditorScene
         "2DHall/UIPrefabe/StyleShowPanle|BakcGround/ShowArea/ShowStyle/Viewport/Content: GridLayoutGroup",
         "2DHall/UIPrefabe/LableTipMessage|: TipLableMessage",
         "2DHall/UIPrefabe/LableTipMessage|Text: Text",
-        // issue 15: the plan's canvas takes the pointer; its palette, property rows, 2D buttons, grid and labels; every element prefab
+        // the plan's canvas takes the pointer; its palette, property rows, 2D buttons, grid and labels; every element prefab
         "2DDrawHall/UIRoot: Image UIRayCastCollider",
         "2DDrawHall/UIRoot/ScaleParentNode/ScreenNode/GridBack: DrawLineMesh",
         "2DDrawHall/UIRoot/UIPlaneRoot/ShowUIThing/DrawLine, ~/Stage, ~/Welcome, ~/Sign, ~/Food, ~/MainDesk, ~/GuestDesk, ~/DoorWay, ~/DoubleDoor, ~/SingDoor, ~/Pillar, ~/MultiDoor, ~/TrussLight: Image Button",
@@ -376,7 +376,7 @@ public static class EditorScene
         "2DHall/UIPrefabe/Thing/DoorWay|Icon, 2DHall/UIPrefabe/Thing/DoubleDoor|Icon, 2DHall/UIPrefabe/Thing/SingDoor|Icon, 2DHall/UIPrefabe/Thing/MultiDoor|Icon: Image",
     };
 
-    // issue 15 (9), VIEW-8: the house style templates that Hall3D takes from the norm bundle, else from Resources, laid out
+    // VIEW-8: the house style templates that Hall3D takes from the norm bundle, else from Resources, laid out
     // in HouseStyle
     static readonly string[] HouseStyleNodes =
     {
@@ -395,7 +395,7 @@ public static class EditorScene
         "HouseStyle/norm/Floor/Floor|: MeshRenderer",
     };
 
-    // issue 21: the styles that the style config offers, each with the parts it has templates for (欧式: walls, doors and
+    // the styles that the style config offers, each with the parts it has templates for (欧式: walls, doors and
     // the 藻井 ceiling; its pillar and floor are norm's)
     static readonly string[][] HouseStyles =
     {
@@ -464,7 +464,7 @@ public static class EditorScene
         canvas.GetComponent<FindUIObject>().StartCoroutine(HideAfterStart(canvas.transform.Find("2DDrawHall").gameObject));
     }
 
-    // issue 11 (3, 5): the cookie button, blank cookie textures, an item's selection mark hidden until chosen.
+    // the cookie button, blank cookie textures, an item's selection mark hidden until chosen.
     static void WireBundles(Transform canvas)
     {
         Transform cookie = canvas.Find("3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode");
@@ -473,7 +473,7 @@ public static class EditorScene
         Resources.Load<GameObject>("UIPrefabs/CookieItem").transform.Find("SelectImage").gameObject.SetActive(false);
     }
 
-    // issue 15 (9), VIEW-8: the house style templates (the editor's and the viewer's set-ups), with their sizes as their
+    // VIEW-8: the house style templates (the editor's and the viewer's set-ups), with their sizes as their
     // prefabs set them: a wall template 2 m wide; every layout part holds a Middle run (MiddleProperty) whose fill takes its
     // height; the ceiling's main board and edge board; a door set of a 1 m single and a 2 m double door.
     public static void HouseStyle()
@@ -521,13 +521,13 @@ public static class EditorScene
         }
     }
 
-    // issue 9: the 3D side as the scene has it: the 2D tracing image hidden, the top bar's listeners and groups, the gizmo's
+    // the 3D side as the scene has it: the 2D tracing image hidden, the top bar's listeners and groups, the gizmo's
     // handles (layer 3DAxis, sizes), the quick-combine rows' kinds and ranges, the measuring lines' directions, the
-    // sorption node and the scene picking (SelectThing beside MouseControl). Issue 18: the measuring labels on the
+    // sorption node and the scene picking (SelectThing beside MouseControl); the measuring labels on the
     // measuring line's own canvas.
     static void WireEditing(Transform canvas)
     {
-        // the tracing image, shown only for a hall's painting (ControllFuction); the plan is drawn over it (issue 21: it takes
+        // the tracing image, shown only for a hall's painting (ControllFuction); the plan is drawn over it (it takes
         // no clicks)
         Transform copyImage = canvas.Find("2DDrawHall/UIRoot/ScaleParentNode/ScreenNode/CopyImage");
         copyImage.gameObject.SetActive(false);
@@ -610,7 +610,7 @@ public static class EditorScene
         quick.transform.Find("ChangeHall").GetComponent<Button>().onClick.AddListener(quick.OnChangeHall);
         quick.transform.Find("Close").GetComponent<Button>().onClick.AddListener(quick.HidePanel);
     }
-    // issue 10: what the scene sets on its panels: the property rows' types, ranges and parts, the quick-transform
+    // what the scene sets on its panels: the property rows' types, ranges and parts, the quick-transform
     // buttons, the exclusive toggles' groups, the menu prefabs' sizes, the case library's Close, the side panels, the
     // bottom bar's ranges, the splitters' panels and the picker's swatch.
     static void WirePanels(Transform canvas)
@@ -755,7 +755,7 @@ public static class EditorScene
         DragChangeValue colourDrag = Resources.Load<GameObject>("UIPrefabs/UIColor").transform.Find("Node/dragImage").GetComponent<DragChangeValue>();
         colourDrag.cursorTexture = new Texture2D(16, 16) { name = "DragCursor" };
         colourDrag.slider = Node(colourDrag.transform, "Slider").AddComponent<Slider>();
-        // issue 20: the colour rows' swatches take the slider that a drag on the row's label moves (their brightness)
+        // the colour rows' swatches take the slider that a drag on the row's label moves (their brightness)
         colourDrag.transform.parent.Find("ShowColor/Color").GetComponent<UIColorComponent>().slider = colourDrag.slider;
         foreach (UIColorComponent swatch in canvas.GetComponentsInChildren<UIColorComponent>(true))
         {
@@ -783,7 +783,7 @@ public static class EditorScene
         ((RectTransform)node).sizeDelta = new Vector2(width, height);
     }
 
-    // issue 15: the plan editor as the scene holds it: sizes, groups, row types and the listeners of its controls.
+    // the plan editor as the scene holds it: sizes, groups, row types and the listeners of its controls.
     static void WirePlan(Transform canvas)
     {
         Vector2 screen = new Vector2(Screen.width, Screen.height);
