@@ -153,14 +153,14 @@ public static class EditorScene
         "CaseShowPanel/BackGround/TopShowArea/MyCase, ~/ServerCase: Toggle",
         "CaseShowPanel/BackGround/TopShowArea/MyCase/Text, ~/ServerCase/Text: Text",
         "CaseShowPanel/BackGround/TopShowArea/Close: Button",
-        // r5: the upload dialog's title bar that drags it (DragUpLoadCombinPanel); the help panel's close icon that grows
+        // the upload dialog's title bar that drags it (DragUpLoadCombinPanel); the help panel's close icon that grows
         // under the pointer (IconChange, beside the help panel's scripts); the material's feature switches take the pointer
         // (their tooltip shows while it is over them)
         "UIPrefabs/UpLoadPanel|Title: Image DragUpLoadCombinPanel",
         "UIPrefabs/HelpPanel|BackNode/TopNode/Icon: IconChange icon=Image",
         "3DUIRoot/RightPanel/ViewPort/BottomPanel/ShowRightContent/Viewport/Content/MaterialShaderPanel/ShowMatProperty/UseShow/Viewport/Content/Item: Image",
         "ShortCutPanle: ShortCutManage *",
-        // scene nodes the remaining tests reached: the texture row's parts (UITexture), the moving head's switch (UIBeamLightEnable)
+        // the texture row's parts (UITexture), the moving head's switch (UIBeamLightEnable)
         "UIPrefabs/UITexture|: UITexture",
         "UIPrefabs/UITexture|Open: Toggle",
         "UIPrefabs/UITexture|Node/Name, Node/Button/Text: Text",
@@ -446,12 +446,12 @@ public static class EditorScene
             ToggleGroup toggleGroup = group.GetComponent<ToggleGroup>() ?? group.gameObject.AddComponent<ToggleGroup>();
             foreach (Toggle toggle in group.GetComponentsInChildren<Toggle>(true)) toggle.group = toggleGroup;
         }
-        WireBundles(canvas.transform);
+        WireCookies(canvas.transform);
         HouseStyle();
         WireEditing(canvas.transform);
         WirePanels(canvas.transform);
         WirePlan(canvas.transform);
-        WireR5(canvas.transform);
+        WireHelpAndUploadPanels(canvas.transform);
         canvas.AddComponent<CaseAniManageTime>();
         canvas.AddComponent<FindUIObject>().isDemoVersion = s_Demo;
         canvas.SetActive(true);
@@ -465,7 +465,7 @@ public static class EditorScene
     }
 
     // the cookie button, blank cookie textures, an item's selection mark hidden until chosen.
-    static void WireBundles(Transform canvas)
+    static void WireCookies(Transform canvas)
     {
         Transform cookie = canvas.Find("3DUIRoot/RightPanel/ViewPort/TopPanel/ShowRightContent/Viewport/Content/DirectionNode");
         cookie.Find("CookieLightNode/Cookie/Button").GetComponent<Button>().onClick.AddListener(cookie.GetComponent<EnvironmentalLightManage>().OnShowCookiePanle);
@@ -891,9 +891,9 @@ public static class EditorScene
         Resources.Load<GameObject>(dir + "Thing/Stage").transform.Find("TStage").GetComponent<UIThingElement>().elementType = UIThingElement.ElementType.TStage;
     }
 
-    // r5: the help panel's tutorial clips (TextFile/HelpShowData names them), plain clips of their length, and its top
+    // the help panel's tutorial clips (TextFile/HelpShowData names them), plain clips of their length, and its top
     // row above the video; the upload dialog's title bar across its top
-    static void WireR5(Transform canvas)
+    static void WireHelpAndUploadPanels(Transform canvas)
     {
         EngineHost.RegisterResource("VideoClips/CreateCase", new UnityEngine.Video.VideoClip { length = 10, frameCount = 300 });
         EngineHost.RegisterResource("VideoClips/PlaceThing", new UnityEngine.Video.VideoClip { length = 20, frameCount = 600 });
