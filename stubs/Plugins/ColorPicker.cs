@@ -1,6 +1,6 @@
 // Stand-in for the HSV colour picker asset's ColorPicker; written for this project, no vendor code. It keeps the picked colour and
 // raises onValueChanged when it changes. The picker's own slider and box parts (the ColorValues channels) are not called by the
-// project and are left out, so the commit's ColorValues enum in Assembly-CSharp stays the only one.
+// project and are left out, so Assembly-CSharp's own ColorValues enum stays the only one.
 using System;
 using UnityEngine;
 using UnityEngine.Events;

@@ -148,7 +148,7 @@ public class SelectThing : MonoBehaviour
     }
 
     /// <summary>
-    /// 是否正在场景中改变选中灯光的范围（首次提交中没有在场景中拖动灯光范围的操作）
+    /// 是否正在场景中改变选中灯光的范围（没有在场景中拖动灯光范围的操作）
     /// </summary>
     public static bool IsChangeRangeOfSelectLight()
     {

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests.Animation
 {
-    // OLD-1, OLD-2: the two DOTween samples left in the commit, run as their scene would run them.
+    // OLD-1, OLD-2: the two DOTween samples the project ships, run as their scene would run them.
     public class DoTweenSampleTests
     {
         static void Near(Vector3 expected, Vector3 actual)
