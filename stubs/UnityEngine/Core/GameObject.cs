@@ -90,7 +90,7 @@ namespace UnityEngine
         public bool TryGetComponent<T>(out T component)
         {
             component = GetComponent<T>();
-            return component != null && !((object)component is Object && ((Object)(object)component).m_Destroyed);
+            return component != null && !(component is Object && ((Object)(object)component).m_Destroyed);
         }
         public T[] GetComponents<T>()
         {
