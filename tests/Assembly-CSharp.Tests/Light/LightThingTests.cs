@@ -104,10 +104,10 @@ namespace Tests.Light
             UnityEngine.Light light = thing.GetComponent<UnityEngine.Light>();
             int mask = (1 << 0) | (1 << 4) | (1 << 5);
             thing.SetLightCullingMask(mask);
-            Assert.Equal((1 << 26) | (1 << 30) | (1 << MyGlobal.Layer_Corrider), light.cullingMask);
+            Assert.Equal((1 << MyGlobal.Layer_Corrider_Thing1) | (1 << MyGlobal.Layer_Corrider_Thing5) | (1 << MyGlobal.Layer_Corrider), light.cullingMask);
             thing.SetInHall(true);
             thing.SetLightCullingMask(mask);
-            Assert.Equal((1 << 21) | (1 << 25) | (1 << MyGlobal.Layer_Hall), light.cullingMask);
+            Assert.Equal((1 << MyGlobal.Layer_Hall_Thing1) | (1 << MyGlobal.Layer_Hall_Thing5) | (1 << MyGlobal.Layer_Hall), light.cullingMask);
             Assert.Equal(mask, thing.cullingMask);
             thing.SetLightCullingMask(0);
             Assert.Equal(0, Twin(thing).cullingMask);

@@ -105,7 +105,7 @@ namespace Tests.Save
             Assert.False(panel.gameObject.activeSelf);
             Assert.True(FindUIObject.updatingTipPanel.gameObject.activeSelf);
             WaitSaved();
-            Assert.Equal(16, thing.gameObject.layer);
+            Assert.Equal(MyGlobal.Layer_3DThing, thing.gameObject.layer);
             Assert.False(AsyncThingUpload.Instance.IsFailed(), AsyncThingUpload.Instance.GetErrorInfo());
             Assert.False(wm.NeedSaveThing());
 

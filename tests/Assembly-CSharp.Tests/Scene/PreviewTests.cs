@@ -19,8 +19,8 @@ namespace Tests.Scene
             ShowMaterialPreview preview = Tests.Props.MaterialPanelTests.Open(false);
             GameObject shown = preview.currentThing.viewObject;
             Camera cam = GameObject.Find("PreviewCamera(Clone)/Camera").GetComponent<Camera>();
-            Assert.Equal(1 << 17, cam.cullingMask);
-            Assert.Equal(17, shown.layer);
+            Assert.Equal(1 << MyGlobal.Layer_RTShowThing, cam.cullingMask);
+            Assert.Equal(MyGlobal.Layer_RTShowThing, shown.layer);
             Bounds bound = new Bounds(shown.GetComponentInChildren<Renderer>().bounds.center, Vector3.zero);
             foreach (Renderer r in shown.GetComponentsInChildren<Renderer>()) bound.Encapsulate(r.bounds);
             Vector3 toCentre = bound.center - cam.transform.position;
