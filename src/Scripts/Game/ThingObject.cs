@@ -369,7 +369,7 @@ public class ThingObject : MonoBehaviour
     {
         if (forCollider)
         {
-            gameObject.layer = 16;
+            gameObject.layer = MyGlobal.Layer_3DThing;
         }
         else
         {

@@ -32,7 +32,7 @@ public class PreviewThingObject : MonoBehaviour
         {
             m_RTCameraRoot = (GameObject)Instantiate(Resources.Load("Prefabs/PreviewCamera", typeof(GameObject)));
             m_RTCamera = (Camera)m_RTCameraRoot.transform.Find("Camera").GetComponent<Camera>();
-            m_RTCamera.cullingMask = (1 << 17);
+            m_RTCamera.cullingMask = (1 << MyGlobal.Layer_RTShowThing);
             m_RTCamera.transform.rotation = Quaternion.Euler(20f, 0f, 0f);
         }
         else {
@@ -42,7 +42,7 @@ public class PreviewThingObject : MonoBehaviour
         {
             m_ThingObject = selectedObject;
             foreach (Transform child in m_ThingObject.GetComponentsInChildren<Transform>(true))
-                child.gameObject.layer = 17;
+                child.gameObject.layer = MyGlobal.Layer_RTShowThing;
             // 计算 待渲染物体的 可渲染子对象的中心位置
             Vector3 center = Vector3.zero;
             Renderer[] renderers = selectedObject.GetComponentsInChildren<Renderer>();
@@ -86,7 +86,7 @@ public class PreviewThingObject : MonoBehaviour
                 }
                 m_DebugBoundBox = CreateCube("rtBoundCube", bound.min, bound.max);
                 m_DebugBoundBox.transform.SetParent(m_RTCamera.gameObject.transform);
-                m_DebugBoundBox.layer = 17;
+                m_DebugBoundBox.layer = MyGlobal.Layer_RTShowThing;
 
                 Material boundMaterial = new Material(Shader.Find("Standard"));
                 if (boundMaterial)

@@ -816,7 +816,7 @@ public class WeddingManager : MonoBehaviour {
                 to = selectedThing;
             } else {
                 to = selectedThing.Clone();
-                to.gameObject.layer = 16;
+                to.gameObject.layer = MyGlobal.Layer_3DThing;
             }
             to.ParentThing = group;
             to.gameOjbect.transform.parent = group.gameOjbect.transform;
@@ -853,7 +853,7 @@ public class WeddingManager : MonoBehaviour {
                 if (i > 0 || j > 0) {
                     ThingObject to = null;
                     to = selectedThing.Clone();
-                    to.gameObject.layer = 16;
+                    to.gameObject.layer = MyGlobal.Layer_3DThing;
                     to.ParentThing = group;
                     to.gameOjbect.transform.parent = group.gameOjbect.transform;
                     Vector3 normal = new Vector3(i * rowSpace, 0, j * colSpace);

@@ -131,7 +131,7 @@ public class TopMiddlePanelManage : MonoBehaviour
             WeddingManager.Instance.SwitchWorkingArea(WeddingAreaType.Hall);
 
             ShowObectListManage.OnHideNonPlatformNode();
-            ShowObectListManage.SetDecoratePlatformLayout(8);
+            ShowObectListManage.SetDecoratePlatformLayout(MyGlobal.Layer_Hall);
         }
         else
         {
@@ -154,7 +154,7 @@ public class TopMiddlePanelManage : MonoBehaviour
             WeddingManager.Instance.SwitchWorkingArea(WeddingAreaType.MainTable);
 
             ShowObectListManage.OnHideNonPlatformNode();
-            ShowObectListManage.SetDecoratePlatformLayout(8);
+            ShowObectListManage.SetDecoratePlatformLayout(MyGlobal.Layer_Hall);
         }
         else
         {
@@ -177,7 +177,7 @@ public class TopMiddlePanelManage : MonoBehaviour
             WeddingManager.Instance.SwitchWorkingArea(WeddingAreaType.GuestTable);
 
             ShowObectListManage.OnHideNonPlatformNode();
-            ShowObectListManage.SetDecoratePlatformLayout(8);
+            ShowObectListManage.SetDecoratePlatformLayout(MyGlobal.Layer_Hall);
         }
         else
         {
@@ -199,7 +199,7 @@ public class TopMiddlePanelManage : MonoBehaviour
             SelectThing.CancleReplaceThing(null);
             WeddingManager.Instance.SwitchWorkingArea(WeddingAreaType.Stage);
             ShowObectListManage.OnHideNonPlatformNode();
-            ShowObectListManage.SetDecoratePlatformLayout(8);
+            ShowObectListManage.SetDecoratePlatformLayout(MyGlobal.Layer_Hall);
         }
         else
         {
@@ -221,7 +221,7 @@ public class TopMiddlePanelManage : MonoBehaviour
             SelectThing.CancleReplaceThing(null);
             WeddingManager.Instance.SwitchWorkingArea(WeddingAreaType.Welcome);
             ShowObectListManage.OnHideNonPlatformNode();
-            ShowObectListManage.SetDecoratePlatformLayout(8);
+            ShowObectListManage.SetDecoratePlatformLayout(MyGlobal.Layer_Hall);
         }
         else
         {
@@ -243,7 +243,7 @@ public class TopMiddlePanelManage : MonoBehaviour
             SelectThing.CancleReplaceThing(null);
             WeddingManager.Instance.SwitchWorkingArea(WeddingAreaType.Food);
             ShowObectListManage.OnHideNonPlatformNode();
-            ShowObectListManage.SetDecoratePlatformLayout(8);
+            ShowObectListManage.SetDecoratePlatformLayout(MyGlobal.Layer_Hall);
         }
         else
         {
@@ -266,7 +266,7 @@ public class TopMiddlePanelManage : MonoBehaviour
             WeddingManager.Instance.SwitchWorkingArea(WeddingAreaType.Sign);
 
             ShowObectListManage.OnHideNonPlatformNode();
-            ShowObectListManage.SetDecoratePlatformLayout(8);
+            ShowObectListManage.SetDecoratePlatformLayout(MyGlobal.Layer_Hall);
         }
         else
         {
@@ -289,7 +289,7 @@ public class TopMiddlePanelManage : MonoBehaviour
             WeddingManager.Instance.SwitchWorkingArea(WeddingAreaType.Decorate);
 
             ShowObectListManage.OnHideNonPlatformNode();
-            ShowObectListManage.SetDecoratePlatformLayout(16);
+            ShowObectListManage.SetDecoratePlatformLayout(MyGlobal.Layer_3DThing);
         }
         else
         {
@@ -318,7 +318,7 @@ public class TopMiddlePanelManage : MonoBehaviour
 
                 editorThing.isOn = true;
                 ShowObectListManage.OnChangeUIPlaformNode();
-                ShowObectListManage.SetDecoratePlatformLayout(8);
+                ShowObectListManage.SetDecoratePlatformLayout(MyGlobal.Layer_Hall);
             }
             LeftPanelFuctionManage.EditorThingToggleShow();
         }

@@ -72,7 +72,7 @@ public class ThingManager : MonoBehaviour
 		}
 
 		GameObject trg = new GameObject(name);
-		trg.layer = 16;
+		trg.layer = MyGlobal.Layer_3DThing;
 		ThingObject to = trg.AddComponent<ThingObject>();
 
 		to.InitThing(name, thingId, ThingObjectType.Group, string.Empty, string.Empty, category_id);
@@ -112,7 +112,7 @@ public class ThingManager : MonoBehaviour
 				}
 			}
 
-			go.layer = 16;
+			go.layer = MyGlobal.Layer_3DThing;
 			go.tag = "Light";
 
 			if (string.IsNullOrEmpty(name))
@@ -366,7 +366,7 @@ public class ThingManager : MonoBehaviour
 				{
 					GameObject goPrefab = ab.LoadAsset(assetName) as GameObject;
 					go = (GameObject)GameObject.Instantiate(goPrefab, pos, Quaternion.identity);
-					go.layer = 16;
+					go.layer = MyGlobal.Layer_3DThing;
 					break;
 				}
 			}
