@@ -40,7 +40,7 @@ public class VideoPlayerTeach : MonoBehaviour
     public bool isMaxShow = false;//是否放大显示
     public bool isVideo = false;//是否播放状态，true为不是在播放但暂停的状态下,false正常播放
     private bool isContineShow;//是否持续显示，true播放状态且鼠标是在显示区域
-    int hour = 0; int mint = 0;
+    int minute = 0; int second = 0;
     private float time = 0;
     private float curentTime = 0;//显示时间
     private bool isNoPause = true;//是否是不暂停的状态
@@ -149,8 +149,8 @@ public class VideoPlayerTeach : MonoBehaviour
         {
             sliderVideo.value = (float)vPlayer.time;
             time = (float)vPlayer.time;
-            hour =(int)time / 60 ; mint =(int) time % 60 ;
-            curTimeText.text = string.Format("{0}:{1}", hour.ToString("D2"), mint.ToString("D2"));
+            minute =(int)time / 60 ; second =(int) time % 60 ;
+            curTimeText.text = string.Format("{0}:{1}", minute.ToString("D2"), second.ToString("D2"));
         }
 
         if (isMaxShow)
@@ -266,8 +266,8 @@ public class VideoPlayerTeach : MonoBehaviour
         vPlayer.Pause();
         vPlayer.time = (long)sliderVideo.value;
         time = (float)vPlayer.time;
-        hour = (int)time / 60; mint = (int)time % 60;
-        curTimeText.text = string.Format("{0}:{1}", hour.ToString("D2"), mint.ToString("D2"));
+        minute = (int)time / 60; second = (int)time % 60;
+        curTimeText.text = string.Format("{0}:{1}", minute.ToString("D2"), second.ToString("D2"));
     }
     /// <summary>
     /// 抬起滑动条，滑动条操作结束
@@ -287,8 +287,8 @@ public class VideoPlayerTeach : MonoBehaviour
         vPlayer.Pause();
         vPlayer.time = (long)sliderVideo.value;
         time = (float)vPlayer.time;
-        hour = (int)time / 60; mint = (int)time % 60;
-        curTimeText.text = string.Format("{0}:{1}", hour.ToString("D2"), mint.ToString("D2"));
+        minute = (int)time / 60; second = (int)time % 60;
+        curTimeText.text = string.Format("{0}:{1}", minute.ToString("D2"), second.ToString("D2"));
     }
 
     private void Prepard(VideoPlayer player)
@@ -296,8 +296,8 @@ public class VideoPlayerTeach : MonoBehaviour
         rawImage.texture = vPlayer.targetTexture;
         sliderVideo.maxValue = (float)vPlayer.frameCount / vPlayer.frameRate;
         time = sliderVideo.maxValue;
-        hour = (int)time / 60; mint = (int)time % 60;
-        totalTimeText.text = string.Format("{0}:{1}", hour.ToString("D2"), mint.ToString("D2"));
+        minute = (int)time / 60; second = (int)time % 60;
+        totalTimeText.text = string.Format("{0}:{1}", minute.ToString("D2"), second.ToString("D2"));
         curTimeText.text = "00:00";
         player.Play();
         if (isNoPause)
