@@ -27,7 +27,7 @@ public class ShowHallItem : UnityEngine.MonoBehaviour, UnityEngine.EventSystems.
                 maskImageObj.SetActive(true);
                 maskText.text = clickLoding;
             } else {
-                ((UnityEngine.Component)progressSlider).gameObject.SetActive(false);
+                progressSlider.gameObject.SetActive(false);
                 loadSuccessObj.SetActive(true);
                 maskText.text = lodingComplete;
                 maskShowImage.sprite = clickUseSprite;
@@ -36,20 +36,20 @@ public class ShowHallItem : UnityEngine.MonoBehaviour, UnityEngine.EventSystems.
         }
     }
     public void InitData() {
-        this.showImage = ((UnityEngine.Component)base.transform.Find("ShowImage")).GetComponent<UnityEngine.UI.Image>();
-        ((UnityEngine.UI.Graphic)this.showImage).color = this.normalColor;
-        this.sourceIamge = ((UnityEngine.Component)base.transform.Find("ShowImage/SourceImage")).GetComponent<UnityEngine.UI.Image>();
-        this.maskImageObj = ((UnityEngine.Component)base.transform.Find("ShowImage/MaskImage")).gameObject;
-        this.maskText = ((UnityEngine.Component)base.transform.Find("ShowImage/MaskImage/Text")).GetComponent<UnityEngine.UI.Text>();
-        this.maskShowImage = ((UnityEngine.Component)base.transform.Find("ShowImage/MaskImage/Image")).GetComponent<UnityEngine.UI.Image>();
-        this.progressSlider = ((UnityEngine.Component)base.transform.Find("LoadingBack/Slider")).GetComponent<UnityEngine.UI.Slider>();
-        this.loadSuccessObj = ((UnityEngine.Component)base.transform.Find("LoadingBack/Loading")).gameObject;
-        this.hallName = ((UnityEngine.Component)base.transform.Find("ShowText/Name")).GetComponent<UnityEngine.UI.Text>();
-        this.describeText = ((UnityEngine.Component)base.transform.Find("ShowText/Describe")).GetComponent<UnityEngine.UI.Text>();
-        ((UnityEngine.Component)this.progressSlider).gameObject.SetActive(false);
+        this.showImage = base.transform.Find("ShowImage").GetComponent<UnityEngine.UI.Image>();
+        this.showImage.color = this.normalColor;
+        this.sourceIamge = base.transform.Find("ShowImage/SourceImage").GetComponent<UnityEngine.UI.Image>();
+        this.maskImageObj = base.transform.Find("ShowImage/MaskImage").gameObject;
+        this.maskText = base.transform.Find("ShowImage/MaskImage/Text").GetComponent<UnityEngine.UI.Text>();
+        this.maskShowImage = base.transform.Find("ShowImage/MaskImage/Image").GetComponent<UnityEngine.UI.Image>();
+        this.progressSlider = base.transform.Find("LoadingBack/Slider").GetComponent<UnityEngine.UI.Slider>();
+        this.loadSuccessObj = base.transform.Find("LoadingBack/Loading").gameObject;
+        this.hallName = base.transform.Find("ShowText/Name").GetComponent<UnityEngine.UI.Text>();
+        this.describeText = base.transform.Find("ShowText/Describe").GetComponent<UnityEngine.UI.Text>();
+        this.progressSlider.gameObject.SetActive(false);
         this.loadSuccessObj.SetActive(false);
         this.maskImageObj.SetActive(false);
-        this.normalHeight = ((UnityEngine.Component)this.hallName).GetComponent<UnityEngine.RectTransform>().rect.height;
+        this.normalHeight = this.hallName.GetComponent<UnityEngine.RectTransform>().rect.height;
         if(this.rDHallItem.downstate == RDThingState.HasDown) {
             this.maskText.text = "点击应用";
             this.maskShowImage.sprite = this.clickUseSprite;
@@ -66,12 +66,12 @@ public class ShowHallItem : UnityEngine.MonoBehaviour, UnityEngine.EventSystems.
     public void SetHallName(string name,string describe) {
         this.hallName.text = name;
         this.describeText.text = describe;
-        UnityEngine.RectTransform rectTransform = ((UnityEngine.Component)((UnityEngine.Component)this.hallName).transform).GetComponent<UnityEngine.RectTransform>();
-        UnityEngine.RectTransform rectTransform2 = ((UnityEngine.Component)((UnityEngine.Component)this.hallName).transform.parent).GetComponent<UnityEngine.RectTransform>();
+        UnityEngine.RectTransform hallNameTran = this.hallName.transform.GetComponent<UnityEngine.RectTransform>();
+        UnityEngine.RectTransform nameParentTran = this.hallName.transform.parent.GetComponent<UnityEngine.RectTransform>();
         if(string.IsNullOrEmpty(this.describeText.text)) {
-            rectTransform.sizeDelta = new UnityEngine.Vector2(rectTransform.sizeDelta.x, rectTransform2.rect.height);
+            hallNameTran.sizeDelta = new UnityEngine.Vector2(hallNameTran.sizeDelta.x, nameParentTran.rect.height);
         }else {
-            rectTransform.sizeDelta = new UnityEngine.Vector2(rectTransform.sizeDelta.x, this.normalHeight);
+            hallNameTran.sizeDelta = new UnityEngine.Vector2(hallNameTran.sizeDelta.x, this.normalHeight);
         }
     }
     public void OnPointerClick(UnityEngine.EventSystems.PointerEventData eventData) {
@@ -89,7 +89,7 @@ public class ShowHallItem : UnityEngine.MonoBehaviour, UnityEngine.EventSystems.
         if(ThingDownload.DownloadHall(this.rDHallItem)) {
             this.loadSuccessObj.SetActive(false);
             this.maskText.text = "正在下载中";
-            ((UnityEngine.Component)this.progressSlider).gameObject.SetActive(true);
+            this.progressSlider.gameObject.SetActive(true);
         }else {
             FindUIObject.loadingProgress.ShowLoadingProgressPanel(this.rDHallItem, LoadProgressDataType.LOAD_HALL);
         }
@@ -99,10 +99,10 @@ public class ShowHallItem : UnityEngine.MonoBehaviour, UnityEngine.EventSystems.
         if(this.maskText.text == "下载完成，点击应用") {
             this.maskText.text = "点击应用";
         }
-        ((UnityEngine.UI.Graphic)this.showImage).color = this.heightColor;
+        this.showImage.color = this.heightColor;
     }
     public void OnPointerExit(UnityEngine.EventSystems.PointerEventData eventData) {
         this.maskImageObj.SetActive(false);
-        ((UnityEngine.UI.Graphic)this.showImage).color = this.normalColor;
+        this.showImage.color = this.normalColor;
     }
 }

@@ -32,28 +32,28 @@ public class ShowHallManage : UnityEngine.MonoBehaviour {
     }
     public void InitData() {
         this.showHallContentTran = base.transform.Find("BackGround/ShowImagePanel/Viewport/Content");
-        ShowHallManage.scrollBar = ((UnityEngine.Component)base.transform.Find("BackGround/ShowImagePanel/Scrollbar Vertical")).GetComponent<UnityEngine.UI.Scrollbar>();
-        this.closeButton = ((UnityEngine.Component)base.transform.Find("BackGround/TopArea/CloseButton")).GetComponent<UnityEngine.UI.Button>();
+        ShowHallManage.scrollBar = base.transform.Find("BackGround/ShowImagePanel/Scrollbar Vertical").GetComponent<UnityEngine.UI.Scrollbar>();
+        this.closeButton = base.transform.Find("BackGround/TopArea/CloseButton").GetComponent<UnityEngine.UI.Button>();
         this.closeButton.onClick.RemoveAllListeners();
         this.closeButton.onClick.AddListener(this.HideHallPanel);
-        this.newDesignButton = ((UnityEngine.Component)base.transform.Find("BackGround/TopArea/DrawHall")).GetComponent<UnityEngine.UI.Button>();
+        this.newDesignButton = base.transform.Find("BackGround/TopArea/DrawHall").GetComponent<UnityEngine.UI.Button>();
         this.newDesignButton.onClick.RemoveAllListeners();
         this.newDesignButton.onClick.AddListener(this.OnNewDesignClick);
-        this.myHallToggle = ((UnityEngine.Component)base.transform.Find("BackGround/TopArea/MyHall")).GetComponent<UnityEngine.UI.Toggle>();
-        this.serverHallToggle = ((UnityEngine.Component)base.transform.Find("BackGround/TopArea/ServerHall")).GetComponent<UnityEngine.UI.Toggle>();
+        this.myHallToggle = base.transform.Find("BackGround/TopArea/MyHall").GetComponent<UnityEngine.UI.Toggle>();
+        this.serverHallToggle = base.transform.Find("BackGround/TopArea/ServerHall").GetComponent<UnityEngine.UI.Toggle>();
         this.myHallToggle.onValueChanged.RemoveAllListeners();
         this.myHallToggle.onValueChanged.AddListener(new UnityEngine.Events.UnityAction<bool>(this.OnMyHallChange));
         this.serverHallToggle.onValueChanged.RemoveAllListeners();
         this.serverHallToggle.onValueChanged.AddListener(new UnityEngine.Events.UnityAction<bool>(this.OnServerHallChange));
-        this.preTextColor = ((UnityEngine.UI.Graphic)((UnityEngine.Component)((UnityEngine.Component)this.myHallToggle).transform.Find("Text")).GetComponent<UnityEngine.UI.Text>()).color;
-        this.gridLayout = ((UnityEngine.Component)this.showHallContentTran).GetComponent<UnityEngine.UI.GridLayoutGroup>();
+        this.preTextColor = this.myHallToggle.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().color;
+        this.gridLayout = this.showHallContentTran.GetComponent<UnityEngine.UI.GridLayoutGroup>();
         this.imageWidth = this.gridLayout.cellSize.x;
         this.imageHeight = this.gridLayout.cellSize.y;
         this.spaceWidth = this.gridLayout.spacing.x;
         this.spaceHeight = this.gridLayout.spacing.y;
-        this.lefteSpace = (float)((UnityEngine.UI.LayoutGroup)this.gridLayout).padding.left;
-        this.topSpace = (float)((UnityEngine.UI.LayoutGroup)this.gridLayout).padding.top;
-        ShowHallManage.hallPagManage = ((UnityEngine.Component)base.transform.Find("BackGround/BottomPanel")).GetComponent<PagingManage>();
+        this.lefteSpace = this.gridLayout.padding.left;
+        this.topSpace = this.gridLayout.padding.top;
+        ShowHallManage.hallPagManage = base.transform.Find("BackGround/BottomPanel").GetComponent<PagingManage>();
         ShowHallManage.hallPagManage.InitData();
         ShowHallManage.hallPagManage.HidePagingPanle();
     }
@@ -63,20 +63,20 @@ public class ShowHallManage : UnityEngine.MonoBehaviour {
     }
     public void ShowHallPanel() {
         if(FindUIObject.operationControll) {
-            ((UnityEngine.Behaviour)FindUIObject.operationControll).enabled = false;
+            FindUIObject.operationControll.enabled = false;
         }
         base.gameObject.SetActive(true);
         if(FindUIObject.isShowCaseHallCloseBut) {
-            ((UnityEngine.Component)this.closeButton).gameObject.SetActive(true);
+            this.closeButton.gameObject.SetActive(true);
         }else {
-            ((UnityEngine.Component)this.closeButton).gameObject.SetActive(false);
+            this.closeButton.gameObject.SetActive(false);
         }
         this.InitData(true);
     }
     private void ClearThingList() {
         System.Collections.ArrayList arrayList = new System.Collections.ArrayList();
         for(int i = 0; i < this.showHallContentTran.childCount; i++) {
-            arrayList.Add(((UnityEngine.Component)this.showHallContentTran.GetChild(i)).gameObject);
+            arrayList.Add(this.showHallContentTran.GetChild(i).gameObject);
         }
         foreach(UnityEngine.GameObject obj in arrayList) {
             UnityEngine.Object.DestroyImmediate(obj);
@@ -84,7 +84,7 @@ public class ShowHallManage : UnityEngine.MonoBehaviour {
     }
     public void HideHallPanel() {
         if(FindUIObject.operationControll) {
-            ((UnityEngine.Behaviour)FindUIObject.operationControll).enabled = true;
+            FindUIObject.operationControll.enabled = true;
         }
         base.gameObject.SetActive(false);
         this.InitData(false);
@@ -114,38 +114,38 @@ public class ShowHallManage : UnityEngine.MonoBehaviour {
     private void LoadUIHallIteamData(System.Collections.Generic.List<RDHallItem> hallIteamList,System.Collections.Generic.List<UnityEngine.RectTransform> hallRectList) {
         for(int i = 0; i < hallIteamList.Count; i++) {
             RDHallItem rDHallItem = hallIteamList[i];
-            UnityEngine.GameObject gameObject = UnityEngine.Object.Instantiate<UnityEngine.GameObject>(UnityEngine.Resources.Load<UnityEngine.GameObject>("UIPrefabs/HallItem"));
-            if(gameObject) {
-                gameObject.transform.SetParent(this.showHallContentTran);
-                UnityEngine.RectTransform component = gameObject.GetComponent<UnityEngine.RectTransform>();
-                component.localRotation = UnityEngine.Quaternion.identity;
-                component.localScale = UnityEngine.Vector3.one;
-                component.localPosition = UnityEngine.Vector3.zero;
-                ShowHallItem component2 = gameObject.GetComponent<ShowHallItem>();
-                if(component2) {
-                    component2.rDHallItem = rDHallItem;
-                    component2.InitData();
-                    component2.SetHallName(rDHallItem.name, rDHallItem.description);
-                    UnityEngine.UI.Image sourceImage = component2.GetSourceImage();
+            UnityEngine.GameObject hallItemObj = UnityEngine.Object.Instantiate<UnityEngine.GameObject>(UnityEngine.Resources.Load<UnityEngine.GameObject>("UIPrefabs/HallItem"));
+            if(hallItemObj) {
+                hallItemObj.transform.SetParent(this.showHallContentTran);
+                UnityEngine.RectTransform hallItemTran = hallItemObj.GetComponent<UnityEngine.RectTransform>();
+                hallItemTran.localRotation = UnityEngine.Quaternion.identity;
+                hallItemTran.localScale = UnityEngine.Vector3.one;
+                hallItemTran.localPosition = UnityEngine.Vector3.zero;
+                ShowHallItem showHallItem = hallItemObj.GetComponent<ShowHallItem>();
+                if(showHallItem) {
+                    showHallItem.rDHallItem = rDHallItem;
+                    showHallItem.InitData();
+                    showHallItem.SetHallName(rDHallItem.name, rDHallItem.description);
+                    UnityEngine.UI.Image sourceImage = showHallItem.GetSourceImage();
                     if(sourceImage) {
                         AsyncImageDownload.Instance.SetAsyncImage(rDHallItem.cover, sourceImage);
                     }
                 }
-                hallRectList.Add(gameObject.GetComponent<UnityEngine.RectTransform>());
+                hallRectList.Add(hallItemObj.GetComponent<UnityEngine.RectTransform>());
             }
         }
     }
     private void OnChangeShowImagePanleSize() {
         if(this.showItemList.Count > 0) {
-            UnityEngine.RectTransform component = ((UnityEngine.Component)this.showHallContentTran).GetComponent<UnityEngine.RectTransform>();
+            UnityEngine.RectTransform contentRect = this.showHallContentTran.GetComponent<UnityEngine.RectTransform>();
             if(this.imageWidth + this.spaceWidth > 0f) {
-                int num = (int)((component.rect.width - this.lefteSpace + this.spaceWidth) / (this.imageWidth + this.spaceWidth));
-                if(num <= 0) {
-                    num = 1;
+                int lineCount = (int)((contentRect.rect.width - this.lefteSpace + this.spaceWidth) / (this.imageWidth + this.spaceWidth));
+                if(lineCount <= 0) {
+                    lineCount = 1;
                 }
-                int num2 = (this.showItemList.Count - 1) / num + 1;
-                float y = (this.imageHeight + this.spaceHeight) * (float)num2 + this.topSpace;
-                component.sizeDelta = new UnityEngine.Vector2(component.sizeDelta.x, y);
+                int rowCount = (this.showItemList.Count - 1) / lineCount + 1;
+                float y = (this.imageHeight + this.spaceHeight) * rowCount + this.topSpace;
+                contentRect.sizeDelta = new UnityEngine.Vector2(contentRect.sizeDelta.x, y);
             }
         }
     }
@@ -154,22 +154,22 @@ public class ShowHallManage : UnityEngine.MonoBehaviour {
     }
     public void OnMyHallChange(bool value) {
         if(value == true) {
-            ((UnityEngine.UI.Graphic)((UnityEngine.Component)((UnityEngine.Component)this.myHallToggle).transform.Find("Text")).GetComponent<UnityEngine.UI.Text>()).color = UnityEngine.Color.white;
+            this.myHallToggle.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().color = UnityEngine.Color.white;
             ShowHallManage.caseLibraryType = CaseLibraryType.MyCase;
-            ((UnityEngine.Component)this.newDesignButton).gameObject.SetActive(true);
+            this.newDesignButton.gameObject.SetActive(true);
             base.StartCoroutine(this.OnLoadHallList(1));
         }else {
-            ((UnityEngine.UI.Graphic)((UnityEngine.Component)((UnityEngine.Component)this.myHallToggle).transform.Find("Text")).GetComponent<UnityEngine.UI.Text>()).color = this.preTextColor;
+            this.myHallToggle.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().color = this.preTextColor;
         }
     }
     public void OnServerHallChange(bool value) {
         if(value == true) {
-            ((UnityEngine.UI.Graphic)((UnityEngine.Component)((UnityEngine.Component)this.serverHallToggle).transform.Find("Text")).GetComponent<UnityEngine.UI.Text>()).color = UnityEngine.Color.white;
+            this.serverHallToggle.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().color = UnityEngine.Color.white;
             ShowHallManage.caseLibraryType = CaseLibraryType.ServerCase;
-            ((UnityEngine.Component)this.newDesignButton).gameObject.SetActive(false);
+            this.newDesignButton.gameObject.SetActive(false);
             base.StartCoroutine(this.OnLoadHallList(1));
         }else {
-            ((UnityEngine.UI.Graphic)((UnityEngine.Component)((UnityEngine.Component)this.serverHallToggle).transform.Find("Text")).GetComponent<UnityEngine.UI.Text>()).color = this.preTextColor;
+            this.serverHallToggle.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().color = this.preTextColor;
         }
     }
 }
