@@ -132,7 +132,7 @@ public class MainPage : MonoBehaviour
         // 计算pageview的长宽和缩放
         if (listViewTrans != null)
         {
-            RectTransform pageViewRTrans = (RectTransform)listViewTrans.GetComponent<RectTransform>();
+            RectTransform pageViewRTrans = listViewTrans.GetComponent<RectTransform>();
             pageWidth = pageViewRTrans.rect.width;
             pageHeight = pageViewRTrans.rect.height;
             if(pageWidth < 1100)
@@ -306,7 +306,7 @@ public class MainPage : MonoBehaviour
                     Transform trans = (item.obj != null) ? item.obj.transform.Find("Slider") : null;
                     if (trans != null)
                     {
-                        Slider slider = (Slider)trans.GetComponent<Slider>();
+                        Slider slider = trans.GetComponent<Slider>();
                         slider.value = (float)item.downfile.DownloadSize() / (float)item.downfile.TotalSize();
                     }
                 }
@@ -484,7 +484,7 @@ public class MainPage : MonoBehaviour
         {
             GameObject obj = Instantiate(Resources.Load("DotItem")) as GameObject;
             obj.transform.SetParent(pagePanelTrans);
-            RectTransform rectTrans = (RectTransform)obj.transform.GetComponent<RectTransform>();
+            RectTransform rectTrans = obj.transform.GetComponent<RectTransform>();
             rectTrans.anchoredPosition = new Vector2(i * 20 - firstPos, 0);
             DotItem item = new DotItem();
             item.idx = i;
@@ -1044,7 +1044,7 @@ public class MainPage : MonoBehaviour
     {
         GameObject obj = Instantiate(Resources.Load("CaseItem")) as GameObject;
         obj.transform.SetParent(parentTrans);
-        RectTransform rectTrans = (RectTransform)obj.transform.GetComponent<RectTransform>();
+        RectTransform rectTrans = obj.transform.GetComponent<RectTransform>();
         if(!hotelMode)
         {
             int col = idx / pageCol;
@@ -1085,27 +1085,27 @@ public class MainPage : MonoBehaviour
         Transform titleTrans = obj.transform.Find("Title");
         if (titleTrans != null)
         {
-            Text title = (Text)titleTrans.GetComponent<Text>();
+            Text title = titleTrans.GetComponent<Text>();
             title.text = caseItem.title;
         }
 
         Transform subtitleTrans = obj.transform.Find("SubTitle");
         if (subtitleTrans != null)
         {
-            Text subtitle = (Text)subtitleTrans.GetComponent<Text>();
+            Text subtitle = subtitleTrans.GetComponent<Text>();
             subtitle.text = caseItem.subtitle;
         }
 
         Transform imageTrans = obj.transform.Find("RawImage");
         if (imageTrans != null)
         {
-            RawImage image = (RawImage)imageTrans.GetComponent<RawImage>();
+            RawImage image = imageTrans.GetComponent<RawImage>();
             AsyncImageDownload.Instance.SetAsyncImage(caseItem.cover, image, true);
         }
         Transform butTrans = obj.transform.Find("Button");
         if (caseItem.state != CaseStateMode.NotDown && butTrans != null)
         {
-            Button button = (Button)butTrans.GetComponent<Button>();
+            Button button = butTrans.GetComponent<Button>();
             EventTriggerListener.Get(button.gameObject, caseItem.idx, caseItem.scenename).onClick = onItemButtonClick;
         }
         if (manageMode)
@@ -1113,7 +1113,7 @@ public class MainPage : MonoBehaviour
             Transform hit = obj.transform.Find("Hide");
             if(hit != null)
             {
-                Button hbtn = (Button)hit.GetComponent<Button>();
+                Button hbtn = hit.GetComponent<Button>();
                 EventTriggerListener.Get(hbtn.gameObject, caseItem.idx, caseItem.scenename).onClick = onItemHideClick;
             }
         }
@@ -1133,7 +1133,7 @@ public class MainPage : MonoBehaviour
             CaseItem hItem = (CaseItem)hotelList[i];
             GameObject hObj = Instantiate(Resources.Load("HotelBar")) as GameObject;
             hObj.transform.SetParent(hotelLeftTrans);
-            RectTransform rTrans = (RectTransform)hObj.transform.GetComponent<RectTransform>();
+            RectTransform rTrans = hObj.transform.GetComponent<RectTransform>();
             rTrans.anchorMin = new Vector2(0, 1);
             rTrans.anchorMax = new Vector2(1, 1);
             rTrans.pivot = new Vector2(0.5f, 1);
@@ -1142,7 +1142,7 @@ public class MainPage : MonoBehaviour
             Transform hTitleTrans = hObj.transform.Find("Title");
             if (hTitleTrans != null)
             {
-                Text hTitle = (Text)hTitleTrans.GetComponent<Text>();
+                Text hTitle = hTitleTrans.GetComponent<Text>();
                 hTitle.text = hItem.title;
             }
 
@@ -1153,13 +1153,13 @@ public class MainPage : MonoBehaviour
                 {
                     GameObject sObj = Instantiate(Resources.Load("SelectBox")) as GameObject;
                     sObj.transform.SetParent(hotelLeftTrans);
-                    RectTransform rsTrans = (RectTransform)sObj.transform.GetComponent<RectTransform>();
+                    RectTransform rsTrans = sObj.transform.GetComponent<RectTransform>();
                     rsTrans.anchoredPosition = new Vector2(0, -hStartPos);
                     if(scaleRate < 1)
                     {
                         rsTrans.sizeDelta = new Vector2(rsTrans.sizeDelta.x, rsTrans.sizeDelta.y * scaleRate);
                     }
-                    Button btn = (Button)sObj.transform.GetComponent<Button>();
+                    Button btn = sObj.transform.GetComponent<Button>();
                     btn.onClick.AddListener(() => onHallBoxClick(btn.gameObject, sItem.sn));
 
                     sItem.selectBox = sObj;
@@ -1270,7 +1270,7 @@ public class MainPage : MonoBehaviour
                 {
                     isDown = true;
                     isNotDown = true;
-                    Image image = (Image)butTrans.GetComponent<Image>();
+                    Image image = butTrans.GetComponent<Image>();
                     image.color = new Color(0x7d / 255f, 0x7d / 255f, 0x7d / 255f);
                 }
                 else if (item.state == CaseStateMode.HasDown)
@@ -1278,7 +1278,7 @@ public class MainPage : MonoBehaviour
                     butText = "进入";
                     isDown = true;
                     isButton = false;
-                    Image image = (Image)butTrans.GetComponent<Image>();
+                    Image image = butTrans.GetComponent<Image>();
                     image.color = new Color(0xfe / 255f, 0x47 / 255f, 0x99 / 255f);    // FE4799 dark pink
                     if (item.type == ItemTypeHall)
                     {
@@ -1301,7 +1301,7 @@ public class MainPage : MonoBehaviour
                     isDown = true;
                 }
 
-                Button button = (Button)butTrans.GetComponent<Button>();
+                Button button = butTrans.GetComponent<Button>();
                 button.GetComponentInChildren<Text>(true).text = butText;
 
                 if (isDown)
