@@ -1045,7 +1045,7 @@ public class ThingObject : MonoBehaviour
                                 Color value = new Color(float.Parse(valueSplit[0], CultureInfo.InvariantCulture), float.Parse(valueSplit[1], CultureInfo.InvariantCulture), float.Parse(valueSplit[2], CultureInfo.InvariantCulture), float.Parse(valueSplit[3], CultureInfo.InvariantCulture));
                                 if (value.a > 0.9f)
                                 {
-                                    value.a = (float)60 / (float)255f;
+                                    value.a = 60 / 255f;
                                 }
                                 if (attribute.Name == "bl1_flareColor")
                                 {

@@ -31,7 +31,7 @@ public class PreviewThingObject : MonoBehaviour
         if (m_RTCameraRoot == null)
         {
             m_RTCameraRoot = (GameObject)Instantiate(Resources.Load("Prefabs/PreviewCamera", typeof(GameObject)));
-            m_RTCamera = (Camera)m_RTCameraRoot.transform.Find("Camera").GetComponent<Camera>();
+            m_RTCamera = m_RTCameraRoot.transform.Find("Camera").GetComponent<Camera>();
             m_RTCamera.cullingMask = (1 << MyGlobal.Layer_RTShowThing);
             m_RTCamera.transform.rotation = Quaternion.Euler(20f, 0f, 0f);
         }

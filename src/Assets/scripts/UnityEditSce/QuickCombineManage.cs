@@ -219,7 +219,7 @@ public class QuickCombineManage : MonoBehaviour
                 QuickCircleCombine circleConbine = GetCircleData();
                 if (circleConbine != null)
                 {
-                    if ((bool)WeddingManager.Instance)
+                    if (WeddingManager.Instance)
                     {
                         ThingObject copyThingObj = WeddingManager.Instance.CopyThingWithRound(curThingObj, circleConbine.Count, circleConbine.radius, circleConbine.Angle);
                         SelectThing.HideAllSelectState();
@@ -252,7 +252,7 @@ public class QuickCombineManage : MonoBehaviour
                 QuickRactangleCombine ractangleConbine = GetRactangleData();
                 if (ractangleConbine != null)
                 {
-                    if ((bool)WeddingManager.Instance)
+                    if (WeddingManager.Instance)
                     {
                         ThingObject copyThingObj = WeddingManager.Instance.CopyThingWithRect(curThingObj, ractangleConbine.RowNum, ractangleConbine.ColNum, ractangleConbine.RowSpace, ractangleConbine.ColSpace);
                         SelectThing.HideAllSelectState();

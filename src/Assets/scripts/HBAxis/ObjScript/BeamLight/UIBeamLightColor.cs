@@ -177,7 +177,7 @@ public class UIBeamLightColor : MonoBehaviour
 		//左键和右键按下进行检测
 		if (Input.GetMouseButtonDown(1) || Input.GetMouseButtonDown(0))
 		{
-			RectTransform rt = (RectTransform)iColorComponent.GetComponent<RectTransform>();
+			RectTransform rt = iColorComponent.GetComponent<RectTransform>();
 			//判断当前鼠标是否点击在控件中
 			if (RectTransformUtility.RectangleContainsScreenPoint(rt, Input.mousePosition) == false)
 			{
