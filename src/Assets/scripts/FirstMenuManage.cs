@@ -78,7 +78,7 @@ public class FirstMenuManage : MonoBehaviour {
                     LeftPanelFuctionManage.preSelectItem = menuItem;
                     LeftPanelFuctionManage.oneMenuId = menuItem.thingCategoryItem.Id;
                     LeftPanelFuctionManage.secondMenuId = -1;
-                    LeftPanelFuctionManage.showImageManage.LoadThingDataAndShowImageItem(menuItem.thingCategoryItem.Id, 1, string.Empty);
+                    LeftPanelFuctionManage.showImageManage.LoadThingDataAndShowImageItem(menuItem.thingCategoryItem.Id, LeftPanelFuctionManage.defaultPagNum, string.Empty);
                     menuItem.ShowHightLight();
                 }
             }

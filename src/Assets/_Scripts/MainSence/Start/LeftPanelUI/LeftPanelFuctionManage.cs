@@ -638,12 +638,12 @@ public class LeftPanelFuctionManage : MonoBehaviour
         if (classifyType != ClassifyType.COLLECTSOURCE)
         {
             sourcePagingManage.HidePagingPanle();
-            showImageManage.LoadThingDataAndShowImageItem(0, 1, searchInputField.text);
+            showImageManage.LoadThingDataAndShowImageItem(0, defaultPagNum, searchInputField.text);
         }
         else
         {
             collectPagingManage.HidePagingPanle();
-            collectShowImageManage.LoadThingDataAndShowImageItem(0, 1, searchInputField.text);
+            collectShowImageManage.LoadThingDataAndShowImageItem(0, defaultPagNum, searchInputField.text);
         }
     }
 
