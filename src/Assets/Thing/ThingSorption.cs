@@ -124,22 +124,7 @@ public class ThingSorption : MonoBehaviour
         }
         else
         {
-            BoxCollider bc = transform.GetComponent<BoxCollider>();
-            if (bc)
-            {
-                bc.enabled = false;
-                bc.size = Vector3.zero;
-            }
-            Rigidbody rBody = transform.GetComponent<Rigidbody>();
-            if (rBody)
-            {
-                DestroyImmediate(rBody);
-            }
-            foreach (Collider c in colldierList)
-            {
-                c.enabled = true;
-            }
-            colldierList.Clear();
+            CloseBoxColliderAndRigidbody();
         }
         
 
@@ -148,23 +133,21 @@ public class ThingSorption : MonoBehaviour
 
     public void CloseBoxColliderAndRigidbody()
     {
-        if (ThingSorption.isSorption)
+        BoxCollider bc = transform.GetComponent<BoxCollider>();
+        if (bc)
         {
-            BoxCollider bc = transform.GetComponent<BoxCollider>();
-            if (bc)
-            {
-                bc.enabled = false;
-                bc.size = Vector3.zero;
-            }
-            Rigidbody rBody = transform.GetComponent<Rigidbody>();
-            if (rBody)
-            {
-                DestroyImmediate(rBody);
-            }
-            foreach (Collider c in colldierList)
-            {
-                c.enabled = true;
-            }
+            bc.enabled = false;
+            bc.size = Vector3.zero;
         }
+        Rigidbody rBody = transform.GetComponent<Rigidbody>();
+        if (rBody)
+        {
+            DestroyImmediate(rBody);
+        }
+        foreach (Collider c in colldierList)
+        {
+            c.enabled = true;
+        }
+        colldierList.Clear();
     }
 }
