@@ -133,6 +133,60 @@ namespace Tests.Launcher
             Assert.True(EngineHost.QuitRequested);
         }
 
+        // a tab switch while a case downloads (its server sends half the zip, then the rest) stops the download and drops
+        // the half file, so the case downloads whole when asked again
+        [Fact]
+        public void OnlineADownloadLeftByATabSwitchStopsAndStartsAgain()
+        {
+            MainPage page = Start(true);
+            RectTransform list = page.listPanelTrans;
+            Wait(() => list.childCount == 7);
+            System.Net.Sockets.TcpListener slow = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            slow.Start();
+            System.Threading.ManualResetEvent rest = new System.Threading.ManualResetEvent(false);
+            System.Threading.Tasks.Task serve = System.Threading.Tasks.Task.Run(() =>
+            {
+                while (true)
+                {
+                    using (System.Net.Sockets.TcpClient client = slow.AcceptTcpClient())
+                    using (Stream stream = client.GetStream())
+                    {
+                        byte[] request = new byte[4096];
+                        if (!System.Text.Encoding.ASCII.GetString(request, 0, stream.Read(request, 0, request.Length)).Contains(".zip")) continue;
+                        byte[] half = new byte[100000];
+                        byte[] head = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 200000\r\nConnection: close\r\n\r\n");
+                        stream.Write(head, 0, head.Length);
+                        stream.Write(half, 0, half.Length);
+                        rest.WaitOne();
+                        stream.Write(half, 0, half.Length);
+                        return;
+                    }
+                }
+            });
+            string zip = Application.persistentDataPath + "/case_a.zip";
+            try
+            {
+                EngineHost.MapHost("diy.meldelix.example", "127.0.0.1:" + ((System.Net.IPEndPoint)slow.LocalEndpoint).Port);
+                Click(Item(list, 0).Find("Button"));
+                Wait(() => Item(list, 0).Find("Slider").GetComponent<Slider>().value > 0);
+                Click(page, "TabGroup/HotelTab");
+                rest.Set();
+                Assert.True(serve.Wait(10000));
+                Wait(() => !File.Exists(zip) || new FileInfo(zip).Length == 200000);
+                Assert.False(File.Exists(zip));
+            }
+            finally
+            {
+                rest.Set();
+                slow.Stop();
+                EngineHost.MapHost("diy.meldelix.example", "127.0.0.1:" + m_Server.Server.Port);
+            }
+            Click(page, "TabGroup/CaseTab");
+            Wait(() => list.childCount == 7);
+            Download(Item(list, 0));
+            Assert.True(File.Exists(Application.persistentDataPath + "/Windows/case_a/info.txt"));
+        }
+
         [Fact]
         public void OnlineAHotelsHallIsDownloadedBeforeItsCasesAndEntersWithTheHall()
         {

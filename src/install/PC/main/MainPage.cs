@@ -991,6 +991,7 @@ public class MainPage : MonoBehaviour
         Vector2 pos = listPanelTrans.anchoredPosition;
         pos.x = 0;
         listPanelTrans.anchoredPosition = pos;
+        OnDisable();    // 停止并保存正在下载的项目
         caseList.Clear();
         dotList.Clear();
         totalPage = 1;
