@@ -199,7 +199,7 @@ namespace FenvoVan
 					int index = HasPoint( refA );
 					if( index >= 0 && tempList[i].GetLine( refA ) != null )
 					{
-						withPoints.Insert( index, tempList[i] );
+						withPoints.Insert( index + 1, tempList[i] );
 						refA = tempList[i];
 						getAnyOne = true;
 					}
@@ -208,7 +208,7 @@ namespace FenvoVan
 						index = HasPoint( refB );
 						if( index >= 0 && tempList[i].GetLine( refB ) != null )
 						{
-							withPoints.Insert( index + 1, tempList[i] );
+							withPoints.Insert( index, tempList[i] );
 							refB = tempList[i];
 							getAnyOne = true;
 						}

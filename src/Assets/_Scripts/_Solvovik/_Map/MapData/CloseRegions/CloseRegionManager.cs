@@ -953,9 +953,9 @@ namespace FenvoVan
 				return;
 			}
 			CRRegion region = new CRRegion();
-			region.AddPoint( face[0] );
 			region.AddPoint( face[1] );
-			region.AddPointsWithLine( face[0], face[1], face.GetRange( 2, face.Count - 2 ) );
+			region.AddPoint( face[0] );
+			region.AddPointsWithLine( face[1], face[0], face.GetRange( 2, face.Count - 2 ) );
 			region.CalculateArea();
 			m_RegionList.Add( region );
 			OnEvent( m_RegionEvents, region, CREventType.Add );
@@ -997,9 +997,9 @@ namespace FenvoVan
 				// a b 是相邻点：新墙和原来的边围成新区域
 				CRPoint first = region.withPoints[( region.HasPoint( a ) + 1 ) % region.withPoints.Count] == b ? a : b;
 				newRegion = new CRRegion();
-				newRegion.AddPoint( first );
 				newRegion.AddPoint( first == a ? b : a );
-				newRegion.AddPointsWithLine( first, first == a ? b : a, chain );
+				newRegion.AddPoint( first );
+				newRegion.AddPointsWithLine( first == a ? b : a, first, chain );
 			}
 			else
 			{
