@@ -191,7 +191,7 @@ public class MultiSkyProperty : MonoBehaviour
                                 multi_sky.z -= (multiSky.MainWidth * 0.5f + y_space);
                                 for (int i = 0; i < row; i++)
                                 {
-                                    multi_sky.x = (multiSky.MainLength * 0.5f + x_space);
+                                    multi_sky.x = multiSky.transform.localPosition.x + (multiSky.MainLength * 0.5f + x_space);
                                     for (int j = 0; j < col; j++)
                                     {
                                         GameObject mainObj = GameObject.Instantiate(multiSky.MainCeilingObj);
@@ -268,7 +268,7 @@ public class MultiSkyProperty : MonoBehaviour
                                 multi_sky.z -= (multiSky.MainWidth * 0.5f + y_space);
                                 for (int i = 0; i < row; i++)
                                 {
-                                    multi_sky.x = (multiSky.MainLength * 0.5f + x_space);
+                                    multi_sky.x = multiSky.transform.localPosition.x + (multiSky.MainLength * 0.5f + x_space);
                                     for (int j = 0; j < col; j++)
                                     {
                                         GameObject mainObj = GameObject.Instantiate(multiSky.MainCeilingObj);
@@ -309,7 +309,7 @@ public class MultiSkyProperty : MonoBehaviour
                             if (isfit)
                             {
                                 Vector3 multi_sky = multiSky.transform.localPosition;
-                                multi_sky.x = multiSky.MainLength * 0.5f + x_space;
+                                multi_sky.x += multiSky.MainLength * 0.5f + x_space;
                                 multi_sky.z -= width * 0.5f;
 
                                 for (int i = 0; i < col; i++)
@@ -357,7 +357,7 @@ public class MultiSkyProperty : MonoBehaviour
                             if (isfit)
                             {
                                 Vector3 multi_sky = multiSky.transform.localPosition;
-                                multi_sky.x = multiSky.MainLength * 0.5f + x_space;
+                                multi_sky.x += multiSky.MainLength * 0.5f + x_space;
                                 multi_sky.z -= width * 0.5f;
 
                                 for (int i = 0; i < col; i++)
