@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using UnityEngine;
@@ -17,7 +18,7 @@ public class MyEncryptTool
     }
 
     /// <summary>
-    /// 加密
+    /// 加密（CBC，随机IV在前，HMAC-SHA256在后）
     /// </summary>
     public static string Encrypt(string content, string k)
     {
@@ -25,12 +26,14 @@ public class MyEncryptTool
 
         RijndaelManaged rijn = new RijndaelManaged();
         rijn.Key = byteKey;
-        rijn.Mode = CipherMode.ECB;
+        rijn.Mode = CipherMode.CBC;
         rijn.Padding = PaddingMode.PKCS7;
+        rijn.GenerateIV();
 
         ICryptoTransform ct = rijn.CreateEncryptor();
         byte[] str = Encoding.UTF8.GetBytes(content);
-        byte[] result = ct.TransformFinalBlock(str, 0, str.Length);
+        byte[] result = rijn.IV.Concat(ct.TransformFinalBlock(str, 0, str.Length)).ToArray();
+        result = result.Concat(new HMACSHA256(SHA256.Create().ComputeHash(byteKey)).ComputeHash(result)).ToArray();
         return Convert.ToBase64String(result, 0, result.Length); ;
     }
 
@@ -53,12 +56,23 @@ public class MyEncryptTool
 
             RijndaelManaged rijn = new RijndaelManaged();
             rijn.Key = byteKey;
-            rijn.Mode = CipherMode.ECB;
+            rijn.Mode = CipherMode.CBC;
             rijn.Padding = PaddingMode.PKCS7;
 
-            ICryptoTransform ct = rijn.CreateDecryptor();
             byte[] str = Convert.FromBase64String(content);
-            byte[] result = ct.TransformFinalBlock(str, 0, str.Length);
+            byte[] mac = new HMACSHA256(SHA256.Create().ComputeHash(byteKey)).ComputeHash(str, 0, str.Length - 32);
+            int diff = 0;
+            for (int i = 0; i < mac.Length; i++)
+            {
+                diff |= mac[i] ^ str[str.Length - 32 + i];
+            }
+            if (diff != 0)
+            {
+                throw new CryptographicException("密文校验失败");
+            }
+            rijn.IV = str.Take(16).ToArray();
+            ICryptoTransform ct = rijn.CreateDecryptor();
+            byte[] result = ct.TransformFinalBlock(str, 16, str.Length - 48);
             return System.Text.Encoding.UTF8.GetString(result);
         }
         catch (Exception e)
